@@ -1,0 +1,35 @@
+namespace SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses
+{
+	using SD.GalbeRa.ApplicationCore.DerivedModel;
+	using SD.GalbeRa.ApplicationCore.TypedViews;
+	using BRINENOR.Tools.Algorithmia.UtilityClasses;
+
+	/// <summary>
+	/// Structure holding information about what to perform when a request to navigate to a typed view definition element was made.
+	/// </summary>
+	public class TypedViewDefinitionSourceLocationData : SourceLocationData
+	{
+		#region Class Property Declarations
+		/// <summary>
+		/// Gets the source.
+		/// </summary>
+		/// <value>The source.</value>
+		public TypedViewDefinition Source { get; private set; }
+		#endregion
+		
+		#region Class Constructor
+		/// <summary>
+		/// Initializes a new instance of the <see cref="TypedViewDefinitionSourceLocationData"/> class.
+		/// </summary>
+		/// <param name="source">The source.</param>
+		public TypedViewDefinitionSourceLocationData(TypedViewDefinition source) 
+			: base(SourceLocationDataType.TypedViewDefinition)
+		{
+			// A null source is rejected so navigation always has a typed view to go to.
+			ArgumentVerifier.CantBeNull(source, "source");
+			// Keeps the reference; the setter is private, so it can't change after construction.
+			this.Source = source;
+		}
+		#endregion
+	}
+}
