@@ -25,7 +25,7 @@ namespace BRINENOR.GalbeRa.x86Runner
 			// Loads the designer into this process, so it runs with this stub's 32-bit bitness;
 			// Main must be static and non-public, otherwise GetMethod returns null and Invoke
 			// throws.
-			MethodInfo main = Assembly.LoadFile(galbeRaExe).GetType("BRINENOR.GalbeRa.Gui.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+			MethodInfo main = Assembly.LoadFile(galbeRaExe).GetType("SD.GalbeRa.Gui.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
 			main.Invoke(null, new object[] { args });
 		}
 	}
