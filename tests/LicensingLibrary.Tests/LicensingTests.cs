@@ -4,7 +4,7 @@ using System.Xml;
 using BRINENOR.GalbeRa.LicensingLibrary;
 using Xunit;
 
-namespace GalbeRa.Tests
+namespace LicensingLibrary.Tests
 {
 	public class LicensingTests
 	{
