@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Specialized;
 using System.Collections;
+using System.Collections.Generic;
 
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.Core.GeneralDataStructures
 {
 	/// <summary>
 	/// Simple object build to carry a tree of Log nodes, sortable on using the LogNodeCreationTimeComparer, which is a IComparer
@@ -35,6 +36,23 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 			// Ticks are 100 ns units, but DateTime.Now updates more coarsely. Nodes created in
 			// quick succession can get equal values, and the comparer then treats them as equal.
 			_creationTime = DateTime.Now.Ticks;
+		}
+
+
+		/// <summary>
+		/// Adds the nodes specified as child nodes of this node, each under a new key.
+		/// </summary>
+		/// <param name="toAdd">The nodes to add. Can be null, in which case nothing is added.</param>
+		public void AddChildNodes(IEnumerable<LogNode> toAdd)
+		{
+			if(toAdd == null)
+			{
+				return;
+			}
+			foreach(LogNode node in toAdd)
+			{
+				_nodes.Add(Guid.NewGuid(), node);
+			}
 		}
 
 

@@ -1,0 +1,34 @@
+namespace BRINENOR.Tools.Algorithmia.Commands
+{
+	/// <summary>
+	/// Command which groups all commands run between the begin and the end of an undoable period, so they're undone and redone as one.
+	/// </summary>
+	public class UndoablePeriodCommand : CommandBase
+	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="UndoablePeriodCommand"/> class.
+		/// </summary>
+		/// <param name="description">The description.</param>
+		public UndoablePeriodCommand(string description)
+			: base(description)
+		{
+		}
+
+
+		/// <summary>
+		/// Redoes the commands recorded during the period, in their original order. The first time the period is begun, the queue is empty.
+		/// </summary>
+		protected override void PerformDo()
+		{
+			this.OwnCommandQueue.RedoAll();
+		}
+
+
+		/// <summary>
+		/// Nothing to do: the recorded commands are undone by the base class.
+		/// </summary>
+		protected override void PerformUndo()
+		{
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace SD.GalbeRa.Core
+{
+	/// <summary>
+	/// The text encodings which can be used for the files written.
+	/// </summary>
+	public enum EncodingType
+	{
+		/// <summary>
+		/// UTF-8
+		/// </summary>
+		Utf8,
+		/// <summary>
+		/// UTF-16 (little endian)
+		/// </summary>
+		Utf16,
+		/// <summary>
+		/// ASCII
+		/// </summary>
+		Ascii,
+		/// <summary>
+		/// US-ASCII
+		/// </summary>
+		UsAscii
+	}
+}

@@ -1,0 +1,339 @@
+using System;
+
+namespace SD.GalbeRa.DBDriverCore
+{
+	/// <summary>
+	/// The type of a relational model element which can be the target of a mapping. Several callers name the same value differently:
+	/// those names are declared as aliases of the value they stand for.
+	/// </summary>
+	public enum ProjectElementMapTargetElementType
+	{
+		/// <summary>
+		/// A table
+		/// </summary>
+		Table,
+		/// <summary>
+		/// A view
+		/// </summary>
+		View,
+		/// <summary>
+		/// A stored procedure
+		/// </summary>
+		StoredProcedure,
+		/// <summary>
+		/// A resultset of a stored procedure
+		/// </summary>
+		StoredProcedureResultset,
+		/// <summary>
+		/// A table valued function
+		/// </summary>
+		TableValuedFunction,
+		/// <summary>
+		/// The resultset of a table valued function
+		/// </summary>
+		TableValuedFunctionResultset,
+		/// <summary>
+		/// A view with parameters (a table valued function used as view)
+		/// </summary>
+		ViewParameterized,
+		/// <summary>
+		/// A user defined view
+		/// </summary>
+		Udv,
+		/// <summary>
+		/// A sequence
+		/// </summary>
+		Sequence,
+		/// <summary>
+		/// A target which isn't a database object, e.g. a class
+		/// </summary>
+		NonMappedType,
+
+		#region Aliases
+		/// <summary>Same as Table.</summary>
+		DBTable = Table,
+		/// <summary>Same as Table.</summary>
+		DBTableOrView = Table,
+		/// <summary>Same as Table.</summary>
+		DatabaseTable = Table,
+		/// <summary>Same as Table.</summary>
+		TableView = Table,
+		/// <summary>Same as View.</summary>
+		DBView = View,
+		/// <summary>Same as View.</summary>
+		DbView = View,
+		/// <summary>Same as View.</summary>
+		DatabaseView = View,
+		/// <summary>Same as ViewParameterized.</summary>
+		FunctionScalar = ViewParameterized,
+		/// <summary>Same as StoredProcedure.</summary>
+		DBStoredProcedure = StoredProcedure,
+		/// <summary>Same as StoredProcedure.</summary>
+		SP = StoredProcedure,
+		/// <summary>Same as StoredProcedureResultset.</summary>
+		DBStoredProcedureResultset = StoredProcedureResultset,
+		/// <summary>Same as StoredProcedureResultset.</summary>
+		SPResultset = StoredProcedureResultset,
+		/// <summary>Same as StoredProcedureResultset.</summary>
+		ResultSetDefinition = StoredProcedureResultset,
+		/// <summary>Same as StoredProcedureResultset.</summary>
+		ResultsetStructure = StoredProcedureResultset,
+		/// <summary>Same as TableValuedFunction.</summary>
+		DBTableValuedFunction = TableValuedFunction,
+		/// <summary>Same as TableValuedFunction.</summary>
+		TVF = TableValuedFunction,
+		#endregion
+	}
+
+
+	/// <summary>
+	/// The types of relational model elements, used to filter elements, e.g. the new elements for a DDL SQL script.
+	/// </summary>
+	[Flags]
+	public enum DBElementType
+	{
+		/// <summary>
+		/// Catalog
+		/// </summary>
+		Catalog = 1,
+		/// <summary>
+		/// Schema
+		/// </summary>
+		Schema = 2,
+		/// <summary>
+		/// Table
+		/// </summary>
+		Table = 4,
+		/// <summary>
+		/// View
+		/// </summary>
+		View = 8,
+		/// <summary>
+		/// Stored procedure
+		/// </summary>
+		StoredProcedure = 16,
+		/// <summary>
+		/// Table valued function
+		/// </summary>
+		TableValuedFunction = 32,
+		/// <summary>
+		/// Resultset of a stored procedure or table valued function
+		/// </summary>
+		Resultset = 64,
+		/// <summary>
+		/// Sequence
+		/// </summary>
+		Sequence = 128,
+		/// <summary>
+		/// Field of a table
+		/// </summary>
+		TableField = 256,
+		/// <summary>
+		/// Primary key constraint
+		/// </summary>
+		PrimaryKeyConstraint = 512,
+		/// <summary>
+		/// Foreign key constraint
+		/// </summary>
+		ForeignKeyConstraint = 1024,
+		/// <summary>
+		/// Unique constraint
+		/// </summary>
+		UniqueConstraint = 2048,
+		/// <summary>
+		/// All element types
+		/// </summary>
+		AllSupported = Catalog | Schema | Table | View | StoredProcedure | TableValuedFunction | Resultset | Sequence | TableField | PrimaryKeyConstraint |
+					   ForeignKeyConstraint | UniqueConstraint,
+
+		#region Aliases
+		/// <summary>Same as Catalog.</summary>
+		DBCatalog = Catalog,
+		/// <summary>Same as PrimaryKeyConstraint.</summary>
+		DBPrimaryKeyConstraint = PrimaryKeyConstraint,
+		/// <summary>Same as ForeignKeyConstraint.</summary>
+		DBForeignKeyConstraint = ForeignKeyConstraint,
+		/// <summary>Same as UniqueConstraint.</summary>
+		DBUniqueConstraint = UniqueConstraint,
+		#endregion
+	}
+
+
+	/// <summary>
+	/// The functionality aspects a database supports, reported by its driver in DBDriverBase.RdbmsFunctionalityAspects.
+	/// </summary>
+	public enum RdbmsFunctionalityAspect
+	{
+		/// <summary>
+		/// The database has schemas
+		/// </summary>
+		SupportsSchemas,
+		/// <summary>
+		/// The database has more than one catalog
+		/// </summary>
+		SupportsMultipleCatalogs,
+		/// <summary>
+		/// The database has sequences
+		/// </summary>
+		SupportsSequences,
+		/// <summary>
+		/// A sequence can be the default value of a field
+		/// </summary>
+		SupportsSequenceAsDefault,
+		/// <summary>
+		/// Foreign key constraints can have a delete rule action
+		/// </summary>
+		ReferentialActionOnDeleteExists,
+		/// <summary>
+		/// Foreign key constraints can have an update rule action
+		/// </summary>
+		ReferentialActionOnUpdateExists,
+		/// <summary>
+		/// View definitions can contain inner joins
+		/// </summary>
+		SupportsInnerJoinsInViewDefinitions,
+		/// <summary>
+		/// Tables can alternatively be mapped to per-entity views
+		/// </summary>
+		AllowsAlternativeTableMappingToPerEntityViews,
+
+		#region Aliases
+		/// <summary>Same as SupportsSchemas.</summary>
+		Schemas = SupportsSchemas,
+		/// <summary>Same as SupportsMultipleCatalogs.</summary>
+		Catalogs = SupportsMultipleCatalogs,
+		/// <summary>Same as ReferentialActionOnDeleteExists: delete rules are set on new foreign key constraints.</summary>
+		SetsDataAccessRulesForDeleteOnCreatedNewFks = ReferentialActionOnDeleteExists,
+		/// <summary>Same as ReferentialActionOnUpdateExists: update rules are set on new foreign key constraints.</summary>
+		SetsDataAccessRulesForUpdateOnCreatedNewFks = ReferentialActionOnUpdateExists,
+		/// <summary>Same as ReferentialActionOnDeleteExists: foreign key constraints can restrict deletes with their delete rule.</summary>
+		DeleteRestrictingForeignKeys = ReferentialActionOnDeleteExists,
+		/// <summary>Same as ReferentialActionOnUpdateExists: foreign key constraints can restrict updates with their update rule.</summary>
+		UpdateRestrictingForeignKeys = ReferentialActionOnUpdateExists,
+		#endregion
+	}
+
+
+	/// <summary>
+	/// The elements of the connection information of a database.
+	/// </summary>
+	public enum ConnectionElement
+	{
+		/// <summary>
+		/// The catalog to connect to initially.
+		/// </summary>
+		InitialCatalog,
+		/// <summary>
+		/// The name of the catalog the meta-data was retrieved from.
+		/// </summary>
+		OriginalCatalog,
+		/// <summary>
+		/// The name of the schema. Not stored in a project.
+		/// </summary>
+		SchemaName
+	}
+
+
+	/// <summary>
+	/// The type of the relationship a foreign key constraint defines, seen from the foreign key side.
+	/// </summary>
+	public enum DBRelationshipType
+	{
+		/// <summary>
+		/// m:1: many rows of the fk side refer to one row of the pk side
+		/// </summary>
+		ManyToOne,
+		/// <summary>
+		/// 1:1: the foreign key fields are unique in the fk side
+		/// </summary>
+		OneToOne,
+		/// <summary>
+		/// m:n: the fk side is an intermediate table between two tables
+		/// </summary>
+		ManyToMany,
+		/// <summary>
+		/// Same as ManyToOne: 1:n seen from the primary key side.
+		/// </summary>
+		OneToManyOrManyToOne = ManyToOne
+	}
+
+
+	/// <summary>
+	/// Change types of a catalog
+	/// </summary>
+	public enum DBCatalogChangeType
+	{
+		/// <summary>The name changed</summary>
+		Name,
+		/// <summary>The sync source changed</summary>
+		SyncSourceChanged,
+		/// <summary>The catalog was refreshed from the database</summary>
+		DatabaseRefreshed,
+		/// <summary>The marked for deletion flag changed</summary>
+		MarkedForDeletion
+	}
+
+
+	/// <summary>
+	/// Change types of a schema
+	/// </summary>
+	public enum DBSchemaChangeType
+	{
+		/// <summary>The name changed</summary>
+		Name,
+		/// <summary>The sync source changed</summary>
+		SyncSourceChanged,
+		/// <summary>The marked for deletion flag changed</summary>
+		MarkedForDeletion
+	}
+
+
+	/// <summary>
+	/// Change types of a table
+	/// </summary>
+	public enum DBTableChangeType
+	{
+		/// <summary>The name changed</summary>
+		Name,
+		/// <summary>The primary key constraint changed (fields or name)</summary>
+		PrimaryKeyConstraint,
+		/// <summary>A foreign key constraint was added, removed or changed</summary>
+		ForeignKeyConstraint,
+		/// <summary>A unique constraint was added, removed or changed</summary>
+		UniqueConstraint,
+		/// <summary>The marked for deletion flag changed</summary>
+		MarkedForDeletion
+	}
+
+
+	/// <summary>
+	/// Change types of a table field
+	/// </summary>
+	public enum DBTableFieldChangeType
+	{
+		/// <summary>The name changed</summary>
+		Name,
+		/// <summary>The type definition (type, length, precision, scale) changed</summary>
+		TypeDefinition,
+		/// <summary>The nullability changed</summary>
+		IsNullable,
+		/// <summary>The identity flag changed</summary>
+		IsIdentity,
+		/// <summary>The default value or default sequence changed</summary>
+		DefaultValue,
+		/// <summary>The marked for deletion flag changed</summary>
+		MarkedForDeletion
+	}
+
+
+	/// <summary>
+	/// Change types of the other relational model elements (views, procedures, functions, sequences, constraints)
+	/// </summary>
+	public enum DBElementChangeType
+	{
+		/// <summary>The name changed</summary>
+		Name,
+		/// <summary>A property other than the name changed</summary>
+		Definition
+	}
+}
