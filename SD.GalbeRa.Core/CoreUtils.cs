@@ -658,5 +658,25 @@ namespace SD.GalbeRa.Core
 			return fullPathFilename;
 		}
 		#endregion
+
+
+		/// <summary>
+		/// Gets the date/time (UTC) the assembly specified was linked, as stored in the header of its file.
+		/// </summary>
+		/// <param name="assembly">The assembly.</param>
+		/// <returns>the link date/time, in UTC</returns>
+		public static DateTime GetLinkerTimeUTC(this System.Reflection.Assembly assembly)
+		{
+			const int peHeaderOffsetPosition = 60;
+			const int linkerTimestampOffset = 8;
+			var buffer = new byte[2048];
+			using(var stream = new FileStream(assembly.Location, FileMode.Open, FileAccess.Read))
+			{
+				stream.Read(buffer, 0, buffer.Length);
+			}
+			int peHeaderOffset = BitConverter.ToInt32(buffer, peHeaderOffsetPosition);
+			int secondsSince1970 = BitConverter.ToInt32(buffer, peHeaderOffset + linkerTimestampOffset);
+			return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(secondsSince1970);
+		}
 	}
 }

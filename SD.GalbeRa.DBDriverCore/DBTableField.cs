@@ -274,11 +274,29 @@ namespace SD.GalbeRa.DBDriverCore
 		public bool IsComputed { get; set; }
 
 		/// <summary>
-		/// Gets a value indicating whether the field is part of the primary key of its table.
+		/// Gets or sets a value indicating whether the field is part of the primary key of its table. Setting it adds the field to or removes
+		/// it from the primary key of its table.
 		/// </summary>
 		public bool IsPrimaryKey
 		{
 			get { return (this.ParentTable != null) && this.ParentTable.PrimaryKeyFields.Contains(this); }
+			set
+			{
+				if((this.ParentTable == null) || (value == this.IsPrimaryKey))
+				{
+					return;
+				}
+				var pkFields = this.ParentTable.PrimaryKeyFields.ToList();
+				if(value)
+				{
+					pkFields.Add(this);
+				}
+				else
+				{
+					pkFields.Remove(this);
+				}
+				this.ParentTable.SetPkFields(pkFields);
+			}
 		}
 
 		/// <summary>

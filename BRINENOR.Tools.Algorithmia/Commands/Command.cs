@@ -4,8 +4,8 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 {
 	/// <summary>
 	/// Command which performs a do action and which is undone either by an undo action or by restoring the state it obtained right before
-	/// the do action ran. Commands enqueued by the do action are recorded in the command's own queue and undone with it. Redo runs the do
-	/// action again.
+	/// the do action ran. Commands enqueued by the do action are recorded in the command's own queue and undone with it, before the undo
+	/// action runs. Redo runs the do action again and redoes the recorded commands.
 	/// </summary>
 	/// <typeparam name="T">The type of the state the command saves before its do action runs.</typeparam>
 	public class Command<T> : CommandBase
@@ -89,8 +89,6 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 		/// </summary>
 		protected override void PerformDo()
 		{
-			// a redo runs the do action again, which records its commands anew.
-			this.OwnCommandQueue.Clear();
 			if(_getStateFunc != null)
 			{
 				_savedState = _getStateFunc();

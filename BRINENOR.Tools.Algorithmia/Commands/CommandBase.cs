@@ -4,12 +4,13 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 {
 	/// <summary>
 	/// Base class of all commands which are run through the command queue manager. A command can be done (and redone) and undone. Commands which are
-	/// enqueued while a command is being done are recorded in the command's own command queue, so undoing the command also undoes them.
+	/// enqueued while a command is being done are recorded in the command's own command queue, so undoing the command also undoes them (first).
 	/// </summary>
 	public abstract class CommandBase
 	{
 		#region Class Member Declarations
 		private readonly CommandQueue _ownCommandQueue;
+		private bool _hasBeenDone;
 		#endregion
 
 		/// <summary>
@@ -24,44 +25,75 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 
 
 		/// <summary>
-		/// Performs the command's action. Called by the command queue when the command is run for the first time and when it's redone.
+		/// Performs the command's action. The first time, the commands run by the action are recorded in the own command queue. A redo replays
+		/// the recorded commands: the action runs again, but the commands it (or code it triggers, e.g. event handlers) runs are ignored and
+		/// the recorded ones are redone, so a redo makes exactly the changes the first run made.
 		/// </summary>
 		internal void Do()
 		{
-			this.BeforeDoAction?.Invoke();
-			CommandQueueManagerSingleton.GetInstance().PushCommandQueue(_ownCommandQueue);
+			CommandQueueManager manager = CommandQueueManagerSingleton.GetInstance();
+			if(!_hasBeenDone)
+			{
+				this.BeforeDoAction?.Invoke();
+				manager.PushCommandQueue(_ownCommandQueue);
+				try
+				{
+					this.PerformDo();
+				}
+				finally
+				{
+					manager.PopCommandQueue(_ownCommandQueue);
+				}
+				_hasBeenDone = true;
+				this.AfterDoAction?.Invoke();
+				return;
+			}
+			manager.BeginReplay();
 			try
 			{
+				this.BeforeDoAction?.Invoke();
 				this.PerformDo();
+				_ownCommandQueue.RedoAll();
+				this.AfterDoAction?.Invoke();
 			}
 			finally
 			{
-				CommandQueueManagerSingleton.GetInstance().PopCommandQueue(_ownCommandQueue);
+				manager.EndReplay();
 			}
-			this.AfterDoAction?.Invoke();
 		}
 
 
 		/// <summary>
-		/// Undoes the command's action and all commands recorded in its own command queue, in reverse order.
+		/// Marks this command as done, so a next Do is a redo. Used for commands whose first run isn't done through Do, like undoable periods.
+		/// </summary>
+		internal void MarkAsDone()
+		{
+			_hasBeenDone = true;
+		}
+
+
+		/// <summary>
+		/// Undoes the commands recorded in the own command queue, last one first, and then the command's own action: what was done last is
+		/// undone first.
 		/// </summary>
 		internal void Undo()
 		{
 			this.BeforeUndoAction?.Invoke();
-			this.PerformUndo();
 			_ownCommandQueue.UndoAll();
+			this.PerformUndo();
 			this.AfterUndoAction?.Invoke();
 		}
 
 
 		/// <summary>
-		/// Performs the action of this command. Commands enqueued during this call end up in the own command queue of this command.
+		/// Performs the action of this command. The first time, commands enqueued during this call end up in the own command queue of this
+		/// command; at a redo they're ignored.
 		/// </summary>
 		protected abstract void PerformDo();
 
 
 		/// <summary>
-		/// Performs the undo action of this command, if any. The commands in the own command queue are undone after this method returns.
+		/// Performs the undo action of this command, if any. The commands in the own command queue have been undone when this method is called.
 		/// </summary>
 		protected abstract void PerformUndo();
 

@@ -17,6 +17,7 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 		private CommandQueueStack _activeStack;
 		private readonly ThreadLocal<int> _nonUndoablePeriodCounter;
 		private readonly ThreadLocal<bool> _undoInProgress;
+		private readonly ThreadLocal<int> _replayDepth;
 		#endregion
 
 		#region Events
@@ -44,6 +45,7 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 			_semaphore = new object();
 			_nonUndoablePeriodCounter = new ThreadLocal<int>();
 			_undoInProgress = new ThreadLocal<bool>();
+			_replayDepth = new ThreadLocal<int>();
 			this.RaiseEvents = true;
 			this.ActivateCommandQueueStack(Guid.Empty);
 		}
@@ -82,18 +84,30 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 		/// so it can be undone.
 		/// </summary>
 		/// <param name="toRun">The command to run.</param>
-		/// <exception cref="InvalidOperationException">When a command is run while an undo is in progress and ThrowExceptionOnDoDuringUndo is true.</exception>
+		/// <exception cref="InvalidOperationException">When a command is run while an undo is in progress and ThrowExceptionOnDoDuringUndo is true.
+		/// If it's false, the command is ignored.</exception>
 		public void EnqueueAndRunCommand(CommandBase toRun)
 		{
 			if(toRun == null)
 			{
 				throw new ArgumentNullException("toRun");
 			}
-			if(_undoInProgress.Value && ThrowExceptionOnDoDuringUndo)
+			if(_undoInProgress.Value)
 			{
-				throw new InvalidOperationException(string.Format("The command '{0}' is run while an undo is in progress.", toRun.Description));
+				// an undo restores the state with the recorded commands only; changes which code run by the undo (e.g. event handlers)
+				// tries to make through commands are already undone by those or are not to be made.
+				if(ThrowExceptionOnDoDuringUndo)
+				{
+					throw new InvalidOperationException(string.Format("The command '{0}' is run while an undo is in progress.", toRun.Description));
+				}
+				return;
 			}
-			if(_undoInProgress.Value || this.IsInNonUndoablePeriod)
+			if(_replayDepth.Value > 0)
+			{
+				// a redo replays the recorded commands; commands run by the code it triggers are ignored.
+				return;
+			}
+			if(this.IsInNonUndoablePeriod)
 			{
 				// not recorded.
 				toRun.Do();
@@ -193,10 +207,11 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 			{
 				throw new ArgumentNullException("period");
 			}
-			if(_undoInProgress.Value || this.IsInNonUndoablePeriod)
+			if(_undoInProgress.Value || (_replayDepth.Value > 0) || this.IsInNonUndoablePeriod)
 			{
 				return;
 			}
+			period.MarkAsDone();
 			_activeStack.ActiveQueue.Enqueue(period);
 			this.PushCommandQueue(period.OwnCommandQueue);
 		}
@@ -273,6 +288,24 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 
 
 		/// <summary>
+		/// Begins a replay (redo) of recorded commands on the calling thread: commands run meanwhile are ignored.
+		/// </summary>
+		internal void BeginReplay()
+		{
+			_replayDepth.Value++;
+		}
+
+
+		/// <summary>
+		/// Ends a replay of recorded commands on the calling thread.
+		/// </summary>
+		internal void EndReplay()
+		{
+			_replayDepth.Value--;
+		}
+
+
+		/// <summary>
 		/// Pushes the queue specified onto the active stack, so commands enqueued end up in that queue.
 		/// </summary>
 		internal void PushCommandQueue(CommandQueue toPush)
@@ -305,8 +338,8 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 
 		#region Class Property Declarations
 		/// <summary>
-		/// Gets or sets a value indicating whether running a command during an undo throws an exception. If false, such a command is run
-		/// without being recorded. Default: true
+		/// Gets or sets a value indicating whether running a command during an undo throws an exception. If false, such a command is
+		/// ignored. Default: true
 		/// </summary>
 		public static bool ThrowExceptionOnDoDuringUndo { get; set; }
 

@@ -16,11 +16,10 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 
 
 		/// <summary>
-		/// Redoes the commands recorded during the period, in their original order. The first time the period is begun, the queue is empty.
+		/// Nothing to do: the commands recorded during the period are redone by the base class.
 		/// </summary>
 		protected override void PerformDo()
 		{
-			this.OwnCommandQueue.RedoAll();
 		}
 
 

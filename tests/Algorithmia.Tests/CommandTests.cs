@@ -187,16 +187,38 @@ namespace Algorithmia.Tests
 
 
 		[Fact]
-		public void CommandRunDuringUndoThrowsUnlessSwitchedOff()
+		public void RedoReplaysTheRecordedCommandsSoLaterCommandsStillFit()
+		{
+			var list = new CommandifiedList<object>();
+			Command<object>.DoNow(() => list.Add(new object()));
+			object added = list.Single();
+			list.Remove(added);
+			_manager.UndoLastCommand();
+			_manager.UndoLastCommand();
+			Assert.Empty(list);
+
+			_manager.RedoLastCommand();
+			Assert.Same(added, list.Single());
+			// the redone removal refers to the instance the first run added.
+			_manager.RedoLastCommand();
+			Assert.Empty(list);
+		}
+
+
+		[Fact]
+		public void CommandRunDuringUndoThrowsOrIsIgnored()
 		{
 			var list = new CommandifiedList<int>();
 			Command<int>.DoNow(() => { }, () => list.Add(1), "adds on undo");
 			Assert.Throws<InvalidOperationException>(() => _manager.UndoLastCommand());
 
+			// switched off, the command is ignored: the undo restores the recorded state only.
 			CommandQueueManager.ThrowExceptionOnDoDuringUndo = false;
-			Command<int>.DoNow(() => { }, () => list.Add(2), "adds on undo");
+			bool undoActionRan = false;
+			Command<int>.DoNow(() => { }, () => { list.Add(2); undoActionRan = true; }, "adds on undo");
 			_manager.UndoLastCommand();
-			Assert.Contains(2, list);
+			Assert.True(undoActionRan);
+			Assert.Empty(list);
 		}
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.ApplicationCore
 {
 	/// <summary>
 	/// Small class for holding application wide constants, like file filters and applications

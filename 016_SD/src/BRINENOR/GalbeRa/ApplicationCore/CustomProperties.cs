@@ -1,14 +1,16 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
+using System.Xml;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.ApplicationCore
 {
 	/// <summary>
-	///	This is a serializable hashtable class which will be used for extending
-	/// core classes with new properties.
+	///	This is a name-value dictionary which will be used for extending
+	/// core classes with new properties. It is serialized to xml as a CustomProperties element with a Property element per name-value pair.
 	/// </summary>
-	[Serializable()]
-	public class CustomProperties : Hashtable, System.Runtime.Serialization.ISerializable
+	public class CustomProperties : Dictionary<string, string>, ISerializableToXml
 	{
 		#region Events
 		/// <summary>
@@ -31,31 +33,45 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 
 
 		/// <summary>
-		/// CTor - Deserializes itself using the
-		/// datamembers passed in.
+		/// Serializes the custom properties to the writer of the serializer specified. Nothing is written if there are none.
 		/// </summary>
-		/// <param name="info">The serialization info.</param>
-		/// <param name="context">The serialization context.</param>
-		internal CustomProperties(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
-			: base(info, context)
+		/// <param name="serializer">The serializer.</param>
+		public void SerializeToWriter(ISerializer serializer)
 		{
-			// Reads the flag written in GetObjectData. The base constructor restores the hashtable
-			// entries.
-			this._isManuallyChanged = GeneralUtils.InfoGetBoolean(info, "_isManuallyChanged");
-			return;
+			if(this.Count <= 0)
+			{
+				return;
+			}
+			serializer.Writer.WriteStartElement("CustomProperties");
+			XmlUtils.SerializeNameValuePairs(serializer.Writer, this, true, false, "Property");
+			serializer.Writer.WriteEndElement();
 		}
 
 
 		/// <summary>
-		/// Implements ISerializable.GetObjectData.
+		/// Reads the custom properties from the CustomProperties element the reader is positioned on.
 		/// </summary>
-		/// <param name="info"></param>
-		/// <param name="context"></param>
-		public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+		/// <param name="reader">The reader.</param>
+		public void DeserializeFromReader(XmlReader reader)
 		{
-			info.AddValue("_isManuallyChanged", this._isManuallyChanged);
-			base.GetObjectData(info, context);
-			return;
+			XmlUtils.DeserializeNameValuePairs(reader, this, true);
+		}
+
+
+		/// <summary>
+		/// Merges the custom properties specified into this instance: names not present here are added, names present get the value of toMerge.
+		/// </summary>
+		/// <param name="toMerge">The custom properties to merge with this instance. Can be null.</param>
+		public void MergeCustomProperties(IEnumerable<KeyValuePair<string, string>> toMerge)
+		{
+			if(toMerge == null)
+			{
+				return;
+			}
+			foreach(var pair in toMerge)
+			{
+				this[pair.Key] = pair.Value;
+			}
 		}
 
 		/// <summary>
@@ -70,31 +86,17 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 		}
 
 		/// <summary>
-		/// Override. The key and the value are going to be added as string. Calls ToString() on both.
-		/// </summary>
-		/// <param name="key"></param>
-		/// <param name="value"></param>
-		public override void Add(object key, object value)
-		{
-			// Keys and values are stored as strings. A null key or value throws
-			// NullReferenceException, not ArgumentNullException. The base indexer setter does not
-			// convert.
-			base.Add(key.ToString(), value.ToString());
-		}
-
-		/// <summary>
 		/// Gets the bindable custom properties from this collection. This collection holds the custom properties as BindableCustomProperties 
 		/// wrapping the orignal DictionaryEntry. 
 		/// </summary>
-		/// <returns>An ArrayList with BindableCustomProperty instances which wrap the original entry's key/value contens</returns>
-		public ArrayList GetBindableCustomProperties()
+		/// <returns>A list with BindableCustomProperty instances which wrap the original entry's key/value contens</returns>
+		public List<BindableCustomProperty> GetBindableCustomProperties()
 		{
-			ArrayList dataSource = new ArrayList();
-			// Hashtable order is unspecified, so the order of bound rows may change between calls.
-			foreach(DictionaryEntry entry in this)
+			var dataSource = new List<BindableCustomProperty>();
+			foreach(KeyValuePair<string, string> entry in this)
 			{
 				// Each wrapper holds copies of the key and value. Editing a wrapper's Value does
-				// not update this table. Values must be strings or the cast throws.
+				// not update this table.
 				BindableCustomProperty bProp = new BindableCustomProperty(entry);
 				dataSource.Add(bProp);
 			}
@@ -110,13 +112,10 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 		public CustomProperties CreateDeepCopy()
 		{
 			CustomProperties toReturn = new CustomProperties();
-			// Keys are copied first so this table can be read while the copy is filled. The casts
-			// assume string keys and values, which Add guarantees.
-			ArrayList keys = new ArrayList(this.Keys);
-			for(int i = 0;i<keys.Count;i++)
+			foreach(var pair in this)
 			{
 				// _isManuallyChanged is not copied, so the copy always starts as false.
-				toReturn.Add(string.Copy((string)keys[i]),string.Copy((string)this[keys[i]]));
+				toReturn.Add(pair.Key, pair.Value);
 			}
 
 			return toReturn;
@@ -151,13 +150,13 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 		#endregion
 
 		/// <summary>
-		/// CTor, accepting a dictionaryentry
+		/// CTor, accepting a key/value pair
 		/// </summary>
 		/// <param name="entry">The entry.</param>
-		public BindableCustomProperty(DictionaryEntry entry)
+		public BindableCustomProperty(KeyValuePair<string, string> entry)
 		{
-			_key = (string)entry.Key;
-			_value = (string)entry.Value;
+			_key = entry.Key;
+			_value = entry.Value;
 		}
 
 		/// <summary>

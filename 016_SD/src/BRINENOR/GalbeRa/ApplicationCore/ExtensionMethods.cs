@@ -1,16 +1,53 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
+using SD.GalbeRa.ApplicationCore.Configuration;
 
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.ApplicationCore
 {
 	/// <summary>
 	/// Extensions methods grouping class.
 	/// </summary>
 	public static class ExtensionMethods
 	{
+		/// <summary>
+		/// Gets the custom properties in the dictionary specified (e.g. the CustomProperties of a relational model data element) as 
+		/// BindableCustomProperty objects, as CustomProperties.GetBindableCustomProperties does.
+		/// </summary>
+		/// <param name="customProperties">The custom properties. Can be null.</param>
+		/// <returns>a new list with a BindableCustomProperty per name-value pair</returns>
+		public static List<BindableCustomProperty> GetBindableCustomProperties(this Dictionary<string, string> customProperties)
+		{
+			if(customProperties == null)
+			{
+				return new List<BindableCustomProperty>();
+			}
+			return customProperties.Select(entry => new BindableCustomProperty(entry)).ToList();
+		}
+
+
+		/// <summary>
+		/// Gets the attribute of the type specified which is defined on the enum member of the value specified.
+		/// </summary>
+		/// <typeparam name="TAttribute">The type of the attribute.</typeparam>
+		/// <param name="enumValue">The enum value.</param>
+		/// <returns>the first attribute of type TAttribute on a member with the value, or null if no such member has one</returns>
+		public static TAttribute GetAttributeOfType<TAttribute>(this Enum enumValue)
+			where TAttribute : Attribute
+		{
+			if(enumValue == null)
+			{
+				return null;
+			}
+			// all members with the value are checked: an alias member (same value, other name) carries no attributes of its own.
+			return enumValue.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+							.Where(f => Equals(f.GetValue(null), enumValue))
+							.SelectMany(f => f.GetCustomAttributes(typeof(TAttribute), false).OfType<TAttribute>())
+							.FirstOrDefault();
+		}
+
+
 		/// <summary>
 		/// Creates a comparable name based on the current DatabaseDriverConfiguration's info.
 		/// </summary>

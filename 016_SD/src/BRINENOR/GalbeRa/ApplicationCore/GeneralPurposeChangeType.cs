@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.ApplicationCore
 {
     /// <summary>
     /// Change type used to indicate what changed in the user code.
@@ -8,6 +8,14 @@ namespace BRINENOR.GalbeRa.ApplicationCore
         /// <summary>
         /// No specific change type.
         /// </summary>
-        None = 0
+        None = 0,
+        /// <summary>
+        /// No specific change type: same value as None.
+        /// </summary>
+        Undefined = None,
+        /// <summary>
+        /// No specific change type: same value as None.
+        /// </summary>
+        Unspecified = None
     }
 }

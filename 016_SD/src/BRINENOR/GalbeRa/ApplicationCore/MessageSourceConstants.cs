@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.ApplicationCore
 {
 	/// <summary>
 	/// String constants for known message sources

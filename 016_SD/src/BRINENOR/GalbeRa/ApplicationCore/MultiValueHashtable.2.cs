@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace BRINENOR.GalbeRa.ApplicationCore
+namespace SD.GalbeRa.ApplicationCore
 {
 	/// <summary>
 	/// Extension of the Dictionary class, which is able to store multiple objects in the value, under the assumption that the values are uniquevaluelists

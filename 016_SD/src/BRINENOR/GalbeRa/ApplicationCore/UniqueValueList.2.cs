@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore 
+namespace SD.GalbeRa.ApplicationCore 
 {
 	/// <summary>
 	/// Simple collection which ensures only unique values are added.

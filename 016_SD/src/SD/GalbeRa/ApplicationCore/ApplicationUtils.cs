@@ -15,7 +15,6 @@ namespace SD.GalbeRa.ApplicationCore
     using BRINENOR.Tools.Algorithmia.UtilityClasses;
     using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
     using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-    using BRINENOR.Tools.BCLExtensions.GeneralRelated;
 
     using SD.GalbeRa.ApplicationCore.Configuration;
     using SD.GalbeRa.DBDriverCore;
@@ -322,7 +321,9 @@ namespace SD.GalbeRa.ApplicationCore
         {
             // Invariant culture gives the same name order on every machine. Current culture
             // follows the user's locale.
-            if(!CoreStateSingleton.GetInstance().CurrentPreferences.UseCurrentCultureForNameSorting)
+            // Without preferences (a tool which set none) the invariant culture is used.
+            var preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
+            if((preferences == null) || !preferences.UseCurrentCultureForNameSorting)
             {
                 return StringComparer.InvariantCulture;
             }
@@ -452,7 +453,7 @@ namespace SD.GalbeRa.ApplicationCore
         /// <param name="fullName">The full name.</param>
         /// <param name="containerName">Name of the container.</param>
         /// <returns>list with converted strings</returns>
-        public static IEnumerable<string> ConvertNameMacrosToRealValues(IEnumerable<string> stringsToConvert, string groupName, string elementName, string fullName, string containerName)
+        public static IEnumerable<string> ConvertNameMacrosToRealValues(this IEnumerable<string> stringsToConvert, string groupName, string elementName, string fullName, string containerName)
         {
             ArgumentVerifier.CantBeNull(stringsToConvert, nameof(stringsToConvert));
             return stringsToConvert.Select(toConvert => ConvertNameMacrosToRealValuesForString(toConvert, groupName, elementName, fullName, containerName));
@@ -540,7 +541,7 @@ namespace SD.GalbeRa.ApplicationCore
         /// <param name="precision">The precision.</param>
         /// <param name="scale">The scale.</param>
         /// <returns>list with converted strings</returns>
-        public static IEnumerable<string> ConvertFieldMacrosToRealValues(IEnumerable<string> stringsToConvert, string navigatorName, bool isPrimaryKey, bool isForeignKey, bool isOptional, bool isReadOnly, int length, int precision, int scale)
+        public static IEnumerable<string> ConvertFieldMacrosToRealValues(this IEnumerable<string> stringsToConvert, string navigatorName, bool isPrimaryKey, bool isForeignKey, bool isOptional, bool isReadOnly, int length, int precision, int scale)
         {
             ArgumentVerifier.CantBeNull(stringsToConvert, nameof(stringsToConvert));
             return stringsToConvert.Select(toConvert => ConvertFieldMacrosToRealValuesForString(toConvert, navigatorName, isPrimaryKey, isForeignKey, isOptional, isReadOnly, length, precision, scale));
@@ -615,7 +616,7 @@ namespace SD.GalbeRa.ApplicationCore
         /// <param name="fullName">The full name.</param>
         /// <param name="containerName">Name of the container.</param>
         /// <returns>string with macro's replaced by the actual values defined for the element</returns>
-        public static string ConvertNameMacrosToRealValuesForString(string toConvert, string groupName, string elementName, string fullName, string containerName)
+        public static string ConvertNameMacrosToRealValuesForString(this string toConvert, string groupName, string elementName, string fullName, string containerName)
         {
             return toConvert.Replace("{$GroupName}", groupName)
                             .Replace("{$Name}", elementName)
@@ -630,7 +631,7 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         /// <param name="outputType">Type of the output.</param>
         /// <returns>text to use in a description message to the user</returns>
-        public static string ConvertCodeGenerationOutputTypeToDescriptionText(CodeGenerationCycleOutputType outputType)
+        public static string ConvertCodeGenerationOutputTypeToDescriptionText(this CodeGenerationCycleOutputType outputType)
         {
             var toReturn = string.Empty;
             switch(outputType)

@@ -12,6 +12,14 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         Unknown,
         SingleElement,
-        MultiElement
+        MultiElement,
+        /// <summary>
+        /// Same value as SingleElement.
+        /// </summary>
+        One = SingleElement,
+        /// <summary>
+        /// Same value as MultiElement.
+        /// </summary>
+        Many = MultiElement
     }
 }

@@ -18,6 +18,39 @@ namespace SD.GalbeRa.ApplicationCore
 		/// <summary>
 		/// source code
 		/// </summary>
-		SourceCode=0x03
+		SourceCode=0x03,
+
+		/// <summary>
+		/// Tests. The generator cleans up obsolete files only for this output type.
+		/// </summary>
+		Tests=0x04,
+
+		/// <summary>
+		/// Database SQL, the create variant (same value as CreateDDLSQL)
+		/// </summary>
+		DDL=CreateDDLSQL,
+
+		/// <summary>
+		/// Database SQL, the update variant (same value as UpdateDDLSQL)
+		/// </summary>
+		SQL=UpdateDDLSQL,
+
+		/// <summary>
+		/// Source code of the entity model (same value as SourceCode)
+		/// </summary>
+		EntityModel=SourceCode,
+
+		/// <summary>
+		/// Source code files (same value as SourceCode)
+		/// </summary>
+		CodeFile=SourceCode,
+		/// <summary>
+		/// Source code for a new project
+		/// </summary>
+		NewProject = 0x05,
+		/// <summary>
+		/// Source code which adds data access to existing projects
+		/// </summary>
+		AddingDataAccessToExistingProjects = 0x06
 	}
 }

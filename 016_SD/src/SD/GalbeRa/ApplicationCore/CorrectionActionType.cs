@@ -16,6 +16,14 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Go to a certain location, for example a certain text in a certain xml element.
         /// </summary>
-        GoLocation
+        GoLocation,
+        /// <summary>
+        /// The default action type, which is the one AddCorrection uses when none is specified: None
+        /// </summary>
+        Default = None,
+        /// <summary>
+        /// Act on a compilation event
+        /// </summary>
+        OnCompilationEvent = 3
     }
 }

@@ -18,6 +18,10 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// The value is removed
         /// </summary>
-        RootDocumentRemoved
+        RootDocumentRemoved,
+        /// <summary>
+        /// Same value as RootDocumentRemoved.
+        /// </summary>
+        DocumentRemoved = RootDocumentRemoved
     }
 }

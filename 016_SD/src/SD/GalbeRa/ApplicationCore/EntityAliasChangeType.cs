@@ -14,6 +14,14 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Value of AliassedEntity was changed
         /// </summary>
-        AliassedEntity
+        AliassedEntity,
+        /// <summary>
+        /// Same value as Alias.
+        /// </summary>
+        AliasChanged = Alias,
+        /// <summary>
+        /// Same value as AliassedEntity.
+        /// </summary>
+        EntityChanged = AliassedEntity
     }
 }

@@ -26,6 +26,10 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// m-1 relationship
         /// </summary>
-        ManyToOne
+        ManyToOne,
+        /// <summary>
+        /// Same value as ManyToMany.
+        /// </summary>
+        Indirect = ManyToMany
     }
 }

@@ -36,6 +36,10 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// Root document definition
 		/// </summary>
 		RootDocumentDefinition,
+		/// <summary>
+		/// Same value as RootDocumentDefinition.
+		/// </summary>
+		DerivedModelDocument = RootDocumentDefinition
 	}
 
 	/// <summary>
@@ -57,7 +61,27 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Lite license type
 		/// </summary>
-		Lite
+		Lite,
+		/// <summary>
+		/// Standard license type
+		/// </summary>
+		Standard,
+		/// <summary>
+		/// Professional license type
+		/// </summary>
+		Professional,
+		/// <summary>
+		/// Enterprise license type
+		/// </summary>
+		Enterprise,
+		/// <summary>
+		/// Personal license type, with a subscription
+		/// </summary>
+		Personal,
+		/// <summary>
+		/// Subscription license type
+		/// </summary>
+		Subscription
 	}	
 
 	/// <summary>
@@ -89,7 +113,19 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Changes are shown
 		/// </summary>
-		Changes = 4
+		Changes = 4,
+		/// <summary>
+		/// Same value as Errors.
+		/// </summary>
+		ShowErrors = Errors,
+		/// <summary>
+		/// Same value as NormalMessages.
+		/// </summary>
+		ShowNormalMessages = NormalMessages,
+		/// <summary>
+		/// Same value as Changes.
+		/// </summary>
+		ShowChanges = Changes
 	}
 
 	/// <summary>
@@ -127,7 +163,47 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Log of an import
 		/// </summary>
-		ImportLog = 7
+		ImportLog = 7,
+		/// <summary>
+		/// Same value as SyncRelationalModelDataLog.
+		/// </summary>
+		Default = SyncRelationalModelDataLog,
+		/// <summary>
+		/// Same value as ImportLog.
+		/// </summary>
+		Import = ImportLog,
+		/// <summary>
+		/// Same value as GeneratorLog.
+		/// </summary>
+		ApplicationLog = GeneratorLog,
+		/// <summary>
+		/// Snapshot of the model
+		/// </summary>
+		ModelSnapshot = 8,
+		/// <summary>
+		/// Snapshot of the contents of a model canvas
+		/// </summary>
+		ModelCanvasContentSnapshot = 9,
+		/// <summary>
+		/// Details of what an adapter saves
+		/// </summary>
+		AdapterToSaveDetails = 10,
+		/// <summary>
+		/// Details of what a self servicing adapter saves
+		/// </summary>
+		SelfServicingAdapterToSaveDetails = 11,
+		/// <summary>
+		/// Details of the usage of a self servicing adapter
+		/// </summary>
+		SelfServicingAdapterUsageDetails = 12,
+		/// <summary>
+		/// Details of a transaction
+		/// </summary>
+		TransactionDetails = 13,
+		/// <summary>
+		/// Log of a transaction
+		/// </summary>
+		TransactionLog = 14
 	}
 
 	/// <summary>
@@ -141,7 +217,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Foreign key field
 		/// </summary>
-		ForeignKeyField = 1
+		ForeignKeyField = 1,
+		/// <summary>
+		/// Same value as FieldElement.
+		/// </summary>
+		Field = FieldElement
 	}
 
 	/// <summary>
@@ -161,7 +241,12 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Target per entity inheritance schema
 		/// </summary>
-		TargetPerEntity
+		TargetPerEntity,
+
+		/// <summary>
+		/// Single target table hierarchy: all entities of the hierarchy map onto one target (alias of TargetPerEntityHierarchy, the name importers use).
+		/// </summary>
+		SingleTargetTable = TargetPerEntityHierarchy
 	}
 
 	/// <summary>
@@ -224,7 +309,15 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Mapping between a table valued function call and a table valued function.
 		/// </summary>
-		TvfCallMapping = 3
+		TvfCallMapping = 3,
+		/// <summary>
+		/// Same value as TypedViewMaping.
+		/// </summary>
+		TypedViewMapping = TypedViewMaping,
+		/// <summary>
+		/// Same value as EntityMapping.
+		/// </summary>
+		ReadWrite = EntityMapping
 	}
 
 	/// <summary>
@@ -249,7 +342,27 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Informational message
 		/// </summary>
-		InformationMessage
+		InformationMessage,
+		/// <summary>
+		/// Same value as NormalMessage.
+		/// </summary>
+		Unknown = NormalMessage,
+		/// <summary>
+		/// Same value as WarningMessage.
+		/// </summary>
+		Warning = WarningMessage,
+		/// <summary>
+		/// Same value as ErrorMessage.
+		/// </summary>
+		Error = ErrorMessage,
+		/// <summary>
+		/// Same value as InformationMessage.
+		/// </summary>
+		Information = InformationMessage,
+		/// <summary>
+		/// An exception
+		/// </summary>
+		Exception
 	};
 
 	/// <summary>
@@ -269,7 +382,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Container of MetaData object was changed
 		/// </summary>
-		MetaDataContainerChanged
+		MetaDataContainerChanged,
+		/// <summary>
+		/// Same value as MetaDataContainerChanged.
+		/// </summary>
+		DriverSetRefreshed = MetaDataContainerChanged
 	}
 
 	/// <summary>
@@ -291,7 +408,15 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Entities collection of model changed
 		/// </summary>
-		Entities
+		Entities,
+		/// <summary>
+		/// Same value as Name.
+		/// </summary>
+		Renamed = Name,
+		/// <summary>
+		/// Same value as Entities.
+		/// </summary>
+		GraphModified = Entities
 	}
 	/// <summary>
 	/// Enum of navigator change types
@@ -547,7 +672,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Run before the element undergoes action using B.U.I.
 		/// </summary>
-		BeforeAction
+		BeforeAction,
+		/// <summary>
+		/// Asynchronous execution
+		/// </summary>
+		Async
 	}
 
 	/// <summary>
@@ -620,7 +749,15 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// plugin which is prepared by the system to run on all elements for specified element type
 		/// </summary>
-		System
+		System,
+		/// <summary>
+		/// Same value as DirectRun.
+		/// </summary>
+		SinglePlugin = DirectRun,
+		/// <summary>
+		/// Plugin which loads a model
+		/// </summary>
+		ModelLoaderPlugin = 3
 	}
 
 	/// <summary>
@@ -650,7 +787,23 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// TvfCall project element
 		/// </summary>
-		TvfCall
+		TvfCall,
+		/// <summary>
+		/// Same value as Entity.
+		/// </summary>
+		EntityDefinition = Entity,
+		/// <summary>
+		/// Same value as TypedView.
+		/// </summary>
+		TypedViewDefinition = TypedView,
+		/// <summary>
+		/// Same value as SPCall.
+		/// </summary>
+		SPCallDefinition = SPCall,
+		/// <summary>
+		/// Same value as TvfCall.
+		/// </summary>
+		TvfCallDefinition = TvfCall
 	}
 
 	/// <summary>
@@ -720,7 +873,15 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// delete rule action property has changed
 		/// </summary>
-		DeleteRuleAction
+		DeleteRuleAction,
+		/// <summary>
+		/// Same value as StartEntityNavigator.
+		/// </summary>
+		StartNavigatorName = StartEntityNavigator,
+		/// <summary>
+		/// Same value as EndEntityNavigator.
+		/// </summary>
+		EndNavigatorName = EndEntityNavigator
 	}
 
 	/// <summary>
@@ -750,7 +911,15 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Reverse engineer to table valued function call
 		/// </summary>
-		TableValuedFunctionCall = 4
+		TableValuedFunctionCall = 4,
+		/// <summary>
+		/// Same value as StoredProcedureCall.
+		/// </summary>
+		SPCall = StoredProcedureCall,
+		/// <summary>
+		/// Same value as TableValuedFunctionCall.
+		/// </summary>
+		TvfCall = TableValuedFunctionCall
 	}
 
 	/// <summary>
@@ -816,7 +985,15 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// TvfCallDefinition type passed as eventargs
 		/// </summary>
-		TvfCallDefinition = 14
+		TvfCallDefinition = 14,
+		/// <summary>
+		/// Same value as Undefined.
+		/// </summary>
+		EmptyArguments = Undefined,
+		/// <summary>
+		/// A set of objects passed as eventargs
+		/// </summary>
+		Objects = 15
 	}
 
 	/// <summary>
@@ -1027,7 +1204,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Derived model
 		/// </summary>
-		DerivedModel = 33
+		DerivedModel = 33,
+		/// <summary>
+		/// Same value as None.
+		/// </summary>
+		Unknown = None
 	}
 
 	/// <summary>
@@ -1221,6 +1402,10 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// Source location is a request to refactor fields to a value type.
 		/// </summary>
 		RefactorFieldsToValueTypeRequest = 18,
+		/// <summary>
+		/// Same value as ElementSearch.
+		/// </summary>
+		AddCodeFragmentSearch = ElementSearch
 	}
 
 	/// <summary>
@@ -1272,6 +1457,126 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// Hint is for the spcall editor, return type panel and the mappings tab page.
 		/// </summary>
 		ReturnType_Mappings = 8,
+		/// <summary>
+		/// Same value as Unknown.
+		/// </summary>
+		None = Unknown,
+		/// <summary>
+		/// Same value as Unknown.
+		/// </summary>
+		Default = Unknown,
+		/// <summary>
+		/// Same value as Unknown.
+		/// </summary>
+		First = Unknown,
+		/// <summary>
+		/// Same value as Unknown.
+		/// </summary>
+		NormalText = Unknown,
+		/// <summary>
+		/// Same value as Relationships.
+		/// </summary>
+		Relations = Relationships,
+		/// <summary>
+		/// Same value as CodeGenerationInfo.
+		/// </summary>
+		CodeGeneratorInfo = CodeGenerationInfo,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		EntityElements_FieldCore = Fields,
+		/// <summary>
+		/// Same value as Fields_Forfs.
+		/// </summary>
+		EntityElements_RelatedField = Fields_Forfs,
+		/// <summary>
+		/// Same value as Mappings.
+		/// </summary>
+		EntityElements_Mappings = Mappings,
+		/// <summary>
+		/// Same value as CodeGenerationInfo.
+		/// </summary>
+		EntityElements_FrameworkOutputSettings = CodeGenerationInfo,
+		/// <summary>
+		/// Same value as InheritanceInfo.
+		/// </summary>
+		EntityElements_InheritanceInfo = InheritanceInfo,
+		/// <summary>
+		/// Same value as Fields_UniqueConstraints.
+		/// </summary>
+		EntityElements_UniqueConstraint = Fields_UniqueConstraints,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		FieldDefinition = Fields,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		FieldProperties = Fields,
+		/// <summary>
+		/// Same value as Mappings.
+		/// </summary>
+		DbObjectFieldMapping = Mappings,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		TvfCallParameters = Fields,
+		/// <summary>
+		/// Same value as Fields_Forfs.
+		/// </summary>
+		RelatedFieldsInFieldMapping = Fields_Forfs,
+		/// <summary>
+		/// Same value as ReturnType_Mappings.
+		/// </summary>
+		TvfCallReturnFieldMapping = ReturnType_Mappings,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		Parameterlist = Fields,
+		/// <summary>
+		/// Same value as ReturnType_Mappings.
+		/// </summary>
+		ResultElement = ReturnType_Mappings,
+		/// <summary>
+		/// Same value as Unknown.
+		/// </summary>
+		ActivateGeneralInfoPart = Unknown,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		ActivateElementProperty = Fields,
+		/// <summary>
+		/// Same value as Mappings.
+		/// </summary>
+		ActivateListOfParameterMapping = Mappings,
+		/// <summary>
+		/// Same value as CodeGenerationInfo.
+		/// </summary>
+		ActivateCodeGenerationSetting = CodeGenerationInfo,
+		/// <summary>
+		/// Same value as InheritanceInfo.
+		/// </summary>
+		InheritanceDesigner = InheritanceInfo,
+		/// <summary>
+		/// Same value as Mappings.
+		/// </summary>
+		MappingEditor = Mappings,
+		/// <summary>
+		/// Same value as Mappings.
+		/// </summary>
+		MappingOverview = Mappings,
+		/// <summary>
+		/// The identifying fields
+		/// </summary>
+		PK = 9,
+		/// <summary>
+		/// The foreign key fields
+		/// </summary>
+		EntityElements_ForeignKeyMappedField = 10,
+		/// <summary>
+		/// The custom getter of a field of the return type of a table valued function call
+		/// </summary>
+		TvfCallReturnFieldCustomGetter = 11
 	}
 
 
@@ -1418,7 +1723,27 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Change is in collection Fields
 		/// </summary>
-		Fields
+		Fields,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		FieldAdded = Fields,
+		/// <summary>
+		/// Same value as Fields.
+		/// </summary>
+		FieldsChanged = Fields,
+		/// <summary>
+		/// A field was removed
+		/// </summary>
+		FieldRemoved,
+		/// <summary>
+		/// A field was renamed
+		/// </summary>
+		FieldRenamed,
+		/// <summary>
+		/// Same value as EntityAliasesSet.
+		/// </summary>
+		TypedListElementRemoved = EntityAliasesSet
 	}
 	
 	/// <summary>

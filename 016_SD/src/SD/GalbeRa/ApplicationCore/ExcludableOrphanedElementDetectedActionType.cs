@@ -31,6 +31,10 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Mark the element for deletion
         /// </summary>
-        MarkForDeletion
+        MarkForDeletion,
+        /// <summary>
+        /// Do nothing: same value as Ignore
+        /// </summary>
+        Nothing = Ignore
     }
 }

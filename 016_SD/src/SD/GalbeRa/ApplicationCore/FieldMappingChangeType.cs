@@ -22,6 +22,14 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Value of TypeConverterToUse was changed
         /// </summary>
-        TypeConverterToUse
+        TypeConverterToUse,
+        /// <summary>
+        /// Same value as MappedTarget.
+        /// </summary>
+        MapTo = MappedTarget,
+        /// <summary>
+        /// Same value as MappedField.
+        /// </summary>
+        Index = MappedField
     }
 }

@@ -31,6 +31,10 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// The setting is a project setting for the entity model
         /// </summary>
-        Project = 0x08
+        Project = 0x08,
+        /// <summary>
+        /// Not used in either model (alias of Unknown).
+        /// </summary>
+        None = Unknown
     }
 }

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData
 {
 	/// <summary>
 	/// Provides a cache which is to be used in a code generation cycle. The cache is available from each GenerationBase instance.
@@ -623,7 +623,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData
 			// checks have passed.
 			if(toReturn)
 			{
-				toReturn &= BRINENOR.GalbeRa.ApplicationCore.Configuration.CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.CheckCyclePreferencesValidity(this);
+				toReturn &= SD.GalbeRa.ApplicationCore.Configuration.CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.CheckCyclePreferencesValidity(this);
 			}
 			return toReturn;
 		}

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData
 {
 	/// <summary>
 	/// Defines a code generation cycle to generate code from a DerivedModelDefinition instance.

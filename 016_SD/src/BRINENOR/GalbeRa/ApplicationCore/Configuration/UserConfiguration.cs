@@ -1,15 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using BRINENOR.GalbeRa.Core;
+using SD.GalbeRa.Core;
 using System.ComponentModel;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration.Items;
 using System.Drawing;
-using BRINENOR.Tools.BCLExtensions.WindowsFormsRelated;
-using BRINENOR.GalbeRa.ApplicationCore.Templates;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Configuration
+namespace SD.GalbeRa.ApplicationCore.Configuration
 {
 	/// <summary>
 	/// Class which contains the user editable configuration of this UI's preferences.
@@ -61,7 +59,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Configuration
 			// the "{$SchemaName}" prefix is used only when names would otherwise clash.
 			ElementNamePrefixPatternIsAppliedWhen = WhenToApplyElementNamePrefixPattern.OnlyForDuplicateNames;
 			EnableRelatedElementHighlighting = true;
-			EncodingToUse = EncodingType.UTF8;
+			EncodingToUse = EncodingType.Utf8;
 			EntityActionCombinationDefaultForTable = ActionCombinationType.CreateRetrieveUpdateDelete;
 			EntityActionCombinationDefaultForView = ActionCombinationType.Retrieve;
 			// "{}{}" is the empty strip pattern: no prefixes and no suffixes, so field names are
@@ -597,23 +595,21 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Configuration
 						// Encoding names that are not recognized fall through to UTF8. These
 						// lowercase names match what SerializeToWriter writes with
 						// ToString().ToLowerInvariant().
-						EncodingType encoding = EncodingType.UTF8;
+						EncodingType encoding = EncodingType.Utf8;
 						switch(value.ToLowerInvariant())
 						{
-							case "utf7":
-								encoding = EncodingType.UTF7;
-								break;
 							case "utf8":
-								encoding = EncodingType.UTF8;
+								encoding = EncodingType.Utf8;
 								break;
+							case "utf16":
 							case "unicode":
-								encoding = EncodingType.Unicode;
+								encoding = EncodingType.Utf16;
 								break;
 							case "ascii":
-								encoding = EncodingType.ASCII;
+								encoding = EncodingType.Ascii;
 								break;
-							case "bigendianunicode":
-								encoding = EncodingType.BigEndianUnicode;
+							case "usascii":
+								encoding = EncodingType.UsAscii;
 								break;
 						}
 						this.EncodingToUse = encoding;
@@ -990,7 +986,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Configuration
 			"Update Rule and Delete Rule are used for cascade settings on the backing foreign key constraint (if applicable). Default: NoAction. " +
 			"A new project will inherit this value.")]
 		[Category("Designer behavior")]
-		public BRINENOR.GalbeRa.Core.ForeignKeyRuleAction DefaultRelationshipUpdateRuleAction { get; set; }
+		public SD.GalbeRa.Core.ForeignKeyRuleAction DefaultRelationshipUpdateRuleAction { get; set; }
 
 		/// <summary>
 		/// Gets / Sets cascade option for cascading actions on deletion of referenced entities as default for deletes. Default is Cascade.
@@ -999,7 +995,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Configuration
 			"Update Rule and Delete Rule are used for cascade settings on the backing foreign key constraint (if applicable). Default: Cascade. " +
 			"A new project will inherit this value.")]
 		[Category("Designer behavior")]
-		public BRINENOR.GalbeRa.Core.ForeignKeyRuleAction DefaultRelationshipDeleteRuleAction { get; set; }
+		public SD.GalbeRa.Core.ForeignKeyRuleAction DefaultRelationshipDeleteRuleAction { get; set; }
 
 		/// <summary>
 		/// Gets / Sets the strip pattern for entity names. Default is '{tbl_}{}]'

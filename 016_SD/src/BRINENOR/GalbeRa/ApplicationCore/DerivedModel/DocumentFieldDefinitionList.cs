@@ -1,13 +1,13 @@
 using System.Linq;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using System.Xml.Serialization;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.DerivedModel
+namespace SD.GalbeRa.ApplicationCore.DerivedModel
 {
 	/// <summary>
 	/// Encapsulates a collection of Field object in a document.

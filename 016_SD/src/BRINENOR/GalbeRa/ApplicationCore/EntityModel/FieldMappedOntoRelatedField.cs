@@ -5,20 +5,20 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml;
 
-using BRINENOR.GalbeRa.ApplicationCore.Attributes;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Xml;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Attributes;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.Attributes;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.Xml;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Attributes;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
+namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
 	/// <summary>
 	/// Element which represents a field mapped onto a related field in a designer-defined entity definition.

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
+namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
 	/// <summary>
 	/// Class which contains the definition of an element ('table, view, sp, function). This class implements IDataErrorInfo and will validate the element's

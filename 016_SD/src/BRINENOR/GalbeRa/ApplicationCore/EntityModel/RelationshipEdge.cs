@@ -3,21 +3,21 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Attributes;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Attributes;
+using SD.GalbeRa.Core.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.Graphs;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
+namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
     /// <summary>
     /// Base class for RelationshipEdges
@@ -467,7 +467,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
             if((containingProject.Properties.GroupUsage == GroupUsageType.AsSeparateProjects) && (StartVertex != null) && (EndVertex != null) && (StartVertex.GroupName != EndVertex.GroupName))
             {
                 toReturn = false;
-                MessageManagerSingleton messageManager = MessageManagerSingleton.GetInstance();
+                MessageManager messageManager = MessageManagerSingleton.GetInstance();
                 ErrorMessage errorMessage = new ErrorMessage(this.FullDescription, true, "The entities at both sides of the relationship '{0}' are not in the same group. This isn't allowed as the GroupUsage setting in the project properties is set to 'AsSeparateProjects'.", this.FullDescription);
                 // The correction removes the whole relationship from the project and returns true
                 // from the action.
@@ -487,7 +487,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
                 // this is a 'Relationship with self' situation, both start and end vertex refer to the same entity. In this situation the end and start navigator
                 // can't be the same as will lead to 2 members with the same name in the same class (which is an error in the target language (C#, VB.NET)
                 toReturn = false;
-                MessageManagerSingleton messageManager = MessageManagerSingleton.GetInstance();
+                MessageManager messageManager = MessageManagerSingleton.GetInstance();
                 ErrorMessage errorMessage = new ErrorMessage(this.FullDescription, true, "The navigators of the relationship '{0}' are equal, while the relationship is a relationship 'with self', i.e. both sides of the relationship are the same entity. Having the same name for both navigators in this situation isn't allowed.", this.FullDescription);
                 errorMessage.AddCorrection("Open relationship '{0}' in its editor and redefine the relationship's primary key side.".AsFormatted(FullDescription), 1, () =>
                 {
@@ -915,7 +915,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
             if(nameCountsPerName.Where(g => g.Amount > 1).Select(g => g.Key).ToList().Contains(navigatorName))
             {
                 toReturn = false;
-                MessageManagerSingleton messageManager = MessageManagerSingleton.GetInstance();
+                MessageManager messageManager = MessageManagerSingleton.GetInstance();
                 ErrorMessage errorMessage = new ErrorMessage(this.FullDescription, true, "The navigator '{0}' of the relationship '{1}' is not unique. The navigator has to be unique in the entity and super/subtypes.", navigatorName, this.FullDescription);
                 // The correction opens the editor at this relationship. It does not rename
                 // anything automatically.

@@ -1,24 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core.Collections;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.Graphs;
 using BRINENOR.Tools.Algorithmia.Graphs.Algorithms;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-using BRINENOR.Tools.BCLExtensions.TypeRelated;
-using CoreUtils=BRINENOR.GalbeRa.Core.CoreUtils;
+using CoreUtils=SD.GalbeRa.Core.CoreUtils;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
+namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
 	/// <summary>
 	/// Reverse engineering service to create model artifacts using an existing model build out of  DBCatalogs.
@@ -65,7 +63,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
 													// does the catalog path have an entity which is mapped to this target?
 													entitiesPerTarget.ContainsKey(edge.StartVertex) && entitiesPerTarget.ContainsKey(edge.EndVertex) &&
 													// check if the databaseSynced requirement are ok:
-													(!databaseSyncedOnly || (edge.EndVertex.ContainingSchema.EffectiveSyncSource == BRINENOR.GalbeRa.Core.SyncSourceType.DbElementsAreTruth && edge.StartVertex.ContainingSchema.EffectiveSyncSource == BRINENOR.GalbeRa.Core.SyncSourceType.DbElementsAreTruth)) &&
+													(!databaseSyncedOnly || (edge.EndVertex.ContainingSchema.EffectiveSyncSource == SD.GalbeRa.Core.SyncSourceType.DbElementsAreTruth && edge.StartVertex.ContainingSchema.EffectiveSyncSource == SD.GalbeRa.Core.SyncSourceType.DbElementsAreTruth)) &&
 													// check if the relationship is 1:n/m:1 or 1:1, otherwise we ignore it. 1:n/m:1 rels are used as a basis for m:n rels.
 													(edge.RelationshipType == DBRelationshipType.OneToOne || edge.RelationshipType == DBRelationshipType.OneToManyOrManyToOne) &&
 													// check if one of the tables belongs to an entity to process. If not, ignore this relationship: we're not dealing with that part of the db.
@@ -160,8 +158,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
 											// Check if the fk is not ignored because the fk table is part of the entity as self-mapped relationship. If so, the fk shouldn't be
 											// added as a relationship from/to the entity, but included in the entity. IgnoreFKsAsRelationshipPerEntity contains the fks
 											// which relate to that entity.
-											if(!fksToIgnorePerGroup.ContainsValue(fkSideEntity.GroupName, relationship.FkConstraint) &&
-												!fksToIgnorePerGroup.ContainsValue(pkSideEntity.GroupName, relationship.FkConstraint))
+											if(!fksToIgnorePerGroup.GetValues(fkSideEntity.GroupName, true).Contains(relationship.FkConstraint) &&
+												!fksToIgnorePerGroup.GetValues(pkSideEntity.GroupName, true).Contains(relationship.FkConstraint))
 											{
 												// Events on the FK-side entity stay suppressed for
 												// the whole inner loop over PK-side entities. They
@@ -215,10 +213,10 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
 
 													// set rule actions for row updates and deletes, if the database supports this. This application knows from the
 													// driver if FK is updaterestricting and deleterestricting. If it is, the rule when it is restricted should be set to No Action
-													newRelationship.UpdateRuleAction = fkIsUpdateRestricting ? relationship.FkConstraint.UpdateRuleAction : BRINENOR.GalbeRa.Core.ForeignKeyRuleAction.NoAction;
+													newRelationship.UpdateRuleAction = fkIsUpdateRestricting ? relationship.FkConstraint.UpdateRuleAction : SD.GalbeRa.Core.ForeignKeyRuleAction.NoAction;
 													// A driver without restricting FKs gets NoAction for
 													// both rules, whatever the catalog reports.
-													newRelationship.DeleteRuleAction = fkIsDeleteRestricting ? relationship.FkConstraint.DeleteRuleAction : BRINENOR.GalbeRa.Core.ForeignKeyRuleAction.NoAction;
+													newRelationship.DeleteRuleAction = fkIsDeleteRestricting ? relationship.FkConstraint.DeleteRuleAction : SD.GalbeRa.Core.ForeignKeyRuleAction.NoAction;
 
 													// rel is mapped to tables to which we're interested in: add it to the return list.
 													relationshipsToReturn.Add(newRelationship);
@@ -468,7 +466,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
 				// Now look in the fk entity for the field which is mapped to that schema fkTableTarget. 
 				// Sort these fields to produce a deterministic set. Search the mapping for the mapping to the entity done repeatedly,
 				// could be speeded up if needed
-				var fkField = (FieldElement)(IMappableField)fkSideMapping.GetAllMappedFieldsForGivenTargets(fkTableTarget).Select(mf=>mf.ReferredField).FirstOrDefault();
+				var fkField = (FieldElement)(IMappableField)fkSideMapping.GetAllMappedFieldsForGivenTargets(new IProjectElementFieldMapTargetElement[] { fkTableTarget }).Select(mf=>mf.ReferredField).FirstOrDefault();
 				// An unmapped PK field or FK column leaves that PK field unassigned.
 				// MapFKFieldsInEntity later creates a field for it.
 				if(fkField != null && pkFieldTarget!=null)

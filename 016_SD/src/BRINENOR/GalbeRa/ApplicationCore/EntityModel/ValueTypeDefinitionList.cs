@@ -2,21 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.Extensibility;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.Graphs;
 using BRINENOR.Tools.Algorithmia.Graphs.Algorithms;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
+namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
 	/// <summary>
 	/// Class which implements a collection for value type definitions.
@@ -304,7 +304,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel
 				toReturn &= vt.Validate(_containingProject, false);
 			}
 			
-			if(_containingProject.Properties.GroupUsage==GroupUsage.AsVisualGroupingMechanism)
+			if(_containingProject.Properties.GroupUsage==GroupUsageType.AsVisualGroupingMechanism)
 			{
 				// check for duplicate entity names
 				foreach(IGrouping<string, ValueTypeDefinition> dup in toValidate.GroupBy(v=>v.Name).Where(g=>g.Count()>1))

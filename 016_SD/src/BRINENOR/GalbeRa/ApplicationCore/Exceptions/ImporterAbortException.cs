@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Exceptions
+namespace SD.GalbeRa.ApplicationCore.Exceptions
 {
 	/// <summary>
 	/// Exception thrown when an importer fails and will abort the complete project.

@@ -1,6 +1,6 @@
 using System;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Exceptions
+namespace SD.GalbeRa.ApplicationCore.Exceptions
 {
     /// <summary>
     /// Thrown when a violation of validity of the given (clone) data is detected.

@@ -1,7 +1,7 @@
 using System;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Exceptions
+namespace SD.GalbeRa.ApplicationCore.Exceptions
 {
 	/// <summary>
 	/// Thrown when a TaskGroupFilter violation is detected.

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Exceptions
+namespace SD.GalbeRa.ApplicationCore.Exceptions
 {
 	/// <summary>
 	/// Exception which is thrown to signal a type conversion wasn't possible because the appropriate 

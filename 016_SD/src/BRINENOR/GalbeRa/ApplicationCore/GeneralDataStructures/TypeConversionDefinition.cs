@@ -2,16 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.TypeConverters;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures
+namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
 {
 	/// <summary>
 	/// Class which represents a type conversion definition: it contains a couple (type converter type, db .net type) with a filter.

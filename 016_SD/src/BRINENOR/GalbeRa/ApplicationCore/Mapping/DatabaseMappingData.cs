@@ -2,18 +2,19 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.MetaData;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls;
-using BRINENOR.GalbeRa.ApplicationCore.TvfCalls;
-using BRINENOR.GalbeRa.ApplicationCore.TypedViews;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.MetaData;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
+using SD.GalbeRa.ApplicationCore.TvfCalls;
+using SD.GalbeRa.ApplicationCore.TypedViews;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Mapping
+namespace SD.GalbeRa.ApplicationCore.Mapping
 {
 	/// <summary>
 	/// Defines the mapping data of a datasource against an actual database to use for elements inside
@@ -275,7 +276,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Mapping
 
 				// to find orphand fields on parents which are mapped, we first check for all mappings of this one if they share the same unmapped sub element
 				// if so, this parent is orphaned as well.Search only for sub elements for each mapping. 
-				foreach(var mapping in mappingsPerTarget.GetValues(targetElement, deepSearch:true))
+				foreach(var mapping in mappingsPerTarget.GetValues(targetElement, true))
 				{
 					var localUnmappedFieldTargets = mapping.GetAllUnmappedTargetElements().ToList();
 					localOverlappingContainingTargetElements.Add(localUnmappedFieldTargets);

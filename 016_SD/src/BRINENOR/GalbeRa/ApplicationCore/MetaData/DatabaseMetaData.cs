@@ -4,26 +4,27 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.MetaData.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.EventArguments;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.Core.Xml;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.MetaData.Validation;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.EventArguments;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.Core.Xml;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using LogNode = BRINENOR.GalbeRa.Core.GeneralDataStructures.LogNode;
-using TypeShortcutDefaults = BRINENOR.GalbeRa.Core.GeneralDataStructures.TypeShortcutDefaults;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using LogNode = SD.GalbeRa.Core.GeneralDataStructures.LogNode;
+using TypeShortcutDefaults = SD.GalbeRa.Core.GeneralDataStructures.TypeShortcutDefaults;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.MetaData
+namespace SD.GalbeRa.ApplicationCore.MetaData
 {
 	/// <summary>
 	/// Container class for the meta data of one database, which consists of the connection details, the schema information. The schema information consists of a list of DBCatalog objects. 
@@ -1156,7 +1157,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.MetaData
 
 			List<DBTableField> pkFields = new List<DBTableField>();
 			List<DBTableField> fkFields = new List<DBTableField>();
-			fieldPairs.SplitPairs(pkFields, fkFields);
+			pkFields.AddRange(fieldPairs.Select(p => (DBTableField)p.Value1));
+			fkFields.AddRange(fieldPairs.Select(p => (DBTableField)p.Value2));
 			// now search for the FK
 			return ((DBTable)fieldPairs[0].Value1.Parent).FindFKConstraintsByFieldSets(pkFields, fkFields).Where(fk => !fk.MarkedForDeletion).FirstOrDefault();
 		}
@@ -2235,7 +2237,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.MetaData
 				{
 					return;
 				}
-				if(!(e.RelatedEventArgs is Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<DBCatalogChangeType, DBCatalog> eventArgs))
+				if(!(e.RelatedEventArgs is BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<DBCatalogChangeType, DBCatalog> eventArgs))
 				{
 					return;
 				}
@@ -2256,7 +2258,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.MetaData
 		}
 
 
-		private void _syncSource_ValueChanged(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.MemberChangedEventArgs<GeneralPurposeChangeType, SyncSourceType> e)
+		private void _syncSource_ValueChanged(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.MemberChangedEventArgs<GeneralPurposeChangeType, SyncSourceType> e)
 		{
 			// Changes made while deserializing raise neither PropertyChanged nor HasBeenChanged.
 			if(!_deserializing)

@@ -1,7 +1,7 @@
 using System;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.DBDriverCore;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.MetaData
+namespace SD.GalbeRa.ApplicationCore.MetaData
 {
 	/// <summary>
 	/// Simple class doing the actual query execution. Meant to be used in separate thread as fire and forget,

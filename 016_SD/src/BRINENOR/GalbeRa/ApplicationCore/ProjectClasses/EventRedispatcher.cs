@@ -1,12 +1,12 @@
 using System;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.Mapping;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
-using BRINENOR.GalbeRa.ApplicationCore.TvfCalls;
+using SD.GalbeRa.ApplicationCore.TvfCalls;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.ProjectClasses
+namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 {
 	/// <summary>
 	/// Singleton for access to the instance of the EventRedispatcher class.

@@ -2,23 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using BRINENOR.GalbeRa.ApplicationCore.ContextSensitiveActions;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.TypedViews;
-using BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls;
-using BRINENOR.GalbeRa.ApplicationCore.Synchronization;
-using BRINENOR.GalbeRa.ApplicationCore.TvfCalls;
+using SD.GalbeRa.ApplicationCore.ContextSensitiveActions;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.TypedViews;
+using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
+using SD.GalbeRa.ApplicationCore.Synchronization;
+using SD.GalbeRa.ApplicationCore.TvfCalls;
 
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.ProjectClasses
+namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 {
 	/// <summary>
 	/// Represents a project which contains the model settings and the logic of the model

@@ -3,29 +3,27 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists;
-using BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls;
-using BRINENOR.GalbeRa.ApplicationCore.SupportClasses;
-using BRINENOR.GalbeRa.ApplicationCore.TvfCalls;
-using BRINENOR.GalbeRa.ApplicationCore.TypedViews;
-using BRINENOR.GalbeRa.ApplicationCore.Xml;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.Core.IO;
-using BRINENOR.GalbeRa.Core.Xml;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
+using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
+using SD.GalbeRa.ApplicationCore.TvfCalls;
+using SD.GalbeRa.ApplicationCore.TypedViews;
+using SD.GalbeRa.ApplicationCore.Xml;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.Core.Xml;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
-using BRINENOR.GalbeRa.ApplicationCore.WorkBroker;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
+using SD.GalbeRa.ApplicationCore.WorkBroker;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.ProjectClasses
+namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 {
 	/// <summary>Class which represents the project and all settings so it represents the structure and all data needed in designtime</summary>
 	public partial class Project : ISerializableToXml, ITargetFrameworkHolder, IOutputSettingValuesTarget

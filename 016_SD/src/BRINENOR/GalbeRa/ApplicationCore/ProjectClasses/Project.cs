@@ -1,23 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
-using BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls;
-using BRINENOR.GalbeRa.ApplicationCore.TvfCalls;
-using BRINENOR.GalbeRa.ApplicationCore.TypedViews;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
+using SD.GalbeRa.ApplicationCore.TvfCalls;
+using SD.GalbeRa.ApplicationCore.TypedViews;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.ProjectClasses
+namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 {
     /// <summary>
     /// Class which contains all project data and is the starting point for every project stored in a persistent state. 

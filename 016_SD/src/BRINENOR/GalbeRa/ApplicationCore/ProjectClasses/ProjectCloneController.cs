@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.Core.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Exceptions;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.Exceptions;
 using System.Xml;
 using System.IO;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.ProjectClasses
+namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 {
 	/// <summary>
 	/// Takes care of the project clones. All actions related to the cloning support of the project is handled by this class.

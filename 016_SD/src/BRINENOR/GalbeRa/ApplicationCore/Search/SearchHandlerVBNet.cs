@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Microsoft.VisualBasic;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Search
+namespace SD.GalbeRa.ApplicationCore.Search
 {
 	/// <summary>
 	/// Search handler implementation for VB.NET to allow searches in the project using a piece of code added by the user via the UI

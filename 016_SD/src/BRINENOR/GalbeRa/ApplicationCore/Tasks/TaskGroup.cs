@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using System.IO;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 {
 	/// <summary>
 	/// TaskGroup contains other TaskGroups and tasks. No parameters
@@ -20,6 +22,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		{
 			_contents = new List<TaskGroupElement>();
 			_contentsByName = new MultiValueHashtable<string, TaskGroupElement>();
+			this.AdditionalRootNamespace = string.Empty;
+			this.AdditionalDestinationFolder = string.Empty;
 		}
 
 
@@ -29,7 +33,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		/// </summary>
 		/// <param name="platformName">Name of the platform.</param>
 		/// <param name="templateGroupName">Name of the template group.</param>
-		public void FilterContents(string platformName, string templateGroupName)
+		/// <param name="frameworkName">Name of the framework.</param>
+		public void FilterContents(string platformName, string templateGroupName, string frameworkName)
 		{
 			List<TaskGroupElement> elements2Remove = new List<TaskGroupElement>();
 			// Elements to remove are first collected into a separate list, because removing from
@@ -37,7 +42,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 			foreach(TaskGroupElement element in _contents)
 			{
 				// find out the elements which should be removed.
-				if(!element.MatchesFilter(platformName, templateGroupName))
+				if(!element.MatchesFilter(platformName, templateGroupName, frameworkName))
 				{
 					elements2Remove.Add(element);
 				}
@@ -46,7 +51,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 					// list element so there might be sub elements which should be removed too.
 					if(element.Type==TaskGroupElementType.TaskGroup)
 					{
-						(element as TaskGroup).FilterContents(platformName, templateGroupName);
+						(element as TaskGroup).FilterContents(platformName, templateGroupName, frameworkName);
 					}
 				}
 			}
@@ -182,6 +187,16 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		}
 		
 		/// <summary>
+		/// Gets or sets the namespace appended to the root namespace for the contents of this group. Empty if none.
+		/// </summary>
+		public string AdditionalRootNamespace { get; set; }
+
+		/// <summary>
+		/// Gets or sets the folder, relative to the destination root folder, the contents of this group write to. Empty if none.
+		/// </summary>
+		public string AdditionalDestinationFolder { get; set; }
+
+		/// <summary>
 		/// Gets the number of child nodes.
 		/// </summary>
 		/// <value></value>
@@ -194,16 +209,22 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 
 
 		/// <summary>
-		/// Executes the contents of this element. It's up to the element to honor the request.
+		/// Executes the contents of this element. It's up to the element to honor the request. An additional root namespace and destination folder 
+		/// set on this group are used for its contents.
 		/// </summary>
 		/// <param name="executingGenerator">The generator which requests the elements to run.</param>
 		/// <param name="parentNode">The parent node.</param>
-		public override void Perform(IGenerator executingGenerator, LogNode parentNode)
+		/// <returns>true if all contained elements succeeded, false otherwise</returns>
+		protected override bool PerformElement(IGenerator executingGenerator, LogNode parentNode)
 		{
-			if(!this.IsEnabled)
+			bool toReturn = true;
+			if(this.AdditionalRootNamespace.Length > 0)
 			{
-				// task group is disabled, so skip.
-				return;
+				executingGenerator.PushNewRootNamespaceToUse(executingGenerator.RootNamespaceToUse + this.AdditionalRootNamespace);
+			}
+			if(this.AdditionalDestinationFolder.Length > 0)
+			{
+				executingGenerator.PushNewDestinationRootFolder(Path.Combine(executingGenerator.DestinationRootFolder, this.AdditionalDestinationFolder));
 			}
 			this.ElementLogNode = new LogNode("Task group " + this.Name, (LogNodeType.GroupNode | LogNodeType.TaskGroup));
 			// A fresh GUID is used as the key, so groups with the same name each get their own log
@@ -232,17 +253,36 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 						// GetNumberOfTasks.
 						executingGenerator.SubTaskProgressInitHandler(1);
 						executingGenerator.SubTaskProgressTaskStartHandler("Executing task: " + ((Task)taskGroupElement).Name);
-						taskGroupElement.Perform(executingGenerator, this.ElementLogNode);
+						toReturn &= taskGroupElement.Perform(executingGenerator, this.ElementLogNode);
 						executingGenerator.SubTaskProgressTaskCompletedHandler();
 						executingGenerator.TaskProgressTaskCompletedHandler();
 						break;
 					case TaskGroupElementType.TaskGroup:
 						// task group, call runner again.
-						taskGroupElement.Perform(executingGenerator, this.ElementLogNode);
+						toReturn &= taskGroupElement.Perform(executingGenerator, this.ElementLogNode);
 						break;
 				}
 			}
 			this.LogLine("Execution task group done.", this.Name, false, true);
+			if(this.AdditionalDestinationFolder.Length > 0)
+			{
+				executingGenerator.PopDestinationRootFolder();
+			}
+			if(this.AdditionalRootNamespace.Length > 0)
+			{
+				executingGenerator.PopRootNamespaceToUse();
+			}
+			return toReturn;
+		}
+
+
+		/// <summary>
+		/// Gets the number of steps of this task group if all its elements are performed: the number of tasks in it.
+		/// </summary>
+		/// <param name="executingGenerator">The generator executing this taskgroup.</param>
+		public int GetNumberOfStepsToPerform(IGenerator executingGenerator)
+		{
+			return GetNumberOfTasks();
 		}
 
 
@@ -288,7 +328,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 					case TaskGroupElementType.Task:
 						Task taskElement = (Task)node;
 						executingGenerator.SubTaskProgressTaskStartHandler("Loading task performer assembly for task: " + taskElement.Name);
-						taskElement.LoadTaskPerformerAssembly(executingGenerator.ConfigurationSettings.FullPathTaskPerformersRootFolder);
+						taskElement.LoadTaskPerformerAssembly(executingGenerator.ConfigurationSettings.FullPathTaskPerformersRootFolder,
+															  (executingGenerator.ProjectDefinition == null) ? string.Empty : executingGenerator.ProjectDefinition.AdditionalTasksFolderFullPath);
 						executingGenerator.SubTaskProgressTaskCompletedHandler();
 						break;
 					case TaskGroupElementType.TaskGroup:
@@ -405,6 +446,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		protected void CloneMembers(object clone, bool includingContents)
 		{
 			base.CloneMembers(clone);
+			((TaskGroup)clone).AdditionalRootNamespace = this.AdditionalRootNamespace;
+			((TaskGroup)clone).AdditionalDestinationFolder = this.AdditionalDestinationFolder;
 			if(includingContents)
 			{
 				TaskGroup toClone = (TaskGroup) clone;

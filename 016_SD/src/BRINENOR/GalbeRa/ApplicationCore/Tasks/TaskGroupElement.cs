@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
-using BRINENOR.GalbeRa.ApplicationCore.Templates;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
+using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 {
 	/// <summary>
 	/// Abstract base class for task / task group element instances.
@@ -19,6 +23,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		private LogLineInApplicationOutputCallBack _logLineHandler;
 		private List<string> _supportedPlatforms;
 		private List<string> _supportedTemplateGroups;
+		private List<string> _supportedFrameworks;
+		private string _displayName;
 		private List<string> _dependences;
 		private bool _requiresCleanCache, _isEnabled, _isChanged;
 		private TaskGroupElementType _type;
@@ -26,11 +32,58 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		#endregion
 
 		/// <summary>
-		/// Performs this TaskGroupElement object. 
+		/// Performs this TaskGroupElement object, if it's enabled, is for the database the generator targets (if it's for a specific one), the cycle task
+		/// it depends on (if any) has completed and its perform rule allows it. 
 		/// </summary>
 		/// <param name="executingGenerator">The generator executing this taskgroup element object.</param>
 		/// <param name="parentNode">The log node acting as the parent node.</param>
-		public abstract void Perform(IGenerator executingGenerator, LogNode parentNode);
+		/// <returns>true if succeeded or skipped, false otherwise</returns>
+		public bool Perform(IGenerator executingGenerator, LogNode parentNode)
+		{
+			if(!this.IsEnabled)
+			{
+				return true;
+			}
+			if(!string.IsNullOrEmpty(this.ForSpecificDatabase) && (this.ForSpecificDatabase != executingGenerator.DriverID))
+			{
+				return true;
+			}
+			if(!string.IsNullOrWhiteSpace(this.DependsOnCycleTask) && ((executingGenerator.CycleCache == null) ||
+																	  !executingGenerator.CycleCache.DetermineIfCycleTaskHasBeenCompleted(this.DependsOnCycleTask)))
+			{
+				return true;
+			}
+			if(!this.PerformRuleToUse.Evaluate(executingGenerator.TargetFrameworkHolder ?? executingGenerator.ProjectDefinition, null))
+			{
+				return true;
+			}
+			return PerformElement(executingGenerator, parentNode);
+		}
+
+
+		/// <summary>
+		/// Performs the actual work of this element. Called by Perform.
+		/// </summary>
+		/// <param name="executingGenerator">The generator executing this taskgroup element object.</param>
+		/// <param name="parentNode">The log node acting as the parent node.</param>
+		/// <returns>true if succeeded, false otherwise</returns>
+		protected abstract bool PerformElement(IGenerator executingGenerator, LogNode parentNode);
+
+
+		/// <summary>
+		/// Creates the description of the value of the ForSpecificDatabase property specified: the name of the database of the driver with that id,
+		/// or 'Any' if it's empty.
+		/// </summary>
+		/// <param name="forSpecificDatabase">The value of a ForSpecificDatabase property.</param>
+		public static string CreateDescriptionForForSpecificDatabaseProperty(string forSpecificDatabase)
+		{
+			if(string.IsNullOrEmpty(forSpecificDatabase))
+			{
+				return "Any";
+			}
+			var driverConfiguration = CoreStateSingleton.GetInstance().GetDriverConfigurationFromCache(forSpecificDatabase);
+			return driverConfiguration == null ? forSpecificDatabase : driverConfiguration.DatabaseName;
+		}
 
 
 		/// <summary>
@@ -45,6 +98,11 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		/// This event can be used to track if the element state was changed.
 		/// </summary>
 		public event EventHandler Changed;
+
+		/// <summary>
+		/// Raised when this element has been changed, through OnChanged.
+		/// </summary>
+		public event MemberValueElementChangedHandler HasBeenChanged;
 
 		
 		/// <summary>
@@ -66,6 +124,12 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 			// changed.
 			_supportedPlatforms = new List<string>();
 			_supportedTemplateGroups = new List<string>();
+			_supportedFrameworks = new List<string>();
+			this.ForSpecificDatabase = string.Empty;
+			this.DependsOnCycleTask = string.Empty;
+			this.PerformRuleToUse = new PerformRule();
+			// Changes to the perform rule are raised as changes of this element.
+			this.PerformRuleToUse.HasBeenChanged += (s, e) => OnChanged();
 			_dependences = new List<string>();
 			_name = string.Empty;
 			_description = string.Empty;
@@ -90,6 +154,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 			{
 				Changed(this, EventArgs.Empty);
 			}
+			this.HasBeenChanged.RaiseEvent(this);
 		}
 
 
@@ -105,8 +170,13 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 			// clone and marks it changed.
 			TaskGroupElement cloneToFill = (TaskGroupElement)clone;
 			cloneToFill.Name = _name;
+			cloneToFill.DisplayName = _displayName;
 			cloneToFill.Description = _description;
 			cloneToFill.RequiresCleanCache = _requiresCleanCache;
+			cloneToFill.IsOptional = this.IsOptional;
+			cloneToFill.ForSpecificDatabase = this.ForSpecificDatabase;
+			cloneToFill.DependsOnCycleTask = this.DependsOnCycleTask;
+			cloneToFill.PerformRuleToUse.CopyValues(this.PerformRuleToUse);
 			// Items are added to the clone's own lists, so the two instances never share a list.
 			foreach(string knownPlatform in _supportedPlatforms)
 			{
@@ -116,9 +186,33 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 			{
 				cloneToFill.SupportedTemplateGroups.Add(knownTemplateGroup);
 			}
+			cloneToFill.SupportedFrameworks.AddRange(_supportedFrameworks);
 		}
 	
 		
+		/// <summary>
+		/// Logs a non verbose line, with a newline appended.
+		/// </summary>
+		/// <param name="lineToLog">Line to log.</param>
+		/// <param name="source">source.</param>
+		protected void LogLine(string lineToLog, string source)
+		{
+			LogLine(lineToLog, source, false, true);
+		}
+
+
+		/// <summary>
+		/// Logs a verbose / non verbose line, with a newline appended.
+		/// </summary>
+		/// <param name="lineToLog">Line to log.</param>
+		/// <param name="source">source.</param>
+		/// <param name="isVerboseMessage">if true, the line is a verbose message.</param>
+		protected void LogLine(string lineToLog, string source, bool isVerboseMessage)
+		{
+			LogLine(lineToLog, source, isVerboseMessage, true);
+		}
+
+
 		/// <summary>
 		/// Logs a verbose / non verbose line
 		/// </summary>
@@ -139,14 +233,15 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		/// </summary>
 		/// <param name="platformName">Name of the platform.</param>
 		/// <param name="templateGroupName">Name of the template group.</param>
+		/// <param name="frameworkName">Name of the framework.</param>
 		/// <returns>
 		/// true if the filter matches
 		/// </returns>
-		internal bool MatchesFilter(string platformName, string templateGroupName)
+		internal bool MatchesFilter(string platformName, string templateGroupName, string frameworkName)
 		{
-			// Both lists must contain the exact name, compared with default string equality. An
+			// All lists must contain the exact name, compared with default string equality. An
 			// empty list matches nothing.
-			return _supportedPlatforms.Contains(platformName) && _supportedTemplateGroups.Contains(templateGroupName);
+			return _supportedPlatforms.Contains(platformName) && _supportedTemplateGroups.Contains(templateGroupName) && _supportedFrameworks.Contains(frameworkName);
 		}
 		
 
@@ -240,6 +335,59 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 			get { return _supportedTemplateGroups; }
 			internal set { _supportedTemplateGroups = new List<string>(value); }
 		}
+
+
+		/// <summary>
+		/// Gets the supported frameworks.
+		/// </summary>
+		public List<string> SupportedFrameworks
+		{
+			get { return _supportedFrameworks; }
+		}
+
+
+		/// <summary>
+		/// Gets or sets the name to display for this element. If not set, the name is returned.
+		/// </summary>
+		public virtual string DisplayName
+		{
+			get { return string.IsNullOrEmpty(_displayName) ? _name : _displayName; }
+			set { _displayName = value; }
+		}
+
+
+		/// <summary>
+		/// Gets the name to use for logging: the display name.
+		/// </summary>
+		public string NameToUseForLogging
+		{
+			get { return this.DisplayName; }
+		}
+
+
+		/// <summary>
+		/// Gets or sets a value indicating whether this element is optional, i.e. can be left out of a run queue.
+		/// </summary>
+		public bool IsOptional { get; set; }
+
+
+		/// <summary>
+		/// Gets or sets the id of the driver of the database this element is performed for. Empty if it's performed for any database.
+		/// </summary>
+		public string ForSpecificDatabase { get; set; }
+
+
+		/// <summary>
+		/// Gets or sets the source name of the code generation cycle task which has to be completed before this element is performed. Empty if
+		/// it depends on none.
+		/// </summary>
+		public string DependsOnCycleTask { get; set; }
+
+
+		/// <summary>
+		/// Gets the perform rule, which decides whether this element is performed.
+		/// </summary>
+		public PerformRule PerformRuleToUse { get; private set; }
 
 
 		/// <summary>

@@ -1,21 +1,20 @@
 using System;
 using System.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Constants;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
-using BRINENOR.GalbeRa.ApplicationCore.TypedViews;
-using BRINENOR.GalbeRa.Core.Attributes;
+using SD.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.TypedViews;
+using SD.GalbeRa.Core.Attributes;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.TvfCalls
+namespace SD.GalbeRa.ApplicationCore.TvfCalls
 {
 	/// <summary>
 	/// Public class which defines a single TVF call for a project. 
@@ -155,7 +154,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TvfCalls
 		/// <param name="fieldType">Type of the field.</param>
 		/// <returns></returns>
 		/// <remarks>This forces the returned element to be of type TvfCallParameterDefinition </remarks>
-		protected override FieldElement CreateFieldElement(string fieldName, BRINENOR.GalbeRa.DBDriverCore.IProjectElementFieldMapTargetElement targetField, IFieldType fieldType)
+		protected override FieldElement CreateFieldElement(string fieldName, SD.GalbeRa.DBDriverCore.IProjectElementFieldMapTargetElement targetField, IFieldType fieldType)
 		{
 			return new TvfCallParameterDefinition(this, fieldName, targetField, fieldType);
 		}
@@ -297,7 +296,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TvfCalls
 		/// <summary>
 		/// Gets or sets the return element.
 		/// </summary>
-		[AllowInFilter(AttributeFlags.CanBeUsedInProjectConditionalExpressions)]
+		[AllowInFilter]
 		public GroupableModelElement ReturnElement
 		{
 			get { return _returnElement.MemberValue; }

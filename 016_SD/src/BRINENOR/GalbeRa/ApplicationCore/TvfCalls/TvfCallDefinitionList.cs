@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using BRINENOR.Tools.Algorithmia.Commands;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.Extensibility;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.TvfCalls
+namespace SD.GalbeRa.ApplicationCore.TvfCalls
 {
 	/// <summary>
 	/// IList type collection to hold TvfCallDefinitions instances

@@ -1,15 +1,14 @@
 using System;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.Enums;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Attributes;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Attributes;
+using SD.GalbeRa.DBDriverCore;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.TvfCalls
+namespace SD.GalbeRa.ApplicationCore.TvfCalls
 {
 	/// <summary>
 	/// Class which defines TvfCall Parameter Definitions.

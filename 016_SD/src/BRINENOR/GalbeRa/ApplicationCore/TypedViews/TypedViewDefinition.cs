@@ -1,15 +1,14 @@
 using System;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
-using BRINENOR.GalbeRa.ApplicationCore.Constants;
+using SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.TypedViews
+namespace SD.GalbeRa.ApplicationCore.TypedViews
 {
 	/// <summary>
 	/// Public class which defines a single typed view element to be used with adapter and SelfServicing. 

@@ -1,18 +1,18 @@
 using System;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Exceptions;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Validation
+namespace SD.GalbeRa.ApplicationCore.Validation
 {
 	/// <summary>
 	/// Class which handles the validation of a project element name, both in terms of CLS-compliance as well as duplicate checking.
 	/// This class is the base class for the validation of node/task names due to the different meaning of duplicate: within 
 	/// a tree versus within a system. 
 	/// </summary>
-	public abstract class GeneralNameValidator : BRINENOR.GalbeRa.Core.IValidator<string>
+	public abstract class GeneralNameValidator : SD.GalbeRa.Core.IValidator<string>
 	{
 		#region Class Member Declarations
 		/// <summary>
@@ -50,7 +50,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Validation
 		/// <param name="valueToValidate">The name to validate</param>
 		/// <param name="checkForDuplicates">Not used; no duplicate check is performed by this method.</param>
 		/// <param name="valueDescription">A textual description of the passed in value to validate, which is used when an error would be reported back to the user.</param>
-		/// <exception cref="BRINENOR.GalbeRa.Core.Exceptions.ValidationException">Thrown when the name is not a valid name</exception>
+		/// <exception cref="SD.GalbeRa.Core.Exceptions.ValidationException">Thrown when the name is not a valid name</exception>
 		public void ValidateReportOnly(string valueToValidate, bool checkForDuplicates, string valueDescription)
 		{
 			string correctedValue;
@@ -59,7 +59,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Validation
 			if(!Validate(valueToValidate, false, out correctedValue))
 			{
 				// throw a validationexception
-				throw new BRINENOR.GalbeRa.Core.Exceptions.ValidationException(this.ValidationError, valueDescription);
+				throw new SD.GalbeRa.Core.Exceptions.ValidationException(this.ValidationError, valueDescription);
 			}
 		}
 

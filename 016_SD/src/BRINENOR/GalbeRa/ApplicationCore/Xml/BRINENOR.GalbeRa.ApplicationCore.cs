@@ -1,18 +1,22 @@
-namespace BRINENOR.GalbeRa.ApplicationCore.Xml {
-    public class InMemorySerializerDeserializer : BRINENOR.GalbeRa.Core.ISerializer, System.IDisposable {
+namespace SD.GalbeRa.ApplicationCore.Xml {
+    public class InMemorySerializerDeserializer : SD.GalbeRa.Core.ISerializer, System.IDisposable {
         private readonly System.IO.MemoryStream _stream;
         private bool _disposed;
         private bool _serializing;
         private readonly System.Xml.XmlWriter _writer;
         private System.Xml.XmlReader _reader;
-        public InMemorySerializerDeserializer(BRINENOR.GalbeRa.Core.EncodingType encodingToUse) {
+        public InMemorySerializerDeserializer(SD.GalbeRa.Core.EncodingType encodingToUse) {
             _stream = new System.IO.MemoryStream();
-            _writer = BRINENOR.GalbeRa.Core.Xml.XmlUtils.CreateXmlWriter((System.IO.Stream)_stream, BRINENOR.GalbeRa.Core.CoreUtils.EncodingTypeToTextEncoding(encodingToUse));
+            _writer = SD.GalbeRa.Core.Xml.XmlUtils.CreateXmlWriter((System.IO.Stream)_stream, SD.GalbeRa.Core.CoreUtils.EncodingTypeToTextEncoding(encodingToUse));
             _serializing = true;
         }
         public void Dispose() {
             Dispose(true);
             System.GC.SuppressFinalize((object)this);
+        }
+        public void Close() {
+            // Closing ends both phases, the same as disposing.
+            Dispose();
         }
         public System.StringComparer GetNameOrderingComparer() {
             return ApplicationUtils.GetNameOrderingComparer();
@@ -23,8 +27,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Xml {
             _writer.Flush();
             // Rewind so reading starts at the first byte written, not at the end.
             _stream.Seek(0L, System.IO.SeekOrigin.Begin);
-            _reader = BRINENOR.GalbeRa.Core.Xml.XmlUtils.CreateXmlReader((System.IO.Stream)_stream);
-            BRINENOR.GalbeRa.Core.Xml.ExtensionMethods.PrepareReaderForFirstRead(_reader);
+            _reader = SD.GalbeRa.Core.Xml.XmlUtils.CreateXmlReader((System.IO.Stream)_stream);
+            SD.GalbeRa.Core.Xml.XmlExtensionMethods.PrepareReaderForFirstRead(_reader);
             _serializing = false;
         }
         private void Dispose(bool disposing) {
@@ -48,7 +52,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Xml {
                 if (_serializing) {
                     return _writer;
                 }
-                throw new BRINENOR.GalbeRa.Core.Exceptions.InternalErrorException("get_Writer", "InMemorySerializer", "Get access on Writer while Serializer is in deserialization phase");
+                throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "Get access on Writer while Serializer is in deserialization phase");
             }
             set {
                 throw new System.NotSupportedException("The writer is already managed by this class, it's  not settable");

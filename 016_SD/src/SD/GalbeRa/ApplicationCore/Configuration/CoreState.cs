@@ -4,25 +4,15 @@ using System.Linq;
 using System.IO;
 using System.Threading.Tasks;
 using System.Xml;
-using SD.GalbeRa.ApplicationCore.ApplicationClasses;
-using SD.GalbeRa.ApplicationCore.CodeGeneration;
 using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks;
 using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
 using SD.GalbeRa.ApplicationCore.Licensing;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.Parallelization;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.RuntimeConfiguration;
 using SD.GalbeRa.DBDriverCore;
-using SD.GalbeRa.DBDriverCore.Data.ConnectionString;
-using SD.GalbeRa.DBDriverCore.Data.Schema;
-using SD.GalbeRa.DBDriverCore.DQE;
 using BRINENOR.Tools.Algorithmia.Commands;
-using SD.GalbeRa.ApplicationCore.GeneralDataStructures.SupportClasses;
-using BRINENOR.Tools.Algorithmia.ComposableDataStructures.SupportClasses;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
-using BRINENOR.Tools.Algorithmia.ComposableDataStructures.GeneralEnums;
-using SD.GalbeRa.ApplicationCore.RuntimeConfiguration.SupportClasses;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
@@ -258,7 +248,7 @@ namespace SD.GalbeRa.ApplicationCore.Configuration
 		/// <param name="driverID">The driver ID.</param>
 		/// <param name="reset">if set to <c>true</c> [reset].</param>
 		/// <returns>if available, the driver instance, otherwise null.</returns>
-		public DBDriverBase GetDriverInstanceFromCache(string driverID, bool reset)
+		public DBDriverBase GetDriverInstanceFromCache(string driverID, bool reset = false)
 		{
 			// Null when the driver ID is unknown; reset applies only to a found instance.
 			var toReturn = _driverStore.GetValue(driverID);

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using SD.GalbeRa.ApplicationCore.RuntimeConfiguration;
 using SD.GalbeRa.DBDriverCore;
 
 namespace SD.GalbeRa.ApplicationCore.Configuration

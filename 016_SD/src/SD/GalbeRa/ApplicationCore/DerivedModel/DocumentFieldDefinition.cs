@@ -16,7 +16,6 @@ using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
-using BRINENOR.Tools.BCLExtensions.CollectionHelpers;
 
 namespace SD.GalbeRa.ApplicationCore.DerivedModel
 {

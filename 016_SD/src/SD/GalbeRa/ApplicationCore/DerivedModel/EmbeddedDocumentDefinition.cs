@@ -10,7 +10,6 @@ using SD.GalbeRa.ApplicationCore.Attributes;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.DerivedModel.Validation;
 using SD.GalbeRa.ApplicationCore.EntityModel;
-using SD.GalbeRa.ApplicationCore.Helpers;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;

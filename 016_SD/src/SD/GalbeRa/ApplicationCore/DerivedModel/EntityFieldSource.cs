@@ -12,7 +12,6 @@ using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.Xml;
-using SD.GalbeRa.GeneralClasses;
 
 namespace SD.GalbeRa.ApplicationCore.DerivedModel
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
-using SD.GalbeRa.ApplicationCore.Templates;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
 using SD.GalbeRa.ApplicationCore.Xml;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.Exceptions;
@@ -1539,8 +1539,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 				MessageManagerSingleton.GetInstance().DispatchMessage(message);
 			}
 
-			// if project.properties.GroupUsage == ApplicationGroupUsage.AsVisualGroupingMechanism, check for duplicate use of names
-			if(this._containingProject.Properties.GroupUsage == ApplicationGroupUsage.AsVisualGroupingMechanism)
+			// if project.properties.GroupUsage == GroupUsageType.AsVisualGroupingMechanism, check for duplicate use of names
+			if(this._containingProject.Properties.GroupUsage == GroupUsageType.AsVisualGroupingMechanism)
 			{
 				var entityDuplicateCandidates = from v in vertices
 								group v by v.Name into g

@@ -10,7 +10,6 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
     using SD.GalbeRa.ApplicationCore.Configuration;
     using SD.GalbeRa.ApplicationCore.Interfaces;
     using SD.GalbeRa.ApplicationCore.MessageReporting;
-    using SD.GalbeRa.ApplicationCore.WindowsClient;
     using SD.GalbeRa.Core;
     using SD.GalbeRa.Core.Attributes;
     using SD.GalbeRa.Core.Exceptions;
@@ -20,7 +19,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
     using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
     using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
     using BRINENOR.Tools.Algorithmia.UtilityClasses;
-    using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+    using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
     using BRINENOR.Tools.BCLExtensions.SystemRelated;
     using System.ComponentModel;
     using SD.GalbeRa.Core.GeneralDataStructures;

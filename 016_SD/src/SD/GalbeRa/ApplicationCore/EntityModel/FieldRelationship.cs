@@ -14,8 +14,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
 	using System.Windows.Forms;
-	using BRINENOR.Tools.BCLExtensions.CollectionRelated;
-	using BRINENOR.Tools.BCLExtensions.GraphRelated;
+	using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
 	//////////////////////////////////////////////////////////////
 	/// <summary>

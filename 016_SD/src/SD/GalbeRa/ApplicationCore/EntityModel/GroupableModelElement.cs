@@ -23,9 +23,9 @@ using BRINENOR.Tools.Algorithmia.Commands;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using ExtensionMethods = BRINENOR.Tools.BCLExtensions.CollectionRelated.ExtensionMethods;
+using ExtensionMethods = BRINENOR.Tools.BCLExtensions.CollectionsRelated.ExtensionMethods;
 #pragma warning disable 1591
 namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
@@ -535,6 +535,16 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 		{
 			get { return this.Fields.Count; }
 		}
+
+		/// <summary>
+		/// Gets the target element type of the fields of this element (normal fields for entities, value type fields for value types, ...), 
+		/// used when creating a new field for this element.
+		/// </summary>
+		internal FrameworkSettingTargetElementType FieldsTargetElementType
+		{
+			get { return _fieldsTargetElementType; }
+		}
+
 
 		/// <summary>Gets the full name.</summary>
 		/// <value>The full name.</value>

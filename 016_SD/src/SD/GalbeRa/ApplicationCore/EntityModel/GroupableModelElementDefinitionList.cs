@@ -10,7 +10,7 @@ using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using ContainedElementChangedEventArgs = BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<SD.GalbeRa.ApplicationCore.EntityModel.GroupableModelElementChangeType, SD.GalbeRa.ApplicationCore.EntityModel.GroupableModelElement>;
+using ContainedElementChangedEventArgs = BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<SD.GalbeRa.ApplicationCore.GroupableModelElementChangeType, SD.GalbeRa.ApplicationCore.EntityModel.GroupableModelElement>;
 
 namespace SD.GalbeRa.ApplicationCore.EntityModel
 {
@@ -137,7 +137,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
                 toReturn &= v.Validate(this._containingProject, false);
             }
             // Extra check: if groups are used as a visual grouping mechanism only, we have to check if the names are unique project wide.
-            if(_containingProject.Properties.GroupUsage == GroupUsageMode.AsVisualGroupingMechanism)
+            if(_containingProject.Properties.GroupUsage == GroupUsageType.AsVisualGroupingMechanism)
             {
                 // project is used like that. Get all members and check if their names are unique. 
                 foreach(var grouping in elementsList.GroupBy(v => v.Name).Where(g => g.Count() > 1))

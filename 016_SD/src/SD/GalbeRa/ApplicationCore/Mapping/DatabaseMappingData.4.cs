@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
-using BRINENOR.Tools.Algorithmia.Diagnostics;
 using System.Linq;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
@@ -10,7 +9,6 @@ using BRINENOR.Tools.BCLExtensions.SystemRelated;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.Xml;
 using SD.GalbeRa.ApplicationCore.EntityModel;
-using SD.GalbeRa.ApplicationCore.Logging;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
@@ -248,14 +246,12 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
             // check which elements don't have a mapping in the mappings set passed in. The mappings set is not checked as this needs to be done
             // for each mapping.
             HashSet<TElement> nonMappedElements;
-            // Entity mappings count as mapped only when the mapped entity has IsMappable set to
-            // true. Such an entity therefore shows up in the non-mapped set, while mappings with a
-            // null MappedElement are left out of the subtraction.
+            // Mappings with a null MappedElement are left out of the subtraction. (Entities have no
+            // 'IsMappable' flag, so every entity mapping counts.)
             if(typeof(TElement) == typeof(EntityDefinition))
             {
-                // we're validating entities, we ignore the mappings for elements which have IsMappable set to false.
-                nonMappedElements = new HashSet<TElement>(allExistingElements.Except(mappingList.Where(m=>m.MappedElement!=null && 
-                                                                                                        ((EntityDefinition)m.MappedElement).IsMappable)
+                // we're validating entities.
+                nonMappedElements = new HashSet<TElement>(allExistingElements.Except(mappingList.Where(m=>m.MappedElement!=null)
                                                                                                 .Select(m=>m.MappedElement).Cast<TElement>()));
             }
             else
@@ -277,7 +273,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                                 {	// the use of element.CreateSourceLocationDataObject creates an issue, as when the correction action of
 									// the editor is called in DispatchContext.InvokeCorrectionGroup(), the original sourcelocationdata object
 									// is empty as the editor isn't loaded yet. Therefore it's made into a seperate object.
-                                    MessageManagerSingleton.GetInstance().DispatchContext(null, locationData);
+                                    MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(locationData);
                                 }, CorrectionActionType.None);
                 // Only entities get the second correction, because the sync feature only auto-maps
                 // entities.
@@ -286,7 +282,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                     msg.AddCorrection("Open 'Sync Relational Model Data' to auto-map '{0}' onto a new or matching existing target in relational model data for database '{1}'".AsFormatted(element.FullName, dbDescription), 2,
                                 () =>
                                 {
-                                    MessageManagerSingleton.GetInstance().DispatchContext(null, new SourceLocationData() { EditorHint = SourceLocationEditorHintType.SyncRelationalModelData });
+                                    MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(new SourceLocationData(SourceLocationDataType.SyncRelationalModelData));
                                 }, CorrectionActionType.None);
                 }
                 MessageManagerSingleton.GetInstance().DispatchMessage(msg);
@@ -313,7 +309,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                 // multiple mappings found. Find now the multiple mappings which have the same target type. If there are multiple mappings available which
                 // have the same target type, we have to complain about them. We therefor have to group mappings with the same target element type together.
                 // Every grouping containing more than 1 mapping has to be complained about.
-                foreach(var grouping in pair.Value.GroupBy(m => m.MappedTarget.TargetElementType)
+                foreach(var grouping in pair.Value.GroupBy(m => m.MappedTarget.ElementType)
                                                 .Select(t => t)
                                                 .Where(t => t.Count() > 1)
                                                 .ToList())// dbelement target types
@@ -334,7 +330,8 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                         msg.AddCorrection("Remove the mapping to target '{0}".AsFormatted(mappingForClosure.MappedTarget.FullNameWithCatalog), correctionNumber,
                                 () =>
                                 {
-                                    return containingProject.RemoveMappingBetweenCatalogElementAndDatabaseOfThisDriver(mappingForClosure);
+                                    containingProject.RemoveGroupableModelElementMapping(mappingForClosure);
+                                    return true;
                                 }, CorrectionActionType.None);
 
                         correctionNumber++;
@@ -365,14 +362,14 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                                     {	// the use of element.CreateSourceLocationDataObject creates an issue, as when the correction action of
 										// the editor is called in DispatchContext.InvokeCorrectionGroup(), the original sourcelocationdata object
 										// is empty as the editor isn't loaded yet. Therefore it's made into a seperate object.
-                                        MessageManagerSingleton.GetInstance().DispatchContext(null, locationData);
+                                        MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(locationData);
                                     }, CorrectionActionType.None);
                 if(element is EntityDefinition)
                 {
                     msg.AddCorrection("Open 'Sync Relational Model Data' to auto-map '{0}' onto a new or matching existing  target in relational model data for database '{1}'".AsFormatted(element.FullName, dbDescription), 2,
                                     () =>
                                     {
-                                        MessageManagerSingleton.GetInstance().DispatchContext(null, new SourceLocationData() { EditorHint = SourceLocationEditorHintType.SyncRelationalModelData });
+                                        MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(new SourceLocationData(SourceLocationDataType.SyncRelationalModelData));
                                     }, CorrectionActionType.None);
                 }
                 MessageManagerSingleton.GetInstance().DispatchMessage(msg);
@@ -397,7 +394,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                                     {	// the use of element.CreateSourceLocationDataObject creates an issue, as when the correction action of
 										// the editor is called in DispatchContext.InvokeCorrectionGroup(), the original sourcelocationdata object
 										// is empty as the editor isn't loaded yet. Therefore it's made into a seperate object.
-                                        MessageManagerSingleton.GetInstance().DispatchContext(null, locationData);
+                                        MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(locationData);
                                     }, dbDescription) && isValid;
             }
 

@@ -248,7 +248,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 		/// FieldMapping objects which map onto identifying fields. Only these identifying fields which are mapped onto fields
 		/// are returned.
 		/// </returns>
-		public IEnumerable<FieldMapping> GetAllIdentifyingFieldMappings(bool includeNullTargets)
+		public IEnumerable<FieldMapping> GetAllIdentifyingFieldMappings(bool includeNullTargets = false)
 		{
 			// For example, with includeNullTargets false, an identifying field that has no target
 			// is left out. With true it is included.
@@ -456,7 +456,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 					                 "The mapping of {0} '{1}' for the target database with the driver '{2}' has the following errors:\n{3}",
 					                 MappedElement.GetElementNameForErrorReporting().ToLowerInvariant(), MappedElement.FullName, dbDescription,
 					                 _loggedErrors.ConvertToNewLineDelimitedList(true)).
-						AddCorrection("Open containing element '{0}' in its editor and manually correct the errors.".AsFormatted(MappedElement.FullName), (int)CorrectionType.OpenEditor, goLocationFunc,
+						AddCorrection("Open containing element '{0}' in its editor and manually correct the errors.".AsFormatted(MappedElement.FullName), (int)CorrectionID.OpenGroupableContainerEditor, goLocationFunc,
 						              CorrectionActionType.None));
 			}
 			return toReturn;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;
-using SD.GalbeRa.Core.LongStringFormatters;
 using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
@@ -1067,7 +1066,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 					{
 						// remove field
 						FieldElement ownedField = path.ReferredField as FieldElement;
-						element.RemoveFieldElement(path.ReferredField);
+						element.RemoveFieldElement((IFieldElementCore)path.ReferredField);
 						parentLogNode.Nodes.Add(Guid.NewGuid(), new LogNode("{0} '{1}' has been removed because its target {2} '{3}' is not found in the target {4} '{5}'.".AsFormatted(new []{fieldsOrParameters, path.PathAsString, fieldsOrParameters.ToLowerInvariant(), field==null ? "<null>" : field.FullName, mapping.MappedTarget.ElementType.ToString().ToLowerInvariant(), mapping.MappedTarget.FullName}), LogNodeType.DataDependentUpdate));
 						if(ownedField != null && ownedField.IsDiscriminator)
 						{

@@ -17,7 +17,6 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.Synchronization;
-using SD.GalbeRa.DBDriverCore.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;

@@ -8,7 +8,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
 using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MetaData;
-using SD.GalbeRa.ApplicationCore.Templates;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
 
 using SD.GalbeRa.Core;
 
@@ -23,14 +23,8 @@ using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
 using SD.GalbeRa.ApplicationCore.Extensibility;
-using SD.GalbeRa.ApplicationCore.EntityModel.Drawing;
-using SD.GalbeRa.ApplicationCore.Extensibility.Events;
-using SD.GalbeRa.ApplicationCore.ComplexTypeTemplateCodeGenerator;
-using SD.GalbeRa.ApplicationCore.EntityModel.Caching;
 using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.Tools.BCLExtensions.SerializationRelated;
 using SD.GalbeRa.ApplicationCore.Interfaces;
-using SD.GalbeRa.Core.Services.ExceptionLogger;
 
 namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 {

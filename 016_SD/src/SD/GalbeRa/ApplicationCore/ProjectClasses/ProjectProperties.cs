@@ -5,8 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
-using SD.GalbeRa.ApplicationCore.Templates;
-using SD.GalbeRa.ApplicationCore.Utility;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.DBDriverCore;
 using System.Numerics;
@@ -45,7 +44,7 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 		private Dictionary<string, string> _abbreviations;
 	    private Dictionary<string, DeserializationDefinition> _deserializationDefinitions;
 	    private List<SerializationDefinition> _serializationDefinitions;
-	    private Tools.Algorithmia.GeneralDataStructures.MultiValueDictionary<FieldNamePatternType, FieldNamePatternMacroType> _fragmentsPerPattern;
+	    private BRINENOR.Tools.Algorithmia.GeneralDataStructures.MultiValueDictionary<FieldNamePatternType, FieldNamePatternMacroType> _fragmentsPerPattern;
 		private GroupUsageType _groupUsage;
         private ForeignKeyRuleAction _defaultUpdateRuleAction, _defaultDeleteRuleAction;
         private ActionCombinationType _entityActionCombinationDefaultForTable, _entityActionCombinationDefaultForView;
@@ -403,7 +402,7 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
         /// Property which defines the encoding to use when writing files to disk.
         /// </summary>
         [Description(@"The encoding to use for text files being written by the generator task performers."),
-		Category("Task performers, General"), DefaultValue(Pro.Core.EncodingType.Utf8)]
+		Category("Task performers, General"), DefaultValue(EncodingType.Utf8)]
 		public EncodingType EncodingToUse
 		{
 			get { return _encodingToUse;}
@@ -709,7 +708,7 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 		/// Gets the pattern macros which are present per navigator name pattern.
 		/// </summary>
 		[Browsable(false)]
-		internal Tools.Algorithmia.GeneralDataStructures.MultiValueDictionary<FieldNamePatternType, FieldNamePatternMacroType> FragmentsPerPattern
+		internal BRINENOR.Tools.Algorithmia.GeneralDataStructures.MultiValueDictionary<FieldNamePatternType, FieldNamePatternMacroType> FragmentsPerPattern
 		{
 			// The cache is filled by PrecalculatePatternFragmentPresence. It is rebuilt on
 			// construction, after deserialization and whenever a navigator pattern setter changes
@@ -1928,7 +1927,7 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 			_foreignKeyFieldPattern = ForeignKeyFieldPatternDefault;
             // This is created empty; the constructor fills it through
             // PrecalculatePatternFragmentPresence after InitClass returns.
-            _fragmentsPerPattern = new Tools.Algorithmia.GeneralDataStructures.MultiValueDictionary<FieldNamePatternType, FieldNamePatternMacroType>();
+            _fragmentsPerPattern = new BRINENOR.Tools.Algorithmia.GeneralDataStructures.MultiValueDictionary<FieldNamePatternType, FieldNamePatternMacroType>();
             _groupUsage = GroupUsageDefault;
             _identifyingFieldsFollowDBPrimaryKeyConstraints = true;
             _insertUnderscoreAtWordBreakCaseInsensitiveDBs = false;

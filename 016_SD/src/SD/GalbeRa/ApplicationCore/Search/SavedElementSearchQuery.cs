@@ -1,9 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
-using SD.GalbeRa.ApplicationCore.Search.Serialization;
 using SD.GalbeRa.Core;
-using SD.GalbeRa.Core.Xml.ExtensionMethods;
+using SD.GalbeRa.Core.Xml;
 
 namespace SD.GalbeRa.ApplicationCore.Search
 {

@@ -7,18 +7,9 @@ using System.Text;
 using System.Xml.Schema;
 using Microsoft.CSharp;
 using SD.GalbeRa.ApplicationCore.Configuration;
-using SD.GalbeRa.ApplicationCore.DatabaseSpecific;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.Resources;
 using SD.GalbeRa.Core;
-using SD.GalbeRa.Core.SourceCodeGeneration;
-using SD.GalbeRa.Core.Types;
-using SD.GalbeRa.Core.UITypeEditors;
-using SD.GalbeRa.DBDrivers;
-using SD.GalbeRa.ORMSupportClasses;
 using System.Reflection.Emit;
-using SD.GalbeRa.Core.DBManagement;
-using SD.GalbeRa.Core.TemplateTester;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 namespace SD.GalbeRa.ApplicationCore.Search

@@ -5,7 +5,6 @@ using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;
 using SD.GalbeRa.DBDriverCore;
-using BRINENOR.Tools.Algorithmia.Diagnostics;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
 namespace SD.GalbeRa.ApplicationCore.Synchronization

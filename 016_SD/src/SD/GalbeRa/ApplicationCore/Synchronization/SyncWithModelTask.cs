@@ -88,13 +88,13 @@ namespace SD.GalbeRa.ApplicationCore.Synchronization
 
 		private LogNode AutoMapUnmappedFields()
 		{
-			return CurrentProject.AutoMapUnmappedEntityFieldsToTargets();
+			return CurrentProject.AutoMapUnmappedEntityFieldsToTargets(null);
 		}
 
 
 		private LogNode AutoMapUnmappedEntities()
 		{
-			return CurrentProject.AutoMapUnmappedEntitiesToTargets();
+			return CurrentProject.AutoMapUnmappedEntitiesToTargets(null);
 		}
 
 		/// <summary>

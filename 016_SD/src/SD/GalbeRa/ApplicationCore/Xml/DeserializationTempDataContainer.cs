@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using SD.GalbeRa.ApplicationCore.Configuration;
-using SD.GalbeRa.ApplicationCore.Constants;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.ApplicationCore.TypedViews;

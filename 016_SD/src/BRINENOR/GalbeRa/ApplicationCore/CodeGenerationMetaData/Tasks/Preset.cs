@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Xml;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 {
 	/// <summary>
 	/// Class which holds run time information for presets. After initialization via a taskmanager instance, the preset can

@@ -1,9 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Support;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 {
     public class RunQueue : TaskGroup, INotifyPropertyChanged
     {

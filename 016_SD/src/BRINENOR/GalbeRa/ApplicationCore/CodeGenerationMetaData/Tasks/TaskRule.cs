@@ -2,12 +2,12 @@ using System;
 using System.ComponentModel.Design;
 using System.Linq;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
+namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 {
 	/// <summary>
 	/// Container for a perform or an element selection rule.

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
+namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 {
 	/// <summary>
 	/// Validator for EntityAlias.

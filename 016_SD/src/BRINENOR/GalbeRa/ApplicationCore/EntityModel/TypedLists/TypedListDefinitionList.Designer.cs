@@ -2,19 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationDataClasses;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
+namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 {
 	/// <summary>
 	/// List of all <see cref="TypedListDefinition"/> instances used in a project. 
@@ -137,7 +137,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 			}
 
 			// additional validation which only takes place if the project is single group only.
-			if(containingProject.Properties.GroupUsage == GroupUsageMode.AsVisualGroupingMechanism)
+			if(containingProject.Properties.GroupUsage == GroupUsageType.AsVisualGroupingMechanism)
 			{
 				foreach(var duplicatedNameTLs in typedLists.GroupBy(v => v.Name).Where(g => g.Count() > 1))
 				{

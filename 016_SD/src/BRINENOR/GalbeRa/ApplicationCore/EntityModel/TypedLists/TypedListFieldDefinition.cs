@@ -4,26 +4,23 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using System.Linq;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Attributes;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Attributes;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
-using BRINENOR.GalbeRa.ApplicationCore.Attributes;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.GeneratorEnums;
-using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting.MessageCorrections;
-using BRINENOR.GalbeRa.ApplicationCore.Obsequi;
+using SD.GalbeRa.ApplicationCore.Attributes;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Interfaces;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
+namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 {
 	/// <summary>
 	/// Element which defines a FieldElement of a TypedListDefinition item and how that field maps to a (mandatory) source FieldElement instance. All metadata like name and
@@ -120,7 +117,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Returns the field in the related typed list entity to which the mapped field maps to, prefixed with the alias the entity has, e.g. 'DerivedCustomer.CustomerID'
 		/// </summary>
-		[AllowInFilter(FilterPropertyType.DisplayTemplate)]
+		[AllowInFilter]
 		public string MappedFieldWithSourceEntityAliasAsString
 		{
 			get { return string.Format("{0}.{1}", _sourceEntityAlias.TextualRepresentation, _mappedField.PathAsString); }
@@ -129,7 +126,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Get / set the alias name of this typed list field
 		/// </summary>
-		[AllowInFilter(FilterPropertyType.FieldName)]
+		[AllowInFilter]
 		[AllowInSettingRule("Field alias")]
 		public string FieldAlias 
 		{ 
@@ -140,7 +137,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Gets the typedlist's full name (namespace+name) in which this field is contained. Used for filtering.
 		/// </summary>
-		[AllowInFilter(FilterPropertyType.TypedListName)]
+		[AllowInFilter]
 		public string ContainingTypedListFullName
 		{
 			// Empty while the field isn't attached to a typed list, so filters on this name don't
@@ -151,7 +148,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Get / set the caption of this typed list field
 		/// </summary>
-		[AllowInFilter(FilterPropertyType.Caption)]
+		[AllowInFilter]
 		[AllowInSettingRule("Caption")]
 		public string Caption 
 		{ 
@@ -162,7 +159,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Get / set AggregateFunctionToUse. When set to none (typical) no aggregate function is specified for this field. Not used/supported by all targets.
 		/// </summary>
-		[AllowInFilter(FilterPropertyType.DisplayTemplate)]
+		[AllowInFilter]
 		[AllowInSettingRule("Aggregate function")]
 		public AggregateFunction AggregateFunctionToUse 
 		{ 
@@ -200,7 +197,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Gets the type name of the mapped field, or an empty string if the mapped field has no type.
 		/// </summary>
-		[AllowInFilter(FilterPropertyType.TypeName)]
+		[AllowInFilter]
 		public string MappedFieldTypeAsString
 		{
 			get { return MappedFieldInstance.FieldType == null ? string.Empty : MappedFieldInstance.FieldType.TypeName; }

@@ -6,12 +6,12 @@ using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core.Xml;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core.Xml;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists
+namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 {
 	/// <summary>
 	/// Readonly definition list of TypedListField instances with write access for the constructors in the TypedListDefinition instance to fill the list.

@@ -1,7 +1,7 @@
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation
+namespace SD.GalbeRa.ApplicationCore.EntityModel.Validation
 {
 	/// <summary>
 	/// Simple validator for grouping names. 

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.ModelViews;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
+using SD.GalbeRa.ApplicationCore.EntityModel.ModelViews;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation
+namespace SD.GalbeRa.ApplicationCore.EntityModel.Validation
 {
 	/// <summary>
 	/// Simple validator for ModelViewName. It takes a name and determines if the name is a valid model view name. 

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRINENOR.GalbeRa.Core;
+using SD.GalbeRa.Core;
 
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation
+namespace SD.GalbeRa.ApplicationCore.EntityModel.Validation
 {
 	/// <summary>
 	/// Validator for type shortcuts

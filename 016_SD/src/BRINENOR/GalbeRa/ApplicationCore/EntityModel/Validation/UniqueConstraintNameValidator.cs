@@ -1,9 +1,9 @@
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation
+namespace SD.GalbeRa.ApplicationCore.EntityModel.Validation
 {
 	/// <summary>
 	/// Simple validator for unique constraint names. It takes a name and determines if the name is a valid name

@@ -4,9 +4,9 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Data;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.DBDriverCore;
 
-namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
+namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 {
 	/// <summary>
 	/// ImportableDBField serves as a DOM element, representing a DBfield for a data source. This element has all details about a field in a structure that doesn't
@@ -90,7 +90,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <summary>
 		/// Sets or gets the CustomProperties
 		/// </summary>
-		public BRINENOR.GalbeRa.Core.GeneralDataStructures.CustomProperties CustomProperties { get; set; }
+		public CustomProperties CustomProperties { get; set; }
 		/// <summary>
 		/// Sets or gets the DefaultSequence
 		/// </summary>
@@ -162,7 +162,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <summary>
 		/// Gets or sets the custom properties.
 		/// </summary>
-		public BRINENOR.GalbeRa.Core.GeneralDataStructures.CustomProperties CustomProperties { get; set; }
+		public CustomProperties CustomProperties { get; set; }
 	}
 
 
@@ -245,7 +245,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// Initializes a new instance of the <see cref="ImportableDBStoredProcedure"/> class.
 		/// </summary>
 		public ImportableDBStoredProcedure()
-			: base(Pro.DBDriverCore.DBElementType.StoredProcedure)
+			: base(DBDriverCore.DBElementType.StoredProcedure)
 		{
 			// The list is created here with a private setter, so Resultsets is never null.
 			// NumberOfResultsets is a separate settable value, and nothing here keeps it equal to
@@ -277,7 +277,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// Initializes a new instance of the <see cref="ImportableDBTable"/> class.
 		/// </summary>
 		public ImportableDBTable()
-			: base(Pro.DBDriverCore.DBElementType.Table)
+			: base(DBDriverCore.DBElementType.Table)
 		{
 			// The list is created here with a private setter, so UniqueConstraints on a table is
 			// never null, even when the table has no constraints.
@@ -302,7 +302,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// Initializes a new instance of the <see cref="ImportableDBTarget"/> class.
 		/// </summary>
 		public ImportableDBTarget()
-			: this(Pro.DBDriverCore.DBElementType.Table)
+			: this(DBDriverCore.DBElementType.Table)
 		{
 		}
 
@@ -379,7 +379,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <summary>
 		/// Gets or sets the custom properties.
 		/// </summary>
-		public BRINENOR.GalbeRa.Core.GeneralDataStructures.CustomProperties CustomProperties { get; set; }
+		public CustomProperties CustomProperties { get; set; }
 	}
 
 
@@ -398,7 +398,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <summary>
 		/// Gets or sets the custom properties.
 		/// </summary>
-		public BRINENOR.GalbeRa.Core.GeneralDataStructures.CustomProperties CustomProperties { get; set; }
+		public CustomProperties CustomProperties { get; set; }
 	}
 
 
@@ -921,8 +921,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 			this.FieldRelationships = new List<BRINENOR.Tools.Algorithmia.GeneralDataStructures.Pair<ImportableField, ImportableField>>();
 			// Both rule actions default to None, so a relationship built without explicit rules
 			// carries no cascade behaviour.
-			this.UpdateRuleAction = BRINENOR.GalbeRa.Core.ForeignKeyRuleAction.None;
-			this.DeleteRuleAction = BRINENOR.GalbeRa.Core.ForeignKeyRuleAction.None;
+			this.UpdateRuleAction = SD.GalbeRa.Core.ForeignKeyRuleAction.NoAction;
+			this.DeleteRuleAction = SD.GalbeRa.Core.ForeignKeyRuleAction.NoAction;
 		}
 		
 
@@ -951,11 +951,11 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <summary>
 		/// Sets or gets the UpdateRuleAction
 		/// </summary>
-		public BRINENOR.GalbeRa.Core.ForeignKeyRuleAction UpdateRuleAction { get; set; }
+		public SD.GalbeRa.Core.ForeignKeyRuleAction UpdateRuleAction { get; set; }
 		/// <summary>
 		/// Sets or gets the DeleteRuleAction
 		/// </summary>
-		public BRINENOR.GalbeRa.Core.ForeignKeyRuleAction DeleteRuleAction { get; set; }
+		public SD.GalbeRa.Core.ForeignKeyRuleAction DeleteRuleAction { get; set; }
 	}
 
 
@@ -1174,7 +1174,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// Initializes a new instance of the <see cref="ImportableTypeShortcut"/> class.
 		/// </summary>
 		/// <param name="toImport">To import.</param>
-		public ImportableTypeShortcut(Pro.ApplicationCore.EntityModel.TypeShortcut toImport)
+		public ImportableTypeShortcut(EntityModel.TypeShortcut toImport)
 		{
 			// A null source is rejected here, so the property reads below cannot fail on a null
 			// reference.
@@ -1203,11 +1203,11 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// This TypeShortcut can be added to the model using AddTypeShortcut
 		/// </summary>
 		/// <returns></returns>
-		public Pro.ApplicationCore.EntityModel.TypeShortcut ToTypeShortcut()
+		public EntityModel.TypeShortcut ToTypeShortcut()
 		{
 			// ID is set separately from construction, so the shortcut gets the Guid held in this
 			// container.
-			var shortcut = new Pro.ApplicationCore.EntityModel.TypeShortcut(this.Shortcut, this.RepresentedType, this.IsSystemTypeShortcut);
+			var shortcut = new EntityModel.TypeShortcut(this.Shortcut, this.RepresentedType, this.IsSystemTypeShortcut);
 			shortcut.ID = this.ID;
 			shortcut.DefaultLength = this.DefaultLength;
 			shortcut.DefaultPrecision = this.DefaultPrecision;
@@ -1505,7 +1505,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport
 		#region Class Member Declarations
 		private string _destinationGroupName;
 		private bool _destinationGroupNameIsValid;
-		private BRINENOR.GalbeRa.Core.IValidator<string> _groupNameValidator;
+		private SD.GalbeRa.Core.IValidator<string> _groupNameValidator;
 		#endregion
 	}
 

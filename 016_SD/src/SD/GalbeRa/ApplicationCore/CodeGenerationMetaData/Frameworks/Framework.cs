@@ -593,7 +593,8 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks
 			// Base is excluded from the result. Every other flag is kept only when all of its bits
 			// are present in enumValue, so a value of 0 yields an empty list and the default is
 			// silently dropped.
-			return ((FrameworkSettingTargetElementType[])Enum.GetValues(typeof(FrameworkSettingTargetElementType))).Where(value => value!=FrameworkSettingTargetElementType.Base && ((enumValue & (int)value)==(int)value)).ToList();
+			// Distinct, as members which are other names of a value make Enum.GetValues return that value more than once.
+			return ((FrameworkSettingTargetElementType[])Enum.GetValues(typeof(FrameworkSettingTargetElementType))).Where(value => value!=FrameworkSettingTargetElementType.Base && ((enumValue & (int)value)==(int)value)).Distinct().ToList();
 		}
 		#endregion
 

@@ -5,7 +5,6 @@ using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.Exceptions;
 using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
-using SD.GalbeRa.ApplicationCore.TemplateHosting;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.Xml;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;

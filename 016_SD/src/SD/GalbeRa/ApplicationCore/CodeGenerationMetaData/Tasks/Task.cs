@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.FileSystems;
 using SD.GalbeRa.ApplicationCore.Exceptions;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;

@@ -3,7 +3,6 @@ using System.CodeDom;
 using System.Collections.Generic;
 using System.IO;
 using SD.GalbeRa.Core.Xml;
-using BRINENOR.Tools.BCLExtensions.StringRelated;
 
 namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates
 {

@@ -519,7 +519,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.ModelViews
 		/// <summary>
 		/// Binds the event handlers.
 		/// </summary>
-		private void BindEventHandlers()
+		internal void BindEventHandlers()
 		{
 			// The flag stops repeated binding from subscribing handlers twice, and stops unbinding
 			// from running when nothing is bound.
@@ -538,7 +538,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.ModelViews
 		/// <summary>
 		/// Unbinds the event handlers.
 		/// </summary>
-		private void UnbindEventHandlers()
+		internal void UnbindEventHandlers()
 		{
 			if(_eventsBound)
 			{

@@ -213,7 +213,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.ModelViews
 			// The handler is hooked before the base add, so change events from the view are
 			// relayed from the moment it is in the list.
 			item.ModelViewChanged += modelView_ModelViewChanged;
-			item.BindEvents();
+			item.BindEventHandlers();
 			base.OnAddingItem(item);
 		}
 
@@ -225,7 +225,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.ModelViews
 			foreach(var mv in this)
 			{
 				mv.ModelViewChanged -= modelView_ModelViewChanged;
-				mv.UnbindEvents();
+				mv.UnbindEventHandlers();
 			}
 			base.OnClearing();
 		}
@@ -242,7 +242,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.ModelViews
 			// unhooks the item.
 			base.OnRemovingItem(item);
 			item.ModelViewChanged -= modelView_ModelViewChanged;
-			item.UnbindEvents();
+			item.UnbindEventHandlers();
 		}
 
 

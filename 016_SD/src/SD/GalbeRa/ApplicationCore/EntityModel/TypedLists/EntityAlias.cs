@@ -12,7 +12,6 @@ using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-using BRINENOR.Tools.BCLExtensions.ObjectRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists

@@ -3,22 +3,17 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml;
-using BRINENOR.Tools.Algorithmia.Annotations;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralInterfaces;
 using INotifyAsChanged = BRINENOR.Tools.Algorithmia.GeneralInterfaces.INotifyAsChanged;
 using INotifyAsRemoved = BRINENOR.Tools.Algorithmia.GeneralInterfaces.INotifyAsRemoved;
 using BRINENOR.Tools.Algorithmia.Graphs;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using SD.GalbeRa.ApplicationCore.Logging;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.Utility;
 using SD.GalbeRa.Core;
-using SD.GalbeRa.Core.LinqSupportClasses;
 using SD.GalbeRa.Core.Xml;
-using SD.GalbeRa.Core.InternalExtensionMethods;
 
 
 namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
@@ -420,7 +415,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 			// With no subscribers, nothing is raised.
 			if(this.HasBeenRemoved!=null)
 			{
-				this.HasBeenRemoved(this);
+				this.HasBeenRemoved(this, EventArgs.Empty);
 			}
 		}
 

@@ -1,13 +1,9 @@
 using System;
 using System.Data.Common;
 
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-using SD.GalbeRa.ApplicationCore.Logging;
-using SD.GalbeRa.ApplicationCore.Messaging.MessageSystem;
-using SD.GalbeRa.ApplicationCore.Messaging.Messages;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.Utility;
 using System.Text.RegularExpressions;
 using SD.GalbeRa.ApplicationCore.Validation;
 

@@ -1,5 +1,4 @@
 using System;
-using SD.GalbeRa.ApplicationCore.EntityModel.Interfaces;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
+using Xunit;
+
+namespace ApplicationCore.Tests
+{
+	/// <summary>
+	/// Tests of the application core (SD.GalbeRa.ApplicationCore). Everything after the licence check runs with the state a passed check leaves
+	/// in the core state, set by reflection (no licence key is made); the check itself is tested with no licence file.
+	/// </summary>
+	[Collection("CoreState")]
+	public class ApplicationCoreTests
+	{
+		[Fact]
+		public void InitializeWithoutLicenceFileReportsItAndLeavesCoreStateUninitialized()
+		{
+			string appFolder = CreateTempFolder();
+			var reported = new List<string>();
+			var coreState = new CoreState();
+
+			coreState.Initialize(appFolder, (m, c) => reported.Add("message:" + m), (m, c) => reported.Add("error:" + m), (m, c) => reported.Add("nolicense:" + m));
+
+			Assert.False(coreState.IsInitialized);
+			Assert.Contains(reported, r => r.StartsWith("nolicense:"));
+			Assert.DoesNotContain(reported, r => r.StartsWith("error:"));
+		}
+
+
+		[Fact]
+		public void LicenceVerifierRejectsAnUnsignedLicenceDocument()
+		{
+			var reported = new List<string>();
+			const string unsignedLicence = "<GalbeRaLicense><LicenseNr>1</LicenseNr><Licensee>Test</Licensee><TypeOfLicense>Professional</TypeOfLicense></GalbeRaLicense>";
+
+			var result = SD.GalbeRa.ApplicationCore.Licensing.LicenseVerifier.Verify(unsignedLicence, (m, c) => reported.Add("message:" + m), (m, c) => reported.Add("error:" + m),
+																					  (m, c) => reported.Add("nolicense:" + m), new DateTime(1990, 1, 1));
+
+			Assert.Null(result);
+			Assert.NotEmpty(reported);
+		}
+
+
+		[Fact]
+		public void ProjectMadeThroughCoreCallsSurvivesSaveAndLoad()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = CreateCustomerOrderProject();
+			string filename = Path.Combine(CreateTempFolder(), "CustomerOrder.galberaj");
+			project.Properties.ProjectLocationPathFilename = filename;
+
+			bool saved = project.Save(false, (m, c) => DialogResult.Yes, (m, c) => throw new InvalidOperationException(m), EncodingType.Utf8, filename);
+			Assert.True(saved);
+			Assert.True(File.Exists(filename));
+
+			var loaded = Project.Load(filename);
+			Assert.NotNull(loaded);
+			var customer = loaded.EntityModel.Vertices.Single(e => e.Name == "Customer");
+			var order = loaded.EntityModel.Vertices.Single(e => e.Name == "Order");
+			Assert.Equal(2, loaded.EntityModel.Vertices.Count());
+			Assert.Equal(new[] { "CompanyName", "CustomerId" }, customer.Fields.Select(f => f.Name).OrderBy(n => n).ToArray());
+			Assert.Equal(new[] { "CustomerId" }, customer.IdentifyingFields.Select(f => f.Name).ToArray());
+			Assert.Equal("string", ((TypeShortcut)customer.Fields.Single(f => f.Name == "CompanyName").FieldType).Shortcut);
+			Assert.Equal(50, customer.Fields.Single(f => f.Name == "CompanyName").MaxLength);
+			Assert.Equal(new[] { "OrderDate", "OrderId" }, order.Fields.Where(f => !f.IsAutoCreatedFkField).Select(f => f.Name).OrderBy(n => n).ToArray());
+			Assert.Equal(new[] { "OrderId" }, order.IdentifyingFields.Select(f => f.Name).ToArray());
+
+			var relationship = loaded.GetAllNormalRelationships().Single();
+			Assert.Equal(EntityRelationshipType.OneToMany, relationship.RelationshipType);
+			Assert.Same(customer, relationship.StartVertex);
+			Assert.Same(order, relationship.EndVertex);
+			Assert.Equal("Orders", relationship.StartEntityNavigator);
+			Assert.Equal("Customer", relationship.EndEntityNavigator);
+			// the fk field made for the relationship is loaded and still assigned to the pk field of the pk side.
+			var fkField = relationship.GetFkFieldsFromFkSide().Single();
+			Assert.Same(order, fkField.ContainingElement);
+			Assert.Same(customer.IdentifyingFields.Single(), relationship.GetPkFieldAssignedToFkField(fkField));
+		}
+
+
+		[Fact]
+		public void ValidationReportsEntityWithoutFields()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = CreateCustomerOrderProject();
+			Assert.True(project.ValidateModelElements());
+			// the entity model rule: an entity needs fields (or foreign keys, fields mapped onto related fields, a supertype).
+			project.AddNewEntity(string.Empty, "AuditEntry");
+			var reported = new List<CorrectableMessage>();
+			EventHandler<ContainerEventArgs<CorrectableMessage>> handler = (s, e) => reported.Add(e.Value);
+
+			bool validated;
+			MessageManagerSingleton.GetInstance().CorrectableMessageDispatched += handler;
+			try
+			{
+				validated = project.ValidateModelElements();
+			}
+			finally
+			{
+				MessageManagerSingleton.GetInstance().CorrectableMessageDispatched -= handler;
+			}
+
+			Assert.False(validated);
+			Assert.Contains(reported, m => m.MessageText.Contains("AuditEntry"));
+		}
+
+
+		[Fact]
+		public void ProjectValidationBeforeGeneratingReportsEntitiesWithoutRelationalModelData()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = CreateCustomerOrderProject();
+			var reported = new List<CorrectableMessage>();
+			EventHandler<ContainerEventArgs<CorrectableMessage>> handler = (s, e) => reported.Add(e.Value);
+
+			bool validated;
+			MessageManagerSingleton.GetInstance().CorrectableMessageDispatched += handler;
+			try
+			{
+				// as the command line tools call it. The entities have no relational model data to be mapped onto, which the mapping rules report.
+				validated = project.ValidateAndOptionallyAdjustMetaData(false);
+			}
+			finally
+			{
+				MessageManagerSingleton.GetInstance().CorrectableMessageDispatched -= handler;
+			}
+
+			Assert.False(validated);
+			Assert.Contains(reported, m => m.MessageText.Contains("no relational model data store"));
+		}
+
+
+		[Fact]
+		public void ImportDataAddsEntitiesFieldsAndRelationshipWithTheImportedForeignKeyField()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = new Project();
+			var data = new ImportableData();
+			var customer = new ImportableEntity { Name = "Customer", Group = string.Empty };
+			var customerId = new ImportableField { Name = "CustomerId", FieldType = "int", IsPartOfIdentifyingFields = true, FieldIndex = 0 };
+			customer.Fields.Add(customerId);
+			customer.Fields.Add(new ImportableField { Name = "Name", FieldType = "string", MaxLength = 40, FieldIndex = 1 });
+			var order = new ImportableEntity { Name = "Order", Group = string.Empty };
+			order.Fields.Add(new ImportableField { Name = "OrderId", FieldType = "int", IsPartOfIdentifyingFields = true, FieldIndex = 0 });
+			var orderCustomerId = new ImportableField { Name = "CustomerId", FieldType = "int", FieldIndex = 1 };
+			order.Fields.Add(orderCustomerId);
+			data.Entities.Add(customer);
+			data.Entities.Add(order);
+			var relationship = new ImportableNormalRelationship { StartEntity = customer, EndEntity = order, RelationshipType = EntityRelationshipType.OneToMany,
+																   StartNavigator = "Orders", EndNavigator = "Customer", StartEntityIsPkSide = true };
+			relationship.FieldRelationships.Add(new BRINENOR.Tools.Algorithmia.GeneralDataStructures.Pair<ImportableField, ImportableField>(customerId, orderCustomerId));
+			data.Relationships.Add(relationship);
+
+			LogNode log = project.ImportData(data, new UserConfiguration());
+
+			Assert.NotNull(log);
+			var importedCustomer = project.EntityModel.Vertices.Single(e => e.Name == "Customer");
+			var importedOrder = project.EntityModel.Vertices.Single(e => e.Name == "Order");
+			Assert.Equal(new[] { "CustomerId" }, importedCustomer.IdentifyingFields.Select(f => f.Name).ToArray());
+			// no extra fk field is made: the imported CustomerId field of Order is the fk field.
+			Assert.Equal(new[] { "CustomerId", "OrderId" }, importedOrder.Fields.Select(f => f.Name).OrderBy(n => n).ToArray());
+			var importedRelationship = project.GetAllNormalRelationships().Single();
+			Assert.Same(importedOrder.Fields.Single(f => f.Name == "CustomerId"), importedRelationship.GetFkFieldsFromFkSide().Single());
+		}
+
+
+		/// <summary>
+		/// Makes a project through the core's own calls: entities Customer (CustomerId pk, CompanyName) and Order (OrderId pk, OrderDate) and a
+		/// 1:n relationship Customer.Orders - Order.Customer (which adds the fk field to Order).
+		/// </summary>
+		private static Project CreateCustomerOrderProject()
+		{
+			var project = new Project();
+			project.Properties.ProjectName = "CustomerOrder";
+			var customer = project.AddNewEntity(string.Empty, "Customer");
+			AddField(project, customer, "CustomerId", "int", true, 0);
+			AddField(project, customer, "CompanyName", "string", false, 50);
+			var order = project.AddNewEntity(string.Empty, "Order");
+			AddField(project, order, "OrderId", "int", true, 0);
+			AddField(project, order, "OrderDate", "datetime", false, 0);
+			project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
+			return project;
+		}
+
+
+		private static FieldElement AddField(Project project, EntityDefinition entity, string name, string typeShortcut, bool isPk, int maxLength)
+		{
+			var field = new FieldElement(entity, FrameworkSettingTargetElementType.NormalField)
+			{
+				Name = name,
+				FieldType = project.GetFieldTypeInstance(typeShortcut),
+				MaxLength = maxLength,
+			};
+			entity.Fields.Add(field);
+			if(isPk)
+			{
+				field.IsPartOfIdentifyingFields = true;
+			}
+			return field;
+		}
+
+
+		/// <summary>
+		/// Sets the state a passed licence check leaves in the core state (the application folder, the signed licence and the loaded licence
+		/// info). Done by reflection, as no product code path sets it without a signed licence.
+		/// </summary>
+		private static void SetLicenceStateAsAfterPassedCheck()
+		{
+			// messages are dispatched on the caller's thread, as in the command line tools (the test runner's synchronization context would
+			// post them to other threads).
+			MessageManagerSingleton.GetInstance().Context = null;
+			var coreState = CoreStateSingleton.GetInstance();
+			if(coreState.IsInitialized)
+			{
+				return;
+			}
+			string appFolder = CreateApplicationFolder();
+			var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+			var licenseInfoField = typeof(CoreState).GetField("_loadedLicenseInfo", flags);
+			typeof(CoreState).GetField("_applicationStartupPath", flags).SetValue(coreState, appFolder);
+			typeof(CoreState).GetField("_signedLicenseXml", flags).SetValue(coreState, "<GalbeRaLicense />");
+			licenseInfoField.SetValue(coreState, Activator.CreateInstance(licenseInfoField.FieldType, true));
+			// the configuration and the preferences, as the command line tools set them after the check.
+			var configFile = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(appFolder, "Tool.exe.config") },
+																			 ConfigurationUserLevel.None);
+			coreState.ConfigurationSettings = new ApplicationConfiguration(configFile, appFolder);
+			var preferences = new UserConfiguration();
+			coreState.PreferencesRetrievalFunc = () => preferences;
+			Assert.True(coreState.IsInitialized);
+		}
+
+
+		/// <summary>
+		/// Creates an application folder with the folders the configuration names and a tool configuration file naming them, without a 
+		/// licence file.
+		/// </summary>
+		private static string CreateApplicationFolder()
+		{
+			string appFolder = CreateTempFolder();
+			var folders = new Dictionary<string, string>
+			{
+				{ "databaseDriversRootFolder", "Drivers" }, { "taskPerformersRootFolder", "TaskPerformers" }, { "pluginsRootFolder", "Plugins" },
+				{ "typeConvertersRootFolder", "TypeConverters" }, { "frameworksRootFolder", "Frameworks" }, { "frameworksSharedFolder", "SharedTemplates" },
+				{ "xsdRootFolder", "Xsd" }
+			};
+			foreach(var folder in folders.Values.Concat(new[] { Path.Combine("SharedTemplates", "Tasks"), Path.Combine("SharedTemplates", "Templates") }))
+			{
+				Directory.CreateDirectory(Path.Combine(appFolder, folder));
+			}
+			var settings = folders.Select(kvp => string.Format("<add key=\"{0}\" value=\"{1}\" />", kvp.Key, kvp.Value)).ToList();
+			settings.Add("<add key=\"DDLSQLLanguageName\" value=\"SQL\" />");
+			settings.Add("<add key=\"DDLSQLPlatformName\" value=\"Generic\" />");
+			settings.Add("<add key=\"updateDDLSQLTemplateGroup\" value=\"DDL Update\" />");
+			settings.Add("<add key=\"createDDLSQLTemplateGroup\" value=\"DDL Create\" />");
+			File.WriteAllText(Path.Combine(appFolder, "Tool.exe.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" + 
+							  string.Join(string.Empty, settings) + "</appSettings></configuration>");
+			return appFolder;
+		}
+
+
+		private static string CreateTempFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "GalbeRaApplicationCoreTests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			return folder;
+		}
+	}
+}
