@@ -177,6 +177,25 @@ namespace ApplicationCore.Tests
 		}
 
 
+		[Fact]
+		public void EntitiesSortedOnNormalRelationshipsPutReferencedEntitiesBeforeTheEntitiesWithTheForeignKey()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = CreateCustomerOrderProject();
+			var customer = project.EntityModel.Vertices.Single(e => e.Name == "Customer");
+			var order = project.EntityModel.Vertices.Single(e => e.Name == "Order");
+			var orderLine = project.AddNewEntity(string.Empty, "OrderLine");
+			AddField(project, orderLine, "OrderLineId", "int", true, 0);
+			project.AddRelationship(new NormalRelationshipEdge(order, orderLine, EntityRelationshipType.OneToMany, "OrderLines", "Order", false));
+
+			var sorted = project.EntityModel.GetEntitiesTopologicalSortedBasedOnNormalRelationships().ToList();
+
+			// fk fields are derived top down along the relationships: the pk side comes first.
+			Assert.True(sorted.IndexOf(customer) < sorted.IndexOf(order));
+			Assert.True(sorted.IndexOf(order) < sorted.IndexOf(orderLine));
+		}
+
+
 		/// <summary>
 		/// Makes a project through the core's own calls: entities Customer (CustomerId pk, CompanyName) and Order (OrderId pk, OrderDate) and a
 		/// 1:n relationship Customer.Orders - Order.Customer (which adds the fk field to Order).

@@ -772,7 +772,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			}
 
 			TopologicalSorter<EntityDefinition, DirectedEdge<EntityDefinition>> sorter =
-								new TopologicalSorter<EntityDefinition, DirectedEdge<EntityDefinition>>(graph, true) {SeeCycleCreatingEdgesAsNonExistend = true};
+								new TopologicalSorter<EntityDefinition, DirectedEdge<EntityDefinition>>(graph) {SeeCycleCreatingEdgesAsNonExistend = true};
 			sorter.Sort();
 			return sorter.SortResults;
 		}
