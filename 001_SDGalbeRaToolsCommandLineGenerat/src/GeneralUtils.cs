@@ -1,12 +1,36 @@
 using System;
+using System.IO;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core.Xml;
 
 namespace SD.GalbeRa.Tools.CommandLineGenerator
 {
 	/// <summary>
-	/// Exception output that switches format when the process was started from the designer.
+	/// Exception output that switches format when the process was started from the designer, and the loading of the user's preferences.
 	/// </summary>
 	public static class GeneralUtils
 	{
+		/// <summary>
+		/// Loads the active user's preferences from the preferences file the designer saves in the GalbeRa folder of the user's application data
+		/// folder. Without that file the default preferences are returned.
+		/// </summary>
+		/// <returns>the preferences of the user</returns>
+		public static UserConfiguration LoadPreferences()
+		{
+			var toReturn = new UserConfiguration();
+			string preferencesFilename = Path.Combine(ApplicationUtils.GetProfileRootFolder(), ApplicationConstants.PreferencesFilename);
+			if(File.Exists(preferencesFilename))
+			{
+				using(var reader = XmlUtils.CreateXmlReader(preferencesFilename))
+				{
+					toReturn.DeserializeFromReader(reader);
+				}
+			}
+			return toReturn;
+		}
+
+
 		/// <summary>
 		/// Displays the given exception to the command line.
 		/// </summary>

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev3 {
 	/// <summary> Framework validator for EF Core v3.

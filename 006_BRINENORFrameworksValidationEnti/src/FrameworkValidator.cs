@@ -2,14 +2,11 @@ using System;
 using System.Linq;
 using BRINENOR.Frameworks.Validation.EntityFrameworkCorev3;
 using SD.GalbeRa.ApplicationCore.EntityModel;
-using SD.GalbeRa.ApplicationCore.Logic;
 using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.SharedComponents;
 using SD.GalbeRa.ApplicationCore;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using SD.GalbeRa.ApplicationCore.Localization;
 
 namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev5
 {

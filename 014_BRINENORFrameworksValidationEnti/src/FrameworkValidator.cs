@@ -1,8 +1,8 @@
 using BRINENOR.Frameworks.Validation.EntityFrameworkCorev2;
-using BRINENOR.GalbeRa.ApplicationCore.Mapping;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.ApplicationCore.Mapping;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
 
 namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev21
 {

@@ -1,9 +1,9 @@
 namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev7
 {
 	using System.Linq;
-	using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-	using BRINENOR.GalbeRa.ApplicationCore;
-	using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
+	using SD.GalbeRa.ApplicationCore.ProjectClasses;
+	using SD.GalbeRa.ApplicationCore;
+	using SD.GalbeRa.ApplicationCore.EntityModel;
 	using BRINENOR.Tools.Algorithmia.Graphs;
 
 	/// <summary>

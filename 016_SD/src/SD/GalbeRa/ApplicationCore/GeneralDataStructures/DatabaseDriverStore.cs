@@ -94,7 +94,7 @@ namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
             foreach(string subDir in Directory.GetDirectories(driverRootPath))
             {
                 // build filename, see if it's there
-                string filename = subDir + "\\driver.config";
+                string filename = Path.Combine(subDir, "driver.config");
                 // Subfolders without a driver.config are skipped silently.
                 if(File.Exists(filename))
                 {
@@ -110,7 +110,7 @@ namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
                     temp.FullDriverPath = subDir;					// set full driver dir
                     // Assembly path is resolved relative to the driver's own subfolder, which
                     // LoadDriverInstances then hands to Assembly.LoadFrom.
-                    temp.FullPathFilename = subDir + "\\" + temp.AssemblyFilename;
+                    temp.FullPathFilename = Path.Combine(subDir, temp.AssemblyFilename);
                     // Two config files with the same DriverID throw ArgumentException here and
                     // stop the scan.
                     _databaseDriverDefinitions.Add(temp.DriverID, temp);
