@@ -7,7 +7,6 @@ using Graphics = System.Drawing.Graphics;
 using Pen = System.Drawing.Pen;
 using PointF = System.Drawing.PointF;
 using Region = System.Drawing.Region;
-using ILOG.Diagrammer.Export;
 
 
 namespace ILOG.Diagrammer

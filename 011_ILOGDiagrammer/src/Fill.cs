@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.Drawing.Drawing2D;
 using System.Runtime.Serialization;
 using System.Security.Permissions;

@@ -3972,8 +3972,9 @@ namespace ILOG.Diagrammer {
                     if (svg) return FromXmlStream(stream);
                     if (xaml)
                     {
-                        ILOG.Diagrammer.SVG.SVGReader reader = new ILOG.Diagrammer.SVG.SVGReader();
-                        return reader.Load(stream, uri.ToString());
+                        // The SVG reader is not part of this build (see README), so .svg and .svgz
+                        // files are refused.
+                        throw new NotSupportedException("SVG files are not supported: " + uri.ToString());
                     }
                 }
             }
@@ -4446,7 +4447,7 @@ namespace ILOG.Diagrammer {
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [LocalizedDescription("GraphicObject_AnchorsDescription")]
         [LocalizedCategory("Behavior")]
-        public Collection<Anchor> Anchors
+        public System.Collections.ObjectModel.Collection<Anchor> Anchors
         {
             get
             {

@@ -282,8 +282,8 @@ namespace ILOG.Diagrammer
             return new SolidBrush(StartColor);
          }
          
-         Color startColor = Fill.GetTransparentColor(_startColor);
-         Color endColor = Fill.GetTransparentColor(_endColor);
+         Color startColor = GetTransparentColor(_startColor);
+         Color endColor = GetTransparentColor(_endColor);
             
          LinearGradientBrush brush = new LinearGradientBrush((PointF) p1, (PointF) p2, startColor, endColor);
          if (_svgCompliant && this.CoordinateSpace == CoordinateSpace.ObjectBBox)

@@ -371,8 +371,8 @@ namespace ILOG.Diagrammer
             }
             else
             {
-               Color startColor = Fill.GetTransparentColor(StartColor);
-               Color endColor = Fill.GetTransparentColor(EndColor);
+               Color startColor = GetTransparentColor(StartColor);
+               Color endColor = GetTransparentColor(EndColor);
 
                // In GDI+ path gradients, position 0 is the boundary and the center is the end, so
                // EndColor goes to the center.
@@ -428,7 +428,7 @@ namespace ILOG.Diagrammer
             float[] positions = new float[_stops.Count + 3];
             
             // The first portion of the gradient uses the start color.
-            colors[0] = Fill.GetTransparentColor(StartColor);
+            colors[0] = GetTransparentColor(StartColor);
             positions[0] = 0;
             colors[1] = colors[0];
             // The margin between the enlarged path and the real shape is filled with a solid
@@ -436,14 +436,14 @@ namespace ILOG.Diagrammer
             positions[1] = (float) (1 - p1);
             
             // Append last color.
-            colors[colors.Length - 1] = Fill.GetTransparentColor(EndColor);
+            colors[colors.Length - 1] = GetTransparentColor(EndColor);
             positions[colors.Length - 1] = 1;
 
             // The other ones are mapped to remaining p1 portion.            
             int i = 2;
             foreach (GradientStop stop in _stops)
             {
-               colors[i] = Fill.GetTransparentColor(stop.Color);
+               colors[i] = GetTransparentColor(stop.Color);
                // Stop offsets in [0,1] are compressed into [1 - p1, 1]. With p1 = 0.707, offset
                // 0.5 maps to about 0.646.
                positions[i++] = (float) (1 - (1 - stop.Offset) * p1);

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
 using ILOG.Diagrammer.Design;
-using ILOG.Diagrammer.Geometry;
 
 namespace ILOG.Diagrammer
 {

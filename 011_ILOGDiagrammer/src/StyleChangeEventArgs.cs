@@ -6,10 +6,6 @@ using System.Xml.XPath;
 using ILOG.Diagrammer.Util;
 using ILOG.Diagrammer.Serialization;
 using ILOG.Diagrammer.Design;
-using ILOG.Diagrammer.Layout;
-using ILOG.Diagrammer.Graph;
-using ILOG.Diagrammer.Anchoring;
-using ILOG.Diagrammer.Shapes;
 
 
 namespace ILOG.Diagrammer

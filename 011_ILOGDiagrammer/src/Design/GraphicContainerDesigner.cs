@@ -1,7 +1,6 @@
 using ILOG.Diagrammer.GraphLayout;
 using ILOG.Diagrammer.GraphLayout.Internal;
 using ILOG.Diagrammer.Graphic;
-using ILOG.Diagrammer.Interaction;
 using ILOG.Diagrammer.Serialization;
 using ILOG.Diagrammer.Util;
 using ILOG.Diagrammer.Windows.Forms;

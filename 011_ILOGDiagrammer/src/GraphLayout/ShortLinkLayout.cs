@@ -1,10 +1,7 @@
 using System;
 using System.ComponentModel;
 using ILOG.Diagrammer.GraphLayout;
-using ILOG.Diagrammer.GraphLayout.Internal.Accessors;
-using ILOG.Diagrammer.GraphLayout.Internal.Ext;
 using ILOG.Diagrammer.GraphLayout.Internal.SLLayout;
-using ILOG.Diagrammer.GraphLayout.Internal.Util;
 
 namespace ILOG.Diagrammer.GraphLayout {
 

@@ -6,6 +6,7 @@ namespace ILOG.Diagrammer.GraphLayout
 
 	using ILOG.Diagrammer.GraphLayout.Internal;
 	using ILOG.Diagrammer.GraphLayout.Internal.TLayout;
+	using ILOG.Diagrammer.Design;
 
 	/// <summary>
 	/// A layout algorithm that presents a graph as a hierarchical layout with 

@@ -16,8 +16,6 @@ using System.ComponentModel.Design.Serialization;
 using ILOG.Diagrammer;
 using ILOG.Diagrammer.GraphLayout;
 using ILOG.Diagrammer.Serialization;
-using ILOG.Diagrammer.Util.DrawingHelpers;
-using ILOG.Diagrammer.Association;
 namespace ILOG.Diagrammer.Graphic
 {
 	/// <summary>

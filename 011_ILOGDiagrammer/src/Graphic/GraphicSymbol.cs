@@ -4,7 +4,6 @@ using System.Drawing.Design;
 
 using ILOG.Diagrammer.Internal;
 using ILOG.Diagrammer.Design;
-using ILOG.Diagrammer.Controller;
 
 namespace ILOG.Diagrammer.Graphic
 {

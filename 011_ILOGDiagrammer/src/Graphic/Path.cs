@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using ILOG.Diagrammer.Design;
 using ILOG.Diagrammer;
 using ILOG.Diagrammer.Util;
-using ILOG.Diagrammer.Geometry;
 using System.Collections.Generic;
 
 namespace ILOG.Diagrammer.Graphic {

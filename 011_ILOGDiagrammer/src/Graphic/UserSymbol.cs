@@ -5,9 +5,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Design;
-using ILOG.Diagrammer.Events;
 using ILOG.Diagrammer.Design;
-using ILOG.Diagrammer.Graphic.Indicators;
 using ILOG.Diagrammer.Util;
 
 namespace ILOG.Diagrammer.Graphic
@@ -55,6 +53,10 @@ namespace ILOG.Diagrammer.Graphic
         /// Whether layout has been suspended
         /// </summary>
         private int _suspendLayout;
+        /// <summary>
+        /// Whether the children are being resized with the symbol
+        /// </summary>
+        private bool _resizing;
 
         /// <summary>
         /// Default size on creation in edit mode
@@ -1029,7 +1031,7 @@ namespace ILOG.Diagrammer.Graphic
 
         private void CreateDefaultAnchors(GraphicContainer container, ICollection<Anchor> anchors)
         {
-            foreach (var obj in container.Children)
+            foreach (GraphicObject obj in container.Children)
             {
                 // Logical children are skipped. Their anchors, and those of nested containers, are
                 // exposed through DelegateAnchor wrappers, recursing through every level.

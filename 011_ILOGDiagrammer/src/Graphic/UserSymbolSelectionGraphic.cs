@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Drawing2D;
 
 namespace ILOG.Diagrammer.Graphic {
-  using ILOG.Diagrammer.Controller;
   using ILOG.Diagrammer.Design;
 
   /// <summary>

@@ -121,7 +121,7 @@ namespace ILOG.Diagrammer.Util
             }
         }
 
-        internal static void AddAnchors(GraphicObject obj, IEnumerable<Anchor> anchors)
+        internal static void AddAnchors(GraphicObject obj, params Anchor[] anchors)
         {
             RaiseComponentChanging(obj, "Anchors");
             foreach (Anchor a in anchors)
@@ -133,7 +133,7 @@ namespace ILOG.Diagrammer.Util
             RaiseComponentChanged(obj, "Anchors");
         }
 
-        internal static void RemoveAnchors(GraphicObject obj, IEnumerable<Anchor> anchors)
+        internal static void RemoveAnchors(GraphicObject obj, params Anchor[] anchors)
         {
             RaiseComponentChanging(obj, "Anchors");
 

@@ -8,7 +8,6 @@ using ILOG.Diagrammer.GraphLayout;
 using ILOG.Diagrammer.Design;
 using ILOG.Diagrammer.Util;
 using System.ComponentModel;
-using ILOG.Diagrammer.Windows.Forms.Design;
 using System.Threading;
 using ILOG.Diagrammer.Animations;
 using System.Security.Permissions;

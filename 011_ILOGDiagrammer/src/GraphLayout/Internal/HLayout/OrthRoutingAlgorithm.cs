@@ -1,6 +1,5 @@
 using System;
 
-using ILOG.Diagrammer.GraphLayout.Internal.Util;
 
 namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout
 {

@@ -1,6 +1,4 @@
 using System.Collections;
-using ILOG.Diagrammer.GraphLayout.Internal.GraphObjects;
-using ILOG.Diagrammer.GraphLayout.BasicTypes2D;
 namespace ILOG.Diagrammer.GraphLayout.Internal.SLLayout
 {
 	/// <summary> Orthogonal variant of incident links refiner.

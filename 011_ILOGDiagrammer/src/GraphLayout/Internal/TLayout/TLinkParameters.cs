@@ -1,6 +1,5 @@
 using ILOG.Diagrammer.GraphLayout.Internal;
 using ILOG.Diagrammer.GraphLayout.Internal.HLayout;
-using ILOG.Diagrammer.GraphLayout.Internal.Util;
 using ILOG.Diagrammer.GraphLayout;
 
 namespace ILOG.Diagrammer.GraphLayout.Internal.TLayout

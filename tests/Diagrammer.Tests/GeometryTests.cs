@@ -1,0 +1,86 @@
+using System;
+using System.ComponentModel;
+using ILOG.Diagrammer;
+using ILOG.Diagrammer.Graphic;
+using ILOG.Diagrammer.Windows.Forms;
+using Xunit;
+
+namespace Diagrammer.Tests
+{
+	public class GeometryTests
+	{
+		[Fact]
+		public void TransformAndItsInverseCancelOut()
+		{
+			Transform t = new Transform(30, new Point2D(10, 20)).Translate(5, -3).Scale(2, 3);
+			Point2D p = new Point2D(7, 11);
+			Point2D back = t.Inverse().TransformPoint(t.TransformPoint(p));
+			Assert.Equal(p.X, back.X, 3);
+			Assert.Equal(p.Y, back.Y, 3);
+			// a * b applies a first: a translation then a scale scales the translation too.
+			Transform ts = new Transform(1, 0, 0, 1, 10, 0) * new Transform(2, 0, 0, 2, 0, 0);
+			Assert.Equal(new Point2D(22, 2), ts.TransformPoint(new Point2D(1, 1)));
+		}
+
+		[Fact]
+		public void ABasic2DShapeIsMeasuredByItsOutline()
+		{
+			Transform turn = new Transform(45, new Point2D(50, 50));
+			Basic2DShape square = new Basic2DShape(new Rectangle2D(0, 0, 100, 100));
+			Assert.Equal(Basic2DShapeType.Rectangle, square.ShapeType);
+			Assert.Equal(141.42f, square.GetBounds(turn).Width, 1);
+			Basic2DShape diamond = new Basic2DShape(Basic2DShapeType.Diamond, new Rectangle2D(0, 0, 100, 100));
+			// The diamond's corners are the middles of the sides: turned by 45 degrees it is an
+			// upright square whose diagonal is 100.
+			Assert.Equal(70.71f, diamond.GetBounds(turn).Width, 1);
+			diamond.ShapeType = Basic2DShapeType.Rectangle;
+			Assert.Equal(141.42f, diamond.GetBounds(turn).Width, 1);
+		}
+
+		[Fact]
+		public void TheBoundsOfATurnedRectangleHoldItsCorners()
+		{
+			Rectangle2D r = new Rectangle2D(0, 0, 40, 10);
+			Rectangle2D turned = new Transform(90, new Point2D(0, 0)).TransformRectangle(r);
+			Assert.Equal(10, turned.Width, 3);
+			Assert.Equal(40, turned.Height, 3);
+			Rectangle2D union = Rectangle2D.Union(Rectangle2D.Invalid, r);
+			Assert.Equal(r, union);
+			Rectangle2D inflated = r;
+			inflated.Inflate(2, 3);
+			Assert.Equal(new Rectangle2D(-2, -3, 44, 16), inflated);
+		}
+
+		[Fact]
+		public void PathDataReadsSvgPathSyntax()
+		{
+			PathData data = new PathData();
+			data.SetGeometry("M370 270L417.9591 317.9591l-27.6475 0L370 297.6474z");
+			Assert.Equal(5, data.Segments.Count);
+			Rectangle2D bounds = data.GetBounds(Transform.Identity);
+			Assert.Equal(370, bounds.X, 3);
+			Assert.Equal(47.9591, bounds.Width, 3);
+			Assert.Equal(47.9591, bounds.Height, 3);
+		}
+
+		[Fact]
+		public void CloningAGraphicObjectCopiesItsState()
+		{
+			Rect rect = new Rect();
+			rect.Rectangle = new Rectangle2D(5, 6, 70, 80);
+			rect.Fill = new SolidFill(System.Drawing.Color.Red);
+			rect.Transform = new Transform(1, 0, 0, 1, 3, 4);
+			Rect clone = (Rect)rect.Clone();
+			Assert.NotSame(rect, clone);
+			Assert.Equal(rect.Rectangle, clone.Rectangle);
+			Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((SolidFill)clone.Fill).Color.ToArgb());
+			Assert.Equal(4, clone.Transform.DY, 3);
+		}
+
+		[Fact]
+		public void CreatingADiagramViewWithoutALicenceKeyFails()
+		{
+			Assert.Throws<LicenseException>(delegate { new DiagramView(); });
+		}
+	}
+}
