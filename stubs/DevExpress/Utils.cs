@@ -140,11 +140,14 @@ namespace DevExpress.Utils
 	}
 
 	/// <summary>A collection of images (icons of trees, grids and combo boxes), kept in an ImageList.</summary>
-	public class ImageCollection : Component
+	public class ImageCollection : Component, ISupportInitialize
 	{
 		private readonly ImageList _imageList;
 
 		public ImageCollection() : this(null) { }
+
+		public void BeginInit() { }
+		public void EndInit() { }
 
 		public ImageCollection(IContainer container)
 		{

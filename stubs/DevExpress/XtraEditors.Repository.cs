@@ -139,6 +139,15 @@ namespace DevExpress.XtraEditors.Controls
 			OnChanged();
 		}
 
+		public void AddRange(ICollection items)
+		{
+			foreach(object item in items)
+			{
+				this.List.Add(item);
+			}
+			OnChanged();
+		}
+
 		public object this[int index] { get { return this.List[index]; } set { this.List[index] = value; OnChanged(); } }
 		public bool Contains(object item) { return this.List.Contains(item); }
 		public int IndexOf(object item) { return this.List.IndexOf(item); }
@@ -551,6 +560,7 @@ namespace DevExpress.XtraEditors.Repository
 				}
 				return _view;
 			}
+			set { _view = value; }
 		}
 
 		public DevExpress.XtraGrid.Views.Grid.GridView PopupView
@@ -618,7 +628,10 @@ namespace DevExpress.XtraEditors.Repository
 
 		internal override DataGridViewColumn CreateGridColumn()
 		{
-			return new DataGridViewLinkColumn() { TrackVisitedState = false };
+			// set on the cell template: Mono's column setter needs the column to be in a grid already.
+			var column = new DataGridViewLinkColumn();
+			((DataGridViewLinkCell)column.CellTemplate).TrackVisitedState = false;
+			return column;
 		}
 	}
 

@@ -29,10 +29,25 @@ namespace DevExpress.XtraEditors
 		public XtraUserControl()
 		{
 			this.LookAndFeel = new UserLookAndFeel(this);
+			this.Appearance = new AppearanceObject();
+			this.Appearance.Changed += (s, e) =>
+				{
+					if(this.Appearance.Options.UseForeColor)
+					{
+						this.ForeColor = this.Appearance.ForeColor;
+					}
+					if(this.Appearance.Options.UseBackColor)
+					{
+						this.BackColor = this.Appearance.BackColor;
+					}
+				};
 		}
 
 		[Browsable(false)]
 		public UserLookAndFeel LookAndFeel { get; private set; }
+
+		/// <summary>The colors of the control: a fore/back color set here is applied to the control.</summary>
+		public AppearanceObject Appearance { get; private set; }
 	}
 
 	/// <summary>The form all designer windows and dialogs derive from.</summary>

@@ -983,6 +983,16 @@ namespace DevExpress.XtraGrid.Views.Base
 		public GridColumn FocusedColumn
 		{
 			get { return this.Grid?.CurrentCell?.OwningColumn?.Tag as GridColumn; }
+			set
+			{
+				DataGridView grid = this.Grid;
+				var column = (grid == null) ? null : grid.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Tag == value);
+				if((column == null) || (grid.CurrentRow == null))
+				{
+					return;
+				}
+				grid.CurrentCell = grid.CurrentRow.Cells[column.Index];
+			}
 		}
 
 		public int[] GetSelectedRows()
@@ -1934,7 +1944,7 @@ namespace DevExpress.XtraGrid.Views.Tile
 		public Padding Padding { get; set; }
 		public int IndentBetweenItems { get; set; }
 		public int IndentBetweenGroups { get; set; }
-		public int GroupTextPadding { get; set; }
+		public Padding GroupTextPadding { get; set; }
 		public bool AllowItemHover { get; set; }
 		public bool HighlightFocusedTileOnGridLoad { get; set; }
 		public TileViewLayoutMode LayoutMode { get; set; }

@@ -1,9 +1,9 @@
-namespace BRINENOR.GalbeRa.Gui.Classes
+namespace SD.GalbeRa.Gui.Classes
 {
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData;
+	using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData;
 
 	/// <summary>
 	///  This class keeps track of CodeGenerationCycleTask that are bound to one or more UI element when they are added and

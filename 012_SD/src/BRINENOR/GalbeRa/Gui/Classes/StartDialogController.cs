@@ -1,7 +1,7 @@
 using System.Threading;
-using BRINENOR.GalbeRa.Gui.Forms;
+using SD.GalbeRa.Gui.Forms;
 
-namespace BRINENOR.GalbeRa.Gui.Classes
+namespace SD.GalbeRa.Gui.Classes
 {
 	static class StartDialogController
 	{

@@ -1,10 +1,55 @@
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	/// <summary>
 	/// Generic Catalog explorer control.
 	/// </summary>
 	public partial class CatalogExplorer : DevExpress.XtraEditors.XtraUserControl
 	{
+		#region Designer Member Declarations
+		private BetterTreeList _mainTreeView;
+		private DevExpress.XtraBars.BarManager _mainBarManager;
+		private DevExpress.XtraBars.BarDockControl barDockControlTop;
+		private DevExpress.XtraBars.BarDockControl barDockControlBottom;
+		private DevExpress.XtraBars.BarDockControl barDockControlLeft;
+		private DevExpress.XtraBars.BarDockControl barDockControlRight;
+		private DevExpress.XtraBars.BarButtonItem _showDetailsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _renameMetaDataElementMenuItem;
+		private DevExpress.XtraBars.BarSubItem _setNumberOfResultsetsMenu;
+		private DevExpress.XtraBars.BarButtonItem _setResultsetsTo0MenuItem;
+		private DevExpress.XtraBars.BarButtonItem _setResultsetsTo1MenuItem;
+		private DevExpress.XtraBars.BarButtonItem _setResultsetsTo2OrMoreMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTablesToEntitiesMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerViewsToEntitiesMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerToEntitiesMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTablesToTypedViewsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerViewsToTypedViewsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerToTypedViewsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerStoredProceduresToSPCallsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerToSPCallsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerResultsetsToTypedViewsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _excludeFromProjectMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _toggleMarkedForDeletionMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _exportMetaDataAsCreateScriptMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _exportMetaDataAsUpdateScriptMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _addMetaDataStorageForDatabaseMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _addMetaDataFromDatabaseMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerToTvfCallsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTvfsToTvfCallsMenuItem;
+		private DevExpress.XtraBars.BarSubItem _setActionRuleMenu;
+		private DevExpress.XtraBars.BarButtonItem _collapseChildNodesMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _actionRuleNoActionMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _actionRuleCascadeMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _actionRuleSetToDefaultMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _actionRuleSetToNULLMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _actionRuleRestrictMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _syncRelationalModelDataMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _createSelectAllQueryMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _createSelect100QueryMenuItem;
+		private DevExpress.Utils.ImageCollection _treeIconCollection;
+		private DevExpress.XtraBars.PopupMenu _nodePopupMenu;
+		private BetterSearchControl _mainTreeViewSearchControl;
+		#endregion
+
 		/// <summary> 
 		/// Required designer variable.
 		/// </summary>
@@ -371,7 +416,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._syncRelationalModelDataMenuItem.Caption = "Sync Relational Model Data...";
 			this._syncRelationalModelDataMenuItem.Id = 36;
-			this._syncRelationalModelDataMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SyncIcon;
+			this._syncRelationalModelDataMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SyncIcon;
 			this._syncRelationalModelDataMenuItem.Name = "_syncRelationalModelDataMenuItem";
 			// 
 			// _createSelectAllQueryMenuItem
@@ -389,111 +434,111 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// _treeIconCollection
 			// 
 			this._treeIconCollection.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("_treeIconCollection.ImageStream")));
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsRootIcon_v5, "CatalogsRootIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 0);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsRootIcon_v5, "CatalogsRootIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 0);
 			this._treeIconCollection.Images.SetKeyName(0, "CatalogsRootIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsIcon_v5, "CatalogsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 1);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsIcon_v5, "CatalogsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 1);
 			this._treeIconCollection.Images.SetKeyName(1, "CatalogsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogIcon_v5, "CatalogIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 2);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogIcon_v5, "CatalogIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 2);
 			this._treeIconCollection.Images.SetKeyName(2, "CatalogIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SchemasIcon_v5, "SchemasIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 3);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SchemasIcon_v5, "SchemasIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 3);
 			this._treeIconCollection.Images.SetKeyName(3, "SchemasIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SchemaIcon_v5, "SchemaIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 4);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SchemaIcon_v5, "SchemaIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 4);
 			this._treeIconCollection.Images.SetKeyName(4, "SchemaIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SequencesIcon_v5, "SequencesIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 5);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SequencesIcon_v5, "SequencesIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 5);
 			this._treeIconCollection.Images.SetKeyName(5, "SequencesIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SequenceIcon_v5, "SequenceIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 6);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SequenceIcon_v5, "SequenceIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 6);
 			this._treeIconCollection.Images.SetKeyName(6, "SequenceIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TablesIcon_v5, "TablesIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 7);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TablesIcon_v5, "TablesIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 7);
 			this._treeIconCollection.Images.SetKeyName(7, "TablesIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TableIcon_v5, "TableIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 8);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TableIcon_v5, "TableIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 8);
 			this._treeIconCollection.Images.SetKeyName(8, "TableIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ViewsIcon_v5, "ViewsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 9);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ViewsIcon_v5, "ViewsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 9);
 			this._treeIconCollection.Images.SetKeyName(9, "ViewsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ViewIcon_v5, "ViewIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 10);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ViewIcon_v5, "ViewIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 10);
 			this._treeIconCollection.Images.SetKeyName(10, "ViewIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcsIcon_v5, "StoredProcsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 11);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.StoredProcsIcon_v5, "StoredProcsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 11);
 			this._treeIconCollection.Images.SetKeyName(11, "StoredProcsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcIcon_v5, "StoredProcIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 12);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.StoredProcIcon_v5, "StoredProcIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 12);
 			this._treeIconCollection.Images.SetKeyName(12, "StoredProcIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TableViewFieldsIcon_v5, "TableViewFieldsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 13);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TableViewFieldsIcon_v5, "TableViewFieldsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 13);
 			this._treeIconCollection.Images.SetKeyName(13, "TableViewFieldsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TableViewFieldIcon_v5, "TableViewFieldIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 14);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TableViewFieldIcon_v5, "TableViewFieldIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 14);
 			this._treeIconCollection.Images.SetKeyName(14, "TableViewFieldIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TableFieldPKIcon_v5, "TableFieldPKIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 15);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TableFieldPKIcon_v5, "TableFieldPKIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 15);
 			this._treeIconCollection.Images.SetKeyName(15, "TableFieldPKIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ParametersIcon_v5, "ParametersIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 16);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ParametersIcon_v5, "ParametersIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 16);
 			this._treeIconCollection.Images.SetKeyName(16, "ParametersIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.InputParameterIcon_v5, "InputParameterIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 17);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.InputParameterIcon_v5, "InputParameterIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 17);
 			this._treeIconCollection.Images.SetKeyName(17, "InputParameterIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.OutputParameterIcon_v5, "OutputParameterIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 18);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.OutputParameterIcon_v5, "OutputParameterIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 18);
 			this._treeIconCollection.Images.SetKeyName(18, "OutputParameterIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.InputOutputParameterIcon_v5, "InputOutputParameterIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 19);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.InputOutputParameterIcon_v5, "InputOutputParameterIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 19);
 			this._treeIconCollection.Images.SetKeyName(19, "InputOutputParameterIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ForeignKeysIcon_v5, "ForeignKeysIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 20);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ForeignKeysIcon_v5, "ForeignKeysIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 20);
 			this._treeIconCollection.Images.SetKeyName(20, "ForeignKeysIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ForeignKeyIcon_v5, "ForeignKeyIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 21);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ForeignKeyIcon_v5, "ForeignKeyIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 21);
 			this._treeIconCollection.Images.SetKeyName(21, "ForeignKeyIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.FkFieldPairIcon_v5, "FkFieldPairIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 22);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.FkFieldPairIcon_v5, "FkFieldPairIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 22);
 			this._treeIconCollection.Images.SetKeyName(22, "FkFieldPairIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.UniqueConstraintsIcon_v5, "UniqueConstraintsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 23);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.UniqueConstraintsIcon_v5, "UniqueConstraintsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 23);
 			this._treeIconCollection.Images.SetKeyName(23, "UniqueConstraintsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.UniqueConstraintIcon_v5, "UniqueConstraintIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 24);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.UniqueConstraintIcon_v5, "UniqueConstraintIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 24);
 			this._treeIconCollection.Images.SetKeyName(24, "UniqueConstraintIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedSequenceIcon_v5, "DeletedSequenceIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 25);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedSequenceIcon_v5, "DeletedSequenceIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 25);
 			this._treeIconCollection.Images.SetKeyName(25, "DeletedSequenceIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedTableIcon_v5, "DeletedTableIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 26);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedTableIcon_v5, "DeletedTableIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 26);
 			this._treeIconCollection.Images.SetKeyName(26, "DeletedTableIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedTableViewFieldIcon_v, "DeletedTableViewFieldIcon_v", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 27);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedTableViewFieldIcon_v, "DeletedTableViewFieldIcon_v", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 27);
 			this._treeIconCollection.Images.SetKeyName(27, "DeletedTableViewFieldIcon_v");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedTableFieldPKIcon_v5, "DeletedTableFieldPKIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 28);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedTableFieldPKIcon_v5, "DeletedTableFieldPKIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 28);
 			this._treeIconCollection.Images.SetKeyName(28, "DeletedTableFieldPKIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedForeignKeyIcon_v5, "DeletedForeignKeyIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 29);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedForeignKeyIcon_v5, "DeletedForeignKeyIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 29);
 			this._treeIconCollection.Images.SetKeyName(29, "DeletedForeignKeyIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedFkFieldPairIcon_v5, "DeletedFkFieldPairIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 30);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedFkFieldPairIcon_v5, "DeletedFkFieldPairIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 30);
 			this._treeIconCollection.Images.SetKeyName(30, "DeletedFkFieldPairIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedUniqueConstraintIcon, "DeletedUniqueConstraintIcon", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 31);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedUniqueConstraintIcon, "DeletedUniqueConstraintIcon", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 31);
 			this._treeIconCollection.Images.SetKeyName(31, "DeletedUniqueConstraintIcon");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedTableViewFieldsIcon_v5, "DeletedTableViewFieldsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 32);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedTableViewFieldsIcon_v5, "DeletedTableViewFieldsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 32);
 			this._treeIconCollection.Images.SetKeyName(32, "DeletedTableViewFieldsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedFKsIcon_v5, "DeletedFKsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 33);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedFKsIcon_v5, "DeletedFKsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 33);
 			this._treeIconCollection.Images.SetKeyName(33, "DeletedFKsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedUCsIcon_v5, "DeletedUCsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 34);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedUCsIcon_v5, "DeletedUCsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 34);
 			this._treeIconCollection.Images.SetKeyName(34, "DeletedUCsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TVFsIcon_v5, "TVFsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 35);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TVFsIcon_v5, "TVFsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 35);
 			this._treeIconCollection.Images.SetKeyName(35, "TVFsIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TVFIcon_v5, "TVFIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 36);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TVFIcon_v5, "TVFIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 36);
 			this._treeIconCollection.Images.SetKeyName(36, "TVFIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.FKActionRuleIcon_v5, "FKActionRuleIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 37);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.FKActionRuleIcon_v5, "FKActionRuleIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 37);
 			this._treeIconCollection.Images.SetKeyName(37, "FKActionRuleIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedFKActionRuleIcon_v5, "DeletedFKActionRuleIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 38);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedFKActionRuleIcon_v5, "DeletedFKActionRuleIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 38);
 			this._treeIconCollection.Images.SetKeyName(38, "DeletedFKActionRuleIcon_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsRootIconOpen_v5, "CatalogsRootIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 39);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsRootIconOpen_v5, "CatalogsRootIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 39);
 			this._treeIconCollection.Images.SetKeyName(39, "CatalogsRootIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SchemasIconOpen_v5, "SchemasIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 40);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SchemasIconOpen_v5, "SchemasIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 40);
 			this._treeIconCollection.Images.SetKeyName(40, "SchemasIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SequencesIconOpen_v5, "SequencesIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 41);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SequencesIconOpen_v5, "SequencesIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 41);
 			this._treeIconCollection.Images.SetKeyName(41, "SequencesIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TablesIconOpen_v5, "TablesIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 42);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TablesIconOpen_v5, "TablesIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 42);
 			this._treeIconCollection.Images.SetKeyName(42, "TablesIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ViewsIconOpen_v5, "ViewsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 43);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ViewsIconOpen_v5, "ViewsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 43);
 			this._treeIconCollection.Images.SetKeyName(43, "ViewsIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcsIconOpen_v5, "StoredProcsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 44);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.StoredProcsIconOpen_v5, "StoredProcsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 44);
 			this._treeIconCollection.Images.SetKeyName(44, "StoredProcsIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TableViewFieldsIconOpen_v5, "TableViewFieldsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 45);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TableViewFieldsIconOpen_v5, "TableViewFieldsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 45);
 			this._treeIconCollection.Images.SetKeyName(45, "TableViewFieldsIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ParametersIconOpen_v5, "ParametersIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 46);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ParametersIconOpen_v5, "ParametersIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 46);
 			this._treeIconCollection.Images.SetKeyName(46, "ParametersIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ForeignKeysIconOpen_v5, "ForeignKeysIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 47);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ForeignKeysIconOpen_v5, "ForeignKeysIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 47);
 			this._treeIconCollection.Images.SetKeyName(47, "ForeignKeysIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.UniqueConstraintsIconOpen_v, "UniqueConstraintsIconOpen_v", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 48);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.UniqueConstraintsIconOpen_v, "UniqueConstraintsIconOpen_v", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 48);
 			this._treeIconCollection.Images.SetKeyName(48, "UniqueConstraintsIconOpen_v");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedTableViewFieldsIconOpen_v5, "DeletedTableViewFieldsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 49);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedTableViewFieldsIconOpen_v5, "DeletedTableViewFieldsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 49);
 			this._treeIconCollection.Images.SetKeyName(49, "DeletedTableViewFieldsIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedFKsIconOpen_v5, "DeletedFKsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 50);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedFKsIconOpen_v5, "DeletedFKsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 50);
 			this._treeIconCollection.Images.SetKeyName(50, "DeletedFKsIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DeletedUCsIconOpen_v5, "DeletedUCsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 51);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DeletedUCsIconOpen_v5, "DeletedUCsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 51);
 			this._treeIconCollection.Images.SetKeyName(51, "DeletedUCsIconOpen_v5");
-			this._treeIconCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TVFsIconOpen_v5, "TVFsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 52);
+			this._treeIconCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TVFsIconOpen_v5, "TVFsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 52);
 			this._treeIconCollection.Images.SetKeyName(52, "TVFsIconOpen_v5");
 			// 
 			// _nodePopupMenu

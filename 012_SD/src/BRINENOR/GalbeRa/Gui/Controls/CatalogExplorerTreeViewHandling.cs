@@ -5,15 +5,15 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.DBDriverCore;
-using BRINENOR.GalbeRa.Gui.Classes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.DBDriverCore;
+using SD.GalbeRa.Gui.Classes;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	/// <summary>
 	/// Partial file: contains treeview handling methods
@@ -123,18 +123,20 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 		/// <param name="viewNodeType"></param>
 		/// <param name="viewFieldsRootType"></param>
 		/// <param name="viewFieldType"></param>
-		private TreeListNode CreateViewNode(TreeListNode parent, DBView view, CatalogExplorerNodeType viewNodeType, CatalogExplorerNodeType viewFieldsRootType, CatalogExplorerNodeType viewFieldType)
+		private TreeListNode CreateViewNode(TreeListNode parent, IProjectElementMapTargetElement view, CatalogExplorerNodeType viewNodeType, CatalogExplorerNodeType viewFieldsRootType, CatalogExplorerNodeType viewFieldType)
 		{
 			var toReturn = _mainTreeView.CreateAndAddNewTreeListNode(parent, view.Name, viewNodeType, view, 10);
 			_treeNodePerRepresentedObject.Add(view, toReturn);
+			// a view and a stored procedure resultset both have view fields.
+			var viewFields = (view is DBView) ? ((DBView)view).Fields : ((DBStoredProcedureResultset)view).Fields;
 
 			// add entity fields
-			if (view.Fields.Count > 0)
+			if (viewFields.Count > 0)
 			{
 				// add resultsetfields root
 				var commands = new List<TreeListNode>();
-				var parent2 = _mainTreeView.CreateAndAddNewTreeListNode(toReturn, "Fields", viewFieldsRootType, view.Fields, 13);
-				foreach (var field in view.Fields.OrderBy(f => f.OrdinalPosition))
+				var parent2 = _mainTreeView.CreateAndAddNewTreeListNode(toReturn, "Fields", viewFieldsRootType, viewFields, 13);
+				foreach (var field in viewFields.OrderBy(f => f.OrdinalPosition))
 				{
 					commands.Add(_mainTreeView.CreateAndAddNewTreeListNode(null, field.FieldName, viewFieldType, field, 14));
 				}

@@ -8,13 +8,11 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.Gui.Forms;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.Gui.Forms;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-using BRINENOR.Tools.BCLExtensions.TypeRelated;
-using BRINENOR.Tools.Algorithmia.UsageHelpers;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
     /// <summary>
     /// Usercontrol which visualizes a custom properties list and provides editing support. Set the custom properties 

@@ -5,23 +5,22 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using ActiproSoftware.SyntaxEditor;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Search;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.Search;
 using BRINENOR.Tools.Algorithmia;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.Sorting;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-using BRINENOR.Tools.BCLExtensions.ComponentModelRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 using ActiproSoftware.SyntaxEditor.Addons.CSharp;
 using ActiproSoftware.SyntaxEditor.Addons.VB;
 using DevExpress.XtraEditors;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	/// <summary>
 	/// WindowsForms usercontrol to construct and execute search queries.
@@ -335,7 +334,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			while(!saved)
 			{
 				string saveName = string.Empty;
-				using(var inputter = new BRINENOR.GalbeRa.Gui.Forms.StringInput("Query Name", "Please specify a unique name for the query to save"))
+				using(var inputter = new SD.GalbeRa.Gui.Forms.StringInput("Query Name", "Please specify a unique name for the query to save"))
 				{
 					if(inputter.ShowDialog(this)==DialogResult.Cancel)
 					{
@@ -412,9 +411,9 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 						Action action = () =>
 							{
 								MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(
-									new BRINENOR.GalbeRa.ApplicationCore.MessageReporting.SourceLocationData(SourceLocationDataType.AddCodeFragmentSearch));
+									new SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationData(SourceLocationDataType.AddCodeFragmentSearch));
 							};
-						MessageManagerSingleton.GetInstance().DispatchMessage(new BRINENOR.GalbeRa.ApplicationCore.MessageReporting.ErrorMessage("Element search '{0}'".AsFormatted(_currentSearchQuery.Name), true, error.ErrorText)
+						MessageManagerSingleton.GetInstance().DispatchMessage(new SD.GalbeRa.ApplicationCore.MessageReporting.ErrorMessage("Element search '{0}'".AsFormatted(_currentSearchQuery.Name), true, error.ErrorText)
 							.AddCorrection("Manually correct the error in the query fragment editor area in the Element Search window.", 1, action, ApplicationCore.CorrectionActionType.OnCompilationEvent));
 					}
 					return;

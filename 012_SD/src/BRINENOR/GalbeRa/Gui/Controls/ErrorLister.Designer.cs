@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	partial class ErrorLister
 	{
@@ -38,7 +38,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this.colDescription = new DevExpress.XtraGrid.Columns.GridColumn();
 			this._descriptionMemoEdit = new DevExpress.XtraEditors.Repository.RepositoryItemMemoEdit();
 			this.colSortOrder = new DevExpress.XtraGrid.Columns.GridColumn();
-			this._errorsGrid = new BRINENOR.GalbeRa.Gui.Controls.BetterXtraGrid();
+			this._errorsGrid = new SD.GalbeRa.Gui.Controls.BetterXtraGrid();
 			this._errorMessagesBindingSource = new System.Windows.Forms.BindingSource(this.components);
 			this._errorsGridView = new DevExpress.XtraGrid.Views.Grid.GridView();
 			this.colTypeOfMessageAsInt = new DevExpress.XtraGrid.Columns.GridColumn();
@@ -175,7 +175,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			// _errorMessagesBindingSource
 			// 
-			this._errorMessagesBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.MessageReporting.CorrectableMessage);
+			this._errorMessagesBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.MessageReporting.CorrectableMessage);
 			this._errorMessagesBindingSource.ListChanged += new System.ComponentModel.ListChangedEventHandler(this._errorMessagesBindingSource_ListChanged);
 			// 
 			// _errorsGridView
@@ -236,13 +236,13 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// _messageTypeIcons
 			// 
 			this._messageTypeIcons.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("_messageTypeIcons.ImageStream")));
-			this._messageTypeIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.IgnoredWarningIcon_v5, "IgnoredWarningIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 0);
+			this._messageTypeIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.IgnoredWarningIcon_v5, "IgnoredWarningIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 0);
 			this._messageTypeIcons.Images.SetKeyName(0, "IgnoredWarningIcon_v5");
-			this._messageTypeIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.InformationIcon_v5, "InformationIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 1);
+			this._messageTypeIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.InformationIcon_v5, "InformationIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 1);
 			this._messageTypeIcons.Images.SetKeyName(1, "InformationIcon_v5");
-			this._messageTypeIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.WarningIcon_v5, "WarningIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 2);
+			this._messageTypeIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.WarningIcon_v5, "WarningIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 2);
 			this._messageTypeIcons.Images.SetKeyName(2, "WarningIcon_v5");
-			this._messageTypeIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.Icon_Error, "Icon_Error", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 3);
+			this._messageTypeIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.Icon_Error, "Icon_Error", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 3);
 			this._messageTypeIcons.Images.SetKeyName(3, "Icon_Error");
 			// 
 			// colMessageText
@@ -328,28 +328,28 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._copyErrorsMenuItem.Caption = "Copy Selected Warnings and Errors to Clipboard";
 			this._copyErrorsMenuItem.Id = 3;
-			this._copyErrorsMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Copy_6524;
+			this._copyErrorsMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Copy_6524;
 			this._copyErrorsMenuItem.Name = "_copyErrorsMenuItem";
 			// 
 			// _clearAllMenuItem
 			// 
 			this._clearAllMenuItem.Caption = "Clear All Warnings and Errors";
 			this._clearAllMenuItem.Id = 2;
-			this._clearAllMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EraseTool_203;
+			this._clearAllMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EraseTool_203;
 			this._clearAllMenuItem.Name = "_clearAllMenuItem";
 			// 
 			// _toggleIgnoreWarningFlagMenuItem
 			// 
 			this._toggleIgnoreWarningFlagMenuItem.Caption = "Toggle ignore flag on selected warnings";
 			this._toggleIgnoreWarningFlagMenuItem.Id = 8;
-			this._toggleIgnoreWarningFlagMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.ToggleWarningIgnoreIcon_v5;
+			this._toggleIgnoreWarningFlagMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.ToggleWarningIgnoreIcon_v5;
 			this._toggleIgnoreWarningFlagMenuItem.Name = "_toggleIgnoreWarningFlagMenuItem";
 			// 
 			// _hideIgnoredWarningsMenuItem
 			// 
 			this._hideIgnoredWarningsMenuItem.Caption = "Hides / shows the warnings with ignored warning IDs";
 			this._hideIgnoredWarningsMenuItem.Id = 7;
-			this._hideIgnoredWarningsMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.IgnoredWarningIcon_v5;
+			this._hideIgnoredWarningsMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.IgnoredWarningIcon_v5;
 			this._hideIgnoredWarningsMenuItem.Name = "_hideIgnoredWarningsMenuItem";
 			// 
 			// barDockControlTop

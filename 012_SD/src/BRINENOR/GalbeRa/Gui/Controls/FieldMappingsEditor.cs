@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	internal class FieldMappingsEditor : DevExpress.XtraEditors.XtraUserControl
 	{
@@ -13,14 +13,14 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 
 		#region Class Member Declarations
 		#region Private Fields
-		private BRINENOR.GalbeRa.ApplicationCore.Mapping.GroupableModelElementMapping _mappingToEdit;
+		private SD.GalbeRa.ApplicationCore.Mapping.GroupableModelElementMapping _mappingToEdit;
 
 		// used to add a dummy item to the type converter list
-		private BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures.TypeConverterDefinition _dummyForNull;
+		private SD.GalbeRa.ApplicationCore.GeneralDataStructures.TypeConverterDefinition _dummyForNull;
 
 		// To suppress event handling while making changes to the collection of field mappings in response to certain actions. 
-		private Tools.Algorithmia.GeneralDataStructures.CommandifiedMember<bool, BRINENOR.GalbeRa.Core.GeneralPurposeChangeType> _suppressEventHandling;
-		private Tools.Algorithmia.GeneralDataStructures.EventThrottler<ApplicationCore.Mapping.GroupableModelElementMapping, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>> _groupableModelElementMappingChangedThrottler;
+		private BRINENOR.Tools.Algorithmia.GeneralDataStructures.CommandifiedMember<bool, SD.GalbeRa.ApplicationCore.GeneralPurposeChangeType> _suppressEventHandling;
+		private BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventThrottler<ApplicationCore.Mapping.GroupableModelElementMapping, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>> _groupableModelElementMappingChangedThrottler;
 
 		// The action combinations the selected target's driver supports
 		private List<ApplicationCore.ActionCombinationType> _determinedSupportedActionCombinations;
@@ -31,14 +31,14 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 		public FieldMappingsEditor()
 		{
 			InitializeComponent();
-			_dummyForNull = new BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures.TypeConverterDefinition() { TypeFullName = "<None>" };
+			_dummyForNull = new SD.GalbeRa.ApplicationCore.GeneralDataStructures.TypeConverterDefinition() { TypeFullName = "<None>" };
 			_determinedSupportedActionCombinations = new List<ApplicationCore.ActionCombinationType>();
 			SetupActionCombinations();
 			// Waits 250 ms and uses the comparer to treat equal change events for one mapping as
 			// duplicates, so many rapid changes give one EventThrottled call.
-			_groupableModelElementMappingChangedThrottler = new Tools.Algorithmia.GeneralDataStructures.EventThrottler<ApplicationCore.Mapping.GroupableModelElementMapping, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(
-						this, 250, new Tools.Algorithmia.GeneralDataStructures.EqualityComparers.ElementChangedEventArgsComparer<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>());
-			_suppressEventHandling = new Tools.Algorithmia.GeneralDataStructures.CommandifiedMember<bool, BRINENOR.GalbeRa.Core.GeneralPurposeChangeType>("SuppressEventHandling", BRINENOR.GalbeRa.Core.GeneralPurposeChangeType.None, false);
+			_groupableModelElementMappingChangedThrottler = new BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventThrottler<ApplicationCore.Mapping.GroupableModelElementMapping, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(
+						this, 250, new BRINENOR.Tools.Algorithmia.GeneralDataStructures.EqualityComparers.ElementChangedEventArgsComparer<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>());
+			_suppressEventHandling = new BRINENOR.Tools.Algorithmia.GeneralDataStructures.CommandifiedMember<bool, SD.GalbeRa.ApplicationCore.GeneralPurposeChangeType>("SuppressEventHandling", SD.GalbeRa.ApplicationCore.GeneralPurposeChangeType.None, false);
 
 			// Handlers are only attached when a project controller exists at construction time;
 			// without one this control never reacts to project changes.
@@ -47,11 +47,11 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			{
 				// Dispose unhooks the four controller events but not this throttler subscription;
 				// the throttler is owned by this control, so it goes with it.
-				_groupableModelElementMappingChangedThrottler.EventThrottled += new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(_groupableModelElementMappingChangedThrottler_EventThrottled);
-				projectController.GroupableModelElementMappingChanged += new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(controller_GroupableModelElementMappingChanged);
+				_groupableModelElementMappingChangedThrottler.EventThrottled += new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(_groupableModelElementMappingChangedThrottler_EventThrottled);
+				projectController.GroupableModelElementMappingChanged += new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(controller_GroupableModelElementMappingChanged);
 				projectController.GroupableModelElementMappingRemoved += new EventHandler<ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.Mapping.GroupableModelElementMapping>>(controller_GroupableModelElementMappingRemoved);
-				projectController.MetaDataElementChanged += new EventHandler<BRINENOR.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs>(controller_MetaDataElementChanged);
-				projectController.SequenceSetInvalidated += new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<string>>(controller_SequenceSetInvalidated);
+				projectController.MetaDataElementChanged += new EventHandler<SD.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs>(controller_MetaDataElementChanged);
+				projectController.SequenceSetInvalidated += new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<string>>(controller_SequenceSetInvalidated);
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 		{
 			// The whole target switch, including the UI refresh, runs as one command, so it is
 			// done and undone as a single step.
-			Tools.Algorithmia.Commands.Command<ApplicationCore.Mapping.GroupableModelElementMapping>.DoNow(() =>
+			BRINENOR.Tools.Algorithmia.Commands.Command<ApplicationCore.Mapping.GroupableModelElementMapping>.DoNow(() =>
 				{
 					try
 					{
@@ -372,11 +372,11 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 		{
 			if((_mappingToEdit == null) || (_mappingToEdit.MappedTarget == null))
 			{
-				throw new BRINENOR.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "_mappingToEdit is null or there's no target set in the mapping!");
+				throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "_mappingToEdit is null or there's no target set in the mapping!");
 			}
 			if(_mappingToEdit.MappedTarget.ElementType != DBDriverCore.ProjectElementMapTargetElementType.Table)
 			{
-				throw new BRINENOR.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "The target of _mappingToEdit is a view!");
+				throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "The target of _mappingToEdit is a view!");
 			}
 			// Stays empty when no row is current, so the dialog opens without a proposed name and
 			// the new field is created but mapped to nothing.
@@ -390,7 +390,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 				// The proposed name is made unique among the table's existing field names,
 				// honouring the driver's case sensitivity so names differing only in case count as
 				// equal on case-insensitive drivers.
-				fieldName = BRINENOR.GalbeRa.Core.CoreUtils.MakeUniqueName(_mappingToEdit.MappedTarget.Fields.Cast<DBDriverCore.IProjectElementFieldMapTargetElement>().Select(f => f.FieldName),
+				fieldName = SD.GalbeRa.Core.CoreUtils.MakeUniqueName(_mappingToEdit.MappedTarget.Fields.Cast<DBDriverCore.IProjectElementFieldMapTargetElement>().Select(f => f.FieldName),
 																	   fieldName, driverConfiguration.CaseSensitiveElementNames);
 			}
 			int dbType;
@@ -418,7 +418,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 				return;
 			}
 			// Field creation and mapping run as one named command so they are undone together.
-			Tools.Algorithmia.Commands.Command<DBDriverCore.DBTableField>.DoNow(() =>
+			BRINENOR.Tools.Algorithmia.Commands.Command<DBDriverCore.DBTableField>.DoNow(() =>
 				{
 					var newField = ((DBDriverCore.DBTable)_mappingToEdit.MappedTarget).CreateNewField(ApplicationCore.Configuration.CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(_mappingToEdit.DriverID, false),
 																									 dbType, fieldName, maxLengthValue, precisionValue, scaleValue, isNullable);
@@ -439,11 +439,11 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 		{
 			if((_mappingToEdit == null) || (_mappingToEdit.MappedTarget == null))
 			{
-				throw new BRINENOR.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "_mappingToEdit is null or there's no target set in the mapping!");
+				throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "_mappingToEdit is null or there's no target set in the mapping!");
 			}
 			if(_mappingToEdit.MappedTarget.ElementType != DBDriverCore.ProjectElementMapTargetElementType.Table)
 			{
-				throw new BRINENOR.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "The target of _mappingToEdit is a view!");
+				throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "The target of _mappingToEdit is a view!");
 			}
 			var fieldMapping = (ApplicationCore.Mapping.FieldMapping)Classes.ExtensionMethods.GetCurrent(_fieldMappingsBindingSource);
 			if(fieldMapping == null)
@@ -452,7 +452,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			}
 			if(fieldMapping.MappedTarget == null)
 			{
-				throw new BRINENOR.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), string.Format("The target of field '{0}' is null which was unexpected!", fieldMapping.MappedFieldName));
+				throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), string.Format("The target of field '{0}' is null which was unexpected!", fieldMapping.MappedFieldName));
 			}
 			// Cast is valid only because the target was checked to be a table above.
 			var fieldToEdit = (DBDriverCore.DBTableField)fieldMapping.MappedTarget;
@@ -482,7 +482,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// Read before the command runs so the command description names the field as it was
 			// before renaming.
 			string originalFieldName = fieldToEdit.FieldName;
-			Tools.Algorithmia.Commands.Command<DBDriverCore.DBTableField>.DoNow(() =>
+			BRINENOR.Tools.Algorithmia.Commands.Command<DBDriverCore.DBTableField>.DoNow(() =>
 				{
 					fieldToEdit.FieldName = fieldName;
 					fieldToEdit.TypeDefinition.SetDBType(dbType, ApplicationCore.Configuration.CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(_mappingToEdit.DriverID, false),
@@ -563,7 +563,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			EnableDisableSyncSelectedButton();
 		}
 
-		private void controller_MetaDataElementChanged(object sender, BRINENOR.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs e)
+		private void controller_MetaDataElementChanged(object sender, SD.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs e)
 		{
 			// Events from other drivers, or with no target bound, cannot affect this mapping's
 			// target fields.
@@ -573,11 +573,11 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			}
 			switch(e.TypeOfContainedElement)
 			{
-				case BRINENOR.GalbeRa.Core.ContainedElementType.Schema:
+				case SD.GalbeRa.Core.ContainedElementType.Schema:
 					EnableDisableModelFirstButtons();
 					break;
-				case BRINENOR.GalbeRa.Core.ContainedElementType.TableField:
-					var fieldChangedArgs = (Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<DBDriverCore.DBTableFieldChangeType, DBDriverCore.DBTableField>)e.RelatedEventArgs;
+				case SD.GalbeRa.Core.ContainedElementType.TableField:
+					var fieldChangedArgs = (BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<DBDriverCore.DBTableFieldChangeType, DBDriverCore.DBTableField>)e.RelatedEventArgs;
 					// Compared by reference so only changes to fields of this mapping's own table
 					// trigger a refresh.
 					if((object)fieldChangedArgs.InvolvedElement.ParentTable == (object)_mappingToEdit.MappedTarget)
@@ -593,7 +593,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			HandlePopupEditor(sender);
 		}
 
-		private void controller_SequenceSetInvalidated(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<string> e)
+		private void controller_SequenceSetInvalidated(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<string> e)
 		{
 			if((_mappingToEdit == null) || (_mappingToEdit.TypeOfMapping != ApplicationCore.MappingType.EntityMapping))
 			{
@@ -607,7 +607,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			}
 		}
 
-		private void controller_GroupableModelElementMappingChanged(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping> e)
+		private void controller_GroupableModelElementMappingChanged(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping> e)
 		{
 			if(e.InvolvedElement != _mappingToEdit)
 			{
@@ -629,7 +629,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			}
 		}
 
-		private void _groupableModelElementMappingChangedThrottler_EventThrottled(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping> e)
+		private void _groupableModelElementMappingChangedThrottler_EventThrottled(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping> e)
 		{
 			// While a cell editor is open the grid is not best-fitted, so column widths do not
 			// jump under the user's cursor mid-edit.
@@ -788,10 +788,10 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 				var projectController = Classes.GuiStateSingleton.GetInstance().ProjectController;
 				if(projectController != null)
 				{
-					projectController.GroupableModelElementMappingChanged -= new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(controller_GroupableModelElementMappingChanged);
+					projectController.GroupableModelElementMappingChanged -= new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<ApplicationCore.GroupableModelElementMappingChangeType, ApplicationCore.Mapping.GroupableModelElementMapping>>(controller_GroupableModelElementMappingChanged);
 					projectController.GroupableModelElementMappingRemoved -= new EventHandler<ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.Mapping.GroupableModelElementMapping>>(controller_GroupableModelElementMappingRemoved);
-					projectController.SequenceSetInvalidated -= new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<string>>(controller_SequenceSetInvalidated);
-					projectController.MetaDataElementChanged -= new EventHandler<BRINENOR.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs>(controller_MetaDataElementChanged);
+					projectController.SequenceSetInvalidated -= new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<string>>(controller_SequenceSetInvalidated);
+					projectController.MetaDataElementChanged -= new EventHandler<SD.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs>(controller_MetaDataElementChanged);
 				}
 			}
 			base.Dispose( disposing );
@@ -807,7 +807,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
             this.components = new System.ComponentModel.Container();
             this._fieldMappingsBindingSource = new System.Windows.Forms.BindingSource( this.components );
             this._targetFieldBindingSource = new System.Windows.Forms.BindingSource( this.components );
-            this._fieldMappingsGrid = new BRINENOR.GalbeRa.Gui.Controls.BetterXtraGrid();
+            this._fieldMappingsGrid = new SD.GalbeRa.Gui.Controls.BetterXtraGrid();
             this._mainGridView = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.colMappedFieldName = new DevExpress.XtraGrid.Columns.GridColumn();
             this.colMappedFieldFieldIndex = new DevExpress.XtraGrid.Columns.GridColumn();

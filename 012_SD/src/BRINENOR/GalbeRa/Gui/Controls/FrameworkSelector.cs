@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks;
+using SD.GalbeRa.ApplicationCore.Configuration;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	/// <summary>
 	/// UserControl for selecting a framework which allows the user to select a framework they will use in their project.

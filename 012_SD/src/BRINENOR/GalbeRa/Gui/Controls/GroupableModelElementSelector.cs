@@ -4,15 +4,15 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	/// <summary>
 	/// UserControl which is a drop down list of GroupableModelElement instances in the current project.
@@ -165,15 +165,15 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			{
 				return;
 			}
-			_controller.EntityDefinitionAdded			+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementDefinitionAdded<EntityDefinition>);
-			_controller.EntityDefinitionRemoved			+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementRemoved<EntityDefinition>);
-			_controller.TypedViewDefinitionAdded		+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementDefinitionAdded<BRINENOR.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
-			_controller.TypedViewDefinitionRemoved		+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementRemoved<BRINENOR.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
-			_controller.ValueTypeDefinitionAdded		+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementDefinitionAdded<BRINENOR.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
-			_controller.ValueTypeDefinitionRemoved		+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementRemoved<BRINENOR.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
-			_controller.TvfCallDefinitionAdded			+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(this._controller_GroupableModelElementDefinitionAdded<BRINENOR.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition>);
+			_controller.EntityDefinitionAdded			+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementDefinitionAdded<EntityDefinition>);
+			_controller.EntityDefinitionRemoved			+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementRemoved<EntityDefinition>);
+			_controller.TypedViewDefinitionAdded		+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementDefinitionAdded<SD.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
+			_controller.TypedViewDefinitionRemoved		+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementRemoved<SD.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
+			_controller.ValueTypeDefinitionAdded		+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementDefinitionAdded<SD.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
+			_controller.ValueTypeDefinitionRemoved		+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementRemoved<SD.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
+			_controller.TvfCallDefinitionAdded			+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(this._controller_GroupableModelElementDefinitionAdded<SD.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition>);
 			_controller.TvfCallDefinitionChanged		+= new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(_controller_TvfCallDefinitionChanged);
-			_controller.TvfCallDefinitionRemoved		+= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(_controller_TvfCallDefinitionRemoved);
+			_controller.TvfCallDefinitionRemoved		+= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(_controller_TvfCallDefinitionRemoved);
 			_eventsBound = true;
 		}
 
@@ -190,15 +190,15 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// Each removal must match the delegate added in BindEvents, including the same generic
 			// instantiation, or the handler stays attached and keeps this control alive through
 			// the controller.
-			_controller.EntityDefinitionAdded		-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementDefinitionAdded<EntityDefinition>);
-			_controller.EntityDefinitionRemoved		-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementRemoved<EntityDefinition>);
-			_controller.TypedViewDefinitionAdded	-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementDefinitionAdded<BRINENOR.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
-			_controller.TypedViewDefinitionRemoved	-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementRemoved<BRINENOR.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
-			_controller.ValueTypeDefinitionAdded	-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementDefinitionAdded<BRINENOR.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
-			_controller.ValueTypeDefinitionRemoved	-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementRemoved<BRINENOR.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
-			_controller.TvfCallDefinitionAdded		-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(this._controller_GroupableModelElementDefinitionAdded<BRINENOR.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition>);
+			_controller.EntityDefinitionAdded		-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementDefinitionAdded<EntityDefinition>);
+			_controller.EntityDefinitionRemoved		-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this._controller_GroupableModelElementRemoved<EntityDefinition>);
+			_controller.TypedViewDefinitionAdded	-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementDefinitionAdded<SD.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
+			_controller.TypedViewDefinitionRemoved	-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TypedViews.TypedViewDefinition>>(this._controller_GroupableModelElementRemoved<SD.GalbeRa.ApplicationCore.TypedViews.TypedViewDefinition>);
+			_controller.ValueTypeDefinitionAdded	-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementDefinitionAdded<SD.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
+			_controller.ValueTypeDefinitionRemoved	-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ValueTypeDefinition>>(this._controller_GroupableModelElementRemoved<SD.GalbeRa.ApplicationCore.EntityModel.ValueTypeDefinition>);
+			_controller.TvfCallDefinitionAdded		-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(this._controller_GroupableModelElementDefinitionAdded<SD.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition>);
 			_controller.TvfCallDefinitionChanged	-= new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(_controller_TvfCallDefinitionChanged);
-			_controller.TvfCallDefinitionRemoved	-= new EventHandler<BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(_controller_TvfCallDefinitionRemoved);
+			_controller.TvfCallDefinitionRemoved	-= new EventHandler<SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs<ApplicationCore.TvfCalls.TvfCallDefinition>>(_controller_TvfCallDefinitionRemoved);
 			_eventsBound = false;
 		}
 		#endregion
@@ -288,7 +288,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			// _groupableModelElementBindingSource
 			// 
-			this._groupableModelElementBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition);
+			this._groupableModelElementBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition);
 			// 
 			// GroupableModelElementSelector
 			// 

@@ -10,32 +10,19 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Internal;
 using DevExpress.XtraTreeList.Nodes;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationTask;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.DatabaseSchema;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
-using BRINENOR.GalbeRa.ApplicationCore.GalbeRaRuntimeConfiguration;
-using BRINENOR.GalbeRa.ApplicationCore.GalbeRaRuntimeConfiguration.Types;
-using BRINENOR.GalbeRa.ApplicationCore.ManualQuery;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectValidation;
-using BRINENOR.GalbeRa.ApplicationCore.ReverseEngineering;
-using BRINENOR.GalbeRa.ApplicationCore.SchemaMigration;
-using BRINENOR.GalbeRa.ApplicationCore.SQLParsing;
-using BRINENOR.GalbeRa.ApplicationCore.TypeSystem;
-using BRINENOR.GalbeRa.ApplicationCore.TypeSystem.NetStandard;
-using BRINENOR.GalbeRa.Core.AssemblyLoading;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.DBDriverCore;
-using BRINENOR.GalbeRa.GeneratorCore;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.VSNetIntegrationSupport;
-using BRINENOR.Tools.BCLExtensions.SetRoutines;
-using ProjectExplorerNodeType = BRINENOR.GalbeRa.Gui.Classes.ProjectExplorerNodeType;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.DBDriverCore;
+using SD.GalbeRa.GeneratorCore;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.VSNetIntegrationSupport;
+using ProjectExplorerNodeType = SD.GalbeRa.Gui.Classes.ProjectExplorerNodeType;
 using TreeListNode = DevExpress.XtraTreeList.Nodes.TreeListNode;
 
-namespace BRINENOR.GalbeRa.Gui.Controls;
+namespace SD.GalbeRa.Gui.Controls;
 
 /// <summary>
 ///     Control which shows the project tree and exposes commands to interact with the project and the underlying entity model.

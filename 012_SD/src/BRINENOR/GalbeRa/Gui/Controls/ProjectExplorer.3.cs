@@ -3,10 +3,9 @@ using System.Windows.Forms;
 using System.Security.Permissions;
 using System.Runtime.InteropServices;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
-	[System.Runtime.InteropServices.ComVisible(true)]
-	public class ProjectExplorer : DevExpress.XtraEditors.XtraUserControl
+	public partial class ProjectExplorer : DevExpress.XtraEditors.XtraUserControl
 	{
 		/// <summary> 
 		/// Required designer variable.
@@ -46,4 +45,4 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			base.Dispose(disposing);
 		}  
 	}
-} // namespace BRINENOR.GalbeRa.Gui.Controls
+} // namespace SD.GalbeRa.Gui.Controls

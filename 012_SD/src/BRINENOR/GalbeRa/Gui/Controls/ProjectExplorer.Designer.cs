@@ -1,11 +1,80 @@
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	partial class ProjectExplorer
 	{
-		/// <summary> 
-		/// Required designer variable.
-		/// </summary>
-		private System.ComponentModel.IContainer components = null;
+		#region Designer Member Declarations
+		private DevExpress.XtraBars.BarManager _mainBarManager;
+		private DevExpress.XtraBars.BarDockControl barDockControlTop;
+		private DevExpress.XtraBars.BarDockControl barDockControlBottom;
+		private DevExpress.XtraBars.BarDockControl barDockControlLeft;
+		private DevExpress.XtraBars.BarDockControl barDockControlRight;
+		private DevExpress.XtraBars.BarButtonItem _editProjectElementMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _renameProjectElementMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _removeProjectElementMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _makeEntitySubtypeOfMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _makeEntityAbstractMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newNormalRelationshipMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newManyToManyRelationshipMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newEntityDefinitionMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newValueTypeDefinitionMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _moveToGroupMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _addMetaDataFromDatabaseMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _addMetaDataStorageForDatabaseMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _editProjectSettingsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _constructTargetPerEntityHierarchiesMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newTypedListDefinitionMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _moveUpMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _moveDownMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _validateMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _syncRelationalModelDataMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _exportMetaDataAsCreateScriptMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _exportMetaDataAsUpdateScriptMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _switchTargetFrameworkMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _generateSourceCodeMenuItem;
+		private DevExpress.XtraBars.BarSubItem _runPluginMenu;
+		private DevExpress.XtraBars.BarButtonItem _newTypedListBasedOnSelectedEntitiesMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newModelViewMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _addSelectedEntitiesToModelViewMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _destroyHierarchyMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _setSelectedFieldsAsIdentifyingFieldsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _autoCreateMissingForeignKeyFieldsMenuItem;
+		private DevExpress.XtraBars.BarCheckItem _makeRelationshipModelOnlyMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _importMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _setFieldOrderMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _goToRelatedEntityMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _goToSuperTypeMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _goToSubTypeMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _selectReturnElementMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _goToReturnElementMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _rescanTypeConvertersAndTypeImportsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _collapseChildNodesMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _copyMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _pasteNormalMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _pasteFullMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _pasteNormalSpecificGroupMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _pasteFullSpecificGroupMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newDerivedModelMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newRootDocumentMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _addSelectedEntitiesToDerivedModelMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _createSubTypeMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _newEntityThroughQMMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerEntityFromTableMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerEntityFromViewMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTypedViewFromTableMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTypedViewFromViewMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTypedViewFromResultSetMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerSPCallFromStoredProcedureMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _reverseEngineerTVFCallFromTVFMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _editProjectElementMappingsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _editProjectElementSettingsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _editTypedListRelationshipsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _editUniqueConstraintsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _editTvfCallReturnElementMappingsMenuItem;
+		private DevExpress.XtraBars.BarButtonItem _goToSourceElementMenuItem;
+		private DevExpress.XtraBars.PopupMenu _nodePopupMenu;
+		private DevExpress.Utils.ImageCollection _treeIconsCollection;
+		private DevExpress.XtraBars.BarSubItem _setAllowedActionsMenu;
+		#endregion
 
 		#region Component Designer generated code
 
@@ -209,7 +278,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._editProjectElementMenuItem.Caption = "Edit...";
 			this._editProjectElementMenuItem.Id = 0;
-			this._editProjectElementMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Edit_v5;
+			this._editProjectElementMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Edit_v5;
 			this._editProjectElementMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)(((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift) 
             | System.Windows.Forms.Keys.O))));
 			this._editProjectElementMenuItem.Name = "_editProjectElementMenuItem";
@@ -225,7 +294,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._removeProjectElementMenuItem.Caption = "Remove";
 			this._removeProjectElementMenuItem.Id = 2;
-			this._removeProjectElementMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Delete_v5;
+			this._removeProjectElementMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Delete_v5;
 			this._removeProjectElementMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(System.Windows.Forms.Keys.Delete);
 			this._removeProjectElementMenuItem.Name = "_removeProjectElementMenuItem";
 			// 
@@ -247,7 +316,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newNormalRelationshipMenuItem.Caption = "New Normal Relationship...";
 			this._newNormalRelationshipMenuItem.Id = 5;
-			this._newNormalRelationshipMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewRelationshipIcon_v5;
+			this._newNormalRelationshipMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewRelationshipIcon_v5;
 			this._newNormalRelationshipMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N))));
 			this._newNormalRelationshipMenuItem.Name = "_newNormalRelationshipMenuItem";
 			// 
@@ -255,7 +324,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newManyToManyRelationshipMenuItem.Caption = "New Many-to-Many Relationship...";
 			this._newManyToManyRelationshipMenuItem.Id = 6;
-			this._newManyToManyRelationshipMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewMNRelationshipIcon_v5;
+			this._newManyToManyRelationshipMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewMNRelationshipIcon_v5;
 			this._newManyToManyRelationshipMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.M))));
 			this._newManyToManyRelationshipMenuItem.Name = "_newManyToManyRelationshipMenuItem";
 			// 
@@ -263,7 +332,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newEntityDefinitionMenuItem.Caption = "New Entity...";
 			this._newEntityDefinitionMenuItem.Id = 7;
-			this._newEntityDefinitionMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
+			this._newEntityDefinitionMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
 			this._newEntityDefinitionMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.E))));
 			this._newEntityDefinitionMenuItem.Name = "_newEntityDefinitionMenuItem";
 			// 
@@ -271,7 +340,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newValueTypeDefinitionMenuItem.Caption = "New ValueType...";
 			this._newValueTypeDefinitionMenuItem.Id = 8;
-			this._newValueTypeDefinitionMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewValueTypeIcon_v5;
+			this._newValueTypeDefinitionMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewValueTypeIcon_v5;
 			this._newValueTypeDefinitionMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.T))));
 			this._newValueTypeDefinitionMenuItem.Name = "_newValueTypeDefinitionMenuItem";
 			// 
@@ -297,7 +366,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._editProjectSettingsMenuItem.Caption = "Settings...";
 			this._editProjectSettingsMenuItem.Id = 12;
-			this._editProjectSettingsMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SettingsIcon_v5;
+			this._editProjectSettingsMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SettingsIcon_v5;
 			this._editProjectSettingsMenuItem.Name = "_editProjectSettingsMenuItem";
 			// 
 			// _constructTargetPerEntityHierarchiesMenuItem
@@ -310,7 +379,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newTypedListDefinitionMenuItem.Caption = "New Typed List...";
 			this._newTypedListDefinitionMenuItem.Id = 14;
-			this._newTypedListDefinitionMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewTypedListIcon_v5;
+			this._newTypedListDefinitionMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewTypedListIcon_v5;
 			this._newTypedListDefinitionMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.L))));
 			this._newTypedListDefinitionMenuItem.Name = "_newTypedListDefinitionMenuItem";
 			// 
@@ -332,7 +401,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._validateMenuItem.Caption = "Validate";
 			this._validateMenuItem.Id = 17;
-			this._validateMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.ValidateIcon_v5;
+			this._validateMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.ValidateIcon_v5;
 			this._validateMenuItem.Name = "_validateMenuItem";
 			// 
 			// _syncRelationalModelDataMenuItem
@@ -341,7 +410,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._syncRelationalModelDataMenuItem.Hint = "Opens the Sync Relational Model Data tab to synchronize the relational model data i" +
     "n the project with databases and / or the entity model";
 			this._syncRelationalModelDataMenuItem.Id = 18;
-			this._syncRelationalModelDataMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SyncIcon;
+			this._syncRelationalModelDataMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SyncIcon;
 			this._syncRelationalModelDataMenuItem.Name = "_syncRelationalModelDataMenuItem";
 			// 
 			// _exportMetaDataAsCreateScriptMenuItem
@@ -366,7 +435,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._generateSourceCodeMenuItem.Caption = "Generate Source-Code...";
 			this._generateSourceCodeMenuItem.Id = 23;
-			this._generateSourceCodeMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.GenerateCodeIcon_v5;
+			this._generateSourceCodeMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.GenerateCodeIcon_v5;
 			this._generateSourceCodeMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(System.Windows.Forms.Keys.F7);
 			this._generateSourceCodeMenuItem.Name = "_generateSourceCodeMenuItem";
 			// 
@@ -380,14 +449,14 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newTypedListBasedOnSelectedEntitiesMenuItem.Caption = "New Typed List Based on Selected Entities...";
 			this._newTypedListBasedOnSelectedEntitiesMenuItem.Id = 25;
-			this._newTypedListBasedOnSelectedEntitiesMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewTypedListIcon_v5;
+			this._newTypedListBasedOnSelectedEntitiesMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewTypedListIcon_v5;
 			this._newTypedListBasedOnSelectedEntitiesMenuItem.Name = "_newTypedListBasedOnSelectedEntitiesMenuItem";
 			// 
 			// _newModelViewMenuItem
 			// 
 			this._newModelViewMenuItem.Caption = "New Model View...";
 			this._newModelViewMenuItem.Id = 28;
-			this._newModelViewMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewModelViewIcon_v5;
+			this._newModelViewMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewModelViewIcon_v5;
 			this._newModelViewMenuItem.Name = "_newModelViewMenuItem";
 			// 
 			// _addSelectedEntitiesToModelViewMenuItem
@@ -484,7 +553,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._copyMenuItem.Caption = "Copy";
 			this._copyMenuItem.Id = 44;
-			this._copyMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Copy_6524;
+			this._copyMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Copy_6524;
 			this._copyMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C))));
 			this._copyMenuItem.Name = "_copyMenuItem";
 			// 
@@ -524,14 +593,14 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newDerivedModelMenuItem.Caption = "New Derived Model...";
 			this._newDerivedModelMenuItem.Id = 49;
-			this._newDerivedModelMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewDerivedModelIcon_v5;
+			this._newDerivedModelMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewDerivedModelIcon_v5;
 			this._newDerivedModelMenuItem.Name = "_newDerivedModelMenuItem";
 			// 
 			// _newRootDocumentMenuItem
 			// 
 			this._newRootDocumentMenuItem.Caption = "New Derived Element...";
 			this._newRootDocumentMenuItem.Id = 50;
-			this._newRootDocumentMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewRootDocumentIcon_v5;
+			this._newRootDocumentMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewRootDocumentIcon_v5;
 			this._newRootDocumentMenuItem.Name = "_newRootDocumentMenuItem";
 			// 
 			// _addSelectedEntitiesToDerivedModelMenuItem
@@ -544,49 +613,49 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._createSubTypeMenuItem.Caption = "Create Sub-type...";
 			this._createSubTypeMenuItem.Id = 52;
-			this._createSubTypeMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
+			this._createSubTypeMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
 			this._createSubTypeMenuItem.Name = "_createSubTypeMenuItem";
 			// 
 			// _newEntityThroughQMMenuItem
 			// 
 			this._newEntityThroughQMMenuItem.Caption = "New Entity Using QuickModel...";
 			this._newEntityThroughQMMenuItem.Id = 53;
-			this._newEntityThroughQMMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
+			this._newEntityThroughQMMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
 			this._newEntityThroughQMMenuItem.Name = "_newEntityThroughQMMenuItem";
 			// 
 			// _reverseEngineerEntityFromTableMenuItem
 			// 
 			this._reverseEngineerEntityFromTableMenuItem.Caption = "Reverse Engineer Tables to Entity Definitions...";
 			this._reverseEngineerEntityFromTableMenuItem.Id = 54;
-			this._reverseEngineerEntityFromTableMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
+			this._reverseEngineerEntityFromTableMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
 			this._reverseEngineerEntityFromTableMenuItem.Name = "_reverseEngineerEntityFromTableMenuItem";
 			// 
 			// _reverseEngineerEntityFromViewMenuItem
 			// 
 			this._reverseEngineerEntityFromViewMenuItem.Caption = "Reverse Engineer Views to Entity Definitions...";
 			this._reverseEngineerEntityFromViewMenuItem.Id = 55;
-			this._reverseEngineerEntityFromViewMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
+			this._reverseEngineerEntityFromViewMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
 			this._reverseEngineerEntityFromViewMenuItem.Name = "_reverseEngineerEntityFromViewMenuItem";
 			// 
 			// _reverseEngineerTypedViewFromTableMenuItem
 			// 
 			this._reverseEngineerTypedViewFromTableMenuItem.Caption = "Reverse Engineer Tables to Typed Views...";
 			this._reverseEngineerTypedViewFromTableMenuItem.Id = 56;
-			this._reverseEngineerTypedViewFromTableMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewTypedViewIcon_v5;
+			this._reverseEngineerTypedViewFromTableMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewTypedViewIcon_v5;
 			this._reverseEngineerTypedViewFromTableMenuItem.Name = "_reverseEngineerTypedViewFromTableMenuItem";
 			// 
 			// _reverseEngineerTypedViewFromViewMenuItem
 			// 
 			this._reverseEngineerTypedViewFromViewMenuItem.Caption = "Reverse Engineer Views to Typed Views...";
 			this._reverseEngineerTypedViewFromViewMenuItem.Id = 57;
-			this._reverseEngineerTypedViewFromViewMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewTypedViewIcon_v5;
+			this._reverseEngineerTypedViewFromViewMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewTypedViewIcon_v5;
 			this._reverseEngineerTypedViewFromViewMenuItem.Name = "_reverseEngineerTypedViewFromViewMenuItem";
 			// 
 			// _reverseEngineerTypedViewFromResultSetMenuItem
 			// 
 			this._reverseEngineerTypedViewFromResultSetMenuItem.Caption = "Reverse Engineer Stored Procedure Resultsets to Typed Views";
 			this._reverseEngineerTypedViewFromResultSetMenuItem.Id = 58;
-			this._reverseEngineerTypedViewFromResultSetMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewTypedViewIcon_v5;
+			this._reverseEngineerTypedViewFromResultSetMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewTypedViewIcon_v5;
 			this._reverseEngineerTypedViewFromResultSetMenuItem.Name = "_reverseEngineerTypedViewFromResultSetMenuItem";
 			// 
 			// _reverseEngineerSPCallFromStoredProcedureMenuItem
@@ -682,141 +751,141 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// _treeIconsCollection
 			// 
 			this._treeIconsCollection.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("_treeIconsCollection.ImageStream")));
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ProjectExplorerIcon_v5, "ProjectExplorerIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 0);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ProjectExplorerIcon_v5, "ProjectExplorerIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 0);
 			this._treeIconsCollection.Images.SetKeyName(0, "ProjectExplorerIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ProjectChangedIcon_v5, "ProjectChangedIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 1);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ProjectChangedIcon_v5, "ProjectChangedIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 1);
 			this._treeIconsCollection.Images.SetKeyName(1, "ProjectChangedIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntitiesIcon_v5, "EntitiesIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 2);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntitiesIcon_v5, "EntitiesIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 2);
 			this._treeIconsCollection.Images.SetKeyName(2, "EntitiesIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityIcon_v5, "EntityIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 3);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityIcon_v5, "EntityIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 3);
 			this._treeIconsCollection.Images.SetKeyName(3, "EntityIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldsIcon_v5, "EntityFieldsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 4);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldsIcon_v5, "EntityFieldsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 4);
 			this._treeIconsCollection.Images.SetKeyName(4, "EntityFieldsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_v5, "EntityFieldIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 5);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_v5, "EntityFieldIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 5);
 			this._treeIconsCollection.Images.SetKeyName(5, "EntityFieldIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldVTIcon_v5, "EntityFieldVTIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 6);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldVTIcon_v5, "EntityFieldVTIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 6);
 			this._treeIconsCollection.Images.SetKeyName(6, "EntityFieldVTIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_Hidden_v5, "EntityFieldIcon_Hidden_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 7);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_Hidden_v5, "EntityFieldIcon_Hidden_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 7);
 			this._treeIconsCollection.Images.SetKeyName(7, "EntityFieldIcon_Hidden_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldVTIcon_Hidden_v5, "EntityFieldVTIcon_Hidden_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 8);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldVTIcon_Hidden_v5, "EntityFieldVTIcon_Hidden_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 8);
 			this._treeIconsCollection.Images.SetKeyName(8, "EntityFieldVTIcon_Hidden_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.RelationshipsIcon_v5, "RelationshipsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 9);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.RelationshipsIcon_v5, "RelationshipsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 9);
 			this._treeIconsCollection.Images.SetKeyName(9, "RelationshipsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.RelationshipIcon_v5, "RelationshipIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 10);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.RelationshipIcon_v5, "RelationshipIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 10);
 			this._treeIconsCollection.Images.SetKeyName(10, "RelationshipIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.RelationshipModelOnlyIcon_v5, "RelationshipModelOnlyIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 11);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.RelationshipModelOnlyIcon_v5, "RelationshipModelOnlyIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 11);
 			this._treeIconsCollection.Images.SetKeyName(11, "RelationshipModelOnlyIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.FieldRelationshipIcon_v5, "FieldRelationshipIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 12);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.FieldRelationshipIcon_v5, "FieldRelationshipIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 12);
 			this._treeIconsCollection.Images.SetKeyName(12, "FieldRelationshipIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.NavigatorsIcon_v5, "NavigatorsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 13);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.NavigatorsIcon_v5, "NavigatorsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 13);
 			this._treeIconsCollection.Images.SetKeyName(13, "NavigatorsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.NavigatorIcon_v5, "NavigatorIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 14);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.NavigatorIcon_v5, "NavigatorIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 14);
 			this._treeIconsCollection.Images.SetKeyName(14, "NavigatorIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TypedListsIcon_v5, "TypedListsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 15);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TypedListsIcon_v5, "TypedListsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 15);
 			this._treeIconsCollection.Images.SetKeyName(15, "TypedListsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TypedListIcon_v5, "TypedListIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 16);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TypedListIcon_v5, "TypedListIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 16);
 			this._treeIconsCollection.Images.SetKeyName(16, "TypedListIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TypedViewsIcon_v5, "TypedViewsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 17);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TypedViewsIcon_v5, "TypedViewsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 17);
 			this._treeIconsCollection.Images.SetKeyName(17, "TypedViewsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TypedViewIcon_v5, "TypedViewIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 18);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TypedViewIcon_v5, "TypedViewIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 18);
 			this._treeIconsCollection.Images.SetKeyName(18, "TypedViewIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcsIcon_v5, "StoredProcsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 19);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.StoredProcsIcon_v5, "StoredProcsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 19);
 			this._treeIconsCollection.Images.SetKeyName(19, "StoredProcsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcIcon_v5, "StoredProcIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 20);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.StoredProcIcon_v5, "StoredProcIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 20);
 			this._treeIconsCollection.Images.SetKeyName(20, "StoredProcIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ParametersIcon_v5, "ParametersIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 21);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ParametersIcon_v5, "ParametersIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 21);
 			this._treeIconsCollection.Images.SetKeyName(21, "ParametersIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.InputParameterIcon_v5, "InputParameterIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 22);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.InputParameterIcon_v5, "InputParameterIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 22);
 			this._treeIconsCollection.Images.SetKeyName(22, "InputParameterIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.InputOutputParameterIcon_v5, "InputOutputParameterIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 23);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.InputOutputParameterIcon_v5, "InputOutputParameterIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 23);
 			this._treeIconsCollection.Images.SetKeyName(23, "InputOutputParameterIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.OutputParameterIcon_v5, "OutputParameterIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 24);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.OutputParameterIcon_v5, "OutputParameterIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 24);
 			this._treeIconsCollection.Images.SetKeyName(24, "OutputParameterIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ForfsIcon_v5, "ForfsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 25);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ForfsIcon_v5, "ForfsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 25);
 			this._treeIconsCollection.Images.SetKeyName(25, "ForfsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ForfIcon_v5, "ForfIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 26);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ForfIcon_v5, "ForfIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 26);
 			this._treeIconsCollection.Images.SetKeyName(26, "ForfIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SubtypesIcon_v5, "SubtypesIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 27);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SubtypesIcon_v5, "SubtypesIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 27);
 			this._treeIconsCollection.Images.SetKeyName(27, "SubtypesIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SubtypeIcon_v5, "SubtypeIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 28);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SubtypeIcon_v5, "SubtypeIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 28);
 			this._treeIconsCollection.Images.SetKeyName(28, "SubtypeIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SupertypeIcon_v5, "SupertypeIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 29);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SupertypeIcon_v5, "SupertypeIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 29);
 			this._treeIconsCollection.Images.SetKeyName(29, "SupertypeIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.AbstractSubtypeIcon_v5, "AbstractSubtypeIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 30);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.AbstractSubtypeIcon_v5, "AbstractSubtypeIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 30);
 			this._treeIconsCollection.Images.SetKeyName(30, "AbstractSubtypeIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.AbstractSupertypeIcon_v5, "AbstractSupertypeIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 31);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.AbstractSupertypeIcon_v5, "AbstractSupertypeIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 31);
 			this._treeIconsCollection.Images.SetKeyName(31, "AbstractSupertypeIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ValueTypesIcon_v5, "ValueTypesIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 32);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ValueTypesIcon_v5, "ValueTypesIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 32);
 			this._treeIconsCollection.Images.SetKeyName(32, "ValueTypesIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ValueTypeIcon_v5, "ValueTypeIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 33);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ValueTypeIcon_v5, "ValueTypeIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 33);
 			this._treeIconsCollection.Images.SetKeyName(33, "ValueTypeIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.GroupIcon_v5, "GroupIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 34);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.GroupIcon_v5, "GroupIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 34);
 			this._treeIconsCollection.Images.SetKeyName(34, "GroupIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldPKIcon_v5, "EntityFieldPKIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 35);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldPKIcon_v5, "EntityFieldPKIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 35);
 			this._treeIconsCollection.Images.SetKeyName(35, "EntityFieldPKIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsRootIcon_v5, "CatalogsRootIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 36);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsRootIcon_v5, "CatalogsRootIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 36);
 			this._treeIconsCollection.Images.SetKeyName(36, "CatalogsRootIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsIcon_v5, "CatalogsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 37);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsIcon_v5, "CatalogsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 37);
 			this._treeIconsCollection.Images.SetKeyName(37, "CatalogsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogIcon_v5, "CatalogIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 38);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogIcon_v5, "CatalogIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 38);
 			this._treeIconsCollection.Images.SetKeyName(38, "CatalogIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.FrameworkIcon_v5, "FrameworkIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 39);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.FrameworkIcon_v5, "FrameworkIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 39);
 			this._treeIconsCollection.Images.SetKeyName(39, "FrameworkIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ModelViewsIcon_v5, "ModelViewsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 40);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ModelViewsIcon_v5, "ModelViewsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 40);
 			this._treeIconsCollection.Images.SetKeyName(40, "ModelViewsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ModelViewIcon_v5, "ModelViewIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 41);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ModelViewIcon_v5, "ModelViewIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 41);
 			this._treeIconsCollection.Images.SetKeyName(41, "ModelViewIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TVFsIcon_v5, "TVFsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 42);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TVFsIcon_v5, "TVFsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 42);
 			this._treeIconsCollection.Images.SetKeyName(42, "TVFsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TVFIcon_v5, "TVFIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 43);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TVFIcon_v5, "TVFIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 43);
 			this._treeIconsCollection.Images.SetKeyName(43, "TVFIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ReturnElementIcon_v5, "ReturnElementIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 44);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ReturnElementIcon_v5, "ReturnElementIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 44);
 			this._treeIconsCollection.Images.SetKeyName(44, "ReturnElementIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntitiesIconOpen_v5, "EntitiesIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 45);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntitiesIconOpen_v5, "EntitiesIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 45);
 			this._treeIconsCollection.Images.SetKeyName(45, "EntitiesIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldsIconOpen_v5, "EntityFieldsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 46);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityFieldsIconOpen_v5, "EntityFieldsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 46);
 			this._treeIconsCollection.Images.SetKeyName(46, "EntityFieldsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.RelationshipsIconOpen_v5, "RelationshipsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 47);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.RelationshipsIconOpen_v5, "RelationshipsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 47);
 			this._treeIconsCollection.Images.SetKeyName(47, "RelationshipsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.NavigatorsIconOpen_v5, "NavigatorsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 48);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.NavigatorsIconOpen_v5, "NavigatorsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 48);
 			this._treeIconsCollection.Images.SetKeyName(48, "NavigatorsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TypedListsIconOpen_v5, "TypedListsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 49);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TypedListsIconOpen_v5, "TypedListsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 49);
 			this._treeIconsCollection.Images.SetKeyName(49, "TypedListsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TypedViewsIconOpen_v5, "TypedViewsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 50);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TypedViewsIconOpen_v5, "TypedViewsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 50);
 			this._treeIconsCollection.Images.SetKeyName(50, "TypedViewsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcsIconOpen_v5, "StoredProcsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 51);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.StoredProcsIconOpen_v5, "StoredProcsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 51);
 			this._treeIconsCollection.Images.SetKeyName(51, "StoredProcsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ParametersIconOpen_v5, "ParametersIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 52);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ParametersIconOpen_v5, "ParametersIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 52);
 			this._treeIconsCollection.Images.SetKeyName(52, "ParametersIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ForfsIconOpen_v5, "ForfsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 53);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ForfsIconOpen_v5, "ForfsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 53);
 			this._treeIconsCollection.Images.SetKeyName(53, "ForfsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.SubtypesIconOpen_v5, "SubtypesIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 54);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.SubtypesIconOpen_v5, "SubtypesIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 54);
 			this._treeIconsCollection.Images.SetKeyName(54, "SubtypesIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ValueTypesIconOpen_v5, "ValueTypesIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 55);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ValueTypesIconOpen_v5, "ValueTypesIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 55);
 			this._treeIconsCollection.Images.SetKeyName(55, "ValueTypesIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.GroupIconOpen_v5, "GroupIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 56);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.GroupIconOpen_v5, "GroupIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 56);
 			this._treeIconsCollection.Images.SetKeyName(56, "GroupIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsRootIconOpen_v5, "CatalogsRootIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 57);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsRootIconOpen_v5, "CatalogsRootIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 57);
 			this._treeIconsCollection.Images.SetKeyName(57, "CatalogsRootIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.ModelViewsIconOpen_v5, "ModelViewsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 58);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.ModelViewsIconOpen_v5, "ModelViewsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 58);
 			this._treeIconsCollection.Images.SetKeyName(58, "ModelViewsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TVFsIconOpen_v5, "TVFsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 59);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TVFsIconOpen_v5, "TVFsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 59);
 			this._treeIconsCollection.Images.SetKeyName(59, "TVFsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.EntityModelIcon_v5, "EntityModelIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 60);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.EntityModelIcon_v5, "EntityModelIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 60);
 			this._treeIconsCollection.Images.SetKeyName(60, "EntityModelIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DerivedModelIcon_v5, "DerivedModelIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 61);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DerivedModelIcon_v5, "DerivedModelIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 61);
 			this._treeIconsCollection.Images.SetKeyName(61, "DerivedModelIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DerivedModelsIcon_v5, "DerivedModelsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 62);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DerivedModelsIcon_v5, "DerivedModelsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 62);
 			this._treeIconsCollection.Images.SetKeyName(62, "DerivedModelsIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DerivedModelsIconOpen_v5, "DerivedModelsIconOpen_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 63);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DerivedModelsIconOpen_v5, "DerivedModelsIconOpen_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 63);
 			this._treeIconsCollection.Images.SetKeyName(63, "DerivedModelsIconOpen_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.RootDocumentIcon_v5, "RootDocumentIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 64);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.RootDocumentIcon_v5, "RootDocumentIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 64);
 			this._treeIconsCollection.Images.SetKeyName(64, "RootDocumentIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.IdDocumentFieldIcon_v5, "IdDocumentFieldIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 65);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.IdDocumentFieldIcon_v5, "IdDocumentFieldIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 65);
 			this._treeIconsCollection.Images.SetKeyName(65, "IdDocumentFieldIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DocumentFieldIcon_v5, "DocumentFieldIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 66);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DocumentFieldIcon_v5, "DocumentFieldIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 66);
 			this._treeIconsCollection.Images.SetKeyName(66, "DocumentFieldIcon_v5");
-			this._treeIconsCollection.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.DocumentFieldEmbDocIcon_v5, "DocumentFieldEmbDocIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 67);
+			this._treeIconsCollection.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.DocumentFieldEmbDocIcon_v5, "DocumentFieldEmbDocIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 67);
 			this._treeIconsCollection.Images.SetKeyName(67, "DocumentFieldEmbDocIcon_v5");
 			// 
 			// _mainTreeViewSearchControl

@@ -1,16 +1,16 @@
 using System.Linq;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.Gui.Controls {
+namespace SD.GalbeRa.Gui.Controls {
 	public partial class ProjectExplorer: DevExpress.XtraEditors.XtraUserControl {
 		/// <summary>
 		/// Collects the catalog objects that the selected elements map to, over all databases in
 		/// the project that have metadata. These objects are highlighted in the catalog explorer in
 		/// one call.
 		/// </summary>
-		private void HighlightMappedTargetsOfSelectedElements<T>(System.Collections.Generic.IEnumerable<T> selectedElements) where T: BRINENOR.GalbeRa.ApplicationCore.EntityModel.GroupableModelElement {
-			System.Collections.Generic.List<BRINENOR.GalbeRa.DBDriverCore.IProjectElementMapTargetElement> catalogObjectsToHighlight = new System.Collections.Generic.List<BRINENOR.GalbeRa.DBDriverCore.IProjectElementMapTargetElement>();
-			BRINENOR.GalbeRa.ApplicationCore.ProjectClasses.Project proj = BRINENOR.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().CurrentProject;
+		private void HighlightMappedTargetsOfSelectedElements<T>(System.Collections.Generic.IEnumerable<T> selectedElements) where T: SD.GalbeRa.ApplicationCore.EntityModel.GroupableModelElement {
+			System.Collections.Generic.List<SD.GalbeRa.DBDriverCore.IProjectElementMapTargetElement> catalogObjectsToHighlight = new System.Collections.Generic.List<SD.GalbeRa.DBDriverCore.IProjectElementMapTargetElement>();
+			SD.GalbeRa.ApplicationCore.ProjectClasses.Project proj = SD.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().CurrentProject;
 			// The driver IDs are materialized once because both lookups for every selected element
 			// enumerate them.
 			System.Collections.Generic.List<string> driverIDsInDatabases = proj.GetAllDriverIDsOfDatabasesWithMetaDataInProject().ToList();
@@ -28,20 +28,20 @@ namespace BRINENOR.GalbeRa.Gui.Controls {
 					.Select(mapping => mapping.MappedTarget));
 			}
 			// A single call is made even when the list is empty.
-			BRINENOR.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().GuiController.PerformHighlightCatalogExplorerElementsMappedByProjectElements(catalogObjectsToHighlight);
+			SD.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().GuiController.PerformHighlightCatalogExplorerElementsMappedByProjectElements(catalogObjectsToHighlight);
 		}
-		private void HighlightRelatedElementsOfEntityFields(System.Collections.Generic.List<BRINENOR.GalbeRa.Core.GeneralDataStructures.TagEntry<BRINENOR.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
+		private void HighlightRelatedElementsOfEntityFields(System.Collections.Generic.List<SD.GalbeRa.Core.GeneralDataStructures.TagEntry<SD.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
 			// Only foreign key fields can lead to relationships, so the other selected fields are
 			// dropped here. Every selected entry must represent a FieldElement, or the cast
 			// throws.
-			System.Collections.Generic.List<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldElement> fieldsWhichMakesHighlightFkRelations = selectedElements
-				.Select(te => (BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldElement)te.RepresentedObject)
+			System.Collections.Generic.List<SD.GalbeRa.ApplicationCore.EntityModel.FieldElement> fieldsWhichMakesHighlightFkRelations = selectedElements
+				.Select(te => (SD.GalbeRa.ApplicationCore.EntityModel.FieldElement)te.RepresentedObject)
 				.Where(f => f.IsForeignKeyField)
 				.ToList();
 			// The selected items share one parent node. When that parent is not an
 			// EntityDefinition, parentElement is null.
-			BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
-			System.Collections.Generic.Dictionary<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, DevExpress.XtraTreeList.Nodes.TreeListNode> relationshipPerNodePairs = GetRelationshipPerNodePairsForEntity(parentElement);
+			SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
+			System.Collections.Generic.Dictionary<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, DevExpress.XtraTreeList.Nodes.TreeListNode> relationshipPerNodePairs = GetRelationshipPerNodePairsForEntity(parentElement);
 			System.Collections.Generic.Dictionary<string, DevExpress.XtraTreeList.Nodes.TreeListNode> navigatorPerNodePairs = GetNavigatorPerNodePairsForEntity(parentElement);
 			// Only this return depends on parentElement being null. The two node maps above are
 			// fetched before the check, so they must accept a null entity. If parentElement is
@@ -49,11 +49,11 @@ namespace BRINENOR.GalbeRa.Gui.Controls {
 			if(parentElement == null) {
 				return;
 			}
-			foreach(BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldElement f in fieldsWhichMakesHighlightFkRelations) {
+			foreach(SD.GalbeRa.ApplicationCore.EntityModel.FieldElement f in fieldsWhichMakesHighlightFkRelations) {
 				// The true flag is passed on to GetAllRelationshipsContainingFkField. For each
 				// relationship found, its node and the navigator on its foreign key side are
 				// highlighted.
-				foreach(BRINENOR.GalbeRa.ApplicationCore.EntityModel.NormalRelationshipEdge relation in parentElement.GetAllRelationshipsContainingFkField(f, true)) {
+				foreach(SD.GalbeRa.ApplicationCore.EntityModel.NormalRelationshipEdge relation in parentElement.GetAllRelationshipsContainingFkField(f, true)) {
 					if(relationshipPerNodePairs != null) {
 						this._mainTreeView.ToggleHighlightForNode(relationshipPerNodePairs.GetValue(relation), true);
 					}
@@ -63,17 +63,17 @@ namespace BRINENOR.GalbeRa.Gui.Controls {
 				}
 			}
 		}
-		private void HighlightRelatedElementsOfForfs(System.Collections.Generic.List<BRINENOR.GalbeRa.Core.GeneralDataStructures.TagEntry<BRINENOR.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
-			System.Collections.Generic.List<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField> forfsToHighlight = selectedElements
-				.Select(te => (BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField)te.RepresentedObject)
+		private void HighlightRelatedElementsOfForfs(System.Collections.Generic.List<SD.GalbeRa.Core.GeneralDataStructures.TagEntry<SD.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
+			System.Collections.Generic.List<SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField> forfsToHighlight = selectedElements
+				.Select(te => (SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField)te.RepresentedObject)
 				.ToList();
-			BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
-			System.Collections.Generic.Dictionary<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, DevExpress.XtraTreeList.Nodes.TreeListNode> relationshipPerNodePairs = GetRelationshipPerNodePairsForEntity(parentElement);
+			SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
+			System.Collections.Generic.Dictionary<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, DevExpress.XtraTreeList.Nodes.TreeListNode> relationshipPerNodePairs = GetRelationshipPerNodePairsForEntity(parentElement);
 			System.Collections.Generic.Dictionary<string, DevExpress.XtraTreeList.Nodes.TreeListNode> navigatorPerNodePairs = GetNavigatorPerNodePairsForEntity(parentElement);
 			// A HashSet is used so an entity reached by several selected items is highlighted
 			// once.
 			System.Collections.Generic.HashSet<object> related = new System.Collections.Generic.HashSet<object>();
-			foreach(BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField field in forfsToHighlight) {
+			foreach(SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField field in forfsToHighlight) {
 				// The related entity is the vertex at the far end from the navigator used. Via the
 				// start navigator that is EndVertex, otherwise StartVertex. The navigator node
 				// highlighted below is on the near side.
@@ -87,15 +87,15 @@ namespace BRINENOR.GalbeRa.Gui.Controls {
 			}
 			HighlightNodesOfElements(related);
 		}
-		private void HighlightRelatedElementsOfNavigators(System.Collections.Generic.List<BRINENOR.GalbeRa.Core.GeneralDataStructures.TagEntry<BRINENOR.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
-			System.Collections.Generic.List<Tools.Algorithmia.GeneralDataStructures.Pair<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, bool>> selectedRelationships = selectedElements
-				.Select(te => (Tools.Algorithmia.GeneralDataStructures.Pair<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, bool>)te.RepresentedObject)
+		private void HighlightRelatedElementsOfNavigators(System.Collections.Generic.List<SD.GalbeRa.Core.GeneralDataStructures.TagEntry<SD.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
+			System.Collections.Generic.List<BRINENOR.Tools.Algorithmia.GeneralDataStructures.Pair<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, bool>> selectedRelationships = selectedElements
+				.Select(te => (BRINENOR.Tools.Algorithmia.GeneralDataStructures.Pair<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, bool>)te.RepresentedObject)
 				.ToList();
-			BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
-			System.Collections.Generic.Dictionary<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, DevExpress.XtraTreeList.Nodes.TreeListNode> relationshipPerNodePairs = GetRelationshipPerNodePairsForEntity(parentElement);
-			System.Collections.Generic.Dictionary<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> forfPerNodePairs = GetForfPerNodePairsForEntity(parentElement);
+			SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
+			System.Collections.Generic.Dictionary<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, DevExpress.XtraTreeList.Nodes.TreeListNode> relationshipPerNodePairs = GetRelationshipPerNodePairsForEntity(parentElement);
+			System.Collections.Generic.Dictionary<SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> forfPerNodePairs = GetForfPerNodePairsForEntity(parentElement);
 			System.Collections.Generic.HashSet<object> related = new System.Collections.Generic.HashSet<object>();
-			foreach(Tools.Algorithmia.GeneralDataStructures.Pair<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, bool> pair in selectedRelationships) {
+			foreach(BRINENOR.Tools.Algorithmia.GeneralDataStructures.Pair<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge, bool> pair in selectedRelationships) {
 				// Value2 of the pair tells which side of the relationship the navigator sits on.
 				// When it is true, the entity reached is EndVertex, and when false it is
 				// StartVertex.
@@ -106,47 +106,47 @@ namespace BRINENOR.GalbeRa.Gui.Controls {
 				if(forfPerNodePairs != null && forfPerNodePairs.Count > 0) {
 					// The fields mapped onto related fields for this entity are scanned linearly.
 					// Only those reached through the selected relationship are highlighted.
-					foreach(System.Collections.Generic.KeyValuePair<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> kvp in forfPerNodePairs.Where(kvp => kvp.Key.MappedField.RelationshipUsed == pair.Value1)) {
+					foreach(System.Collections.Generic.KeyValuePair<SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> kvp in forfPerNodePairs.Where(kvp => kvp.Key.MappedField.RelationshipUsed == pair.Value1)) {
 						this._mainTreeView.ToggleHighlightForNode(kvp.Value, true);
 					}
 				}
 			}
 			HighlightNodesOfElements(related);
 		}
-		private void HighlightRelatedElementsOfRelationships(System.Collections.Generic.List<BRINENOR.GalbeRa.Core.GeneralDataStructures.TagEntry<BRINENOR.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
-			System.Collections.Generic.List<BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge> relationshipsToHighlight = selectedElements
-				.Select(te => (BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge)te.RepresentedObject)
+		private void HighlightRelatedElementsOfRelationships(System.Collections.Generic.List<SD.GalbeRa.Core.GeneralDataStructures.TagEntry<SD.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
+			System.Collections.Generic.List<SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge> relationshipsToHighlight = selectedElements
+				.Select(te => (SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge)te.RepresentedObject)
 				.ToList();
-			BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
+			SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition parentElement = GetParentElementParentOfSelectedItems().RepresentedObject as SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition;
 			System.Collections.Generic.Dictionary<string, DevExpress.XtraTreeList.Nodes.TreeListNode> navigatorPerNodePairs = GetNavigatorPerNodePairsForEntity(parentElement);
-			System.Collections.Generic.Dictionary<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldElement, DevExpress.XtraTreeList.Nodes.TreeListNode> fieldPerNodePairs = GetFieldPerNodePairsForEntity(parentElement);
-			System.Collections.Generic.Dictionary<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> forfPerNodePairs = GetForfPerNodePairsForEntity(parentElement);
+			System.Collections.Generic.Dictionary<SD.GalbeRa.ApplicationCore.EntityModel.FieldElement, DevExpress.XtraTreeList.Nodes.TreeListNode> fieldPerNodePairs = GetFieldPerNodePairsForEntity(parentElement);
+			System.Collections.Generic.Dictionary<SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> forfPerNodePairs = GetForfPerNodePairsForEntity(parentElement);
 			System.Collections.Generic.HashSet<object> related = new System.Collections.Generic.HashSet<object>();
-			foreach(BRINENOR.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge relationship in relationshipsToHighlight) {
+			foreach(SD.GalbeRa.ApplicationCore.EntityModel.RelationshipEdge relationship in relationshipsToHighlight) {
 				related.Add(relationship.EndVertex);
 				related.Add(relationship.StartVertex);
 				// The intermediate entity is looked up only for many-to-many relationships, and
 				// the edge is cast to IndirectRelationshipEdge there. A many-to-many edge of any
 				// other type would make this cast throw.
-				if(relationship.RelationshipType == BRINENOR.GalbeRa.ApplicationCore.EntityRelationshipType.ManyToMany) {
-					related.Add(((BRINENOR.GalbeRa.ApplicationCore.EntityModel.IndirectRelationshipEdge)relationship).DetermineIntermediateEntity());
+				if(relationship.RelationshipType == SD.GalbeRa.ApplicationCore.EntityRelationshipType.ManyToMany) {
+					related.Add(((SD.GalbeRa.ApplicationCore.EntityModel.IndirectRelationshipEdge)relationship).DetermineIntermediateEntity());
 				}
 				if(navigatorPerNodePairs != null) {
 					this._mainTreeView.ToggleHighlightForNode(navigatorPerNodePairs.GetValue(relationship.StartEntityNavigator), true);
 					this._mainTreeView.ToggleHighlightForNode(navigatorPerNodePairs.GetValue(relationship.EndEntityNavigator), true);
 				}
 				if(forfPerNodePairs != null && forfPerNodePairs.Count > 0) {
-					foreach(System.Collections.Generic.KeyValuePair<BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> kvp in forfPerNodePairs.Where(kvp => kvp.Key.MappedField.RelationshipUsed == relationship)) {
+					foreach(System.Collections.Generic.KeyValuePair<SD.GalbeRa.ApplicationCore.EntityModel.FieldMappedOntoRelatedField, DevExpress.XtraTreeList.Nodes.TreeListNode> kvp in forfPerNodePairs.Where(kvp => kvp.Key.MappedField.RelationshipUsed == relationship)) {
 						this._mainTreeView.ToggleHighlightForNode(kvp.Value, true);
 					}
 				}
-				if(relationship is BRINENOR.GalbeRa.ApplicationCore.EntityModel.NormalRelationshipEdge normalRelationship && fieldPerNodePairs != null) {
+				if(relationship is SD.GalbeRa.ApplicationCore.EntityModel.NormalRelationshipEdge normalRelationship && fieldPerNodePairs != null) {
 					// Foreign key fields are highlighted only when the foreign key side is the
 					// entity whose nodes are shown. The foreign key side is the end vertex when
 					// the start entity is the primary key side, and the start vertex otherwise. On
 					// any other entity those fields have no nodes in fieldPerNodePairs.
 					if((normalRelationship.StartEntityIsPkSide ? normalRelationship.EndVertex : normalRelationship.StartVertex) == parentElement) {
-						foreach(BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldElement t in normalRelationship.GetFkFieldsFromFkSide()) {
+						foreach(SD.GalbeRa.ApplicationCore.EntityModel.FieldElement t in normalRelationship.GetFkFieldsFromFkSide()) {
 							this._mainTreeView.ToggleHighlightForNode(fieldPerNodePairs.GetValue(t), true);
 						}
 					}
@@ -154,9 +154,9 @@ namespace BRINENOR.GalbeRa.Gui.Controls {
 			}
 			HighlightNodesOfElements(related);
 		}
-		private void HighlightRelatedElementsOfTvFCalls(System.Collections.Generic.List<BRINENOR.GalbeRa.Core.GeneralDataStructures.TagEntry<BRINENOR.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
+		private void HighlightRelatedElementsOfTvFCalls(System.Collections.Generic.List<SD.GalbeRa.Core.GeneralDataStructures.TagEntry<SD.GalbeRa.Gui.Classes.ProjectExplorerNodeType>> selectedElements) {
 			System.Collections.Generic.HashSet<object> related = new System.Collections.Generic.HashSet<object>();
-			System.Collections.Generic.List<BRINENOR.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition> tvfCallsToHighlightElementsFor = selectedElements.Select(t => (BRINENOR.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition)t.RepresentedObject).ToList();
+			System.Collections.Generic.List<SD.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition> tvfCallsToHighlightElementsFor = selectedElements.Select(t => (SD.GalbeRa.ApplicationCore.TvfCalls.TvfCallDefinition)t.RepresentedObject).ToList();
 			// For the selected table-valued function calls, the return elements are highlighted in
 			// this tree, and the mapped catalog objects are highlighted in the catalog explorer.
 			related.AddRange(tvfCallsToHighlightElementsFor.Select(tvf => tvf.ReturnElement));

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
     internal partial class TypedListEntitySelector
     {
@@ -53,7 +53,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
             // 
             // _entityAliasesBindingSource
             // 
-            this._entityAliasesBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists.EntityAlias);
+            this._entityAliasesBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.TypedLists.EntityAlias);
             // 
             // _removeEntityButton
             // 

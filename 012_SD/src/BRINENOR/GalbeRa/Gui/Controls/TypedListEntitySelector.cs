@@ -5,16 +5,16 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Base;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists;
-using BRINENOR.GalbeRa.ApplicationCore.EventArguments;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Gui.Classes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
+using SD.GalbeRa.ApplicationCore.EventArguments;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Gui.Classes;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
     /// <summary>
     /// UserControl which implements the selection of an entity for a typed list. 
@@ -458,7 +458,6 @@ namespace BRINENOR.GalbeRa.Gui.Controls
             switch(typeOfChange)
             {
                 case GroupableModelElementChangeType.Name:
-                case GroupableModelElementChangeType.Rename:
                     itemToChange.Text = changedEntity.FullName;
                     break;
                 // Only inheritance-related changes can alter the icon, so only they recompute it.

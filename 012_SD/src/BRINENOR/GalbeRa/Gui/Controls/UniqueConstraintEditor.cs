@@ -1,6 +1,6 @@
 using System;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -11,9 +11,10 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
-using BRINENOR.GalbeRa.Gui.Forms;
+using SD.GalbeRa.Gui.Forms;
+using UniqueConstraint = SD.GalbeRa.ApplicationCore.EntityModel.UniqueConstraint;
 
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	/// <summary>
 	/// User control for configuring unique constraints.
@@ -206,7 +207,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// _ucBindingSource
 			// 
 			this._ucBindingSource.DataMember = "UniqueConstraints";
-			this._ucBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityBaseElement);
+			this._ucBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.EntityBaseElement);
 			// 
 			// _ucGrid
 			// 

@@ -2,10 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
-using BRINENOR.GalbeRa.Gui;
-using BRINENOR.GalbeRa.Gui.Controls;
+using SD.GalbeRa.Gui;
+using SD.GalbeRa.Gui.Controls;
 using System.Runtime.InteropServices;
-namespace BRINENOR.GalbeRa.Gui.Controls
+namespace SD.GalbeRa.Gui.Controls
 {
 	partial class MainWindow
 	{
@@ -319,7 +319,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newProjectMenuItem.Caption = "&New Project...";
 			this._newProjectMenuItem.CategoryGuid = new System.Guid("02ec961b-2a01-4543-b378-1e722dc44da4");
 			this._newProjectMenuItem.Id = 12;
-			this._newProjectMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewProjectIcon_v5;
+			this._newProjectMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewProjectIcon_v5;
 			this._newProjectMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N));
 			this._newProjectMenuItem.Name = "_newProjectMenuItem";
 			this._newProjectMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newProjectMenuItem_ItemClick);
@@ -329,7 +329,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._openProjectMenuItem.Caption = "&Open Project...";
 			this._openProjectMenuItem.CategoryGuid = new System.Guid("02ec961b-2a01-4543-b378-1e722dc44da4");
 			this._openProjectMenuItem.Id = 13;
-			this._openProjectMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Open_6529;
+			this._openProjectMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Open_6529;
 			this._openProjectMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O));
 			this._openProjectMenuItem.Name = "_openProjectMenuItem";
 			this._openProjectMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._openProjectMenuItem_ItemClick);
@@ -339,7 +339,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._saveProjectMenuItem.Caption = "&Save Project";
 			this._saveProjectMenuItem.CategoryGuid = new System.Guid("02ec961b-2a01-4543-b378-1e722dc44da4");
 			this._saveProjectMenuItem.Id = 14;
-			this._saveProjectMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Save_6530;
+			this._saveProjectMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Save_6530;
 			this._saveProjectMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S));
 			this._saveProjectMenuItem.Name = "_saveProjectMenuItem";
 			this._saveProjectMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._saveProjectMenuItem_ItemClick);
@@ -358,7 +358,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._saveAllMenuItem.CategoryGuid = new System.Guid("02ec961b-2a01-4543-b378-1e722dc44da4");
 			this._saveAllMenuItem.Enabled = false;
 			this._saveAllMenuItem.Id = 29;
-			this._saveAllMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Saveall_6518;
+			this._saveAllMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Saveall_6518;
 			this._saveAllMenuItem.MergeOrder = 2;
 			this._saveAllMenuItem.Name = "_saveAllMenuItem";
 			this._saveAllMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._saveAllMenuItem_ItemClick);
@@ -377,7 +377,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._preferencesMenuItem.Caption = "&Preferences...";
 			this._preferencesMenuItem.CategoryGuid = new System.Guid("02ec961b-2a01-4543-b378-1e722dc44da4");
 			this._preferencesMenuItem.Id = 17;
-			this._preferencesMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SettingsIcon_v5;
+			this._preferencesMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SettingsIcon_v5;
 			this._preferencesMenuItem.MergeOrder = 2;
 			this._preferencesMenuItem.Name = "_preferencesMenuItem";
 			this._preferencesMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._preferencesMenuItem_ItemClick);
@@ -448,7 +448,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._undoMenuItem.CategoryGuid = new System.Guid("4cb93614-5aff-46f2-8219-9687825139cd");
 			this._undoMenuItem.Enabled = false;
 			this._undoMenuItem.Id = 20;
-			this._undoMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Undo_16x;
+			this._undoMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Undo_16x;
 			this._undoMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Z));
 			this._undoMenuItem.Name = "_undoMenuItem";
 			this._undoMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._undoMenuItem_ItemClick);
@@ -459,7 +459,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._redoMenuItem.CategoryGuid = new System.Guid("4cb93614-5aff-46f2-8219-9687825139cd");
 			this._redoMenuItem.Enabled = false;
 			this._redoMenuItem.Id = 21;
-			this._redoMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Redo_16x;
+			this._redoMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Redo_16x;
 			this._redoMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Y));
 			this._redoMenuItem.Name = "_redoMenuItem";
 			this._redoMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._redoMenuItem_ItemClick);
@@ -513,7 +513,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newEntityMenuItem.Caption = "New &Entity...";
 			this._newEntityMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._newEntityMenuItem.Id = 23;
-			this._newEntityMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
+			this._newEntityMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewEntityIcon_v5;
 			this._newEntityMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.E));
 			this._newEntityMenuItem.Name = "_newEntityMenuItem";
 			this._newEntityMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newEntityMenuItem_ItemClick);
@@ -523,7 +523,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newValueTypeMenuItem.Caption = "New Value &Type...";
 			this._newValueTypeMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._newValueTypeMenuItem.Id = 24;
-			this._newValueTypeMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewValueTypeIcon_v5;
+			this._newValueTypeMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewValueTypeIcon_v5;
 			this._newValueTypeMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.T));
 			this._newValueTypeMenuItem.Name = "_newValueTypeMenuItem";
 			this._newValueTypeMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newValueTypeMenuItem_ItemClick);
@@ -532,7 +532,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this._newTypedListMenuItem.Caption = "New Typed &List...";
 			this._newTypedListMenuItem.Id = 75;
-			this._newTypedListMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewTypedListIcon_v5;
+			this._newTypedListMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewTypedListIcon_v5;
 			this._newTypedListMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.L));
 			this._newTypedListMenuItem.Name = "_newTypedListMenuItem";
 			this._newTypedListMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newTypedListMenuItem_ItemClick);
@@ -542,7 +542,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newNormalRelationshipMenuItem.Caption = "New &Normal Relationship...";
 			this._newNormalRelationshipMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._newNormalRelationshipMenuItem.Id = 26;
-			this._newNormalRelationshipMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewRelationshipIcon_v5;
+			this._newNormalRelationshipMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewRelationshipIcon_v5;
 			this._newNormalRelationshipMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.N));
 			this._newNormalRelationshipMenuItem.Name = "_newNormalRelationshipMenuItem";
 			this._newNormalRelationshipMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newNormalRelationshipMenuItem_ItemClick);
@@ -552,7 +552,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newIndirectRelationshipMenuItem.Caption = "New &Many-to-Many Relationship...";
 			this._newIndirectRelationshipMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._newIndirectRelationshipMenuItem.Id = 27;
-			this._newIndirectRelationshipMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewMNRelationshipIcon_v5;
+			this._newIndirectRelationshipMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewMNRelationshipIcon_v5;
 			this._newIndirectRelationshipMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.M));
 			this._newIndirectRelationshipMenuItem.Name = "_newIndirectRelationshipMenuItem";
 			this._newIndirectRelationshipMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newIndirectRelationshipMenuItem_ItemClick);
@@ -562,7 +562,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newModelViewMenuItem.Caption = "New Model &View...";
 			this._newModelViewMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._newModelViewMenuItem.Id = 51;
-			this._newModelViewMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewModelViewIcon_v5;
+			this._newModelViewMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewModelViewIcon_v5;
 			this._newModelViewMenuItem.Name = "_newModelViewMenuItem";
 			this._newModelViewMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newModelViewMenuItem_ItemClick);
 			// 
@@ -571,7 +571,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._newDerivedModelMenuItem.Caption = "New &Derived Model...";
 			this._newDerivedModelMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._newDerivedModelMenuItem.Id = 73;
-			this._newDerivedModelMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.NewDerivedModelIcon_v5;
+			this._newDerivedModelMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.NewDerivedModelIcon_v5;
 			this._newDerivedModelMenuItem.Name = "_newDerivedModelMenuItem";
 			this._newDerivedModelMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._newDerivedModelMenuItem_ItemClick);
 			// 
@@ -582,7 +582,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._quickModelEditorMenuItem.Hint = "Opens the Quick Model Editor which allows you create and modify Entity Model eleme" +
     "nts using a text-based DSL.";
 			this._quickModelEditorMenuItem.Id = 31;
-			this._quickModelEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.QuickModelIcon_v5;
+			this._quickModelEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.QuickModelIcon_v5;
 			this._quickModelEditorMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(System.Windows.Forms.Keys.F4);
 			this._quickModelEditorMenuItem.Name = "_quickModelEditorMenuItem";
 			this._quickModelEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._quickModelEditorMenuItem_ItemClick);
@@ -594,7 +594,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._elementSearchMenuItem.Hint = "Opens the Element Search tab which allows you to search for elements in the proje" +
     "ct using LINQ queries.";
 			this._elementSearchMenuItem.Id = 32;
-			this._elementSearchMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Find_5650;
+			this._elementSearchMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Find_5650;
 			this._elementSearchMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.F3));
 			this._elementSearchMenuItem.Name = "_elementSearchMenuItem";
 			this._elementSearchMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._elementSearchMenuItem_ItemClick);
@@ -606,7 +606,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._bulkOutputSettingValuesManipulatorMenuItem.Hint = "Opens the Bulk Output Setting Values Manipulator dialog which allows you to set t" +
     "he values of settings in bulk on many elements at once.";
 			this._bulkOutputSettingValuesManipulatorMenuItem.Id = 33;
-			this._bulkOutputSettingValuesManipulatorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.BulkSettingsSetterIcon_v5;
+			this._bulkOutputSettingValuesManipulatorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.BulkSettingsSetterIcon_v5;
 			this._bulkOutputSettingValuesManipulatorMenuItem.Name = "_bulkOutputSettingValuesManipulatorMenuItem";
 			this._bulkOutputSettingValuesManipulatorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._bulkElementSettingManipulatorMenuItem_ItemClick);
 			// 
@@ -625,7 +625,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalEntityEditorMenuItem.Hint = "Opens the General Entity Editor tab which allows you to quickly edit an entity by" +
     " selecting it in the Project Explorer.";
 			this._generalEntityEditorMenuItem.Id = 34;
-			this._generalEntityEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditEntityIcon_v5;
+			this._generalEntityEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditEntityIcon_v5;
 			this._generalEntityEditorMenuItem.Name = "_generalEntityEditorMenuItem";
 			this._generalEntityEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalEntityEditorMenuItem_ItemClick);
 			// 
@@ -636,7 +636,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalValueTypeEditorMenuItem.Hint = "Opens the General Value Type Editor tab which allows you to quickly edit a value " +
     "type by selecting it in the Project Explorer.";
 			this._generalValueTypeEditorMenuItem.Id = 35;
-			this._generalValueTypeEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditValueTypeIcon_v5;
+			this._generalValueTypeEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditValueTypeIcon_v5;
 			this._generalValueTypeEditorMenuItem.Name = "_generalValueTypeEditorMenuItem";
 			this._generalValueTypeEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalValueTypeEditorMenuItem_ItemClick);
 			// 
@@ -647,7 +647,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalTypedListEditorMenuItem.Hint = "Opens the General Typed List Editor tab which allows you to quickly edit a typed " +
     "list by selecting it in the Project Explorer.";
 			this._generalTypedListEditorMenuItem.Id = 36;
-			this._generalTypedListEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditTypedListIcon_v5;
+			this._generalTypedListEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditTypedListIcon_v5;
 			this._generalTypedListEditorMenuItem.Name = "_generalTypedListEditorMenuItem";
 			this._generalTypedListEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalTypedListEditorMenuItem_ItemClick);
 			// 
@@ -658,7 +658,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalTypedViewMenuItem.Hint = "Opens the General Typed View Editor tab which allows you to quickly edit a typed" +
     " view by selecting it in the Project Explorer.";
 			this._generalTypedViewMenuItem.Id = 37;
-			this._generalTypedViewMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditTypedViewIcon_v5;
+			this._generalTypedViewMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditTypedViewIcon_v5;
 			this._generalTypedViewMenuItem.Name = "_generalTypedViewMenuItem";
 			this._generalTypedViewMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalTypedViewMenuItem_ItemClick);
 			// 
@@ -669,7 +669,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalSPCallEditorMenuItem.Hint = "Opens the General Stored Procedure Call Editor tab which allows you to quickly ed" +
     "it a stored procedure call by selecting it in the Project Explorer.";
 			this._generalSPCallEditorMenuItem.Id = 38;
-			this._generalSPCallEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditSPCallIcon_v5;
+			this._generalSPCallEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditSPCallIcon_v5;
 			this._generalSPCallEditorMenuItem.Name = "_generalSPCallEditorMenuItem";
 			this._generalSPCallEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalSPCallEditorMenuItem_ItemClick);
 			// 
@@ -680,7 +680,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalTVFCallEditorMenuItem.Hint = "Opens the General Table Valued Function Call Editor tab which allows you to quic" +
     "kly edit a table valued function call by selecting it in the Project Explorer.";
 			this._generalTVFCallEditorMenuItem.Id = 39;
-			this._generalTVFCallEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditTvfCallIcon_v5;
+			this._generalTVFCallEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditTvfCallIcon_v5;
 			this._generalTVFCallEditorMenuItem.Name = "_generalTVFCallEditorMenuItem";
 			this._generalTVFCallEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalTVFCallEditorMenuItem_ItemClick);
 			// 
@@ -689,7 +689,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generalDerivedElementEditorMenuItem.Caption = "General &Derived Element Editor";
 			this._generalDerivedElementEditorMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._generalDerivedElementEditorMenuItem.Id = 74;
-			this._generalDerivedElementEditorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.EditRootDocumentIcon_v5;
+			this._generalDerivedElementEditorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.EditRootDocumentIcon_v5;
 			this._generalDerivedElementEditorMenuItem.Name = "_generalDerivedElementEditorMenuItem";
 			this._generalDerivedElementEditorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generalDerivedElementEditorMenuItem_ItemClick);
 			// 
@@ -732,7 +732,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._validateMenuItem.Hint = "Validates the project, entity model, mappings and reports the errors in the Error" +
     " and Warnings pane.";
 			this._validateMenuItem.Id = 47;
-			this._validateMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.ValidateIcon_v5;
+			this._validateMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.ValidateIcon_v5;
 			this._validateMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(System.Windows.Forms.Keys.F6);
 			this._validateMenuItem.Name = "_validateMenuItem";
 			this._validateMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._validateMenuItem_ItemClick);
@@ -745,7 +745,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
     " synchronize the relational model data in the project with databases and / or th" +
     "e entity model";
 			this._syncRelationalModelDataMenuItem.Id = 48;
-			this._syncRelationalModelDataMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SyncIcon;
+			this._syncRelationalModelDataMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SyncIcon;
 			this._syncRelationalModelDataMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(System.Windows.Forms.Keys.F5);
 			this._syncRelationalModelDataMenuItem.Name = "_syncRelationalModelDataMenuItem";
 			this._syncRelationalModelDataMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._syncRelationalModelDataMenuItem_ItemClick);
@@ -764,7 +764,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._generateSourceCodeMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._generateSourceCodeMenuItem.Hint = "Allows you to generate source code from your project.";
 			this._generateSourceCodeMenuItem.Id = 49;
-			this._generateSourceCodeMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.GenerateCodeIcon_v5;
+			this._generateSourceCodeMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.GenerateCodeIcon_v5;
 			this._generateSourceCodeMenuItem.ItemShortcut = new DevExpress.XtraBars.BarShortcut(System.Windows.Forms.Keys.F7);
 			this._generateSourceCodeMenuItem.Name = "_generateSourceCodeMenuItem";
 			this._generateSourceCodeMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._generateSourceCodeMenuItem_ItemClick);
@@ -774,7 +774,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._settingsMenuItem.Caption = "Sett&ings...";
 			this._settingsMenuItem.CategoryGuid = new System.Guid("76ff1940-2d46-44d9-a441-fc45e2413347");
 			this._settingsMenuItem.Id = 50;
-			this._settingsMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SettingsIcon_v5;
+			this._settingsMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SettingsIcon_v5;
 			this._settingsMenuItem.Name = "_settingsMenuItem";
 			this._settingsMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._settingsMenuItem_ItemClick);
 			// 
@@ -824,7 +824,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._showPresetsViewerMenuItem.Hint = "Opens the Presets Viewer which allows you to manage and edit preset files which d" +
     "efine the tasks to execute during code generation.";
 			this._showPresetsViewerMenuItem.Id = 72;
-			this._showPresetsViewerMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.PresetsViewerIcon_v5;
+			this._showPresetsViewerMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.PresetsViewerIcon_v5;
 			this._showPresetsViewerMenuItem.Name = "_showPresetsViewerMenuItem";
 			this._showPresetsViewerMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._showPresetsViewerMenuItem_ItemClick);
 			// 
@@ -835,7 +835,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._showTemplateBindingsViewerMenuItem.Hint = "Opens the Template Bindings Editor tab which allows you to manage and create new " +
     "template bindings files.";
 			this._showTemplateBindingsViewerMenuItem.Id = 68;
-			this._showTemplateBindingsViewerMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.TemplateBindingsIcon_v5;
+			this._showTemplateBindingsViewerMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.TemplateBindingsIcon_v5;
 			this._showTemplateBindingsViewerMenuItem.Name = "_showTemplateBindingsViewerMenuItem";
 			this._showTemplateBindingsViewerMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._showTemplateBindingsEditorMenuItem_ItemClick);
 			// 
@@ -846,7 +846,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._openSqlEditorExecutorMenuItem.Hint = "Opens a new SQL Editor which allows you to edit SQL scripts and execute them on a" +
     " database known to the project.";
 			this._openSqlEditorExecutorMenuItem.Id = 90;
-			this._openSqlEditorExecutorMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.SQLEditor_v5;
+			this._openSqlEditorExecutorMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.SQLEditor_v5;
 			this._openSqlEditorExecutorMenuItem.Name = "_openSqlEditorExecutorMenuItem";
 			this._openSqlEditorExecutorMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._openSqlEditorExecutorMenuItem_ItemClick);
 			// 
@@ -856,7 +856,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._refreshCodeGenerationMetaDataMenuItem.CategoryGuid = new System.Guid("945dfa84-0f00-487a-a73b-d3c564116a69");
 			this._refreshCodeGenerationMetaDataMenuItem.Hint = "Re-loads all code generation related files. ";
 			this._refreshCodeGenerationMetaDataMenuItem.Id = 62;
-			this._refreshCodeGenerationMetaDataMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.RefreshCodeGenDataIcon_v5;
+			this._refreshCodeGenerationMetaDataMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.RefreshCodeGenDataIcon_v5;
 			this._refreshCodeGenerationMetaDataMenuItem.Name = "_refreshCodeGenerationMetaDataMenuItem";
 			this._refreshCodeGenerationMetaDataMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._refreshCodeGenerationMetaDataMenuItem_ItemClick);
 			// 
@@ -875,7 +875,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._showHomeTabMenuItem.Caption = "&Show Home Tab";
 			this._showHomeTabMenuItem.CategoryGuid = new System.Guid("a01f670c-5e28-4775-9825-f951a6835ffa");
 			this._showHomeTabMenuItem.Id = 52;
-			this._showHomeTabMenuItem.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Home_5699;
+			this._showHomeTabMenuItem.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Home_5699;
 			this._showHomeTabMenuItem.Name = "_showHomeTabMenuItem";
 			this._showHomeTabMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._showHomeTabMenuItem_ItemClick);
 			// 
@@ -1020,7 +1020,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// _autoCodeGenConfigStateButton
 			// 
 			this._autoCodeGenConfigStateButton.Id = 82;
-			this._autoCodeGenConfigStateButton.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.AutoCodeGenOKIcon_v5;
+			this._autoCodeGenConfigStateButton.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.AutoCodeGenOKIcon_v5;
 			this._autoCodeGenConfigStateButton.Name = "_autoCodeGenConfigStateButton";
 			this._autoCodeGenConfigStateButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._autoCodeGenConfigStateButton_ItemClick);
 			// 
@@ -1082,7 +1082,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._numberOfErrorsButton.Hint = "Number of errors detected by the system. Click to go to the Errors and Warnings " +
     "list to view them";
 			this._numberOfErrorsButton.Id = 77;
-			this._numberOfErrorsButton.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Icon_Error;
+			this._numberOfErrorsButton.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.Icon_Error;
 			this._numberOfErrorsButton.Name = "_numberOfErrorsButton";
 			this._numberOfErrorsButton.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this._numberOfErrorsButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._numberOfErrorsButton_ItemClick);
@@ -1093,7 +1093,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._numberOfWarningsButton.Hint = "Number of warnings detected by the system. Click to go to the Errors and Warning" +
     "s list to view them";
 			this._numberOfWarningsButton.Id = 78;
-			this._numberOfWarningsButton.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.WarningIcon_v5;
+			this._numberOfWarningsButton.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.WarningIcon_v5;
 			this._numberOfWarningsButton.Name = "_numberOfWarningsButton";
 			this._numberOfWarningsButton.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this._numberOfWarningsButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._numberOfWarningsButton_ItemClick);
@@ -1104,7 +1104,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			this._numberOfInfoMessagesButton.Hint = "Number of information messages generated by the system. Click to go to the Error" +
     "s and Warnings list to view them";
 			this._numberOfInfoMessagesButton.Id = 79;
-			this._numberOfInfoMessagesButton.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.InformationIcon_v5;
+			this._numberOfInfoMessagesButton.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.InformationIcon_v5;
 			this._numberOfInfoMessagesButton.Name = "_numberOfInfoMessagesButton";
 			this._numberOfInfoMessagesButton.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this._numberOfInfoMessagesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this._numberOfInfoMessagesButton_ItemClick);
@@ -1321,7 +1321,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls
 			// 
 			this.barButtonItem1.Enabled = false;
 			this.barButtonItem1.Id = 81;
-			this.barButtonItem1.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.GenerateCodeIcon_v5;
+			this.barButtonItem1.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.GenerateCodeIcon_v5;
 			this.barButtonItem1.Name = "barButtonItem1";
 			toolTipItem1.Text = "Automaticly generate code";
 			superToolTip1.Items.Add(toolTipItem1);

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Forms {
+namespace SD.GalbeRa.Gui.Forms {
 	partial class About {
 		/// <summary> 
 		/// Required designer variable.
@@ -179,7 +179,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms {
 			// 
 			this._logoPictureBox.BackColor = System.Drawing.Color.White;
 			this._logoPictureBox.Dock = System.Windows.Forms.DockStyle.Top;
-			this._logoPictureBox.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.logo_pro;
+			this._logoPictureBox.Image = global::SD.GalbeRa.Gui.Properties.Resources.logo_pro;
 			this._logoPictureBox.Location = new System.Drawing.Point(0, 0);
 			this._logoPictureBox.Name = "_logoPictureBox";
 			this._logoPictureBox.Size = new System.Drawing.Size(450, 217);
@@ -189,7 +189,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms {
 			// _creditsPictureBox
 			// 
 			this._creditsPictureBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this._creditsPictureBox.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.AboutDialogCredits5;
+			this._creditsPictureBox.Image = global::SD.GalbeRa.Gui.Properties.Resources.AboutDialogCredits5;
 			this._creditsPictureBox.Location = new System.Drawing.Point(345, 487);
 			this._creditsPictureBox.Name = "_creditsPictureBox";
 			this._creditsPictureBox.Size = new System.Drawing.Size(74, 35);

@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing.Imaging;
-using BRINENOR.GalbeRa.Core;
+using SD.GalbeRa.Core;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// About Dialog for GalbeRa

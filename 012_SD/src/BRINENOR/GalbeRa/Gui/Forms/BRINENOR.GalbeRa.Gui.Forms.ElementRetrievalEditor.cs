@@ -9,18 +9,14 @@ using System.Globalization;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.CatalogInheritanceCollections;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.TypedListModel;
-using BRINENOR.GalbeRa.ApplicationCore.TypedListModel.CatalogInheritanceCollections;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Forms.MappingEditors;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Dialog which supports the user to retrieve project elements from a specific target which have been found during
@@ -364,12 +360,12 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			this._selectRowsUsingFilterButton = new SimpleButton();
 			this._rawElementBindingSource = new BindingSource(this.components);
 			this._descriptionLabel = new System.Windows.Forms.Label();
-			this.label1 = new BRINENOR.GalbeRa.Gui.Controls.NotePanel();
+			this.label1 = new SD.GalbeRa.Gui.Controls.NotePanel();
 			this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
 			this.label2 = new System.Windows.Forms.Label();
 			this.groupBox1 = new DevExpress.XtraEditors.GroupControl();
 			this._setNewGroupNameButton = new SimpleButton();
-			this._newGroupNameEditor = new BRINENOR.GalbeRa.Gui.Controls.GroupNameEditor();
+			this._newGroupNameEditor = new SD.GalbeRa.Gui.Controls.GroupNameEditor();
 			this._entitiesBindingSource = new System.Windows.Forms.BindingSource(this.components);
 			this._elementsGrid = new DevExpress.XtraGrid.GridControl();
 			this._elementsView = new DevExpress.XtraGrid.Views.Grid.GridView();
@@ -455,7 +451,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			// 
 			// _rawElementBindingSource
 			// 
-			this._rawElementBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.IRawCatalogElement);
+			this._rawElementBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.IRawCatalogElement);
 			//
 			// _descriptionLabel
 			// 
@@ -524,7 +520,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			// 
 			// _entitiesBindingSource
 			// 
-			this._entitiesBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition);
+			this._entitiesBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition);
 			// 
 			// _elementsGrid
 			// 

@@ -10,14 +10,14 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Controls;
-using BRINENOR.GalbeRa.Gui.Properties;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Controls;
+using SD.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Form which allows the user to specify which code generation cycle tasks to perform and perform them.
@@ -370,7 +370,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			this._informationLabel = new DevExpress.XtraEditors.LabelControl();
 			this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
 			this.groupControl2 = new DevExpress.XtraEditors.GroupControl();
-			this._addNewCodeGenerationTaskButton = new BRINENOR.GalbeRa.Gui.Controls.NewCodeGenerationTaskSelector();
+			this._addNewCodeGenerationTaskButton = new SD.GalbeRa.Gui.Controls.NewCodeGenerationTaskSelector();
 			this._removeSelectedButton = new DevExpress.XtraEditors.SimpleButton();
 			this._editTaskSpecificsButton = new DevExpress.XtraEditors.SimpleButton();
 			this._taskGrid = new DevExpress.XtraGrid.GridControl();
@@ -414,7 +414,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			// 
 			// _informationLabel
 			// 
-			this._informationLabel.Appearance.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.InformationIcon_v5;
+			this._informationLabel.Appearance.Image = global::SD.GalbeRa.Gui.Properties.Resources.InformationIcon_v5;
 			this._informationLabel.Appearance.Options.UseImage = true;
 			this._informationLabel.ImageAlignToText = DevExpress.XtraEditors.ImageAlignToText.LeftCenter;
 			this._informationLabel.Location = new System.Drawing.Point(205, 26);
@@ -510,7 +510,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			// 
 			// _codeGenerationTasksBindingSource
 			// 
-			this._codeGenerationTasksBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.CodeGenerationTaskBase);
+			this._codeGenerationTasksBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.CodeGenerationTaskBase);
 			// 
 			// _mainView
 			// 
@@ -606,9 +606,9 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			// _taskGridIcons
 			// 
 			this._taskGridIcons.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("_taskGridIcons.ImageStream")));
-			this._taskGridIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.Icon_Error, "Icon_Error", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 0);
+			this._taskGridIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.Icon_Error, "Icon_Error", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 0);
 			this._taskGridIcons.Images.SetKeyName(0, "Icon_Error");
-			this._taskGridIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.Icon_OK, "Icon_OK", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 1);
+			this._taskGridIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.Icon_OK, "Icon_OK", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 1);
 			this._taskGridIcons.Images.SetKeyName(1, "Icon_OK");
 			// 
 			// colCyclePreferencesDescription

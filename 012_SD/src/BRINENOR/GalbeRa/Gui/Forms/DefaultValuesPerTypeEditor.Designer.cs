@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	partial class DefaultValuesPerTypeEditor
 	{
@@ -29,7 +29,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 		private void InitializeComponent()
 		{
             this._okButton = new DevExpress.XtraEditors.SimpleButton();
-            this.label1 = new BRINENOR.GalbeRa.Gui.Controls.NotePanel();
+            this.label1 = new SD.GalbeRa.Gui.Controls.NotePanel();
             this._mainGrid = new DevExpress.XtraGrid.GridControl();
             this._mainView = new DevExpress.XtraGrid.Views.Grid.GridView();
             ((System.ComponentModel.ISupportInitialize)(this._mainGrid)).BeginInit();
@@ -98,7 +98,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 		#endregion
 
         private DevExpress.XtraEditors.SimpleButton _okButton;
-        private BRINENOR.GalbeRa.Gui.Controls.NotePanel label1;
+        private SD.GalbeRa.Gui.Controls.NotePanel label1;
         private DevExpress.XtraGrid.GridControl _mainGrid;
         private DevExpress.XtraGrid.Views.Grid.GridView _mainView;
     }

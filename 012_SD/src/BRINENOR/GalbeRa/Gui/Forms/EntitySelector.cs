@@ -4,11 +4,11 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
 using System.Diagnostics.CodeAnalysis;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Simple two-list entity selector dialog class.
@@ -86,7 +86,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			this.InitializeComponent();
 			this.Text = caption;
 			_entitiesListBox.DisplayMember = "DisplayName";
-			this.Icon = BRINENOR.GalbeRa.Gui.Properties.Resources.AppIcon_v5;
+			this.Icon = SD.GalbeRa.Gui.Properties.Resources.AppIcon_v5;
 		}
 		#endregion
 

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	#region Class Member Declarations
 	partial class ExternalTypeViewer
@@ -32,7 +32,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ExternalTypeViewer));
             this._externalTypesBindingSource = new System.Windows.Forms.BindingSource(this.components);
-            this.label1 = new BRINENOR.GalbeRa.Gui.Controls.NotePanel();
+            this.label1 = new SD.GalbeRa.Gui.Controls.NotePanel();
             this._okButton = new DevExpress.XtraEditors.SimpleButton();
             this._typesGrid = new DevExpress.XtraGrid.GridControl();
             this._typesView = new DevExpress.XtraGrid.Views.Grid.GridView();
@@ -46,7 +46,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             // 
             // _externalTypesBindingSource
             // 
-            this._externalTypesBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures.ExternalTypeDescriptor);
+            this._externalTypesBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.GeneralDataStructures.ExternalTypeDescriptor);
             // 
             // label1
             // 
@@ -144,7 +144,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 		}
 		#endregion
 
-        private BRINENOR.GalbeRa.Gui.Controls.NotePanel label1;
+        private SD.GalbeRa.Gui.Controls.NotePanel label1;
         private DevExpress.XtraEditors.SimpleButton _okButton;
         private System.Windows.Forms.BindingSource _externalTypesBindingSource;
 		private DevExpress.XtraGrid.GridControl _typesGrid;

@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Properties;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
     /// <summary>
     /// Form to display the list of external types available in the system and some additional details.

@@ -4,14 +4,14 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using System.Diagnostics.CodeAnalysis;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.Gui.Properties;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Dialog to let the user choose a different field ordering
@@ -42,7 +42,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			ArgumentVerifier.CantBeNull(parentElement, nameof(parentElement));
 			this.InitializeComponent();
 			_parentElement = parentElement;
-			this.Icon = BRINENOR.GalbeRa.Gui.Properties.Resources.AppIcon_v5;
+			this.Icon = SD.GalbeRa.Gui.Properties.Resources.AppIcon_v5;
 		}
 		#endregion
 
@@ -291,7 +291,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             _moveUpButton = new DevExpress.XtraEditors.SimpleButton();
             _moveDownButton = new DevExpress.XtraEditors.SimpleButton();
             groupBox1 = new DevExpress.XtraEditors.GroupControl();
-            label1 = new BRINENOR.GalbeRa.Gui.Controls.NotePanel();
+            label1 = new SD.GalbeRa.Gui.Controls.NotePanel();
             _okButton = new DevExpress.XtraEditors.SimpleButton();
             _cancelButton = new DevExpress.XtraEditors.SimpleButton();
             ((System.ComponentModel.ISupportInitialize)_fieldsListBox).BeginInit();
@@ -317,7 +317,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             // 
             // _fieldsBindingSource
             // 
-            _fieldsBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.FieldElement);
+            _fieldsBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.FieldElement);
             // 
             // _descriptionLabel
             // 
@@ -444,7 +444,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 		private SimpleButton _moveUpButton;
 		private SimpleButton _moveDownButton;
 		private SimpleButton _cancelButton;
-		private BRINENOR.GalbeRa.Gui.Controls.NotePanel label1;
+		private SD.GalbeRa.Gui.Controls.NotePanel label1;
         #endregion
     }
 }

@@ -4,20 +4,20 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Controls.WizardPages;
-using BRINENOR.GalbeRa.Gui.Properties;
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.ApplicationCore.DerivedModel.Validation;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Controls.WizardPages;
+using SD.GalbeRa.Gui.Properties;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using System.Windows.Forms;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
     /// <summary>
     /// Import data retrieval wizard to guide the user through the process of selecting an importer and specification of all data required for the import process to start.
@@ -37,9 +37,9 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 		private DevExpress.XtraWizard.WizardControl _mainWizardControl;
 		private DevExpress.XtraWizard.CompletionWizardPage _step_Done;
 		private DevExpress.XtraWizard.WizardPage _step_LocationData;
-		private BRINENOR.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_LocationData _step_SourceLocationControl;
+		private SD.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_LocationData _step_SourceLocationControl;
 		private DevExpress.XtraWizard.WizardPage _step_FirstLevelData;
-		private BRINENOR.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_FirstLevelData _step_FirstLevelDataControl;
+		private SD.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_FirstLevelData _step_FirstLevelDataControl;
 		#endregion
 
 		#region Class Constructors, destructors
@@ -304,9 +304,9 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 			_mainWizardControl = new DevExpress.XtraWizard.WizardControl();
 			_step_Done = new DevExpress.XtraWizard.CompletionWizardPage();
 			_step_LocationData = new DevExpress.XtraWizard.WizardPage();
-			_step_SourceLocationControl = new BRINENOR.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_LocationData();
+			_step_SourceLocationControl = new SD.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_LocationData();
 			_step_FirstLevelData = new DevExpress.XtraWizard.WizardPage();
-			_step_FirstLevelDataControl = new BRINENOR.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_FirstLevelData();
+			_step_FirstLevelDataControl = new SD.GalbeRa.Gui.Controls.WizardPages.ImportDataRetrievalWizard_Step_FirstLevelData();
 			((System.ComponentModel.ISupportInitialize)(_mainWizardControl)).BeginInit();
 			_mainWizardControl.SuspendLayout();
 			_step_LocationData.SuspendLayout();

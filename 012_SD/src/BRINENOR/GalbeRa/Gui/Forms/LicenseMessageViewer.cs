@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.Gui.Properties;
 using System.Windows.Forms;
 using System.Diagnostics;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Simple form to show license related messages to the user, with a buy / request license option

@@ -8,16 +8,16 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.Core;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.Core.Xml;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.Core.Xml;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Properties;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Dialog to view a log.

@@ -3,12 +3,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.Gui.Classes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Gui.Classes;
 using BRINENOR.Tools.Algorithmia.Commands;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
     /// <summary>
     /// Stand-Alone version of our designer
@@ -44,7 +44,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             // Overrides the Manual start position set by the designer code; SetWindowState
             // switches it back to Manual when a saved location is restored.
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Icon = BRINENOR.GalbeRa.Gui.Properties.Resources.AppIcon_v5;
+            this.Icon = SD.GalbeRa.Gui.Properties.Resources.AppIcon_v5;
         }
         #endregion
 
@@ -196,12 +196,12 @@ namespace BRINENOR.GalbeRa.Gui.Forms
         {
             switch(ApplicationCore.Configuration.CoreStateSingleton.GetInstance().LoadedLicenseInfo.TypeOfLicense)
             {
-                case BRINENOR.GalbeRa.ApplicationCore.LicenseType.Trial:
+                case SD.GalbeRa.ApplicationCore.LicenseType.Trial:
                     // Only Trial and Lite licenses add a marker; any other license type leaves the
                     // title unchanged.
                     this.Text += "  - Trial - ";
                     break;
-                case BRINENOR.GalbeRa.ApplicationCore.LicenseType.Lite:
+                case SD.GalbeRa.ApplicationCore.LicenseType.Lite:
                     this.Text += "  - LITE - ";
                     break;
             }        

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
     partial class StartDialog
     {
@@ -184,7 +184,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             this._openOtherProjectButton.Appearance.Options.UseFont = true;
             this._openOtherProjectButton.Appearance.Options.UseTextOptions = true;
             this._openOtherProjectButton.Appearance.TextOptions.WordWrap = DevExpress.Utils.WordWrap.Wrap;
-            this._openOtherProjectButton.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.OpenFolder_32x;
+            this._openOtherProjectButton.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.OpenFolder_32x;
             this._openOtherProjectButton.Location = new System.Drawing.Point(463, 119);
             this._openOtherProjectButton.Margin = new System.Windows.Forms.Padding(0);
             this._openOtherProjectButton.Name = "_openOtherProjectButton";
@@ -199,7 +199,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms
             this._openEmptyDesignerButton.Appearance.Options.UseFont = true;
             this._openEmptyDesignerButton.Appearance.Options.UseTextOptions = true;
             this._openEmptyDesignerButton.Appearance.TextOptions.WordWrap = DevExpress.Utils.WordWrap.Wrap;
-            this._openEmptyDesignerButton.ImageOptions.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.BlankApplication_32x;
+            this._openEmptyDesignerButton.ImageOptions.Image = global::SD.GalbeRa.Gui.Properties.Resources.BlankApplication_32x;
             this._openEmptyDesignerButton.Location = new System.Drawing.Point(463, 190);
             this._openEmptyDesignerButton.Margin = new System.Windows.Forms.Padding(0);
             this._openEmptyDesignerButton.Name = "_openEmptyDesignerButton";

@@ -3,12 +3,12 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.Licensing;
-using BRINENOR.GalbeRa.Gui.Classes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Licensing;
+using SD.GalbeRa.Gui.Classes;
 
-namespace BRINENOR.GalbeRa.Gui.Forms
+namespace SD.GalbeRa.Gui.Forms
 {
     public partial class StartDialog : XtraForm
     {
@@ -261,13 +261,13 @@ namespace BRINENOR.GalbeRa.Gui.Forms
 
 
         #region Properties
-        public BRINENOR.GalbeRa.Gui.Classes.LoggedUIState LoggedUIState { get; set; }
+        public SD.GalbeRa.Gui.Classes.LoggedUIState LoggedUIState { get; set; }
 
         /// <summary>
         /// Set by every path that closes with OK; it stays null if the dialog is closed any other
         /// way.
         /// </summary>
-        internal BRINENOR.GalbeRa.Gui.Classes.StartInfo InfoCollected { get; set; }
+        internal SD.GalbeRa.Gui.Classes.StartInfo InfoCollected { get; set; }
         public System.Threading.EventWaitHandle WaitHandle { get; set; }
         #endregion
     }

@@ -36,9 +36,9 @@ namespace SD.GalbeRa.Gui.Classes
         private void UpdateProgressionState()
         {
             // Toggling IsEnabled overwrites any earlier result. Enabling resets it to
-            // NotPerformedYet and disabling marks it NotSuccessful, and both raise change
+            // NotPerformedYet and disabling marks it Skipped, and both raise change
             // notifications through PerformResult.
-            this.PerformResult = this._isEnabled ? SyncTaskPerformResultType.NotPerformedYet : SyncTaskPerformResultType.NotSuccessful;
+            this.PerformResult = this._isEnabled ? SyncTaskPerformResultType.NotPerformedYet : SyncTaskPerformResultType.Skipped;
         }
         
 

@@ -10,17 +10,12 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Gui.Forms;
-using SD.GalbeRa.Gui.Classes.PluginSupport;
 using SD.GalbeRa.ApplicationCore.Extensibility;
-using SD.GalbeRa.ApplicationCore.Templates;
 using SD.GalbeRa.Gui.Controls;
-using SD.GalbeRa.ORMSupportClasses;
 using ActiproSoftware.SyntaxEditor;
-using SD.GalbeRa.ApplicationCore.DQE;
 using SD.GalbeRa.ApplicationCore.Exceptions;
 using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData;
 using ActiproSoftware.Text;
-using SD.GalbeRa.ApplicationCore.ExtensionMethods;
 using System.Diagnostics.CodeAnalysis;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
 
@@ -34,14 +29,6 @@ using SD.GalbeRa.ApplicationCore.EventArguments;
 using SD.GalbeRa.ApplicationCore.Parallelization;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.ContextSensitiveActions;
-using SD.GalbeRa.ApplicationCore.CustomAttributes;
-using BRINENOR.EldeRia.Gui.Tasks.ProgressFormSupportClasses;
-using SD.GalbeRa.ApplicationCore.DQE.Custom;
-using SD.GalbeRa.ApplicationCore.ORMSupportClasses;
-using SD.GalbeRa.Gui.Classes.DisposableObjectLifetimeManagement;
-using SD.GalbeRa.ApplicationCore.CodeGeneration.Profiling;
-using SD.GalbeRa.CyclePluginCore.BuildProcessEngine;
-using SD.GalbeRa.Gui.Components;
 
 namespace SD.GalbeRa.Gui.Classes
 {
@@ -454,7 +441,7 @@ namespace SD.GalbeRa.Gui.Classes
 					callBacks.Add(ProgressCallBack.SubTaskStart, pvs.SubTaskProgressInitHandler);
 					callBacks.Add(ProgressCallBack.SubTaskCompleted, pvs.SubTaskProgressTaskCompletedHandler);
 					callBacks.Add(ProgressCallBack.SubTaskStarted, pvs.SubTaskProgressTaskStartHandler);
-					callBacks.Add(ProgressCallBack.TaskStart, pvs.TaskProgressInitHandler);
+					callBacks.Add(ProgressCallBack.InitTasks, pvs.TaskProgressInitHandler);
 					callBacks.Add(ProgressCallBack.TaskCompleted, pvs.TaskProgressTaskCompletedHandler);
 					callBacks.Add(ProgressCallBack.TaskStarted, pvs.TaskProgressTaskStartHandler);
 				}

@@ -8,7 +8,6 @@ using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.ContextSensitiveActions;
 using SD.GalbeRa.ApplicationCore.DerivedModel;
 using SD.GalbeRa.ApplicationCore.EntityModel;
-using SD.GalbeRa.ApplicationCore.EntityModel.AuxilliaryData;
 using SD.GalbeRa.ApplicationCore.EntityModel.ModelViews;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
 using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
@@ -17,6 +16,7 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.Gui.Controls;
 using SD.GalbeRa.Gui.Forms;
+using EntitySelector = SD.GalbeRa.Gui.Forms.EntitySelector;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 namespace SD.GalbeRa.Gui.Classes

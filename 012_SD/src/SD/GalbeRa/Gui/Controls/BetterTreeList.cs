@@ -732,7 +732,7 @@ namespace SD.GalbeRa.Gui.Controls
 			}
 
 			// determine the sorted index
-			int index = this.CreateSortedNodeList(elementNode.ParentNode.Nodes, direction, comparisonToUse).IndexOf(elementNode);
+			int index = CreateSortedNodeList(elementNode.ParentNode.Nodes, direction, comparisonToUse).IndexOf(elementNode);
 
 			try
 			{

@@ -95,7 +95,6 @@ namespace SD.GalbeRa.Gui.Controls
 					iconIndex = (int)IconIndex.ValueType;
 					break;
 				case FrameworkSettingTargetElementType.EntityField:
-				case FrameworkSettingTargetElementType.ValueTypeDefinitionField:
 				case FrameworkSettingTargetElementType.TypedViewField:
 					iconIndex = (int)IconIndex.Field;
 					break;
@@ -123,8 +122,6 @@ namespace SD.GalbeRa.Gui.Controls
 					iconIndex = (int)IconIndex.TvfCall;
 					break;
 				case FrameworkSettingTargetElementType.RootDocumentField:
-				case FrameworkSettingTargetElementType.EmbeddedDocumentField:
-				case FrameworkSettingTargetElementType.ValueTypeDocumentField:
 					iconIndex = (int)IconIndex.DocumentField;
 					break;
 				case FrameworkSettingTargetElementType.EmbeddedDocument:

@@ -19,33 +19,21 @@ using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.EventArguments;
 using SD.GalbeRa.ApplicationCore.Extensibility;
-using SD.GalbeRa.ApplicationCore.FeedReader;
-using SD.GalbeRa.ApplicationCore.GeneralInformation;
 using SD.GalbeRa.ApplicationCore.Licensing;
 using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
-using SD.GalbeRa.ApplicationCore.ORMSupportClasses;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.Support;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.Gui.Classes;
-using SD.GalbeRa.Gui.Controls.CustomExceptionControls;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
-using SD.GalbeRa.Gui.EditorControls;
 using SD.GalbeRa.Gui.Forms;
-using SD.GalbeRa.Gui.Forms.ModelEditors;
-using SD.GalbeRa.Gui.Forms.ModelWizardForms;
 using SD.GalbeRa.Gui.Properties;
-using SD.GalbeRa.Gui.STMGenBuilderWindow;
-using SD.GalbeRa.Gui.WizardLibrary;
 using SD.GalbeRa.VSNetIntegrationSupport;
 using BRINENOR.Tools.Algorithmia.Commands;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
-using BRINENOR.Tools.BCLExtensions.CollectionsRelated.BackableCollection;
-using BRINENOR.Tools.BCLExtensions.CollectionsRelated.BackableCollection.Commands;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 namespace SD.GalbeRa.Gui.Controls
@@ -499,7 +487,7 @@ namespace SD.GalbeRa.Gui.Controls
 				// raised and the local menu items are not touched.
 				if(CoreStateSingleton.GetInstance().StartedFromVSNet)
 				{
-					this.RaiseEvent(UndoRedoButtonStatesSet, this);
+					UndoRedoButtonStatesSet.RaiseEvent(this);
 				}
 				else
 				{

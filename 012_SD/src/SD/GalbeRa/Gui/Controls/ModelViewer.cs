@@ -19,7 +19,6 @@ using SD.GalbeRa.Gui.Classes.Diagramming;
 using SD.GalbeRa.Gui.Controls.Diagramming;
 using BRINENOR.Tools.Algorithmia.Commands;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
-using BRINENOR.Tools.Algorithmia.GraphHelpers;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;

@@ -533,7 +533,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// <returns>ICollection of DocumentFieldDefinition objects</returns>
 		private List<SD.GalbeRa.ApplicationCore.DerivedModel.DocumentFieldDefinition> GetSelectedFields()
 		{
-			List<SD.GalbeRa.ApplicationCore.DerivedModel.DocumentFieldDefinition> toReturn = new List<Pro.ApplicationCore.DerivedModel.DocumentFieldDefinition>();
+			List<SD.GalbeRa.ApplicationCore.DerivedModel.DocumentFieldDefinition> toReturn = new List<SD.GalbeRa.ApplicationCore.DerivedModel.DocumentFieldDefinition>();
 			
 			foreach(DevExpress.XtraTreeList.Nodes.TreeListNode node in _mainTreeView.Selection)
 			{
@@ -757,7 +757,7 @@ namespace SD.GalbeRa.Gui.Controls
 			}
 
 			// provide the source object represented by it as event
-			FieldNodeFocusChanged.RaiseEvent<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<SD.GalbeRa.ApplicationCore.IDocumentFieldSource>>(this, new Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<Pro.ApplicationCore.IDocumentFieldSource>(fieldDef.Source));
+			FieldNodeFocusChanged.RaiseEvent<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<SD.GalbeRa.ApplicationCore.IDocumentFieldSource>>(this, new BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ContainerEventArgs<SD.GalbeRa.ApplicationCore.IDocumentFieldSource>(fieldDef.Source));
 		}
 
 

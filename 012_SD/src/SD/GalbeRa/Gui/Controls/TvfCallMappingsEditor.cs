@@ -269,7 +269,7 @@ namespace SD.GalbeRa.Gui.Controls
             // When the selected target is not a table-valued function, the resultset is null, and
             // the return-element editor is told there is no target.
             DBTableValuedFunction tvf = _mappingTargetSelector.SelectedTarget as DBTableValuedFunction;
-            DBResultset resultset = tvf?.Resultset;
+            DBStoredProcedureResultset resultset = tvf?.Resultset;
             this._parameterMappingsEditor.HandleTargetChanged(_mappingTargetSelector.SelectedTarget);
             this._returnElementMappingsEditor.HandleTargetChanged(resultset);
         }

@@ -376,13 +376,13 @@ namespace SD.GalbeRa.Gui.Forms
 					showAttributes = false;
 					break;
 				case FrameworkSettingTargetElementType.StoredProcedureCallParameterDefinition:
-					setValuesTargets = new FilteringBindingList<ApplicationCore.StoredProcedureCalls.SPCallParameterDefinition>(currentProject.SPCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(sp => sp.Fields));
+					setValuesTargets = new FilteringBindingList<ApplicationCore.StoredProcedureCalls.SPCallParameterDefinition>(currentProject.SPCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(sp => sp.Fields).Cast<ApplicationCore.StoredProcedureCalls.SPCallParameterDefinition>());
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					showAttributes = false;
 					break;
 				case FrameworkSettingTargetElementType.TableValueFunctionCallParameterDefinition:
-					setValuesTargets = new FilteringBindingList<ApplicationCore.TvfCalls.TvfCallParameterDefinition>(currentProject.TvfCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(tvf => tvf.Fields));
+					setValuesTargets = new FilteringBindingList<ApplicationCore.TvfCalls.TvfCallParameterDefinition>(currentProject.TvfCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(tvf => tvf.Fields).Cast<ApplicationCore.TvfCalls.TvfCallParameterDefinition>());
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					showAttributes = false;

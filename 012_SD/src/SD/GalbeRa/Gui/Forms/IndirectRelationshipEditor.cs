@@ -73,7 +73,7 @@ namespace SD.GalbeRa.Gui.Forms
 		{
 			base.OnLoad(e);
 			// start and end and the relations for start      
-			var entities = GuiStateSingleton.GetInstance().CurrentProject.GetAllEntities().OrderBy(en=>en.FullName, ApplicationUtils.GetNameOrderingComparer());
+			IEnumerable<EntityDefinition> entities = GuiStateSingleton.GetInstance().CurrentProject.GetAllEntities().OrderBy(en=>en.FullName, ApplicationUtils.GetNameOrderingComparer());
 			if(_startEntityToSelect!=null)
 			{
 				// When a start entity is preset, the list holds only that entity. It is empty if

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.Diagramming
+namespace SD.GalbeRa.Gui.Controls.Diagramming
 {
     partial class EntityFieldGlyph
     {
@@ -57,7 +57,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.Diagramming
             this._pkFieldImage.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             this._pkFieldImage.Name = "_pkFieldImage";
             this._pkFieldImage.Rectangle = new ILOG.Diagrammer.Rectangle2D(0F, 0F, 16F, 16F);
-            this._pkFieldImage.SystemImage = BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldPKIcon_v5;
+            this._pkFieldImage.SystemImage = SD.GalbeRa.Gui.Properties.Resources.EntityFieldPKIcon_v5;
             this._mainDockPanel.SetVerticalAlignment(this._pkFieldImage, ILOG.Diagrammer.Graphic.VerticalAlignment.Center);			
             // _valueTypeFieldImage
             this._valueTypeFieldImage.AutoSize = true;
@@ -66,7 +66,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.Diagramming
             this._valueTypeFieldImage.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             this._valueTypeFieldImage.Name = "_valueTypeFieldImage";
             this._valueTypeFieldImage.Rectangle = new ILOG.Diagrammer.Rectangle2D(16F, 0F, 16F, 16F);
-            this._valueTypeFieldImage.SystemImage = BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldVTIcon_v5;
+            this._valueTypeFieldImage.SystemImage = SD.GalbeRa.Gui.Properties.Resources.EntityFieldVTIcon_v5;
             this._mainDockPanel.SetVerticalAlignment(this._valueTypeFieldImage, ILOG.Diagrammer.Graphic.VerticalAlignment.Center);			
             // _normalHiddenFieldImage
             this._normalHiddenFieldImage.AutoSize = true;
@@ -75,7 +75,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.Diagramming
             this._normalHiddenFieldImage.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             this._normalHiddenFieldImage.Name = "_normalHiddenFieldImage";
             this._normalHiddenFieldImage.Rectangle = new ILOG.Diagrammer.Rectangle2D(32F, 0F, 16F, 16F);
-            this._normalHiddenFieldImage.SystemImage = BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_Hidden_v5;
+            this._normalHiddenFieldImage.SystemImage = SD.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_Hidden_v5;
             this._mainDockPanel.SetVerticalAlignment(this._normalHiddenFieldImage, ILOG.Diagrammer.Graphic.VerticalAlignment.Center);			
             // _normalFieldImage
             this._normalFieldImage.AutoSize = true;
@@ -84,7 +84,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.Diagramming
             this._normalFieldImage.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             this._normalFieldImage.Name = "_normalFieldImage";
             this._normalFieldImage.Rectangle = new ILOG.Diagrammer.Rectangle2D(48F, 0F, 16F, 16F);
-            this._normalFieldImage.SystemImage = BRINENOR.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_v5;
+            this._normalFieldImage.SystemImage = SD.GalbeRa.Gui.Properties.Resources.EntityFieldIcon_v5;
             this._mainDockPanel.SetVerticalAlignment(this._normalFieldImage, ILOG.Diagrammer.Graphic.VerticalAlignment.Center);			
             // Entity Field Glpyh
             this.ChildResizeMode = ILOG.Diagrammer.ResizeMode.None;

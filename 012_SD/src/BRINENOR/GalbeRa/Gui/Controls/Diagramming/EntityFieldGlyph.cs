@@ -1,10 +1,10 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.Diagramming
+namespace SD.GalbeRa.Gui.Controls.Diagramming
 {
     using System;
     using System.Collections.Generic;
     using ILOG.Diagrammer;
-    using BRINENOR.GalbeRa.ApplicationCore;
-    using BRINENOR.GalbeRa.Gui.Classes;
+    using SD.GalbeRa.ApplicationCore;
+    using SD.GalbeRa.Gui.Classes;
     using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
     using BRINENOR.Tools.Algorithmia.UtilityClasses;
 

@@ -3,23 +3,22 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.EventArguments;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core.Exceptions;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Forms;
-using BRINENOR.GalbeRa.Gui.Helpers;
-using ValidationException = BRINENOR.GalbeRa.Core.Exceptions.ValidationException;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.EventArguments;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core.Exceptions;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Forms;
+using ValidationException = SD.GalbeRa.Core.Exceptions.ValidationException;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
+namespace SD.GalbeRa.Gui.Controls.MdiTabs {
 	/// <summary>
 	/// MdiChild implementation for the editing of an entity definition.
 	/// </summary>
 	public class EntityEditor : DevExpress.XtraEditors.XtraUserControl, IEditorForm, IMdiChild, ApplicationCore.IIconProvider {
 		#region class members
-		private BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition _editedEntity;
+		private SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition _editedEntity;
 		private bool _suppressEvents;
 		private bool _inSpecificEntityMode;
 		#endregion
@@ -80,7 +79,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 		/// <summary>CTor</summary>
 		public EntityEditor(EntityDefinition entityToEdit) {
             InitializeComponent();
-			this.Icon = BRINENOR.GalbeRa.Gui.Properties.Resources.EntityIcon_v5;
+			this.Icon = SD.GalbeRa.Gui.Properties.Resources.EntityIcon_v5;
 			this._mainErrorProvider.SetIconAlignment(this._entityNameTextBox, ErrorIconAlignment.MiddleLeft);
 			this._mainErrorProvider.SetIconAlignment(this._groupNameComboBox, ErrorIconAlignment.MiddleLeft);
 			_editedEntity = entityToEdit;
@@ -105,7 +104,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 			ProjectController controller = GuiStateSingleton.GetInstance().ProjectController;
 			if(controller != null) {
 				// hook to changed events so we can update the controls or close itself, when our edited entity is changed or removed.
-				controller.EntityDefinitionChanged += new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(ProjectController_EntityDefinitionChanged);
+				controller.EntityDefinitionChanged += new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(ProjectController_EntityDefinitionChanged);
 				controller.EntityDefinitionRemoved += new EventHandler<ProjectElementAddedRemovedEventArgs<EntityDefinition>>(ProjectController_EntityDefinitionRemoved);
 				// The lambda captures this controller, so defaults are always read from the
 				// project current at load time, even if another project is opened later.
@@ -233,7 +232,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 		private void ShowHideInheritanceInfoTab() {
 			bool wasEnabled = this._inheritanceInfoTab.PageEnabled;
 			// visible when entity inheritance type is not none.
-			this._inheritanceInfoTab.PageEnabled = (_editedEntity.InheritanceType != InheritanceType.None);
+			this._inheritanceInfoTab.PageEnabled = (_editedEntity.InheritanceType != InheritanceHierarchyType.None);
 			
 			// The tab is selected automatically only on a switch from disabled to enabled in
 			// specific entity mode, so an editor that already shows the tab enabled keeps the
@@ -280,7 +279,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 				ProjectController controller = GuiStateSingleton.GetInstance().ProjectController;
 				if(controller != null) {
 					// unhook events
-					controller.EntityDefinitionChanged -= new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(this.ProjectController_EntityDefinitionChanged);
+					controller.EntityDefinitionChanged -= new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(this.ProjectController_EntityDefinitionChanged);
 					controller.EntityDefinitionRemoved -= new EventHandler<ProjectElementAddedRemovedEventArgs<EntityDefinition>>(this.ProjectController_EntityDefinitionRemoved);
 				}
 			}
@@ -341,7 +340,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 		/// <summary>
 		/// handle different types of changes to entity definition
 		/// </summary>
-		private void ProjectController_EntityDefinitionChanged(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement> e) {
+		private void ProjectController_EntityDefinitionChanged(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement> e) {
 			// Only changes to the edited entity matter; name, field, constraint and mapping
 			// changes alter the set of output-setting targets, so the code generation editor is
 			// refreshed for those.
@@ -644,7 +643,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 			// _locateSuperTypeInProjectExplorerButton
 			// 
 			this._locateSuperTypeInProjectExplorerButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this._locateSuperTypeInProjectExplorerButton.Image = BRINENOR.GalbeRa.Gui.Properties.Resources.Find_5650;
+			this._locateSuperTypeInProjectExplorerButton.Image = SD.GalbeRa.Gui.Properties.Resources.Find_5650;
 			this._locateSuperTypeInProjectExplorerButton.Location = new System.Drawing.Point(298, 3);
 			this._locateSuperTypeInProjectExplorerButton.Name = "_locateSuperTypeInProjectExplorerButton";
 			this._locateSuperTypeInProjectExplorerButton.Size = new System.Drawing.Size(28, 21);
@@ -665,7 +664,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 			// 
 			// _entityBindingSource
 			// 
-			this._entityBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.EntityDefinition);
+			this._entityBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.EntityDefinition);
 			// 
 			// _supertypeSelector
 			// 
@@ -790,7 +789,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs {
 			// _locateEntityInProjectExplorerButton
 			// 
 			this._locateEntityInProjectExplorerButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this._locateEntityInProjectExplorerButton.Image = BRINENOR.GalbeRa.Gui.Properties.Resources.Find_5650;
+			this._locateEntityInProjectExplorerButton.Image = SD.GalbeRa.Gui.Properties.Resources.Find_5650;
 			this._locateEntityInProjectExplorerButton.Location = new System.Drawing.Point(462, 4);
 			this._locateEntityInProjectExplorerButton.Name = "_locateEntityInProjectExplorerButton";
 			this._locateEntityInProjectExplorerButton.Size = new System.Drawing.Size(28, 20);

@@ -7,14 +7,14 @@ using System.Windows.Forms;
 using CodeHollow.FeedReader;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.Licensing;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Licensing;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Properties;
 using DevExpress.XtraEditors;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	/// <summary>
 	/// This is the home tab loaded at startup, gussied up to look like what Microsoft Word 2007 is doing...

@@ -5,14 +5,13 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.ModelViews;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Controllers;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.EntityModel.ModelViews;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.Algorithmia.UtilityClasses;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	/// <summary>
 	/// Viewer panel for a selected model view in the project explorer.

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	partial class PresetsViewer
 	{
@@ -222,19 +222,19 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			// _runQueueIcons
 			// 
 			this._runQueueIcons.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("_runQueueIcons.ImageStream")));
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TaskGroup, "TaskGroup", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 0);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TaskGroup, "TaskGroup", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 0);
 			this._runQueueIcons.Images.SetKeyName(0, "TaskGroup");
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.Task, "Task", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 1);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.Task, "Task", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 1);
 			this._runQueueIcons.Images.SetKeyName(1, "Task");
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.GroupIcon_v5, "GroupIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 2);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.GroupIcon_v5, "GroupIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 2);
 			this._runQueueIcons.Images.SetKeyName(2, "GroupIcon_v5");
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.TaskParameter, "TaskParameter", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 3);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.TaskParameter, "TaskParameter", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 3);
 			this._runQueueIcons.Images.SetKeyName(3, "TaskParameter");
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.Assembly_6212, "Assembly_6212", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 4);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.Assembly_6212, "Assembly_6212", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 4);
 			this._runQueueIcons.Images.SetKeyName(4, "Assembly_6212");
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.class_16xLG, "class_16xLG", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 5);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.class_16xLG, "class_16xLG", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 5);
 			this._runQueueIcons.Images.SetKeyName(5, "class_16xLG");
-			this._runQueueIcons.InsertImage(global::BRINENOR.GalbeRa.Gui.Properties.Resources.CatalogsIcon_v5, "CatalogsIcon_v5", typeof(global::BRINENOR.GalbeRa.Gui.Properties.Resources), 6);
+			this._runQueueIcons.InsertImage(global::SD.GalbeRa.Gui.Properties.Resources.CatalogsIcon_v5, "CatalogsIcon_v5", typeof(global::SD.GalbeRa.Gui.Properties.Resources), 6);
 			this._runQueueIcons.Images.SetKeyName(6, "CatalogsIcon_v5");
 			// 
 			// groupBox1
@@ -347,7 +347,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			// 
 			// _informationLabel
 			// 
-			this._informationLabel.Appearance.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.InformationIcon_v5;
+			this._informationLabel.Appearance.Image = global::SD.GalbeRa.Gui.Properties.Resources.InformationIcon_v5;
 			this._informationLabel.Appearance.Options.UseImage = true;
 			this._informationLabel.ImageAlignToText = DevExpress.XtraEditors.ImageAlignToText.LeftCenter;
 			this._informationLabel.Location = new System.Drawing.Point(201, 25);

@@ -10,21 +10,20 @@ using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks;
-using BRINENOR.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.GeneralDataStructures;
-using BRINENOR.GalbeRa.ApplicationCore.MessageReporting;
-using BRINENOR.GalbeRa.ApplicationCore.Preferences;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Forms;
-using BRINENOR.GalbeRa.Gui.Properties;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.GeneralDataStructures;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Forms;
+using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	/// <summary>
 	/// User control which views the found presets and allows the copying of presets.
@@ -404,7 +403,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			var groupNode = _runQueueTreeView.CreateAndAddNewTreeListNode(parentNode, groupToView.DisplayName, RunQueueNodeType.TaskGroupNode, groupToView, (int)IconIndex.TasksIcon, !groupToView.IsEnabled);
 			_runQueueTreeView.CreateAndAddNewTreeListNode(groupNode, "For specific database: " + TaskGroupElement.CreateDescriptionForForSpecificDatabaseProperty(groupToView.ForSpecificDatabase), RunQueueNodeType.ForSpecificDatabaseNode, groupToView, (int)IconIndex.ForSpecificDatabaseIcon, !groupToView.IsEnabled);
 
-			foreach(var taskGroupElement in groupToView)
+			foreach(TaskGroupElement taskGroupElement in groupToView)
 			{
 				switch(taskGroupElement.Type)
 				{

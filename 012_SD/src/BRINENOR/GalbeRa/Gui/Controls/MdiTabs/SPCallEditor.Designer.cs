@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	partial class SPCallEditor : DevExpress.XtraEditors.XtraUserControl
 	{
@@ -9,7 +9,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 		private System.Windows.Forms.ErrorProvider _mainErrorProvider;
 		private DevExpress.XtraEditors.GroupControl groupBox1;
 		private FieldsEditor _parametersEditor;
-		private BRINENOR.GalbeRa.Gui.Controls.MdiTabs.GroupableModelElementMappingsEditor _spCallMappingsEditor;
+		private SD.GalbeRa.Gui.Controls.GroupableModelElementMappingsEditor _spCallMappingsEditor;
 		private System.Windows.Forms.Panel _topLayoutPanel;
 		private GroupNameEditor _groupNameComboBox;
 		private System.Windows.Forms.BindingSource _spCallBindingSource;
@@ -38,7 +38,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 				{
 					components.Dispose();
 				}
-				var controller = BRINENOR.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().ProjectController;
+				var controller = SD.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().ProjectController;
 				if(controller != null)
 				{
 					controller.SPCallDefinitionChanged -= this.controller_SPCallDefinitionChanged;
@@ -52,7 +52,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 
 		private void _locateElementInProjectExplorerButton_Click(object sender, System.EventArgs e)
 		{
-			BRINENOR.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().GuiController.PerformLookupInProjectExplorerAction(_editedSPCall);
+			SD.GalbeRa.Gui.Classes.GuiStateSingleton.GetInstance().GuiController.PerformLookupInProjectExplorerAction(_editedSPCall);
 		}
 
 		private void InitializeComponent()
@@ -68,9 +68,9 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			this.label1 = new DevExpress.XtraEditors.LabelControl();
 			this.groupBox1 = new DevExpress.XtraEditors.GroupControl();
 			this._parametersEditor = new FieldsEditor();
-			this._spCallMappingsEditor = new BRINENOR.GalbeRa.Gui.Controls.MdiTabs.GroupableModelElementMappingsEditor();
+			this._spCallMappingsEditor = new SD.GalbeRa.Gui.Controls.GroupableModelElementMappingsEditor();
 			this.groupBox3 = new DevExpress.XtraEditors.GroupControl();
-			this._codeGenerationInfoEditor = new BRINENOR.GalbeRa.Gui.Controls.MdiTabs.CodeGeneratorInfoEditor();
+			this._codeGenerationInfoEditor = new SD.GalbeRa.Gui.Controls.CodeGeneratorInfoEditor();
 			this._mainTooltip = new System.Windows.Forms.ToolTip(this.components);
 			this._selectLabel = new DevExpress.XtraEditors.LabelControl();
 			this._editorTabs = new DevExpress.XtraTab.XtraTabControl();
@@ -99,7 +99,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			// 
 			// _spCallBindingSource
 			// 
-			this._spCallBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls.SPCallDefinition);
+			this._spCallBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.StoredProcedureCalls.SPCallDefinition);
 			// 
 			// _topLayoutPanel
 			// 
@@ -117,7 +117,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			// _locateElementInProjectExplorerButton
 			// 
 			this._locateElementInProjectExplorerButton.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-			this._locateElementInProjectExplorerButton.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Find_5650;
+			this._locateElementInProjectExplorerButton.Image = global::SD.GalbeRa.Gui.Properties.Resources.Find_5650;
 			this._locateElementInProjectExplorerButton.Location = new System.Drawing.Point(606, 7);
 			this._locateElementInProjectExplorerButton.Name = "_locateElementInProjectExplorerButton";
 			this._locateElementInProjectExplorerButton.Size = new System.Drawing.Size(28, 20);

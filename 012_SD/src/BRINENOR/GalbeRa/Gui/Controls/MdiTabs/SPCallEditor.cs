@@ -1,21 +1,21 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-using BRINENOR.GalbeRa.ApplicationCore.EventArguments;
-using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-using BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls;
-using BRINENOR.GalbeRa.Gui.Classes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.EventArguments;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
+using SD.GalbeRa.Gui.Classes;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	/// <summary>
 	/// IMdiChild instance which acts as the editor/creator panel for SPCallDefinition instances.
 	/// </summary>
 	internal partial class SPCallEditor : DevExpress.XtraEditors.XtraUserControl, 
-		BRINENOR.GalbeRa.Gui.Classes.IEditorForm, IMdiChild, IIconProvider
+		SD.GalbeRa.Gui.Classes.IEditorForm, IMdiChild, IIconProvider
 	{
 		#region Class Member Declarations
 		/// <summary>
@@ -31,12 +31,12 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 		/// CTor. Used for creating new SPCalls
 		/// </summary>
 		/// <param name="title">The title to use for the screen</param>
-		internal SPCallEditor(string title):this(null)
+		internal SPCallEditor(string title):this((SPCallDefinition)null)
 		{
 			// Set after the chained constructor has run, so this title and icon replace what it
 			// set.
 			this.Text = title;
-			Icon = BRINENOR.GalbeRa.Gui.Properties.Resources.EditSPCallIcon_v5;
+			Icon = SD.GalbeRa.Gui.Properties.Resources.EditSPCallIcon_v5;
 		}
 
 
@@ -47,7 +47,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 		internal SPCallEditor(SPCallDefinition editedSPCall)
 		{
 			InitializeComponent();
-			this.Icon = BRINENOR.GalbeRa.Gui.Properties.Resources.StoredProcIcon_v5;
+			this.Icon = SD.GalbeRa.Gui.Properties.Resources.StoredProcIcon_v5;
 			_editedSPCall = editedSPCall;
 
 			_mainErrorProvider.SetIconAlignment(_spCallNameTextBox, ErrorIconAlignment.MiddleLeft);
@@ -196,7 +196,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 		/// Handles the SPCallDefinitionRemoved event of the controller control.
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
-		/// <param name="e">The <see cref="BRINENOR.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs&lt;BRINENOR.GalbeRa.ApplicationCore.StoredProcedureCalls.SPCallDefinition&gt;"/> instance containing the event data.</param>
+		/// <param name="e">The <see cref="SD.GalbeRa.ApplicationCore.EventArguments.ProjectElementAddedRemovedEventArgs&lt;SD.GalbeRa.ApplicationCore.StoredProcedureCalls.SPCallDefinition&gt;"/> instance containing the event data.</param>
 		private void controller_SPCallDefinitionRemoved(object sender, ProjectElementAddedRemovedEventArgs<SPCallDefinition> e)
 		{
 			// In fixed mode the removal is ignored and the editor keeps showing the removed call.

@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	partial class TypedListEditor
 	{
@@ -91,7 +91,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			// _locateElementInProjectExplorerButton
 			// 
 			this._locateElementInProjectExplorerButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this._locateElementInProjectExplorerButton.Image = global::BRINENOR.GalbeRa.Gui.Properties.Resources.Find_5650;
+			this._locateElementInProjectExplorerButton.Image = global::SD.GalbeRa.Gui.Properties.Resources.Find_5650;
 			this._locateElementInProjectExplorerButton.Location = new System.Drawing.Point(579, 7);
 			this._locateElementInProjectExplorerButton.Name = "_locateElementInProjectExplorerButton";
 			this._locateElementInProjectExplorerButton.Size = new System.Drawing.Size(28, 20);
@@ -111,7 +111,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 			// 
 			// _typedListBindingSource
 			// 
-			this._typedListBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists.TypedListDefinition);
+			this._typedListBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.EntityModel.TypedLists.TypedListDefinition);
 			// 
 			// _typedListNameTextBox
 			// 

@@ -1,18 +1,18 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
+namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {
 	using System;
 	using System.Collections.Generic;
 	using System.Drawing;
 	using System.Linq;
 	using System.Windows.Forms;
-	using BRINENOR.GalbeRa.ApplicationCore;
-	using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-	using BRINENOR.GalbeRa.ApplicationCore.EntityModel;
-	using BRINENOR.GalbeRa.ApplicationCore.EntityModel.TypedLists;
-	using BRINENOR.GalbeRa.ApplicationCore.EventArguments;
-	using BRINENOR.GalbeRa.ApplicationCore.Interfaces;
-	using BRINENOR.GalbeRa.ApplicationCore.ProjectClasses;
-	using BRINENOR.GalbeRa.Gui.Classes;
+	using SD.GalbeRa.ApplicationCore;
+	using SD.GalbeRa.ApplicationCore.Configuration;
+	using SD.GalbeRa.ApplicationCore.EntityModel;
+	using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
+	using SD.GalbeRa.ApplicationCore.EventArguments;
+	using SD.GalbeRa.ApplicationCore.Interfaces;
+	using SD.GalbeRa.ApplicationCore.ProjectClasses;
+	using SD.GalbeRa.Gui.Classes;
 	using DevExpress.XtraEditors;
 
 	/// <summary>
@@ -27,7 +27,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 		
 
 		#region Class Construction
-		internal TypedListEditor(String title) : this(null)
+		internal TypedListEditor(String title) : this((TypedListDefinition)null)
 		{
 			this.Text = title;
 			this.Icon = Properties.Resources.EditTypedListIcon_v5;
@@ -222,7 +222,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.MdiTabs
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
 		/// <param name="e">The instance containing the event data.</param>
-		private void controller_TypedListDefinitionChanged(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<TypedListChangeType, TypedListDefinition> e)
+		private void controller_TypedListDefinitionChanged(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<TypedListChangeType, TypedListDefinition> e)
 		{
 			switch (e.TypeOfChange)
 			{

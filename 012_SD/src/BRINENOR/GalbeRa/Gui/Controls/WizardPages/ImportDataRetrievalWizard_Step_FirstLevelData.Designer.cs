@@ -1,4 +1,4 @@
-namespace BRINENOR.GalbeRa.Gui.Controls.WizardPages
+namespace SD.GalbeRa.Gui.Controls.WizardPages
 {
 	partial class ImportDataRetrievalWizard_Step_FirstLevelData
 	{
@@ -158,7 +158,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.WizardPages
 			// 
 			// _rawEntityModelElementBindingSource
 			// 
-			this._rawEntityModelElementBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport.RawImportableEntityModelElementDefinition);
+			this._rawEntityModelElementBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.Extensibility.DataImport.RawImportableEntityModelElementDefinition);
 			// 
 			// errorProvider1
 			// 
@@ -343,7 +343,7 @@ namespace BRINENOR.GalbeRa.Gui.Controls.WizardPages
 			// 
 			// _rawDerivedModelElementBindingSource
 			// 
-			this._rawDerivedModelElementBindingSource.DataSource = typeof(BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport.RawImportableDerivedModelElementDefinition);
+			this._rawDerivedModelElementBindingSource.DataSource = typeof(SD.GalbeRa.ApplicationCore.Extensibility.DataImport.RawImportableDerivedModelElementDefinition);
 			// 
 			// _derivedModelsGridMainView
 			// 

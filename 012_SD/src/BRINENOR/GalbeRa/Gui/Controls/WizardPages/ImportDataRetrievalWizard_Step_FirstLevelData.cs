@@ -7,18 +7,18 @@ using System.Windows.Forms;
 using DevExpress.Data;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel;
-using BRINENOR.GalbeRa.ApplicationCore.DerivedModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility.DataImport;
-using BRINENOR.GalbeRa.ApplicationCore.EntityModel.Validation;
-using BRINENOR.GalbeRa.ApplicationCore.Extensibility;
-using BRINENOR.GalbeRa.ApplicationCore.Validation;
-using BRINENOR.GalbeRa.Gui.Classes;
-using BRINENOR.GalbeRa.Gui.Forms;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.ApplicationCore.DerivedModel.Validation;
+using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
+using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
+using SD.GalbeRa.ApplicationCore.Extensibility;
+using SD.GalbeRa.ApplicationCore.Validation;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Forms;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.WizardPages
+namespace SD.GalbeRa.Gui.Controls.WizardPages
 {
 	/// <summary>
 	/// Wizard page control, step 1, for the import data retrieval wizard.

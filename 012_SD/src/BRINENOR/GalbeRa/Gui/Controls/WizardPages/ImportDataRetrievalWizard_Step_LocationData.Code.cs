@@ -2,18 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.XtraEditors;
-using BRINENOR.GalbeRa.ApplicationCore;
-using BRINENOR.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.Core.GeneralDataStructures;
 using System.ComponentModel;
-using BRINENOR.Tools.BCLExtensions.TypeRelated;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration;
-using BRINENOR.GalbeRa.ApplicationCore.Configuration.EntityModel;
+using SD.GalbeRa.ApplicationCore.Configuration;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors.Repository;
-using BRINENOR.GalbeRa.GeneratorCore;
+using SD.GalbeRa.GeneratorCore;
 
-namespace BRINENOR.GalbeRa.Gui.Controls.WizardPages
+namespace SD.GalbeRa.Gui.Controls.WizardPages
 {
 	/// <summary>
 	/// Step in the import data retrieval wizard

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core.GeneralDataStructures;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures.PropertyEditing;
 using SD.GalbeRa.Gui.Controls;
 
 namespace SD.GalbeRa.Gui.Classes.Conventions

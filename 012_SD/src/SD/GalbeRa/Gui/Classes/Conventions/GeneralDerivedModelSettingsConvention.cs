@@ -5,6 +5,7 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Controls;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.Core.GeneralDataStructures;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures.PropertyEditing;
 
 namespace SD.GalbeRa.Gui.Classes.Conventions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.DatabaseSpecific;
 using SD.GalbeRa.Gui.Controls.Conventions;
 using SD.GalbeRa.ApplicationCore.Configuration;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
 using SD.GalbeRa.Gui.Controls.Diagramming;
-using SD.GalbeRa.Gui.FillerObjects;
 using BRINENOR.Tools.Algorithmia.Graphs;
 using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using ILOG.Diagrammer;

@@ -15,8 +15,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.Core.Exceptions;
 using SD.GalbeRa.Core.GeneralDataStructures;
 using SD.GalbeRa.DBDriverCore;
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
-using BRINENOR.Tools.BCLExtensions.TypeRelated;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using BRINENOR.Tools.BCLExtensions;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 

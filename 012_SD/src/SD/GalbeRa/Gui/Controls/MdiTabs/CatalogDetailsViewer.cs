@@ -72,7 +72,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 		{
 			InitializeComponent();
 			this.Text = "Catalog Details Viewer";
-			this.Icon = Pro.Gui.Properties.Resources.CatalogDetailsIcon_v51;
+			this.Icon = SD.GalbeRa.Gui.Properties.Resources.CatalogDetailsIcon_v51;
 			_batchOperationsStarted = 0;
 			// Created here so the metadata event handlers can check Rows.Count before anything has
 			// been shown yet.

@@ -87,7 +87,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			this._logPanel = new System.Windows.Forms.Panel();
 			this.panelControl1 = new DevExpress.XtraEditors.PanelControl();
 			this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
-			this._modelViewer = new SD.GalbeRa.Gui.Controls.MdiTabs.ModelViewer();
+			this._modelViewer = new SD.GalbeRa.Gui.Controls.ModelViewer();
 			this._informationLabel = new DevExpress.XtraEditors.LabelControl();
 			this._superTipViewer = new BetterToolTipController();
 			((System.ComponentModel.ISupportInitialize)(this._activeScopeTextBox.Properties)).BeginInit();

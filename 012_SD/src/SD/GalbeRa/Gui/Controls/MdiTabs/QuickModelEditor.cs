@@ -18,7 +18,7 @@ using SD.GalbeRa.Gui.Classes.QuickModel;
 using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.Algorithmia.Commands;
 using BRINENOR.Tools.Algorithmia.Graphs;
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 
 namespace SD.GalbeRa.Gui.Controls.MdiTabs
 {

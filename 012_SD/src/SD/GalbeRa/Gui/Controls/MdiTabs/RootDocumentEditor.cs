@@ -6,7 +6,6 @@ using System.Linq;
 
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
-using SD.GalbeRa.ApplicationCore.Predefined;
 using SD.GalbeRa.ApplicationCore.DerivedModel;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.Gui.Properties;
@@ -29,7 +28,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 		/// </summary>
 		/// <param name="title">The title.</param>
 		public RootDocumentEditor(string title)
-			: this(null)
+			: this((RootDocumentDefinition)null)
 		{
 			this.Text = title;
 			this.Icon = Resources.EditRootDocumentIcon_v5;

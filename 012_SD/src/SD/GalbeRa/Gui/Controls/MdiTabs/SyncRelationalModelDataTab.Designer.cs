@@ -53,10 +53,10 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
             this._lastSyncTextBox = new DevExpress.XtraEditors.TextEdit();
             this.labelControl4 = new DevExpress.XtraEditors.LabelControl();
             this._informationLabel = new DevExpress.XtraEditors.LabelControl();
-            this._superTipViewer = new SD.GalbeRa.Gui.Controls.MdiTabs.BetterToolTipController();
+            this._superTipViewer = new SD.GalbeRa.Gui.Controls.BetterToolTipController();
             this.groupControl1 = new DevExpress.XtraEditors.GroupControl();
             this._enableLocalSyncSourceOverridesCheckBox = new DevExpress.XtraEditors.CheckEdit();
-            this._syncSourceEditor = new SD.GalbeRa.Gui.Controls.MdiTabs.SyncSourceEditor();
+            this._syncSourceEditor = new SD.GalbeRa.Gui.Controls.SyncSourceEditor();
             ((System.ComponentModel.ISupportInitialize)(this._isEnabledCheckEdit)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this._involvedElementsMemo)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this._performResultImageLookup)).BeginInit();

@@ -9,7 +9,6 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.ApplicationCore.TvfCalls;
 using SD.GalbeRa.Gui.Classes;
 using BRINENOR.Tools.Algorithmia.Commands;
-using SD.GalbeRa.Gui.Controls.ProjectExplorer;
 using SD.GalbeRa.Gui.Forms;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using SD.GalbeRa.Gui.Properties;

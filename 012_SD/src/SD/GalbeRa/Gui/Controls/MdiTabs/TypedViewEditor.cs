@@ -5,14 +5,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 
-using BRINENOR.Tools.BCLExtensions.CollectionRelated;
+using BRINENOR.Tools.BCLExtensions.CollectionsRelated;
 using SD.GalbeRa.ApplicationCore;
-using SD.GalbeRa.ApplicationCore.CodeGeneration;
 using SD.GalbeRa.ApplicationCore.Configuration;
-using SD.GalbeRa.ApplicationCore.DbObjectModel;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.EventArguments;
-using SD.GalbeRa.ApplicationCore.IntegrityRelated;
 using SD.GalbeRa.ApplicationCore.TypedViews;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Classes;
@@ -103,7 +100,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 					// Unsubscribes the same handlers PerformOnLoad attached, so the project
 					// controller does not keep this disposed editor alive or call into it after
 					// the tab is closed.
-					projectController.TypedViewDefinitionChanged -= new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(controller_TypedViewDefinitionChanged);
+					projectController.TypedViewDefinitionChanged -= new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(controller_TypedViewDefinitionChanged);
 					projectController.TypedViewDefinitionRemoved -= new EventHandler<ProjectElementAddedRemovedEventArgs<TypedViewDefinition>>(controller_TypedViewDefinitionRemoved);
 				}
 			}
@@ -153,7 +150,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			var projectController = GuiStateSingleton.GetInstance().ProjectController;
 			if(projectController!=null)
 			{
-				projectController.TypedViewDefinitionChanged += new EventHandler<Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(controller_TypedViewDefinitionChanged);
+				projectController.TypedViewDefinitionChanged += new EventHandler<BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement>>(controller_TypedViewDefinitionChanged);
 				projectController.TypedViewDefinitionRemoved += new EventHandler<ProjectElementAddedRemovedEventArgs<TypedViewDefinition>>(controller_TypedViewDefinitionRemoved);
                 // The lambda reads ControlledProject each time it runs, so it always resolves
                 // defaults against the currently loaded project rather than one captured when the
@@ -260,7 +257,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
 		/// <param name="e">The <see cref="Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs"/> instance containing the event data.</param>
-		void controller_TypedViewDefinitionChanged(object sender, Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement> e)
+		void controller_TypedViewDefinitionChanged(object sender, BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement> e)
 		{
 			switch(e.TypeOfChange)
 			{

@@ -73,7 +73,6 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			switch(editorHint)
 			{
 				case SourceLocationEditorHintType.Fields:
-				case SourceLocationEditorHintType.FieldProperties:
 					this._editorTabs.SelectedTabPage = this._fieldsTab;
 					if(representedObjectAsFieldCore != null)
 					{

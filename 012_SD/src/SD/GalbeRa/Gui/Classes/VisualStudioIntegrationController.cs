@@ -1,0 +1,45 @@
+using System;
+using SD.GalbeRa.Gui.Controls;
+using SD.GalbeRa.VSNetIntegrationSupport;
+
+namespace SD.GalbeRa.Gui.Classes
+{
+	/// <summary>
+	/// Controller handed to a host (Visual Studio, tests) which started the designer through Program.StartFromVSNet: it gives the host the
+	/// designer's main window and the id of the context the designer instance runs in.
+	/// </summary>
+	public class VisualStudioIntegrationController
+	{
+		/// <summary>
+		/// CTor
+		/// </summary>
+		/// <param name="mainWindow">The main window of the designer instance. Null if the designer couldn't be started.</param>
+		/// <param name="contextId">The id of the context of the designer instance.</param>
+		internal VisualStudioIntegrationController(MainWindow mainWindow, Guid contextId)
+		{
+			this.DesignerMainWindow = mainWindow;
+			this.ContextId = contextId;
+		}
+
+
+		/// <summary>
+		/// Makes the context of this designer instance the current context, so the singleton states are the ones of this instance. Call
+		/// this before an operation on this instance is performed.
+		/// </summary>
+		public void ActivateContext()
+		{
+			GuiController.SwitchSingletonStatesToContext(this.ContextId);
+		}
+
+
+		/// <summary>
+		/// Gets the main window of the designer instance. Null if the designer couldn't be started.
+		/// </summary>
+		public IDesignerMainWindow DesignerMainWindow { get; }
+
+		/// <summary>
+		/// Gets the id of the context of the designer instance.
+		/// </summary>
+		public Guid ContextId { get; }
+	}
+}

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.WorkBroker;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Classes.Conventions;
+
+namespace SD.GalbeRa.Gui.Forms
+{
+	/// <summary>
+	/// Editor of the settings of the current project and its derived models. The settings are edited on copies; when OK is clicked the
+	/// changed values are set on the project, which records the work their change requires in the work collector to use.
+	/// </summary>
+	internal class ProjectSettingsEditor : SettingGroupsEditorBase
+	{
+		#region Class Member Declarations
+		private readonly Project _project;
+		private readonly ProjectProperties _propertiesCopy;
+		private readonly Dictionary<DerivedModelDefinition, DerivedModelSettings> _derivedModelSettingsCopies;
+		#endregion
+
+
+		/// <summary>
+		/// CTor
+		/// </summary>
+		internal ProjectSettingsEditor() : base(SizePersistableUIDialogType.ProjectSettingsEditor)
+		{
+			this.Text = "Project settings";
+			_project = GuiStateSingleton.GetInstance().CurrentProject;
+			_propertiesCopy = new ProjectProperties(_project);
+			CopyChangedPropertyValues(_project.Properties, _propertiesCopy);
+			AddSettingGroup(new EntityModelGeneralProjectSettingsConvention("Entity model: general settings", _project, _propertiesCopy));
+			AddSettingGroup(new EntityModelElementNameConstructionConvention("Entity model: element name construction", _project, _propertiesCopy));
+			AddSettingGroup(new EntityModelCodeGenerationConvention("Entity model: code generation", _project, _propertiesCopy));
+			AddSettingGroup(new TypeConversionsConvention("Entity model: type conversions", _project, _propertiesCopy));
+			_derivedModelSettingsCopies = new Dictionary<DerivedModelDefinition, DerivedModelSettings>();
+			foreach(var derivedModel in _project.DerivedModels)
+			{
+				var settingsCopy = derivedModel.Settings.Clone();
+				_derivedModelSettingsCopies.Add(derivedModel, settingsCopy);
+				AddSettingGroup(new GeneralDerivedModelSettingsConvention(string.Format("Derived model '{0}': general settings", derivedModel.Name), _project, settingsCopy));
+				AddSettingGroup(new DerivedModelCodeGenerationConvention(string.Format("Derived model '{0}': code generation", derivedModel.Name), _project, settingsCopy));
+			}
+		}
+
+
+		/// <summary>
+		/// Sets the changed values on the project and its derived models. The work the changes require is recorded in WorkCollectorToUse.
+		/// </summary>
+		protected override void ApplyChanges()
+		{
+			_project.WorkCollectorToUse = this.WorkCollectorToUse;
+			try
+			{
+				CopyChangedPropertyValues(_propertiesCopy, _project.Properties);
+			}
+			finally
+			{
+				_project.WorkCollectorToUse = null;
+			}
+			foreach(var pair in _derivedModelSettingsCopies)
+			{
+				pair.Key.Settings.UpdateWithNewValues(pair.Value);
+			}
+		}
+
+
+		/// <summary>
+		/// Sets the value of every public read/write property of source on destination, where the values differ.
+		/// </summary>
+		private static void CopyChangedPropertyValues(ProjectProperties source, ProjectProperties destination)
+		{
+			foreach(PropertyInfo property in typeof(ProjectProperties).GetProperties(BindingFlags.Public | BindingFlags.Instance)
+																	  .Where(p => p.CanRead && p.CanWrite && (p.GetSetMethod() != null) && (p.GetIndexParameters().Length == 0)))
+			{
+				object sourceValue = property.GetValue(source, null);
+				if(!Equals(sourceValue, property.GetValue(destination, null)))
+				{
+					property.SetValue(destination, sourceValue, null);
+				}
+			}
+		}
+
+
+		/// <summary>
+		/// Gets or sets the work collector in which the work is recorded that the changed settings require.
+		/// </summary>
+		internal WorkCollector WorkCollectorToUse { get; set; }
+	}
+}
