@@ -230,7 +230,15 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// The name of the schema. Not stored in a project.
 		/// </summary>
-		SchemaName
+		SchemaName,
+		/// <summary>
+		/// The user name to connect with.
+		/// </summary>
+		UserName,
+		/// <summary>
+		/// The password to connect with.
+		/// </summary>
+		Password
 	}
 
 

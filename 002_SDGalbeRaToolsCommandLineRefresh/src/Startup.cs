@@ -40,7 +40,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 		SybaseAse
 	}
 
-	internal class Startup
+	public class Startup
 	{
 		private const string _version = "4.0.0.0";
 		private const string _build = "03142013";
@@ -182,11 +182,33 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 					// one or more plugins couldn't be loaded or there are other errors, so quit. It's safer not to proceed
 					return;
 				}
+			}
+			catch(Exception ex)
+			{
+				GeneralUtils.DisplayException(ex);
+				_exitCode = 1;
+				return;
+			}
+			_exitCode = RefreshProject(projectFile, userId, password, overwriteCredentials, dbType, showErrorLog, Application.StartupPath);
+		}
+
+
+		/// <summary>
+		/// Refreshes the relational model data of the project in the file specified and saves the project. Runs after the core state has been
+		/// initialized.
+		/// </summary>
+		/// <param name="startupPath">The folder the application runs from, which holds its configuration file and the folders it names.</param>
+		/// <returns>the exit code: 0 if the project was refreshed, 1 if an error occurred</returns>
+		public static int RefreshProject(string projectFile, string userId, string password, bool overwriteCredentials, DatabaseType dbType, bool showErrorLog, 
+										 string startupPath)
+		{
+			try
+			{
 				// initialization done. Now load local application settings file
 				Configuration configFile = ConfigurationManager.OpenExeConfiguration(Assembly.GetExecutingAssembly().Location);
 				// The settings are read from this executable's own .config file, resolved from the
 				// running assembly's location.
-				CoreStateSingleton.GetInstance().ConfigurationSettings = new ApplicationConfiguration(configFile, Application.StartupPath);
+				CoreStateSingleton.GetInstance().ConfigurationSettings = new ApplicationConfiguration(configFile, startupPath);
 				// now load objects with lists from GalbeRa data file.
 				CoreStateSingleton.GetInstance().LoadObjectsAndConfigData();
 				// now load user config
@@ -256,8 +278,9 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 			catch(Exception ex)
 			{
 				GeneralUtils.DisplayException(ex);
-				_exitCode = 1;
+				return 1;
 			}
+			return 0;
 		}
 
 		

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Licensing;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
+using SD.GalbeRa.Tools.CommandLineRefresher;
+using Xunit;
+
+// the core state is one per process: the tests run one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Refresher.Tests
+{
+	/// <summary>
+	/// Tests of the command line refresher. They begin behind the licence check: they initialize the core (which finds no licence) and then set
+	/// the state a passed check leaves, a loaded LicenseInfo, themselves by reflection, and run Startup's steps after Initialize. The application
+	/// folder is the test's output folder, which holds CliRefresher.exe(.config); the test driver is put in its Drivers folder.
+	/// </summary>
+	public class RefresherTests : IDisposable
+	{
+		private readonly string _startupPath;
+		private readonly string _workFolder;
+
+		public RefresherTests()
+		{
+			_startupPath = AppDomain.CurrentDomain.BaseDirectory;
+			_workFolder = Path.Combine(Path.GetTempPath(), "RefresherTests" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(_workFolder);
+		}
+
+
+		public void Dispose()
+		{
+			Directory.Delete(_workFolder, true);
+		}
+
+
+		[Fact]
+		public void NewTableFieldInTheDatabaseShowsUpInTheSavedProjectAndCredentialsGivenAreUsedButNotStored()
+		{
+			string projectFile = CreateProjectWithCustomerTable();
+			RefresherTestDriver.Tables["Customer"].Add("Phone");
+
+			string output;
+			int exitCode = RunCapturingOutput(() => Startup.RefreshProject(projectFile, "cli", "secret", true, DatabaseType.Undefined, true, _startupPath), out output);
+
+			Assert.True(exitCode == 0, output);
+			Assert.Contains("Project refreshed and saved successfully.", output);
+			var driver = (RefresherTestDriver)CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(RefresherTestDriver.TestDriverID, false);
+			Assert.Equal("cli", driver.ConnectionElementsUsed[ConnectionElement.UserName]);
+			Assert.Equal("secret", driver.ConnectionElementsUsed[ConnectionElement.Password]);
+			var refreshedProject = Project.Load(projectFile);
+			var customer = refreshedProject.MetaData.GetMetaDataForDriverID(RefresherTestDriver.TestDriverID).FindCatalogByName("Shop").FindSchemaByName("dbo").FindTableByName("Customer");
+			Assert.Equal(new[] { "CustomerId", "CompanyName", "Phone" }, customer.Fields.Select(f => f.FieldName));
+			var storedConnectionElements = refreshedProject.GetConnectionElements(RefresherTestDriver.TestDriverID);
+			Assert.Equal("designer", storedConnectionElements[ConnectionElement.UserName]);
+			Assert.False(storedConnectionElements.ContainsKey(ConnectionElement.Password));
+		}
+
+
+		[Fact]
+		public void DatabaseTypeWithoutRelationalModelDataInTheProjectEndsWithExitCode1()
+		{
+			string projectFile = CreateProjectWithCustomerTable();
+
+			string output;
+			int exitCode = RunCapturingOutput(() => Startup.RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.SqlServer, false, _startupPath), out output);
+
+			Assert.Equal(1, exitCode);
+			Assert.Contains("The DatabaseType 'SqlServer' isn't present in the project.", output);
+		}
+
+
+		/// <summary>
+		/// Initializes the core state with the test's application folder, sets the licence state the licence check leaves when it passes, and
+		/// creates and saves a project with the relational model data of the test driver's database: catalog Shop, schema dbo, with the table 
+		/// Customer (CustomerId, CompanyName), retrieved with the user name 'designer'.
+		/// </summary>
+		/// <returns>the project file</returns>
+		private string CreateProjectWithCustomerTable()
+		{
+			InitializeBehindLicenceCheck();
+			var coreState = CoreStateSingleton.GetInstance();
+			coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(typeof(Startup).Assembly.Location), _startupPath);
+			coreState.LoadObjectsAndConfigData();
+			var preferences = new UserConfiguration();
+			coreState.PreferencesRetrievalFunc = () => preferences;
+
+			RefresherTestDriver.Tables.Clear();
+			RefresherTestDriver.Tables.Add("Customer", new List<string> { "CustomerId", "CompanyName" });
+			var driver = coreState.GetDriverInstanceFromCache(RefresherTestDriver.TestDriverID, false);
+			driver.SetConnectionElements(new Dictionary<ConnectionElement, string> { { ConnectionElement.InitialCatalog, "Shop" }, { ConnectionElement.UserName, "designer" } });
+			var dbo = new DBSchemaElementNameContainer("dbo");
+			dbo.TableNames.Add(new DBElementName("Customer"));
+			var catalogs = driver.PopulateCatalogs(new Dictionary<ProgressCallBack, object>(), 
+												   new Dictionary<string, List<DBSchemaElementNameContainer>> { { "Shop", new List<DBSchemaElementNameContainer> { dbo } } });
+
+			var project = new Project();
+			project.Properties.ProjectName = "RefresherTest";
+			project.AddMetaData(driver, catalogs);
+			string projectFile = Path.Combine(_workFolder, "RefresherTest.galberaj");
+			Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
+			return projectFile;
+		}
+
+
+		private void InitializeBehindLicenceCheck()
+		{
+			Action<string, string> ignore = (message, caption) => { };
+			var coreState = CoreStateSingleton.GetInstance();
+			coreState.Initialize(_startupPath, ignore, ignore, ignore);
+			var licenceDocument = new XmlDocument();
+			licenceDocument.LoadXml("<GalbeRaLicense><Licensee>Refresher.Tests</Licensee><TypeOfLicense>Professional</TypeOfLicense></GalbeRaLicense>");
+			typeof(CoreState).GetField("_loadedLicenseInfo", BindingFlags.Instance | BindingFlags.NonPublic)
+							 .SetValue(coreState, LicenseInfo.CreateLicenseInfo(licenceDocument.DocumentElement));
+			typeof(CoreState).GetField("_signedLicenseXml", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(coreState, licenceDocument.OuterXml);
+			Assert.True(coreState.IsInitialized);
+
+			// the drivers folder of the application folder holds the test driver.
+			string driverFolder = Path.Combine(_startupPath, "Drivers", "RefresherTest");
+			Directory.CreateDirectory(driverFolder);
+			string assemblyFile = new Uri(typeof(RefresherTestDriver).Assembly.CodeBase).LocalPath;
+			string destinationFile = Path.Combine(driverFolder, Path.GetFileName(assemblyFile));
+			// a copy put there by an earlier test may be loaded already.
+			if(!File.Exists(destinationFile))
+			{
+				File.Copy(assemblyFile, destinationFile);
+				File.WriteAllText(Path.Combine(driverFolder, "driver.config"),
+								  "<databaseDriver><shortName>RefresherTest</shortName><name>Refresher test driver</name><databaseName>Test database</databaseName>" +
+								  "<databaseShortName>Test</databaseShortName><assemblyFilename>Refresher.Tests.dll</assemblyFilename><namespace>Refresher.Tests</namespace>" +
+								  "<className>RefresherTestDriver</className><driverID>" + RefresherTestDriver.TestDriverID + "</driverID>" +
+								  "<dynamicQueryEngineNamespace>Refresher.Tests</dynamicQueryEngineNamespace><caseSensitiveElementNames>false</caseSensitiveElementNames></databaseDriver>");
+			}
+			// the other folders the application folder has.
+			foreach(var folder in new[] { "Plugins", "TypeConverters", "Frameworks", Path.Combine("SharedTemplates", "Tasks"), Path.Combine("SharedTemplates", "Templates") })
+			{
+				Directory.CreateDirectory(Path.Combine(_startupPath, folder));
+			}
+		}
+
+
+		private static int RunCapturingOutput(Func<int> toRun, out string output)
+		{
+			var originalOut = Console.Out;
+			var writer = new StringWriter();
+			Console.SetOut(writer);
+			try
+			{
+				return toRun();
+			}
+			finally
+			{
+				Console.SetOut(originalOut);
+				output = writer.ToString();
+			}
+		}
+	}
+}
