@@ -38,18 +38,6 @@ namespace SD.GalbeRa.Core
 		/// <summary>
 		/// Sequence
 		/// </summary>
-		Sequence,
-		/// <summary>
-		/// Stored procedure. Same value as StoredProcedure (name used by ProjectController).
-		/// </summary>
-		Procedure = StoredProcedure,
-		/// <summary>
-		/// Field of a table. Same value as TableField (name used by the designer).
-		/// </summary>
-		Field = TableField,
-		/// <summary>
-		/// Catalog. Same value as Catalog.
-		/// </summary>
-		DBCatalog = Catalog
+		Sequence
 	}
 }

@@ -8,7 +8,7 @@ namespace SD.GalbeRa.DBDriverCore
 	/// <summary>
 	/// A parameter of a stored procedure or table valued function.
 	/// </summary>
-	public class DBStoredProcedureParameter : DBElementBase, IProjectElementFieldMapTargetElement
+	public class DBStoredProcedureParameter : DBTypedElementBase, IProjectElementFieldMapTargetElement
 	{
 		/// <summary>
 		/// CTor
@@ -18,9 +18,9 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <param name="direction">The direction of the parameter.</param>
 		/// <param name="ordinalPosition">The ordinal position of the parameter, 1 based.</param>
 		public DBStoredProcedureParameter(string parameterName, DBTypeDefinition typeDefinition, ParameterDirection direction, int ordinalPosition)
+			: base(typeDefinition)
 		{
 			this.ParameterName = parameterName ?? string.Empty;
-			this.TypeDefinition = typeDefinition ?? new DBTypeDefinition();
 			this.Direction = direction;
 			this.OrdinalPosition = ordinalPosition;
 		}
@@ -71,43 +71,6 @@ namespace SD.GalbeRa.DBDriverCore
 		public string FullName
 		{
 			get { return this.ParentStoredProcedure == null ? this.ParameterName : this.ParentStoredProcedure.FullName + "." + this.ParameterName; }
-		}
-
-		/// <summary>
-		/// Gets the type definition of the parameter.
-		/// </summary>
-		public DBTypeDefinition TypeDefinition { get; private set; }
-
-		/// <summary>
-		/// Gets the db type of the parameter as string.
-		/// </summary>
-		public string DbTypeAsString
-		{
-			get { return this.TypeDefinition.DBTypeAsString; }
-		}
-
-		/// <summary>
-		/// Gets the length of the parameter.
-		/// </summary>
-		public int Length
-		{
-			get { return this.TypeDefinition.Length; }
-		}
-
-		/// <summary>
-		/// Gets the precision of the parameter.
-		/// </summary>
-		public int Precision
-		{
-			get { return this.TypeDefinition.Precision; }
-		}
-
-		/// <summary>
-		/// Gets the scale of the parameter.
-		/// </summary>
-		public int Scale
-		{
-			get { return this.TypeDefinition.Scale; }
 		}
 
 		/// <summary>

@@ -13,7 +13,7 @@ namespace SD.GalbeRa.DBDriverCore
 	/// A field of a table. Changes to a field which exists in the database (type, nullability, identity, default) are recorded so they're 
 	/// exported as DDL SQL.
 	/// </summary>
-	public class DBTableField : DBElementBase, IProjectElementFieldMapTargetElement
+	public class DBTableField : DBTypedElementBase, IProjectElementFieldMapTargetElement
 	{
 		#region Class Member Declarations
 		private readonly CommandifiedMember<string, DBTableFieldChangeType> _fieldName;
@@ -29,8 +29,8 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <param name="fieldName">Name of the field.</param>
 		/// <param name="typeDefinition">The type definition of the field.</param>
 		public DBTableField(string fieldName, DBTypeDefinition typeDefinition)
+			: base(typeDefinition)
 		{
-			this.TypeDefinition = typeDefinition ?? new DBTypeDefinition();
 			this.TypeDefinition.Changed += (s, e) => this.OnFieldChanged(DBTableFieldChangeType.TypeDefinition);
 			_fieldName = new CommandifiedMember<string, DBTableFieldChangeType>("FieldName", DBTableFieldChangeType.Name, fieldName ?? string.Empty);
 			_fieldName.ValueChanged += (s, e) =>
@@ -211,43 +211,6 @@ namespace SD.GalbeRa.DBDriverCore
 		public string FullName
 		{
 			get { return this.ParentTable == null ? this.FieldName : this.ParentTable.FullName + "." + this.FieldName; }
-		}
-
-		/// <summary>
-		/// Gets the type definition of the field.
-		/// </summary>
-		public DBTypeDefinition TypeDefinition { get; private set; }
-
-		/// <summary>
-		/// Gets the db type of the field as string.
-		/// </summary>
-		public string DbTypeAsString
-		{
-			get { return this.TypeDefinition.DBTypeAsString; }
-		}
-
-		/// <summary>
-		/// Gets the length of the field.
-		/// </summary>
-		public int Length
-		{
-			get { return this.TypeDefinition.Length; }
-		}
-
-		/// <summary>
-		/// Gets the precision of the field.
-		/// </summary>
-		public int Precision
-		{
-			get { return this.TypeDefinition.Precision; }
-		}
-
-		/// <summary>
-		/// Gets the scale of the field.
-		/// </summary>
-		public int Scale
-		{
-			get { return this.TypeDefinition.Scale; }
 		}
 
 		/// <summary>

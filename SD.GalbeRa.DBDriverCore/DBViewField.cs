@@ -10,7 +10,7 @@ namespace SD.GalbeRa.DBDriverCore
 	/// <summary>
 	/// A field of a view or of a resultset of a stored procedure or table valued function.
 	/// </summary>
-	public class DBViewField : DBElementBase, IProjectElementFieldMapTargetElement
+	public class DBViewField : DBTypedElementBase, IProjectElementFieldMapTargetElement
 	{
 		/// <summary>
 		/// CTor
@@ -20,9 +20,9 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <param name="isNullable">if set to true the field is nullable.</param>
 		/// <param name="ordinalPosition">The ordinal position of the field, 1 based.</param>
 		public DBViewField(string fieldName, DBTypeDefinition typeDefinition, bool isNullable, int ordinalPosition)
+			: base(typeDefinition)
 		{
 			this.FieldName = fieldName ?? string.Empty;
-			this.TypeDefinition = typeDefinition ?? new DBTypeDefinition();
 			this.IsNullable = isNullable;
 			this.OrdinalPosition = ordinalPosition;
 		}
@@ -111,43 +111,6 @@ namespace SD.GalbeRa.DBDriverCore
 		public string FullName
 		{
 			get { return this.ParentView == null ? this.FieldName : this.ParentView.FullName + "." + this.FieldName; }
-		}
-
-		/// <summary>
-		/// Gets the type definition of the field.
-		/// </summary>
-		public DBTypeDefinition TypeDefinition { get; private set; }
-
-		/// <summary>
-		/// Gets the db type of the field as string.
-		/// </summary>
-		public string DbTypeAsString
-		{
-			get { return this.TypeDefinition.DBTypeAsString; }
-		}
-
-		/// <summary>
-		/// Gets the length of the field.
-		/// </summary>
-		public int Length
-		{
-			get { return this.TypeDefinition.Length; }
-		}
-
-		/// <summary>
-		/// Gets the precision of the field.
-		/// </summary>
-		public int Precision
-		{
-			get { return this.TypeDefinition.Precision; }
-		}
-
-		/// <summary>
-		/// Gets the scale of the field.
-		/// </summary>
-		public int Scale
-		{
-			get { return this.TypeDefinition.Scale; }
 		}
 
 		/// <summary>

@@ -3,8 +3,7 @@ using System;
 namespace SD.GalbeRa.DBDriverCore
 {
 	/// <summary>
-	/// The type of a relational model element which can be the target of a mapping. Several callers name the same value differently:
-	/// those names are declared as aliases of the value they stand for.
+	/// The type of a relational model element which can be the target of a mapping.
 	/// </summary>
 	public enum ProjectElementMapTargetElementType
 	{
@@ -47,42 +46,7 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// A target which isn't a database object, e.g. a class
 		/// </summary>
-		NonMappedType,
-
-		#region Aliases
-		/// <summary>Same as Table.</summary>
-		DBTable = Table,
-		/// <summary>Same as Table.</summary>
-		DBTableOrView = Table,
-		/// <summary>Same as Table.</summary>
-		DatabaseTable = Table,
-		/// <summary>Same as Table.</summary>
-		TableView = Table,
-		/// <summary>Same as View.</summary>
-		DBView = View,
-		/// <summary>Same as View.</summary>
-		DbView = View,
-		/// <summary>Same as View.</summary>
-		DatabaseView = View,
-		/// <summary>Same as ViewParameterized.</summary>
-		FunctionScalar = ViewParameterized,
-		/// <summary>Same as StoredProcedure.</summary>
-		DBStoredProcedure = StoredProcedure,
-		/// <summary>Same as StoredProcedure.</summary>
-		SP = StoredProcedure,
-		/// <summary>Same as StoredProcedureResultset.</summary>
-		DBStoredProcedureResultset = StoredProcedureResultset,
-		/// <summary>Same as StoredProcedureResultset.</summary>
-		SPResultset = StoredProcedureResultset,
-		/// <summary>Same as StoredProcedureResultset.</summary>
-		ResultSetDefinition = StoredProcedureResultset,
-		/// <summary>Same as StoredProcedureResultset.</summary>
-		ResultsetStructure = StoredProcedureResultset,
-		/// <summary>Same as TableValuedFunction.</summary>
-		DBTableValuedFunction = TableValuedFunction,
-		/// <summary>Same as TableValuedFunction.</summary>
-		TVF = TableValuedFunction,
-		#endregion
+		NonMappedType
 	}
 
 
@@ -95,7 +59,7 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Catalog
 		/// </summary>
-		Catalog = 1,
+		DBCatalog = 1,
 		/// <summary>
 		/// Schema
 		/// </summary>
@@ -143,19 +107,8 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// All element types
 		/// </summary>
-		AllSupported = Catalog | Schema | Table | View | StoredProcedure | TableValuedFunction | Resultset | Sequence | TableField | PrimaryKeyConstraint |
-					   ForeignKeyConstraint | UniqueConstraint,
-
-		#region Aliases
-		/// <summary>Same as Catalog.</summary>
-		DBCatalog = Catalog,
-		/// <summary>Same as PrimaryKeyConstraint.</summary>
-		DBPrimaryKeyConstraint = PrimaryKeyConstraint,
-		/// <summary>Same as ForeignKeyConstraint.</summary>
-		DBForeignKeyConstraint = ForeignKeyConstraint,
-		/// <summary>Same as UniqueConstraint.</summary>
-		DBUniqueConstraint = UniqueConstraint,
-		#endregion
+		AllSupported = DBCatalog | Schema | Table | View | StoredProcedure | TableValuedFunction | Resultset | Sequence | TableField | PrimaryKeyConstraint |
+					   ForeignKeyConstraint | UniqueConstraint
 	}
 
 
@@ -183,11 +136,11 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Foreign key constraints can have a delete rule action
 		/// </summary>
-		ReferentialActionOnDeleteExists,
+		SetsDataAccessRulesForDeleteOnCreatedNewFks,
 		/// <summary>
 		/// Foreign key constraints can have an update rule action
 		/// </summary>
-		ReferentialActionOnUpdateExists,
+		SetsDataAccessRulesForUpdateOnCreatedNewFks,
 		/// <summary>
 		/// View definitions can contain inner joins
 		/// </summary>
@@ -195,22 +148,7 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Tables can alternatively be mapped to per-entity views
 		/// </summary>
-		AllowsAlternativeTableMappingToPerEntityViews,
-
-		#region Aliases
-		/// <summary>Same as SupportsSchemas.</summary>
-		Schemas = SupportsSchemas,
-		/// <summary>Same as SupportsMultipleCatalogs.</summary>
-		Catalogs = SupportsMultipleCatalogs,
-		/// <summary>Same as ReferentialActionOnDeleteExists: delete rules are set on new foreign key constraints.</summary>
-		SetsDataAccessRulesForDeleteOnCreatedNewFks = ReferentialActionOnDeleteExists,
-		/// <summary>Same as ReferentialActionOnUpdateExists: update rules are set on new foreign key constraints.</summary>
-		SetsDataAccessRulesForUpdateOnCreatedNewFks = ReferentialActionOnUpdateExists,
-		/// <summary>Same as ReferentialActionOnDeleteExists: foreign key constraints can restrict deletes with their delete rule.</summary>
-		DeleteRestrictingForeignKeys = ReferentialActionOnDeleteExists,
-		/// <summary>Same as ReferentialActionOnUpdateExists: foreign key constraints can restrict updates with their update rule.</summary>
-		UpdateRestrictingForeignKeys = ReferentialActionOnUpdateExists,
-		#endregion
+		AllowsAlternativeTableMappingToPerEntityViews
 	}
 
 
@@ -258,11 +196,7 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// m:n: the fk side is an intermediate table between two tables
 		/// </summary>
-		ManyToMany,
-		/// <summary>
-		/// Same as ManyToOne: 1:n seen from the primary key side.
-		/// </summary>
-		OneToManyOrManyToOne = ManyToOne
+		ManyToMany
 	}
 
 

@@ -41,7 +41,6 @@ namespace SD.GalbeRa.Tools.CommandLineGenerator
 				DisplayUsage();
 				return ExitCodeError;
 			}
-			StartedFromDesigner = commandLineArgs.StartedFromDesigner;
 			try
 			{
 				Console.WriteLine("Initializing...");

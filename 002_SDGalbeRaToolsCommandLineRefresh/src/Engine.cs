@@ -46,7 +46,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 			// as with a sync in the designer, the schemas which aren't maintained by the model alone are retrieved. 
 			var elementsToRetrieve = projectToRefresh.GetAllElementNamesFromMetaData(driverId)
 									.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.Where(c => (c.SchemaSyncSourceType == SyncSourceType.Database) || 
-																							  (c.SchemaSyncSourceType == SyncSourceType.ModelAndDatabase)).ToList());
+																							  (c.SchemaSyncSourceType == SyncSourceType.Mixed)).ToList());
 			var callBacks = CreateCallBacks();
 			Console.WriteLine("Retrieving relational model data of {0} catalog(s)...", elementsToRetrieve.Count);
 			List<DBCatalog> populatedCatalogs = driverToUse.PopulateCatalogs(callBacks, elementsToRetrieve);

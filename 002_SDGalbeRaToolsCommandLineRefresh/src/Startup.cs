@@ -40,7 +40,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 		SybaseAse
 	}
 
-	public class Startup
+	internal class Startup
 	{
 		private const string _version = "4.0.0.0";
 		private const string _build = "03142013";
@@ -199,7 +199,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 		/// </summary>
 		/// <param name="startupPath">The folder the application runs from, which holds its configuration file and the folders it names.</param>
 		/// <returns>the exit code: 0 if the project was refreshed, 1 if an error occurred</returns>
-		public static int RefreshProject(string projectFile, string userId, string password, bool overwriteCredentials, DatabaseType dbType, bool showErrorLog, 
+		internal static int RefreshProject(string projectFile, string userId, string password, bool overwriteCredentials, DatabaseType dbType, bool showErrorLog, 
 										 string startupPath)
 		{
 			try
@@ -213,6 +213,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 				CoreStateSingleton.GetInstance().LoadObjectsAndConfigData();
 				// now load user config
 				UserConfiguration userConfig = GeneralUtils.LoadPreferences();
+				CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = () => userConfig;
 				Console.WriteLine("Initialization complete.\nLoading project '{0}'", projectFile);
 
 				// now load project
@@ -405,10 +406,10 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 			{
 				// Warnings are ignored, and message types other than Error fall through silently
 				// too.
-				case MessageType.Warning:
+				case MessageType.WarningMessage:
 					// It's up to the designer what to do with these messages. Do nothing here.
 					break;
-				case MessageType.Error:
+				case MessageType.ErrorMessage:
 					// Correctable messages are the most tricky ones, as it requires some UI interaction, thus we have to
 					// write our own handling here.
 					ConsoleColor currentColor = Console.ForegroundColor;

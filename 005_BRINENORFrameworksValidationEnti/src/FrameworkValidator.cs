@@ -42,7 +42,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev3 {
 		protected override bool ReportNullableValueTypedFields(EntityDefinition entity, FieldElement field) {
 			// A null field, a missing type or a non value-typed field has nothing to report, so
 			// validation carries on as passed.
-			if(field == null || field.FieldType == null || (field.FieldType.KindOfType != FieldTypeKind.ValueType)) {
+			if(field == null || field.FieldType == null || (field.FieldType.KindOfType != FieldTypeKind.ValueTypeDefinition)) {
 				return true;
 			}
 			// Starts as true and is only lowered by a sub-field's result; the required-field
@@ -59,7 +59,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev3 {
 			if(field.FieldType is ValueTypeDefinition valueTypeDefinition) {
 				// ToListSafe is used so a missing field list gives no sub-fields; fields without a
 				// type are skipped.
-				var valueTypedFields = valueTypeDefinition.Fields.ToListSafe().Where(f => (f.FieldType != null) && (f.FieldType.KindOfType == FieldTypeKind.ValueType));
+				var valueTypedFields = valueTypeDefinition.Fields.ToListSafe().Where(f => (f.FieldType != null) && (f.FieldType.KindOfType == FieldTypeKind.ValueTypeDefinition));
 				foreach(var subField in valueTypedFields) {
 					// Sub-fields are reported through the base implementation, so nested value
 					// types are checked by the EF Core 2.2 rule, not by this override, and the

@@ -137,7 +137,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev5
 							valid = false;
 							var correctableMessage = this.CreateCorrectableMessage(true, string.Empty, true, "The entity definition '{0}' is in an inheritance hierarchy of type 'Target per Entity' and has the identifying field '{1}' mapped for the database {2} to a field with a different name ('{3}') than the hierachy root, '{4}' has ('{5}'). This setup is currently not supported by Entity Framework Core (https://github.com/dotnet/efcore/issues/19811).", tpeEntity.FullName, subtypeFieldMapping.MappedFieldName, this.GetDbDescriptionForDriverID(rootMapping.DriverID), subtypeFieldMapping.MappedTarget.FieldName, root.FullName, idFieldMapping.MappedTarget.FieldName);
 							var sourceLocator = tpeEntity.CreateSourceLocationDataObject();
-							sourceLocator.EditorHint = SourceLocationEditorHintType.MappingEditor;
+							sourceLocator.EditorHint = SourceLocationEditorHintType.Mappings;
 							// This correction only navigates to the mapping editor; the mapping
 							// itself is not changed.
 							correctableMessage.AddCorrection("Open entity '{0}' in its editor and manually correct the mapping.".AsFormatted(tpeEntity.FullName), 1, () =>

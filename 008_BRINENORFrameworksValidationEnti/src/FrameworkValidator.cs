@@ -49,7 +49,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 			// stable order between runs.
 			foreach(var e in toValidate.EntityModel.GetVerticesSyncedAsList().OrderBy(e => e.FullName))
 			{
-				foreach(var f in e.Fields.ToListSafe().Where(f => f.FieldType != null && f.FieldType.KindOfType == FieldTypeKind.ValueType))
+				foreach(var f in e.Fields.ToListSafe().Where(f => f.FieldType != null && f.FieldType.KindOfType == FieldTypeKind.ValueTypeDefinition))
 				{
 					success &= ReportNullableValueTypedFields(e, f);
 				}
@@ -101,7 +101,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 				success = false;
 				var cm = CreateCorrectableMessage(true, string.Empty, true, "The entity definition '{0}' is in an inheritance hierarchy of type 'Target per Entity' (Each entity is mapped onto a separate target). This isn't supported by Entity Framework Core", e.FullName);
 				var sl = e.CreateSourceLocationDataObject();
-				sl.EditorHint = SourceLocationEditorHintType.InheritanceDesigner;
+				sl.EditorHint = SourceLocationEditorHintType.InheritanceInfo;
 				cm.AddCorrection("Open entity '{0}' in its editor and manually correct the inheritance situation.".AsFormatted(e.FullName), 1,
 							() =>
 							{
@@ -127,7 +127,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 					// we can go to the location where the mapping is done and correct it, or remove the entity from the model.
 					var entityForClosure = entity;
 					var sl = entityForClosure.CreateSourceLocationDataObject();
-					sl.EditorHint = SourceLocationEditorHintType.MappingOverview;
+					sl.EditorHint = SourceLocationEditorHintType.Mappings;
 					var cm = CreateCorrectableMessage(true, string.Empty, true, "The entity '{0}' is mapped onto the target '{1}', which is a view. Entity Framework Core doesn't support views as mapping targets for entities.",
 						entityForClosure.FullName, target.FullNameWithCatalog);
 					cm.AddCorrection("Open the entity '{0}' in its editor and map the entity onto a table instead.".AsFormatted(entityForClosure.FullName), 1,
@@ -162,7 +162,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 				var groupMapping = m;
 				// type converter is used. 
 				var sl = groupMapping.MappedElement.CreateSourceLocationDataObject();
-				sl.EditorHint = SourceLocationEditorHintType.MappingOverview;
+				sl.EditorHint = SourceLocationEditorHintType.Mappings;
 				var cm = CreateCorrectableMessage(true, string.Empty, true, "The {0} '{1}' uses a type converter in one or more of its mappings. Type converters aren't supported by Entity Framework Core.", groupMapping.MappedElement.GetElementNameForErrorReporting(),
 								groupMapping.MappedElement.FullName);
 				cm.AddCorrection("Open the {0} '{1}' in its editor and correct the mappings or the field types.".AsFormatted(groupMapping.MappedElement.GetElementNameForErrorReporting(), groupMapping.MappedElement.FullName), 1,
@@ -239,7 +239,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 		// recursive function
 		protected virtual bool ReportNullableValueTypedFields(EntityDefinition entity, FieldElement field)
 		{
-			if(field == null || field.FieldType == null || field.FieldType.KindOfType != FieldTypeKind.ValueType)
+			if(field == null || field.FieldType == null || field.FieldType.KindOfType != FieldTypeKind.ValueTypeDefinition)
 			{
 				return true;
 			}
@@ -264,7 +264,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 			if(vtd != null)
 			{
 				// recursively check
-				foreach(var cf in vtd.Fields.ToListSafe().Where(f => f.FieldType != null && f.FieldType.KindOfType == FieldTypeKind.ValueType))
+				foreach(var cf in vtd.Fields.ToListSafe().Where(f => f.FieldType != null && f.FieldType.KindOfType == FieldTypeKind.ValueTypeDefinition))
 				{
 					succcess &= ReportNullableValueTypedFields(entity, cf);
 				}

@@ -3956,8 +3956,7 @@ namespace ILOG.Diagrammer {
 
             string s = uri.ToString();
             // Only the suffix of the full URI string is checked, and case counts. URIs ending in
-            // .ivn or .ivnz are read by the XML deserializer, .svg or .svgz by SVGReader, and
-            // anything else throws.
+            // .ivn or .ivnz are read by the XML deserializer; .svg, .svgz and anything else throw.
             bool svg = s.EndsWith(".ivn") || s.EndsWith(".ivnz");
             bool xaml = false;
             if (!svg)
@@ -3972,8 +3971,7 @@ namespace ILOG.Diagrammer {
                     if (svg) return FromXmlStream(stream);
                     if (xaml)
                     {
-                        // The SVG reader is not part of this build (see README), so .svg and .svgz
-                        // files are refused.
+                        // the SVG reader isn't part of this build (see README).
                         throw new NotSupportedException("SVG files are not supported: " + uri.ToString());
                     }
                 }

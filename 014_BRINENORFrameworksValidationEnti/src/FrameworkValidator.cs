@@ -45,7 +45,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev21
 
 						// Views in the database and non-mapped types such as DTO classes are the
 						// only accepted targets.
-						if(mapping.MappedTarget.ElementType == ProjectElementMapTargetElementType.DbView || mapping.MappedTarget.ElementType == ProjectElementMapTargetElementType.NonMappedType)
+						if(mapping.MappedTarget.ElementType == ProjectElementMapTargetElementType.View || mapping.MappedTarget.ElementType == ProjectElementMapTargetElementType.NonMappedType)
 						{
 							// fine, skip
 							continue;

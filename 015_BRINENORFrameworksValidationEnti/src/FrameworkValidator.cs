@@ -47,7 +47,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev7
 																// relationship from the whole project.
 																toValidate.RemoveRelationship(rForClosure);
 																return true;
-															}, CorrectionActionType.Default);
+															}, CorrectionActionType.None);
 					base.DispatchCorrectableMessage(correctableMessage);
 				}
 				// Checked separately from both-navigators-hidden, so one relationship can dispatch
@@ -64,7 +64,7 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev7
 															{
 																toValidate.RemoveRelationship(rForClosure);
 																return true;
-															}, CorrectionActionType.Default);
+															}, CorrectionActionType.None);
 					base.DispatchCorrectableMessage(correctableMessage);
 				}
 			}

@@ -40,7 +40,6 @@ namespace BRINENOR.Tools.Algorithmia.GeneralDataStructures
 				throw new ArgumentNullException("keyProducerFunc");
 			}
 			_keyProducerFunc = keyProducerFunc;
-			this.KeyPropertyName = keyPropertyName;
 		}
 
 
@@ -63,11 +62,5 @@ namespace BRINENOR.Tools.Algorithmia.GeneralDataStructures
 		{
 			return this.Any(e => EqualityComparer<TKey>.Default.Equals(_keyProducerFunc(e), key));
 		}
-
-
-		/// <summary>
-		/// Gets the name of the element's property which holds the key.
-		/// </summary>
-		protected string KeyPropertyName { get; private set; }
 	}
 }

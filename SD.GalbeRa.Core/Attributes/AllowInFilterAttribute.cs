@@ -47,7 +47,7 @@ namespace SD.GalbeRa.Core.Attributes
 		/// <summary>
 		/// CTor, for a visible property usable everywhere, sort order 0.
 		/// </summary>
-		public AllowInFilterAttribute() : this(0)
+		public AllowInFilterAttribute()
 		{
 		}
 
@@ -58,9 +58,6 @@ namespace SD.GalbeRa.Core.Attributes
 		/// <param name="sortOrder">The order of the property among the filterable properties of its class.</param>
 		public AllowInFilterAttribute(int sortOrder)
 		{
-			this.SortOrder = sortOrder;
-			this.AllowedIn = AllowObjectInFilterType.AutoCodeCompletionAndSelect;
-			this.Visibility = FilterOptions.Visible;
 		}
 
 
@@ -68,9 +65,8 @@ namespace SD.GalbeRa.Core.Attributes
 		/// CTor, for a visible property usable where specified, sort order 0.
 		/// </summary>
 		/// <param name="allowedIn">Where the property can be used.</param>
-		public AllowInFilterAttribute(AllowObjectInFilterType allowedIn) : this(0)
+		public AllowInFilterAttribute(AllowObjectInFilterType allowedIn)
 		{
-			this.AllowedIn = allowedIn;
 		}
 
 
@@ -78,27 +74,8 @@ namespace SD.GalbeRa.Core.Attributes
 		/// CTor, for a property usable everywhere, sort order 0.
 		/// </summary>
 		/// <param name="visibility">Whether the property is shown.</param>
-		public AllowInFilterAttribute(FilterOptions visibility) : this(0)
+		public AllowInFilterAttribute(FilterOptions visibility)
 		{
-			this.Visibility = visibility;
 		}
-
-
-		#region Class Property Declarations
-		/// <summary>
-		/// Gets the order of the property among the filterable properties of its class.
-		/// </summary>
-		public int SortOrder { get; private set; }
-
-		/// <summary>
-		/// Gets where the property can be used.
-		/// </summary>
-		public AllowObjectInFilterType AllowedIn { get; private set; }
-
-		/// <summary>
-		/// Gets whether the property is shown.
-		/// </summary>
-		public FilterOptions Visibility { get; private set; }
-		#endregion
 	}
 }

@@ -105,7 +105,7 @@ namespace SD.GalbeRa.GeneratorCore
 		public bool Start(CodeGenerationTaskBase codeGenTask, ApplicationConfiguration configurationSettings, bool performObsoleteFileCleanup)
 		{
 			_configurationSettings = configurationSettings;
-			_tasksResultLog = new LogNode("Code generation cycle for '" + codeGenTask.SourceName + "'", LogNodeType.GroupNode);
+			_tasksResultLog = new LogNode("Code generation cycle for '" + codeGenTask.SourceName + "'", LogNodeType.ContainingNode);
 			// an invalid task gives no queue, and nothing is generated.
 			var runQueue = codeGenTask.CreateRunQueue();
 			if(runQueue == null)
@@ -513,12 +513,12 @@ namespace SD.GalbeRa.GeneratorCore
 		/// <param name="callBacks">The call backs.</param>
 		public void SetCallBacks(Dictionary<ProgressCallBack, object> callBacks)
 		{
-			this.TaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.TaskProgressInit);
-			this.TaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.TaskProgressTaskStart);
-			this.TaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.TaskProgressTaskCompleted);
-			this.SubTaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.SubTaskProgressInit);
-			this.SubTaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.SubTaskProgressTaskStart);
-			this.SubTaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.SubTaskProgressTaskCompleted);
+			this.TaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.InitTasks);
+			this.TaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.TaskStart);
+			this.TaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.TaskComplete);
+			this.SubTaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.InitSubtasks);
+			this.SubTaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.SubtaskStart);
+			this.SubTaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.SubtaskComplete);
 		}
 
 

@@ -29,14 +29,12 @@ namespace DevExpress.Data
 
 	public class SelectionChangedEventArgs : EventArgs
 	{
-		public SelectionChangedEventArgs(SelectionChangedAction action, int controllerRow)
+		public SelectionChangedEventArgs(SelectionChangedAction action)
 		{
 			this.Action = action;
-			this.ControllerRow = controllerRow;
 		}
 
 		public SelectionChangedAction Action { get; private set; }
-		public int ControllerRow { get; private set; }
 	}
 
 	public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -430,13 +428,11 @@ namespace DevExpress.XtraGrid.Views.Base
 	#region event arguments
 	public class FocusedRowChangedEventArgs : EventArgs
 	{
-		public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+		public FocusedRowChangedEventArgs(int focusedRowHandle)
 		{
-			this.PrevFocusedRowHandle = prevFocusedRowHandle;
 			this.FocusedRowHandle = focusedRowHandle;
 		}
 
-		public int PrevFocusedRowHandle { get; private set; }
 		public int FocusedRowHandle { get; private set; }
 	}
 
@@ -1218,14 +1214,13 @@ namespace DevExpress.XtraGrid.Views.Base
 			{
 				return;
 			}
-			int previous = _lastFocusedRowHandle;
 			_lastFocusedRowHandle = handle;
-			this.FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(previous, handle));
+			this.FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(handle));
 		}
 
 		private void Grid_SelectionChanged(object sender, EventArgs e)
 		{
-			this.SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(SelectionChangedAction.Refresh, GridControl.InvalidRowHandle));
+			this.SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(SelectionChangedAction.Refresh));
 		}
 
 		private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)

@@ -253,11 +253,9 @@ namespace DevExpress.XtraVerticalGrid.Rows
 	{
 		public DefaultEditor(Type editingType, RepositoryItem editor)
 		{
-			this.EditingType = editingType;
 			this.Editor = editor;
 		}
 
-		public Type EditingType { get; private set; }
 		public RepositoryItem Editor { get; private set; }
 	}
 

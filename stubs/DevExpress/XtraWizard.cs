@@ -105,7 +105,6 @@ namespace DevExpress.XtraWizard
 		private readonly Button _backButton, _nextButton, _cancelButton;
 
 		public event WizardPageChangingEventHandler SelectedPageChanging;
-		public event EventHandler SelectedPageChanged;
 		public event CancelEventHandler FinishClick;
 		public event CancelEventHandler CancelClick;
 
@@ -190,7 +189,6 @@ namespace DevExpress.XtraWizard
 				return;
 			}
 			this.ShowPage(args.Page);
-			this.SelectedPageChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		private void OnNextClick()

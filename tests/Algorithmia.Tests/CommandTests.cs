@@ -214,11 +214,18 @@ namespace Algorithmia.Tests
 
 			// switched off, the command is ignored: the undo restores the recorded state only.
 			CommandQueueManager.ThrowExceptionOnDoDuringUndo = false;
-			bool undoActionRan = false;
-			Command<int>.DoNow(() => { }, () => { list.Add(2); undoActionRan = true; }, "adds on undo");
-			_manager.UndoLastCommand();
-			Assert.True(undoActionRan);
-			Assert.Empty(list);
+			try
+			{
+				bool undoActionRan = false;
+				Command<int>.DoNow(() => { }, () => { list.Add(2); undoActionRan = true; }, "adds on undo");
+				_manager.UndoLastCommand();
+				Assert.True(undoActionRan);
+				Assert.Empty(list);
+			}
+			finally
+			{
+				CommandQueueManager.ThrowExceptionOnDoDuringUndo = true;
+			}
 		}
 
 

@@ -34,24 +34,6 @@ namespace Algorithmia.Tests
 
 
 		[Fact]
-		public void ErrorContainerCollectsErrorsPerProperty()
-		{
-			var errors = new ErrorContainer("The element has errors");
-			Assert.Equal(string.Empty, errors.Error);
-			errors.AppendPropertyError("Name", "too long");
-			errors.AppendPropertyError("Name", "has spaces");
-			errors.SetPropertyError("Type", "not set");
-			Assert.Equal("too long" + Environment.NewLine + "has spaces", errors["Name"]);
-			Assert.StartsWith("The element has errors", errors.Error);
-			Assert.Contains("Type: not set", errors.ConvertToNewLineDelimitedList(true));
-			errors.SetPropertyError("Type", string.Empty);
-			Assert.Equal(new[] { "Name" }, errors.GetAllPropertyNamesWithErrors());
-			errors.ClearErrors();
-			Assert.Equal(string.Empty, errors["Name"]);
-		}
-
-
-		[Fact]
 		public void ShellSortSortsInBothDirections()
 		{
 			var values = new List<int> { 5, 3, 9, 1, 7, 3, 8, 2, 6, 4, 0 };

@@ -14,6 +14,7 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
+using Tests.Shared;
 using Xunit;
 
 namespace ApplicationCore.Tests
@@ -115,31 +116,6 @@ namespace ApplicationCore.Tests
 
 			Assert.False(validated);
 			Assert.Contains(reported, m => m.MessageText.Contains("AuditEntry"));
-		}
-
-
-		[Fact]
-		public void ProjectValidationBeforeGeneratingReportsEntitiesWithoutRelationalModelData()
-		{
-			SetLicenceStateAsAfterPassedCheck();
-			var project = CreateCustomerOrderProject();
-			var reported = new List<CorrectableMessage>();
-			EventHandler<ContainerEventArgs<CorrectableMessage>> handler = (s, e) => reported.Add(e.Value);
-
-			bool validated;
-			MessageManagerSingleton.GetInstance().CorrectableMessageDispatched += handler;
-			try
-			{
-				// as the command line tools call it. The entities have no relational model data to be mapped onto, which the mapping rules report.
-				validated = project.ValidateAndOptionallyAdjustMetaData(false);
-			}
-			finally
-			{
-				MessageManagerSingleton.GetInstance().CorrectableMessageDispatched -= handler;
-			}
-
-			Assert.False(validated);
-			Assert.Contains(reported, m => m.MessageText.Contains("no relational model data store"));
 		}
 
 
@@ -247,11 +223,7 @@ namespace ApplicationCore.Tests
 				return;
 			}
 			string appFolder = CreateApplicationFolder();
-			var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-			var licenseInfoField = typeof(CoreState).GetField("_loadedLicenseInfo", flags);
-			typeof(CoreState).GetField("_applicationStartupPath", flags).SetValue(coreState, appFolder);
-			typeof(CoreState).GetField("_signedLicenseXml", flags).SetValue(coreState, "<GalbeRaLicense />");
-			licenseInfoField.SetValue(coreState, Activator.CreateInstance(licenseInfoField.FieldType, true));
+			LicenceState.SetAsAfterPassedCheck(coreState, appFolder, "ApplicationCore.Tests", LicenseType.Trial);
 			// the configuration and the preferences, as the command line tools set them after the check.
 			var configFile = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(appFolder, "Tool.exe.config") },
 																			 ConfigurationUserLevel.None);

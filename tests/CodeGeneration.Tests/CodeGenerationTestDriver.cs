@@ -1,7 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Data.Common;
 using SD.GalbeRa.DBDriverCore;
+using Tests.Shared;
 
 namespace CodeGeneration.Tests
 {
@@ -9,20 +8,14 @@ namespace CodeGeneration.Tests
 	/// Driver of a database with three db types (0: int, 1: nvarchar, 2: datetime), used for the test projects' relational model data, which
 	/// is made from the entity model (model first). It reads no database. Loaded by the core from the Drivers folder through its driver.config.
 	/// </summary>
-	public class CodeGenerationTestDriver : DBDriverBase
+	public class CodeGenerationTestDriver : TestDriverBase
 	{
 		public const string TestDriverID = "0E5E3C5A-7B1D-4C7E-9F39-6A0D3D2B8C11";
 
 		public CodeGenerationTestDriver() : base(3)
 		{
-			this.DBTypesAsString[0] = "int";
-			this.DBTypesAsString[1] = "nvarchar";
 			this.DBTypesAsString[2] = "datetime";
-			this.DBTypesAsNETType[0] = typeof(int);
-			this.DBTypesAsNETType[1] = typeof(string);
 			this.DBTypesAsNETType[2] = typeof(DateTime);
-			this.NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(int), 0));
-			this.NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(string), 1));
 			this.NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(DateTime), 2));
 		}
 
@@ -31,9 +24,6 @@ namespace CodeGeneration.Tests
 			throw new NotSupportedException("The test driver reads no database.");
 		}
 
-		public override string ConstructConnectionString(Dictionary<ConnectionElement, string> connectionElements) { return string.Empty; }
-		protected override DbProviderFactory GetDbProviderFactory() { return null; }
-		public override string GetDefaultSchemaName() { return "dbo"; }
 		public override string DBDriverID { get { return TestDriverID; } }
 		public override string DBDriverType { get { return "CodeGenerationTest"; } }
 	}

@@ -4,15 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using BRINENOR.Tasks.Base;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
-using SD.GalbeRa.ApplicationCore.Licensing;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Tools.CommandLineGenerator;
+using Tests.Shared;
 using Xunit;
 
 // the core state is one per process: the tests run one after the other.
@@ -51,11 +50,11 @@ namespace CodeGeneration.Tests
 			var main = typeof(Startup).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
 
 			string output;
-			int exitCode = RunCapturingOutput(() => (int)main.Invoke(null, new object[] { new string[0] }), out output);
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => (int)main.Invoke(null, new object[] { new string[0] }), out output);
 			Assert.Equal(1, exitCode);
 			Assert.Contains("Usage:", output);
 
-			exitCode = RunCapturingOutput(() => (int)main.Invoke(null, new object[] { new[] { "-p", "some.galberaj", "-m", "modelname=;rootnamespace=Demo;destinationfolder=out" } }), 
+			exitCode = ConsoleOutput.RunCapturingOutput(() => (int)main.Invoke(null, new object[] { new[] { "-p", "some.galberaj", "-m", "modelname=;rootnamespace=Demo;destinationfolder=out" } }), 
 										  out output);
 			Assert.Equal(1, exitCode);
 			Assert.Contains("No license file found", output);
@@ -90,7 +89,7 @@ namespace CodeGeneration.Tests
 			string destinationFolder = Path.Combine(_workFolder, "out");
 
 			string output;
-			int exitCode = RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + destinationFolder), 
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + destinationFolder), 
 																		 _startupPath), out output);
 
 			Assert.True(exitCode == 0, output);
@@ -115,7 +114,7 @@ namespace CodeGeneration.Tests
 			string destinationFolder = Path.Combine(_workFolder, "out");
 
 			string output;
-			int exitCode = RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + destinationFolder,
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + destinationFolder,
 																			   "-d", projectFile), _startupPath), out output);
 
 			Assert.True(exitCode == 0, output);
@@ -136,7 +135,7 @@ namespace CodeGeneration.Tests
 			string projectFile = CreateProjectWithTwoEntities(false);
 
 			string output;
-			int exitCode = RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + _workFolder), 
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + _workFolder), 
 																		 _startupPath), out output);
 
 			Assert.Equal(2, exitCode);
@@ -151,13 +150,13 @@ namespace CodeGeneration.Tests
 			string destinationFolder = Path.Combine(_workFolder, "out");
 
 			string output;
-			int exitCode = RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=NoSuchModel;destinationfolder=" + destinationFolder, "-d", projectFile), 
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=NoSuchModel;destinationfolder=" + destinationFolder, "-d", projectFile), 
 																		 _startupPath), out output);
 			Assert.Equal(1, exitCode);
 			Assert.Contains("#ES", output);
 			Assert.Contains("no model named 'NoSuchModel'", output);
 
-			exitCode = RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;preset=NoSuchPreset;destinationfolder=" + destinationFolder), 
+			exitCode = ConsoleOutput.RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;preset=NoSuchPreset;destinationfolder=" + destinationFolder), 
 																	 _startupPath), out output);
 			Assert.Equal(1, exitCode);
 			Assert.Contains("Skipped the code generation task for 'Entity Model'", output);
@@ -179,7 +178,7 @@ namespace CodeGeneration.Tests
 			Assert.True(Parse("a.galberaj", "0").UseProjectTasksWithoutAdjustments);
 
 			string output;
-			RunCapturingOutput(() =>
+			ConsoleOutput.RunCapturingOutput(() =>
 								{
 									Assert.Null(Parse("-p", "a.galberaj", "-x", "m="));
 									Assert.Null(Parse("-p", "a.galberaj", "-m", "m=a=b"));
@@ -199,12 +198,7 @@ namespace CodeGeneration.Tests
 			Action<string, string> ignore = (message, caption) => { };
 			var coreState = CoreStateSingleton.GetInstance();
 			coreState.Initialize(_startupPath, ignore, ignore, ignore);
-			var licenceDocument = new XmlDocument();
-			licenceDocument.LoadXml("<GalbeRaLicense><Licensee>CodeGeneration.Tests</Licensee><TypeOfLicense>Professional</TypeOfLicense></GalbeRaLicense>");
-			typeof(CoreState).GetField("_loadedLicenseInfo", BindingFlags.Instance | BindingFlags.NonPublic)
-							 .SetValue(coreState, LicenseInfo.CreateLicenseInfo(licenceDocument.DocumentElement));
-			typeof(CoreState).GetField("_signedLicenseXml", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(coreState, licenceDocument.OuterXml);
-			Assert.True(coreState.IsInitialized);
+			LicenceState.SetAsAfterPassedCheck(coreState, _startupPath, "CodeGeneration.Tests", LicenseType.Professional);
 
 			// the task performers folder of the application folder holds the .lpt task performer, the drivers folder the test driver.
 			CopyAssemblyToFolder(typeof(LptTemplateConsumer).Assembly, "TaskPerformers");
@@ -315,23 +309,6 @@ namespace CodeGeneration.Tests
 		private static CommandLineArgs Parse(params string[] args)
 		{
 			return new CommandLineParser().Parse(args);
-		}
-
-
-		private static int RunCapturingOutput(Func<int> toRun, out string output)
-		{
-			var originalOut = Console.Out;
-			var writer = new StringWriter();
-			Console.SetOut(writer);
-			try
-			{
-				return toRun();
-			}
-			finally
-			{
-				Console.SetOut(originalOut);
-				output = writer.ToString();
-			}
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -11,6 +10,7 @@ using SD.GalbeRa.Core.EventArguments;
 using SD.GalbeRa.Core.GeneralDataStructures;
 using SD.GalbeRa.Core.Xml;
 using SD.GalbeRa.DBDriverCore;
+using Tests.Shared;
 using Xunit;
 
 namespace Core.Tests
@@ -18,14 +18,10 @@ namespace Core.Tests
 	/// <summary>
 	/// Driver with two db types (0: int, 1: nvarchar) which creates a table with an Id field per table name; a schema named 'broken' fails.
 	/// </summary>
-	public class TestDriver : DBDriverBase
+	public class TestDriver : TestDriverBase
 	{
 		public TestDriver() : base(2)
 		{
-			this.DBTypesAsString[0] = "int";
-			this.DBTypesAsString[1] = "nvarchar";
-			this.DBTypesAsNETType[0] = typeof(int);
-			this.DBTypesAsNETType[1] = typeof(string);
 		}
 
 		protected override void PopulateSchema(DBSchema schemaToPopulate, DBSchemaElementNameContainer elementsToRetrieve)
@@ -46,9 +42,6 @@ namespace Core.Tests
 			}
 		}
 
-		public override string ConstructConnectionString(Dictionary<ConnectionElement, string> connectionElements) { return string.Empty; }
-		protected override DbProviderFactory GetDbProviderFactory() { return null; }
-		public override string GetDefaultSchemaName() { return "dbo"; }
 		public override string DBDriverID { get { return "TestDriverID"; } }
 		public override string DBDriverType { get { return "Test"; } }
 	}

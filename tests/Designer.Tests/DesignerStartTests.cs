@@ -5,9 +5,11 @@ using System.Reflection;
 using System.Linq;
 using System.Threading;
 using ActiproSoftware.SyntaxEditor;
+using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel.ModelViews;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using Tests.Shared;
 using Xunit;
 
 namespace Designer.Tests
@@ -50,7 +52,7 @@ namespace Designer.Tests
 				try
 				{
 					var galbeRa = typeof(SD.GalbeRa.Gui.Program).Assembly;
-					SetLicenceStateAsAfterPassedCheck(CoreStateSingleton.GetInstance(), appFolder);
+					LicenceState.SetAsAfterPassedCheck(CoreStateSingleton.GetInstance(), appFolder, "Designer.Tests", LicenseType.Trial);
 					galbeRa.GetType("SD.GalbeRa.Gui.Classes.GeneralGuiUtils").GetField("DisplayMessagesAsMessageBox", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 					var doApplicationStart = typeof(SD.GalbeRa.Gui.Program).GetMethod("DoApplicationStart", BindingFlags.Static | BindingFlags.NonPublic);
 					mainWindow = doApplicationStart.Invoke(null, new object[] { appFolder, string.Empty, true });
@@ -82,7 +84,7 @@ namespace Designer.Tests
 		[Fact]
 		public void QuickModelStatementsCreateEntitiesFieldsRelationshipAndValueType()
 		{
-			SetLicenceStateAsAfterPassedCheck(CoreStateSingleton.GetInstance(), CreateApplicationFolder());
+			LicenceState.SetAsAfterPassedCheck(CoreStateSingleton.GetInstance(), CreateApplicationFolder(), "Designer.Tests", LicenseType.Trial);
 			var preferences = new UserConfiguration();
 			CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = () => preferences;
 			var project = new Project();
@@ -124,21 +126,6 @@ namespace Designer.Tests
 			Assert.Equal("Street", project.ValueTypes.Single().Fields.Single().Name);
 			// the 1 side without identifying fields and the unknown type are rejected.
 			Assert.Equal(2, errors.Count);
-		}
-
-
-		/// <summary>
-		/// Sets the state a passed licence check leaves in the core state: the application folder, the signed licence and the loaded licence
-		/// info. Done by reflection, as no product code path sets it.
-		/// </summary>
-		private static void SetLicenceStateAsAfterPassedCheck(CoreState coreState, string appFolder)
-		{
-			var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-			var licenseInfoField = typeof(CoreState).GetField("_loadedLicenseInfo", flags);
-			typeof(CoreState).GetField("_applicationStartupPath", flags).SetValue(coreState, appFolder);
-			typeof(CoreState).GetField("_signedLicenseXml", flags).SetValue(coreState, "<GalbeRaLicense />");
-			licenseInfoField.SetValue(coreState, Activator.CreateInstance(licenseInfoField.FieldType, true));
-			Assert.True(coreState.IsInitialized);
 		}
 
 

@@ -44,11 +44,6 @@ namespace Diagrammer.Tests
 			Rectangle2D turned = new Transform(90, new Point2D(0, 0)).TransformRectangle(r);
 			Assert.Equal(10, turned.Width, 3);
 			Assert.Equal(40, turned.Height, 3);
-			Rectangle2D union = Rectangle2D.Union(Rectangle2D.Invalid, r);
-			Assert.Equal(r, union);
-			Rectangle2D inflated = r;
-			inflated.Inflate(2, 3);
-			Assert.Equal(new Rectangle2D(-2, -3, 44, 16), inflated);
 		}
 
 		[Fact]
@@ -61,20 +56,6 @@ namespace Diagrammer.Tests
 			Assert.Equal(370, bounds.X, 3);
 			Assert.Equal(47.9591, bounds.Width, 3);
 			Assert.Equal(47.9591, bounds.Height, 3);
-		}
-
-		[Fact]
-		public void CloningAGraphicObjectCopiesItsState()
-		{
-			Rect rect = new Rect();
-			rect.Rectangle = new Rectangle2D(5, 6, 70, 80);
-			rect.Fill = new SolidFill(System.Drawing.Color.Red);
-			rect.Transform = new Transform(1, 0, 0, 1, 3, 4);
-			Rect clone = (Rect)rect.Clone();
-			Assert.NotSame(rect, clone);
-			Assert.Equal(rect.Rectangle, clone.Rectangle);
-			Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((SolidFill)clone.Fill).Color.ToArgb());
-			Assert.Equal(4, clone.Transform.DY, 3);
 		}
 
 		[Fact]

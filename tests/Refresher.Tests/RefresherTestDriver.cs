@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using SD.GalbeRa.DBDriverCore;
+using Tests.Shared;
 
 namespace Refresher.Tests
 {
@@ -10,7 +10,7 @@ namespace Refresher.Tests
 	/// fields, the first an int primary key, the others nvarchar. It records the connection elements it retrieved the meta-data with. Loaded by
 	/// the core from the Drivers folder through its driver.config.
 	/// </summary>
-	public class RefresherTestDriver : DBDriverBase
+	public class RefresherTestDriver : TestDriverBase
 	{
 		public const string TestDriverID = "5B0C7A1E-3F6D-4A2B-9C8E-1D4F7A6B2C39";
 
@@ -21,12 +21,6 @@ namespace Refresher.Tests
 
 		public RefresherTestDriver() : base(2)
 		{
-			this.DBTypesAsString[0] = "int";
-			this.DBTypesAsString[1] = "nvarchar";
-			this.DBTypesAsNETType[0] = typeof(int);
-			this.DBTypesAsNETType[1] = typeof(string);
-			this.NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(int), 0));
-			this.NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(string), 1));
 		}
 
 		protected override void PopulateSchema(DBSchema schemaToPopulate, DBSchemaElementNameContainer elementsToRetrieve)
@@ -49,9 +43,6 @@ namespace Refresher.Tests
 			}
 		}
 
-		public override string ConstructConnectionString(Dictionary<ConnectionElement, string> connectionElements) { return string.Empty; }
-		protected override DbProviderFactory GetDbProviderFactory() { return null; }
-		public override string GetDefaultSchemaName() { return "dbo"; }
 		public override string DBDriverID { get { return TestDriverID; } }
 		public override string DBDriverType { get { return "RefresherTest"; } }
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.Licensing;
@@ -13,6 +12,7 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.Tools.CommandLineRefresher;
+using Tests.Shared;
 using Xunit;
 
 // the core state is one per process: the tests run one after the other.
@@ -51,7 +51,7 @@ namespace Refresher.Tests
 			RefresherTestDriver.Tables["Customer"].Add("Phone");
 
 			string output;
-			int exitCode = RunCapturingOutput(() => Startup.RefreshProject(projectFile, "cli", "secret", true, DatabaseType.Undefined, true, _startupPath), out output);
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => RefreshProject(projectFile, "cli", "secret", true, DatabaseType.Undefined, true, _startupPath), out output);
 
 			Assert.True(exitCode == 0, output);
 			Assert.Contains("Project refreshed and saved successfully.", output);
@@ -73,7 +73,7 @@ namespace Refresher.Tests
 			string projectFile = CreateProjectWithCustomerTable();
 
 			string output;
-			int exitCode = RunCapturingOutput(() => Startup.RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.SqlServer, false, _startupPath), out output);
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.SqlServer, false, _startupPath), out output);
 
 			Assert.Equal(1, exitCode);
 			Assert.Contains("The DatabaseType 'SqlServer' isn't present in the project.", output);
@@ -90,7 +90,7 @@ namespace Refresher.Tests
 		{
 			InitializeBehindLicenceCheck();
 			var coreState = CoreStateSingleton.GetInstance();
-			coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(typeof(Startup).Assembly.Location), _startupPath);
+			coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(typeof(DatabaseType).Assembly.Location), _startupPath);
 			coreState.LoadObjectsAndConfigData();
 			var preferences = new UserConfiguration();
 			coreState.PreferencesRetrievalFunc = () => preferences;
@@ -109,7 +109,19 @@ namespace Refresher.Tests
 			project.AddMetaData(driver, catalogs);
 			string projectFile = Path.Combine(_workFolder, "RefresherTest.galberaj");
 			Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
+			// the refresher sets its own preferences.
+			coreState.PreferencesRetrievalFunc = null;
 			return projectFile;
+		}
+
+
+		/// <summary>
+		/// Runs the refresher's steps after the licence check (Startup.RefreshProject, internal to the program).
+		/// </summary>
+		private int RefreshProject(string projectFile, string userId, string password, bool overwriteCredentials, DatabaseType dbType, bool showErrorLog, string startupPath)
+		{
+			var refreshProject = typeof(DatabaseType).Assembly.GetType("SD.GalbeRa.Tools.CommandLineRefresher.Startup").GetMethod("RefreshProject", BindingFlags.Static | BindingFlags.NonPublic);
+			return (int)refreshProject.Invoke(null, new object[] { projectFile, userId, password, overwriteCredentials, dbType, showErrorLog, startupPath });
 		}
 
 
@@ -118,12 +130,7 @@ namespace Refresher.Tests
 			Action<string, string> ignore = (message, caption) => { };
 			var coreState = CoreStateSingleton.GetInstance();
 			coreState.Initialize(_startupPath, ignore, ignore, ignore);
-			var licenceDocument = new XmlDocument();
-			licenceDocument.LoadXml("<GalbeRaLicense><Licensee>Refresher.Tests</Licensee><TypeOfLicense>Professional</TypeOfLicense></GalbeRaLicense>");
-			typeof(CoreState).GetField("_loadedLicenseInfo", BindingFlags.Instance | BindingFlags.NonPublic)
-							 .SetValue(coreState, LicenseInfo.CreateLicenseInfo(licenceDocument.DocumentElement));
-			typeof(CoreState).GetField("_signedLicenseXml", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(coreState, licenceDocument.OuterXml);
-			Assert.True(coreState.IsInitialized);
+			LicenceState.SetAsAfterPassedCheck(coreState, _startupPath, "Refresher.Tests", LicenseType.Professional);
 
 			// the drivers folder of the application folder holds the test driver.
 			string driverFolder = Path.Combine(_startupPath, "Drivers", "RefresherTest");
@@ -144,23 +151,6 @@ namespace Refresher.Tests
 			foreach(var folder in new[] { "Plugins", "TypeConverters", "Frameworks", Path.Combine("SharedTemplates", "Tasks"), Path.Combine("SharedTemplates", "Templates") })
 			{
 				Directory.CreateDirectory(Path.Combine(_startupPath, folder));
-			}
-		}
-
-
-		private static int RunCapturingOutput(Func<int> toRun, out string output)
-		{
-			var originalOut = Console.Out;
-			var writer = new StringWriter();
-			Console.SetOut(writer);
-			try
-			{
-				return toRun();
-			}
-			finally
-			{
-				Console.SetOut(originalOut);
-				output = writer.ToString();
 			}
 		}
 	}

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks;
 using SD.GalbeRa.ApplicationCore.Configuration;
@@ -13,6 +11,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.Licensing;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using Tests.Shared;
 using Xunit;
 
 namespace Validators.Tests
@@ -38,11 +37,10 @@ namespace Validators.Tests
 					string programFolder = Path.GetFullPath(Path.Combine(testFolder, "..", ".."));
 					var coreState = CoreStateSingleton.GetInstance();
 					// the state a passed licence check leaves: a loaded licence (a new project asks it for its model validator)
-					var licenceDocument = new XmlDocument();
-					licenceDocument.LoadXml("<GalbeRaLicense><Licensee>Validators.Tests</Licensee><TypeOfLicense>Professional</TypeOfLicense></GalbeRaLicense>");
-					typeof(CoreState).GetField("_loadedLicenseInfo", BindingFlags.Instance | BindingFlags.NonPublic)
-									 .SetValue(coreState, LicenseInfo.CreateLicenseInfo(licenceDocument.DocumentElement));
+					LicenceState.SetAsAfterPassedCheck(coreState, programFolder, "Validators.Tests", LicenseType.Professional);
 					coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(Path.Combine(testFolder, "Validators.Tests.dll")), programFolder);
+					var preferences = new UserConfiguration();
+					coreState.PreferencesRetrievalFunc = () => preferences;
 					coreState.RefreshCodeGenerationMetaData(string.Empty, string.Empty, string.Empty, string.Empty);
 					_metaDataLoaded = true;
 				}

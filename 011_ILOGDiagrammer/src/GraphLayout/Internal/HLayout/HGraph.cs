@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using ILOG.Diagrammer.GraphLayout.Internal.HLayout.GraphBase;
 
 namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout
 {
@@ -8,21 +9,19 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout
 	/// A member of the layered graph of a hierarchical layout (node, link, segment or level),
 	/// kept in a list (<see cref="HGraphMemberList"/>) with a number.
 	/// </summary>
-	internal class HGraphMember
+	internal class HGraphMember : HTBaseListMember
 	{
-		private HGraphMember _prev;
-		private HGraphMember _next;
 		private HGraph _owner;
 		private int _numID;
 
 		internal HGraphMember GetNext()
 		{
-			return _next;
+			return (HGraphMember)_next;
 		}
 
 		internal HGraphMember GetPrev()
 		{
-			return _prev;
+			return (HGraphMember)_prev;
 		}
 
 		internal HGraph GetOwner()
@@ -42,7 +41,7 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout
 
 		internal bool IsContainedIn(HGraphMember first)
 		{
-			for (HGraphMember m = first; m != null; m = m._next)
+			for (HGraphMember m = first; m != null; m = m.GetNext())
 			{
 				if (m == this)
 					return true;
@@ -53,39 +52,18 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout
 		internal void InsertAfter(HGraph owner, HGraphMember prev)
 		{
 			_owner = owner;
-			_prev = prev;
-			_next = null;
-			if (prev != null)
-			{
-				_next = prev._next;
-				prev._next = this;
-				if (_next != null)
-					_next._prev = this;
-			}
+			LinkAfter(prev);
 		}
 
 		internal void InsertBefore(HGraph owner, HGraphMember next)
 		{
 			_owner = owner;
-			_next = next;
-			_prev = null;
-			if (next != null)
-			{
-				_prev = next._prev;
-				next._prev = this;
-				if (_prev != null)
-					_prev._next = this;
-			}
+			LinkBefore(next);
 		}
 
 		internal void Remove()
 		{
-			if (_prev != null)
-				_prev._next = _next;
-			if (_next != null)
-				_next._prev = _prev;
-			_prev = null;
-			_next = null;
+			Unlink();
 		}
 	}
 

@@ -138,7 +138,7 @@ namespace SD.GalbeRa.Gui {
             var gettingCodeGenData = ParallelWorkBrokerSingleton.GetInstance().QueueWork(() =>
             {
                 CoreStateSingleton.GetInstance().RefreshCodeGenerationMetaData(GuiStateSingleton.GetInstance().Preferences, null);
-            }, DispatchQueueType.ORMTemplateProcessing);
+            }, DispatchQueueType.CodeGenerationQueue);
 
             var uiState = new LoggedUIState();
             uiState.Load();
@@ -157,7 +157,7 @@ namespace SD.GalbeRa.Gui {
             //load intellisense initialization data
             GuiStateSingleton.GetIntellisenseSupport().LoadLanguageFilenames(conf);
             // async startup validation if cel languages are present
-            ParallelWorkBrokerSingleton.GetInstance().QueueWork((Action)(() => { ExternalResourcesInitializer.InitializeCoreState(_languageSupportNeeded); }), DispatchQueueType.ExtensionResourceInitialization);
+            ParallelWorkBrokerSingleton.GetInstance().QueueWork((Action)(() => { ExternalResourcesInitializer.InitializeCoreState(_languageSupportNeeded); }), DispatchQueueType.ExternalDataLoadQueue);
             MainWindow mainWindow;
             try
             {
@@ -219,8 +219,8 @@ namespace SD.GalbeRa.Gui {
                     // opens an empty main window.
                     switch(startInfo.TypeOfInfo)
                     {
-                        case StartInfo.InfoType.HaveProjectFile:
-                        case StartInfo.InfoType.HaveWorkFile:
+                        case StartInfo.InfoType.Filename:
+                        case StartInfo.InfoType.NewProject:
                             mainWindow.StartInfoForInitialContents = startInfo;
                             break;
                         default:

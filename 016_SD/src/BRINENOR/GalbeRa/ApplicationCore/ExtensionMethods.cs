@@ -13,17 +13,15 @@ namespace SD.GalbeRa.ApplicationCore
 	{
 		/// <summary>
 		/// Gets the custom properties in the dictionary specified (e.g. the CustomProperties of a relational model data element) as 
-		/// BindableCustomProperty objects, as CustomProperties.GetBindableCustomProperties does.
+		/// BindableCustomProperty objects, through CustomProperties.GetBindableCustomProperties.
 		/// </summary>
 		/// <param name="customProperties">The custom properties. Can be null.</param>
 		/// <returns>a new list with a BindableCustomProperty per name-value pair</returns>
 		public static List<BindableCustomProperty> GetBindableCustomProperties(this Dictionary<string, string> customProperties)
 		{
-			if(customProperties == null)
-			{
-				return new List<BindableCustomProperty>();
-			}
-			return customProperties.Select(entry => new BindableCustomProperty(entry)).ToList();
+			var toWrap = new CustomProperties();
+			toWrap.MergeCustomProperties(customProperties);
+			return toWrap.GetBindableCustomProperties();
 		}
 
 
@@ -40,7 +38,6 @@ namespace SD.GalbeRa.ApplicationCore
 			{
 				return null;
 			}
-			// all members with the value are checked: an alias member (same value, other name) carries no attributes of its own.
 			return enumValue.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
 							.Where(f => Equals(f.GetValue(null), enumValue))
 							.SelectMany(f => f.GetCustomAttributes(typeof(TAttribute), false).OfType<TAttribute>())

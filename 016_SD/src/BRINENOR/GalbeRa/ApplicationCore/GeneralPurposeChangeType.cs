@@ -8,14 +8,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// No specific change type.
         /// </summary>
-        None = 0,
-        /// <summary>
-        /// No specific change type: same value as None.
-        /// </summary>
-        Undefined = None,
-        /// <summary>
-        /// No specific change type: same value as None.
-        /// </summary>
-        Unspecified = None
+        None = 0
     }
 }

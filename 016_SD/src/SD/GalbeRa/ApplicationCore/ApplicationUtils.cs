@@ -215,7 +215,7 @@ namespace SD.GalbeRa.ApplicationCore
             {
                 // Schema names are considered supported only when the driver has both schemas and
                 // catalogs. Without a driver this stays false.
-                databaseSupportsSchemaNames = (driver.RdbmsFunctionalityAspects.Contains(RdbmsFunctionalityAspect.Schemas) && driver.RdbmsFunctionalityAspects.Contains(RdbmsFunctionalityAspect.Catalogs));
+                databaseSupportsSchemaNames = (driver.RdbmsFunctionalityAspects.Contains(RdbmsFunctionalityAspect.SupportsSchemas) && driver.RdbmsFunctionalityAspects.Contains(RdbmsFunctionalityAspect.SupportsMultipleCatalogs));
             }
             var defaultSchemaOwnerName = driver == null ? string.Empty : driver.GetDefaultSchemaName().ToLowerInvariant();
 
@@ -321,9 +321,7 @@ namespace SD.GalbeRa.ApplicationCore
         {
             // Invariant culture gives the same name order on every machine. Current culture
             // follows the user's locale.
-            // Without preferences (a tool which set none) the invariant culture is used.
-            var preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
-            if((preferences == null) || !preferences.UseCurrentCultureForNameSorting)
+            if(!CoreStateSingleton.GetInstance().CurrentPreferences.UseCurrentCultureForNameSorting)
             {
                 return StringComparer.InvariantCulture;
             }

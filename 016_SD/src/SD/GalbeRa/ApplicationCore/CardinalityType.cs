@@ -12,14 +12,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         Unknown,
         SingleElement,
-        MultiElement,
-        /// <summary>
-        /// Same value as SingleElement.
-        /// </summary>
-        One = SingleElement,
-        /// <summary>
-        /// Same value as MultiElement.
-        /// </summary>
-        Many = MultiElement
+        MultiElement
     }
 }

@@ -24,26 +24,6 @@ namespace SD.GalbeRa.ApplicationCore
 		/// Tests. The generator cleans up obsolete files only for this output type.
 		/// </summary>
 		Tests=0x04,
-
-		/// <summary>
-		/// Database SQL, the create variant (same value as CreateDDLSQL)
-		/// </summary>
-		DDL=CreateDDLSQL,
-
-		/// <summary>
-		/// Database SQL, the update variant (same value as UpdateDDLSQL)
-		/// </summary>
-		SQL=UpdateDDLSQL,
-
-		/// <summary>
-		/// Source code of the entity model (same value as SourceCode)
-		/// </summary>
-		EntityModel=SourceCode,
-
-		/// <summary>
-		/// Source code files (same value as SourceCode)
-		/// </summary>
-		CodeFile=SourceCode,
 		/// <summary>
 		/// Source code for a new project
 		/// </summary>

@@ -65,66 +65,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         DerivedElementCreated,
 		/// <summary>
-		/// Same value as EmptyDesigner.
-		/// </summary>
-		NoProjectLoaded = EmptyDesigner,
-		/// <summary>
-		/// Same value as EmptyDesigner.
-		/// </summary>
-		Startpage = EmptyDesigner,
-		/// <summary>
-		/// Same value as EmptyDesigner.
-		/// </summary>
-		StartState = EmptyDesigner,
-		/// <summary>
-		/// Same value as ProjectCreated.
-		/// </summary>
-		NewProject = ProjectCreated,
-		/// <summary>
-		/// Same value as ProjectCreated.
-		/// </summary>
-		NewProjectCreated = ProjectCreated,
-		/// <summary>
-		/// Same value as ProjectLoaded.
-		/// </summary>
-		ExistingProject = ProjectLoaded,
-		/// <summary>
-		/// Same value as MetaDataChanged.
-		/// </summary>
-		ProjectChanged = MetaDataChanged,
-		/// <summary>
-		/// Same value as EntityCreated.
-		/// </summary>
-		ProjectElementsAdded = EntityCreated,
-		/// <summary>
-		/// Same value as ProjectElementsReverseEngineered.
-		/// </summary>
-		ProjectReverseEngineered = ProjectElementsReverseEngineered,
-		/// <summary>
-		/// Same value as ProjectSuccessfullyValidated.
-		/// </summary>
-		ProjectValidated = ProjectSuccessfullyValidated,
-		/// <summary>
-		/// Same value as RelationalModelDataContainerCreated.
-		/// </summary>
-		DatabaseElementsAdded = RelationalModelDataContainerCreated,
-		/// <summary>
-		/// Same value as RelationalModelDataSynced.
-		/// </summary>
-		DatabaseStructureRefreshed = RelationalModelDataSynced,
-		/// <summary>
-		/// Same value as RelationalModelDataRetrieved.
-		/// </summary>
-		DatabaseStructureRetrieved = RelationalModelDataRetrieved,
-		/// <summary>
-		/// Same value as DerivedModelCreated.
-		/// </summary>
-		DerivedModelDefined = DerivedModelCreated,
-		/// <summary>
-		/// Same value as RelationalModelDataSynced.
-		/// </summary>
-		PostSyncAction = RelationalModelDataSynced,
-		/// <summary>
 		/// The custom properties have to be verified
 		/// </summary>
 		VerifyCustomProperties = 14

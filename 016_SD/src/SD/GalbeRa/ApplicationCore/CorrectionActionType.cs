@@ -18,10 +18,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         GoLocation,
         /// <summary>
-        /// The default action type, which is the one AddCorrection uses when none is specified: None
-        /// </summary>
-        Default = None,
-        /// <summary>
         /// Act on a compilation event
         /// </summary>
         OnCompilationEvent = 3

@@ -18,10 +18,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// The value is removed
         /// </summary>
-        RootDocumentRemoved,
-        /// <summary>
-        /// Same value as RootDocumentRemoved.
-        /// </summary>
-        DocumentRemoved = RootDocumentRemoved
+        RootDocumentRemoved
     }
 }

@@ -40,14 +40,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// For long running work which doesn't fit another queue
         /// </summary>
-        LongRunning,
-        /// <summary>
-        /// Processing of the code generation metadata (templates etc.): CG related work, so the same queue as CodeGenerationQueue
-        /// </summary>
-        ORMTemplateProcessing = CodeGenerationQueue,
-        /// <summary>
-        /// Initialization of extension resources loaded from files: the same queue as ExternalDataLoadQueue
-        /// </summary>
-        ExtensionResourceInitialization = ExternalDataLoadQueue
+        LongRunning
     }
 }

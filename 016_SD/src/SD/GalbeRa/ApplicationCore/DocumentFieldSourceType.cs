@@ -15,30 +15,6 @@ namespace SD.GalbeRa.ApplicationCore
         Document,
         ListOfDocuments,
         /// <summary>
-        /// No source: same value as Unknown
-        /// </summary>
-        NoSource = Unknown,
-        /// <summary>
-        /// A single embedded document: same value as Document
-        /// </summary>
-        EmbeddedDocument = Document,
-        /// <summary>
-        /// A list of documents, each the root of its own document structure: same value as ListOfDocuments
-        /// </summary>
-        RootDocument = ListOfDocuments,
-        /// <summary>
-        /// Same value as ListOfDocuments.
-        /// </summary>
-        EntityList = ListOfDocuments,
-        /// <summary>
-        /// Same value as ListOfDocuments.
-        /// </summary>
-        Navigator = ListOfDocuments,
-        /// <summary>
-        /// Same value as EntityField.
-        /// </summary>
-        DocumentField = EntityField,
-        /// <summary>
         /// A property of the document
         /// </summary>
         Property = 4,

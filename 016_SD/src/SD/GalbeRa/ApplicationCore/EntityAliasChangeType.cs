@@ -14,14 +14,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Value of AliassedEntity was changed
         /// </summary>
-        AliassedEntity,
-        /// <summary>
-        /// Same value as Alias.
-        /// </summary>
-        AliasChanged = Alias,
-        /// <summary>
-        /// Same value as AliassedEntity.
-        /// </summary>
-        EntityChanged = AliassedEntity
+        AliassedEntity
     }
 }

@@ -26,10 +26,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// m-1 relationship
         /// </summary>
-        ManyToOne,
-        /// <summary>
-        /// Same value as ManyToMany.
-        /// </summary>
-        Indirect = ManyToMany
+        ManyToOne
     }
 }

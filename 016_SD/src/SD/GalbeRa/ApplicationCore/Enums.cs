@@ -36,10 +36,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// Root document definition
 		/// </summary>
 		RootDocumentDefinition,
-		/// <summary>
-		/// Same value as RootDocumentDefinition.
-		/// </summary>
-		DerivedModelDocument = RootDocumentDefinition
 	}
 
 	/// <summary>
@@ -113,19 +109,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Changes are shown
 		/// </summary>
-		Changes = 4,
-		/// <summary>
-		/// Same value as Errors.
-		/// </summary>
-		ShowErrors = Errors,
-		/// <summary>
-		/// Same value as NormalMessages.
-		/// </summary>
-		ShowNormalMessages = NormalMessages,
-		/// <summary>
-		/// Same value as Changes.
-		/// </summary>
-		ShowChanges = Changes
+		Changes = 4
 	}
 
 	/// <summary>
@@ -164,18 +148,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// Log of an import
 		/// </summary>
 		ImportLog = 7,
-		/// <summary>
-		/// Same value as SyncRelationalModelDataLog.
-		/// </summary>
-		Default = SyncRelationalModelDataLog,
-		/// <summary>
-		/// Same value as ImportLog.
-		/// </summary>
-		Import = ImportLog,
-		/// <summary>
-		/// Same value as GeneratorLog.
-		/// </summary>
-		ApplicationLog = GeneratorLog,
 		/// <summary>
 		/// Snapshot of the model
 		/// </summary>
@@ -217,11 +189,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Foreign key field
 		/// </summary>
-		ForeignKeyField = 1,
-		/// <summary>
-		/// Same value as FieldElement.
-		/// </summary>
-		Field = FieldElement
+		ForeignKeyField = 1
 	}
 
 	/// <summary>
@@ -241,12 +209,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Target per entity inheritance schema
 		/// </summary>
-		TargetPerEntity,
-
-		/// <summary>
-		/// Single target table hierarchy: all entities of the hierarchy map onto one target (alias of TargetPerEntityHierarchy, the name importers use).
-		/// </summary>
-		SingleTargetTable = TargetPerEntityHierarchy
+		TargetPerEntity
 	}
 
 	/// <summary>
@@ -309,15 +272,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Mapping between a table valued function call and a table valued function.
 		/// </summary>
-		TvfCallMapping = 3,
-		/// <summary>
-		/// Same value as TypedViewMaping.
-		/// </summary>
-		TypedViewMapping = TypedViewMaping,
-		/// <summary>
-		/// Same value as EntityMapping.
-		/// </summary>
-		ReadWrite = EntityMapping
+		TvfCallMapping = 3
 	}
 
 	/// <summary>
@@ -344,22 +299,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// </summary>
 		InformationMessage,
 		/// <summary>
-		/// Same value as NormalMessage.
-		/// </summary>
-		Unknown = NormalMessage,
-		/// <summary>
-		/// Same value as WarningMessage.
-		/// </summary>
-		Warning = WarningMessage,
-		/// <summary>
-		/// Same value as ErrorMessage.
-		/// </summary>
-		Error = ErrorMessage,
-		/// <summary>
-		/// Same value as InformationMessage.
-		/// </summary>
-		Information = InformationMessage,
-		/// <summary>
 		/// An exception
 		/// </summary>
 		Exception
@@ -382,11 +321,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Container of MetaData object was changed
 		/// </summary>
-		MetaDataContainerChanged,
-		/// <summary>
-		/// Same value as MetaDataContainerChanged.
-		/// </summary>
-		DriverSetRefreshed = MetaDataContainerChanged
+		MetaDataContainerChanged
 	}
 
 	/// <summary>
@@ -408,15 +343,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Entities collection of model changed
 		/// </summary>
-		Entities,
-		/// <summary>
-		/// Same value as Name.
-		/// </summary>
-		Renamed = Name,
-		/// <summary>
-		/// Same value as Entities.
-		/// </summary>
-		GraphModified = Entities
+		Entities
 	}
 	/// <summary>
 	/// Enum of navigator change types
@@ -751,10 +678,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// </summary>
 		System,
 		/// <summary>
-		/// Same value as DirectRun.
-		/// </summary>
-		SinglePlugin = DirectRun,
-		/// <summary>
 		/// Plugin which loads a model
 		/// </summary>
 		ModelLoaderPlugin = 3
@@ -787,23 +710,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// TvfCall project element
 		/// </summary>
-		TvfCall,
-		/// <summary>
-		/// Same value as Entity.
-		/// </summary>
-		EntityDefinition = Entity,
-		/// <summary>
-		/// Same value as TypedView.
-		/// </summary>
-		TypedViewDefinition = TypedView,
-		/// <summary>
-		/// Same value as SPCall.
-		/// </summary>
-		SPCallDefinition = SPCall,
-		/// <summary>
-		/// Same value as TvfCall.
-		/// </summary>
-		TvfCallDefinition = TvfCall
+		TvfCall
 	}
 
 	/// <summary>
@@ -873,15 +780,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// delete rule action property has changed
 		/// </summary>
-		DeleteRuleAction,
-		/// <summary>
-		/// Same value as StartEntityNavigator.
-		/// </summary>
-		StartNavigatorName = StartEntityNavigator,
-		/// <summary>
-		/// Same value as EndEntityNavigator.
-		/// </summary>
-		EndNavigatorName = EndEntityNavigator
+		DeleteRuleAction
 	}
 
 	/// <summary>
@@ -911,15 +810,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Reverse engineer to table valued function call
 		/// </summary>
-		TableValuedFunctionCall = 4,
-		/// <summary>
-		/// Same value as StoredProcedureCall.
-		/// </summary>
-		SPCall = StoredProcedureCall,
-		/// <summary>
-		/// Same value as TableValuedFunctionCall.
-		/// </summary>
-		TvfCall = TableValuedFunctionCall
+		TableValuedFunctionCall = 4
 	}
 
 	/// <summary>
@@ -986,10 +877,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// TvfCallDefinition type passed as eventargs
 		/// </summary>
 		TvfCallDefinition = 14,
-		/// <summary>
-		/// Same value as Undefined.
-		/// </summary>
-		EmptyArguments = Undefined,
 		/// <summary>
 		/// A set of objects passed as eventargs
 		/// </summary>
@@ -1204,11 +1091,7 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Derived model
 		/// </summary>
-		DerivedModel = 33,
-		/// <summary>
-		/// Same value as None.
-		/// </summary>
-		Unknown = None
+		DerivedModel = 33
 	}
 
 	/// <summary>
@@ -1402,10 +1285,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// Source location is a request to refactor fields to a value type.
 		/// </summary>
 		RefactorFieldsToValueTypeRequest = 18,
-		/// <summary>
-		/// Same value as ElementSearch.
-		/// </summary>
-		AddCodeFragmentSearch = ElementSearch
 	}
 
 	/// <summary>
@@ -1458,114 +1337,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// </summary>
 		ReturnType_Mappings = 8,
 		/// <summary>
-		/// Same value as Unknown.
-		/// </summary>
-		None = Unknown,
-		/// <summary>
-		/// Same value as Unknown.
-		/// </summary>
-		Default = Unknown,
-		/// <summary>
-		/// Same value as Unknown.
-		/// </summary>
-		First = Unknown,
-		/// <summary>
-		/// Same value as Unknown.
-		/// </summary>
-		NormalText = Unknown,
-		/// <summary>
-		/// Same value as Relationships.
-		/// </summary>
-		Relations = Relationships,
-		/// <summary>
-		/// Same value as CodeGenerationInfo.
-		/// </summary>
-		CodeGeneratorInfo = CodeGenerationInfo,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		EntityElements_FieldCore = Fields,
-		/// <summary>
-		/// Same value as Fields_Forfs.
-		/// </summary>
-		EntityElements_RelatedField = Fields_Forfs,
-		/// <summary>
-		/// Same value as Mappings.
-		/// </summary>
-		EntityElements_Mappings = Mappings,
-		/// <summary>
-		/// Same value as CodeGenerationInfo.
-		/// </summary>
-		EntityElements_FrameworkOutputSettings = CodeGenerationInfo,
-		/// <summary>
-		/// Same value as InheritanceInfo.
-		/// </summary>
-		EntityElements_InheritanceInfo = InheritanceInfo,
-		/// <summary>
-		/// Same value as Fields_UniqueConstraints.
-		/// </summary>
-		EntityElements_UniqueConstraint = Fields_UniqueConstraints,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		FieldDefinition = Fields,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		FieldProperties = Fields,
-		/// <summary>
-		/// Same value as Mappings.
-		/// </summary>
-		DbObjectFieldMapping = Mappings,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		TvfCallParameters = Fields,
-		/// <summary>
-		/// Same value as Fields_Forfs.
-		/// </summary>
-		RelatedFieldsInFieldMapping = Fields_Forfs,
-		/// <summary>
-		/// Same value as ReturnType_Mappings.
-		/// </summary>
-		TvfCallReturnFieldMapping = ReturnType_Mappings,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		Parameterlist = Fields,
-		/// <summary>
-		/// Same value as ReturnType_Mappings.
-		/// </summary>
-		ResultElement = ReturnType_Mappings,
-		/// <summary>
-		/// Same value as Unknown.
-		/// </summary>
-		ActivateGeneralInfoPart = Unknown,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		ActivateElementProperty = Fields,
-		/// <summary>
-		/// Same value as Mappings.
-		/// </summary>
-		ActivateListOfParameterMapping = Mappings,
-		/// <summary>
-		/// Same value as CodeGenerationInfo.
-		/// </summary>
-		ActivateCodeGenerationSetting = CodeGenerationInfo,
-		/// <summary>
-		/// Same value as InheritanceInfo.
-		/// </summary>
-		InheritanceDesigner = InheritanceInfo,
-		/// <summary>
-		/// Same value as Mappings.
-		/// </summary>
-		MappingEditor = Mappings,
-		/// <summary>
-		/// Same value as Mappings.
-		/// </summary>
-		MappingOverview = Mappings,
-		/// <summary>
 		/// The identifying fields
 		/// </summary>
 		PK = 9,
@@ -1576,7 +1347,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// The custom getter of a field of the return type of a table valued function call
 		/// </summary>
-		TvfCallReturnFieldCustomGetter = 11
+		TvfCallReturnFieldCustomGetter = 11,
+		/// <summary>
+		/// Hint is for the properties of a field: the fields tab page, with the field selected.
+		/// </summary>
+		FieldProperties = 12
 	}
 
 
@@ -1725,25 +1500,13 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// </summary>
 		Fields,
 		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		FieldAdded = Fields,
-		/// <summary>
-		/// Same value as Fields.
-		/// </summary>
-		FieldsChanged = Fields,
-		/// <summary>
 		/// A field was removed
 		/// </summary>
 		FieldRemoved,
 		/// <summary>
 		/// A field was renamed
 		/// </summary>
-		FieldRenamed,
-		/// <summary>
-		/// Same value as EntityAliasesSet.
-		/// </summary>
-		TypedListElementRemoved = EntityAliasesSet
+		FieldRenamed
 	}
 	
 	/// <summary>

@@ -31,10 +31,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Mark the element for deletion
         /// </summary>
-        MarkForDeletion,
-        /// <summary>
-        /// Do nothing: same value as Ignore
-        /// </summary>
-        Nothing = Ignore
+        MarkForDeletion
     }
 }

@@ -22,14 +22,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// Value of TypeConverterToUse was changed
         /// </summary>
-        TypeConverterToUse,
-        /// <summary>
-        /// Same value as MappedTarget.
-        /// </summary>
-        MapTo = MappedTarget,
-        /// <summary>
-        /// Same value as MappedField.
-        /// </summary>
-        Index = MappedField
+        TypeConverterToUse
     }
 }

@@ -17,22 +17,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         ValueTypeDefinition,
         /// <summary>
-        /// A .NET type, as selected through a type shortcut: same value as DotNetType
-        /// </summary>
-        TypeShortcut = DotNetType,
-        /// <summary>
-        /// A primitive .NET type: same value as DotNetType
-        /// </summary>
-        Primitive = DotNetType,
-        /// <summary>
-        /// A simple (non value type) .NET type: same value as DotNetType
-        /// </summary>
-        Simple = DotNetType,
-        /// <summary>
-        /// Same value as ValueTypeDefinition.
-        /// </summary>
-        ValueType = ValueTypeDefinition,
-        /// <summary>
         /// No type
         /// </summary>
         None,

@@ -64,110 +64,6 @@ namespace SD.GalbeRa.ApplicationCore
         [SD.GalbeRa.ApplicationCore.Attributes.ModelTypeUsage(FrameworkUsingModelType.DerivedModel)]
 		DerivedModel = 1048576,
 		/// <summary>
-		/// Same value as None.
-		/// </summary>
-		Base = None,
-		/// <summary>
-		/// Same value as None.
-		/// </summary>
-		Unknown = None,
-		/// <summary>
-		/// Same value as NormalField.
-		/// </summary>
-		Field = NormalField,
-		/// <summary>
-		/// Same value as NormalField.
-		/// </summary>
-		EntityField = NormalField,
-		/// <summary>
-		/// Same value as ValueType.
-		/// </summary>
-		ValueTypeDefinition = ValueType,
-		/// <summary>
-		/// Same value as NormalField.
-		/// </summary>
-		ValueTypeDefinitionField = NormalField,
-		/// <summary>
-		/// Same value as NavigatorCollection.
-		/// </summary>
-		Navigator = NavigatorCollection,
-		/// <summary>
-		/// Same value as NavigatorCollection.
-		/// </summary>
-		NavigatorToMany = NavigatorCollection,
-		/// <summary>
-		/// Same value as NavigatorSingleValue.
-		/// </summary>
-		NavigatorSingleElement = NavigatorSingleValue,
-		/// <summary>
-		/// Same value as NavigatorSingleValue.
-		/// </summary>
-		NavigatorToSingle = NavigatorSingleValue,
-		/// <summary>
-		/// Same value as SPCall.
-		/// </summary>
-		SpCall = SPCall,
-		/// <summary>
-		/// Same value as SPCall.
-		/// </summary>
-		StoredProcedureCallDefinition = SPCall,
-		/// <summary>
-		/// Same value as SPCallParameter.
-		/// </summary>
-		SpCallParameter = SPCallParameter,
-		/// <summary>
-		/// Same value as SPCallParameter.
-		/// </summary>
-		StoredProcedureCallParameterDefinition = SPCallParameter,
-		/// <summary>
-		/// Same value as TvfCall.
-		/// </summary>
-		TableValueFunctionCallDefinition = TvfCall,
-		/// <summary>
-		/// Same value as TvfCallParameter.
-		/// </summary>
-		TableValueFunctionCallParameterDefinition = TvfCallParameter,
-		/// <summary>
-		/// Same value as FieldMappedOntoRelatedField.
-		/// </summary>
-		FieldOnRelatedField = FieldMappedOntoRelatedField,
-		/// <summary>
-		/// Same value as FieldMappedOntoRelatedField.
-		/// </summary>
-		FieldInRelatedElement = FieldMappedOntoRelatedField,
-		/// <summary>
-		/// Same value as RootDerivedElement.
-		/// </summary>
-		RootDocument = RootDerivedElement,
-		/// <summary>
-		/// Same value as RootDerivedElement.
-		/// </summary>
-		RootDocumentDefinition = RootDerivedElement,
-		/// <summary>
-		/// Same value as EmbeddedDerivedElement.
-		/// </summary>
-		EmbeddedDocument = EmbeddedDerivedElement,
-		/// <summary>
-		/// Same value as EmbeddedDerivedElement.
-		/// </summary>
-		EmbeddedDocumentDefinition = EmbeddedDerivedElement,
-		/// <summary>
-		/// Same value as DerivedElementFieldScalar.
-		/// </summary>
-		DocumentFieldDefinition = DerivedElementFieldScalar,
-		/// <summary>
-		/// Same value as DerivedElementFieldScalar.
-		/// </summary>
-		RootDocumentField = DerivedElementFieldScalar,
-		/// <summary>
-		/// Same value as DerivedElementFieldScalar.
-		/// </summary>
-		EmbeddedDocumentField = DerivedElementFieldScalar,
-		/// <summary>
-		/// Same value as DerivedElementFieldScalar.
-		/// </summary>
-		ValueTypeDocumentField = DerivedElementFieldScalar,
-		/// <summary>
 		/// Foreign key field
 		/// </summary>
 		ForeignKeyField = 2097152,
@@ -178,6 +74,18 @@ namespace SD.GalbeRa.ApplicationCore
 		/// <summary>
 		/// Filter property of a derived element
 		/// </summary>
-		FilterProperty = 8388608
+		FilterProperty = 8388608,
+		/// <summary>
+		/// Field of a value type definition
+		/// </summary>
+		ValueTypeDefinitionField = 16777216,
+		/// <summary>
+		/// Field of an embedded document
+		/// </summary>
+		EmbeddedDocumentField = 33554432,
+		/// <summary>
+		/// Field of a value type in a document
+		/// </summary>
+		ValueTypeDocumentField = 67108864
 	}
 }

@@ -31,10 +31,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// The setting is a project setting for the entity model
         /// </summary>
-        Project = 0x08,
-        /// <summary>
-        /// Not used in either model (alias of Unknown).
-        /// </summary>
-        None = Unknown
+        Project = 0x08
     }
 }

@@ -74,82 +74,6 @@ namespace SD.GalbeRa.ApplicationCore
         /// </summary>
         ReturnElement,
         /// <summary>
-        /// Same value as IsAbstract.
-        /// </summary>
-        Abstract = IsAbstract,
-        /// <summary>
-        /// Same value as Fields.
-        /// </summary>
-        FieldChange = Fields,
-        /// <summary>
-        /// Same value as GroupName.
-        /// </summary>
-        GroupNameChanged = GroupName,
-        /// <summary>
-        /// Same value as GroupName.
-        /// </summary>
-        Regrouped = GroupName,
-        /// <summary>
-        /// Same value as GroupName.
-        /// </summary>
-        NamespaceChanged = GroupName,
-        /// <summary>
-        /// Same value as InheritanceType.
-        /// </summary>
-        HierarchyType = InheritanceType,
-        /// <summary>
-        /// Same value as InheritanceHierarchy.
-        /// </summary>
-        Inheritance = InheritanceHierarchy,
-        /// <summary>
-        /// Same value as InheritanceHierarchy.
-        /// </summary>
-        InheritanceChange = InheritanceHierarchy,
-        /// <summary>
-        /// Same value as SuperType.
-        /// </summary>
-        SubTypeChange = SuperType,
-        /// <summary>
-        /// Same value as Name.
-        /// </summary>
-        NameChange = Name,
-        /// <summary>
-        /// Same value as Name.
-        /// </summary>
-        NameChanged = Name,
-        /// <summary>
-        /// Same value as Name.
-        /// </summary>
-        Rename = Name,
-        /// <summary>
-        /// Same value as Name.
-        /// </summary>
-        Renamed = Name,
-        /// <summary>
-        /// Another name than Name which makes up the full name, the group name: same value as GroupName.
-        /// </summary>
-        OtherName = GroupName,
-        /// <summary>
-        /// Same value as FieldIndexes.
-        /// </summary>
-        OrderOfFieldsChangedByUserOnName = FieldIndexes,
-        /// <summary>
-        /// Same value as ReturnElement.
-        /// </summary>
-        ReturnElementChanged = ReturnElement,
-        /// <summary>
-        /// Same value as UniqueConstraints.
-        /// </summary>
-        UniqueConstraintChange = UniqueConstraints,
-        /// <summary>
-        /// Same value as FieldsMappedOntoRelatedFields.
-        /// </summary>
-        ForeignKeyMappedFieldChange = FieldsMappedOntoRelatedFields,
-        /// <summary>
-        /// Same value as None.
-        /// </summary>
-        AddedOrChanged = None,
-        /// <summary>
         /// A default value changed
         /// </summary>
         DefaultValueChanged = 100,
@@ -164,6 +88,10 @@ namespace SD.GalbeRa.ApplicationCore
         /// <summary>
         /// The element was removed
         /// </summary>
-        Removed = 103
+        Removed = 103,
+        /// <summary>
+        /// The element was renamed
+        /// </summary>
+        Rename = 104
     }
 }

@@ -68,22 +68,6 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// A filter on the field changed (raised by no element of this version; read by the diagram glyphs).
 		/// </summary>
 		Filter,
-		/// <summary>
-		/// The type of the field changed (alias of FieldType).
-		/// </summary>
-		DataType = FieldType,
-		/// <summary>
-		/// The length of the field changed (alias of MaxLength).
-		/// </summary>
-		CharacterLength = MaxLength,
-		/// <summary>
-		/// The precision of the field changed (alias of Precision).
-		/// </summary>
-		NumericPrecision = Precision,
-		/// <summary>
-		/// The scale of the field changed (alias of Scale).
-		/// </summary>
-		NumericScale = Scale
 
 	}
 

@@ -3,7 +3,7 @@ using System;
 namespace SD.GalbeRa.Core.GeneralDataStructures
 {
 	/// <summary>
-	/// Flags enum for the type of a LogNode. The log viewer tests the Info, Message, Error, Warning and Modification flags and writes
+	/// Flags enum for the type of a LogNode. The log viewer tests the Information, Message, Error, Warning and Modification flags and writes
 	/// one attribute per set flag; a node with none of these (e.g. a header) is always shown.
 	/// </summary>
 	[Flags]
@@ -13,24 +13,12 @@ namespace SD.GalbeRa.Core.GeneralDataStructures
 		/// Node without a type flag, e.g. a header or grouping node.
 		/// </summary>
 		HeaderNode = 0,
-		/// <summary>Headline node, same as HeaderNode</summary>
-		Headline = HeaderNode,
-		/// <summary>Header node, same as HeaderNode</summary>
-		Header = HeaderNode,
 		/// <summary>Informational node</summary>
-		Info = 0x1,
-		/// <summary>Informational node, same as Info</summary>
-		Information = Info,
-		/// <summary>Informational node, same as Info</summary>
-		InformationalNode = Info,
+		Information = 0x1,
 		/// <summary>Normal message</summary>
 		Message = 0x2,
-		/// <summary>Normal message, same as Message</summary>
-		Normal = Message,
 		/// <summary>Error</summary>
 		Error = 0x4,
-		/// <summary>Error node, same as Error</summary>
-		ErrorNode = Error,
 		/// <summary>Warning</summary>
 		Warning = 0x8,
 		/// <summary>A change made to the project</summary>
@@ -46,13 +34,11 @@ namespace SD.GalbeRa.Core.GeneralDataStructures
 		/// <summary>A detail</summary>
 		Detail = Message | 0x200,
 		/// <summary>Description of a result</summary>
-		ResultDescription = Info | 0x400,
+		ResultDescription = Information | 0x400,
 		/// <summary>High level description</summary>
-		HighLevelDescription = Info | 0x800,
+		HighLevelDescription = Information | 0x800,
 		/// <summary>Node which groups other nodes</summary>
 		ContainingNode = 0x1000,
-		/// <summary>Node which groups other nodes, same as ContainingNode</summary>
-		GroupNode = ContainingNode,
 		/// <summary>Sub header node</summary>
 		SubHeaderNode = 0x2000,
 		/// <summary>Node for an action</summary>

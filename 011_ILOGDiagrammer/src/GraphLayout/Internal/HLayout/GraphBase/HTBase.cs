@@ -1,13 +1,66 @@
 namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.GraphBase
 {
 	/// <summary>
+	/// A member of a doubly linked list: it is linked to the members before and after it.
+	/// </summary>
+	internal class HTBaseListMember
+	{
+		internal HTBaseListMember _prev;
+		internal HTBaseListMember _next;
+
+		/// <summary>
+		/// Links the member in before <paramref name="next"/> (at the end of a list whose
+		/// first member is next).
+		/// </summary>
+		protected void LinkBefore(HTBaseListMember next)
+		{
+			_next = next;
+			_prev = null;
+			if (next != null)
+			{
+				_prev = next._prev;
+				next._prev = this;
+				if (_prev != null)
+					_prev._next = this;
+			}
+		}
+
+		/// <summary>
+		/// Links the member in after <paramref name="prev"/>.
+		/// </summary>
+		protected void LinkAfter(HTBaseListMember prev)
+		{
+			_prev = prev;
+			_next = null;
+			if (prev != null)
+			{
+				_next = prev._next;
+				prev._next = this;
+				if (_next != null)
+					_next._prev = this;
+			}
+		}
+
+		/// <summary>
+		/// Takes the member out of its list.
+		/// </summary>
+		protected void Unlink()
+		{
+			if (_prev != null)
+				_prev._next = _next;
+			if (_next != null)
+				_next._prev = _prev;
+			_prev = null;
+			_next = null;
+		}
+	}
+
+	/// <summary>
 	/// A member of a base graph (a node or an edge): it is linked to the members before and
 	/// after it in the list of its graph.
 	/// </summary>
-	internal class HTBaseGraphMember
+	internal class HTBaseGraphMember : HTBaseListMember
 	{
-		internal HTBaseGraphMember _prev;
-		internal HTBaseGraphMember _next;
 		private HTBaseGraph _owner;
 
 		internal HTBaseGraphMember()
@@ -34,29 +87,13 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.GraphBase
 		internal void InsertBefore(HTBaseGraph owner, HTBaseGraphMember next)
 		{
 			_owner = owner;
-			_next = next;
-			_prev = null;
-			if (next != null)
-			{
-				_prev = next._prev;
-				next._prev = this;
-				if (_prev != null)
-					_prev._next = this;
-			}
+			LinkBefore(next);
 		}
 
 		internal void InsertAfter(HTBaseGraph owner, HTBaseGraphMember prev)
 		{
 			_owner = owner;
-			_prev = prev;
-			_next = null;
-			if (prev != null)
-			{
-				_next = prev._next;
-				prev._next = this;
-				if (_next != null)
-					_next._prev = this;
-			}
+			LinkAfter(prev);
 		}
 
 		/// <summary>
@@ -64,12 +101,7 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.GraphBase
 		/// </summary>
 		internal void Remove()
 		{
-			if (_prev != null)
-				_prev._next = _next;
-			if (_next != null)
-				_next._prev = _prev;
-			_prev = null;
-			_next = null;
+			Unlink();
 			_owner = null;
 		}
 	}

@@ -156,7 +156,7 @@ namespace SD.GalbeRa.Gui.Controls
 			_suppressEvents = true;
 			try
 			{
-				SearchableElementType elementType = SearchableElementType.Unknown;
+				SearchableElementType elementType = SearchableElementType.None;
 				if(_elementTypeComboBox.EditValue != null)
 				{
 					elementType = (SearchableElementType)_elementTypeComboBox.EditValue;
@@ -201,7 +201,7 @@ namespace SD.GalbeRa.Gui.Controls
 			}
 			// Header code needs a concrete element type. With Unknown the editors keep whatever
 			// text they had.
-			if(_currentSearchQuery.ElementType == SearchableElementType.Unknown)
+			if(_currentSearchQuery.ElementType == SearchableElementType.None)
 			{
 				// we can't initialize the query yet without the element type to query.
 				return;
@@ -305,13 +305,13 @@ namespace SD.GalbeRa.Gui.Controls
 			{
 				return;
 			}
-			SearchableElementType elementType = SearchableElementType.Unknown;
+			SearchableElementType elementType = SearchableElementType.None;
 			if(_elementTypeComboBox.EditValue != null)
 			{
 				elementType = (SearchableElementType)_elementTypeComboBox.EditValue;
 			}
 			string language = (string)_languageComboBox.SelectedItem;
-			if(elementType == SearchableElementType.Unknown)
+			if(elementType == SearchableElementType.None)
 			{
 				return;
 			}
@@ -411,7 +411,7 @@ namespace SD.GalbeRa.Gui.Controls
 						Action action = () =>
 							{
 								MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(
-									new SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationData(SourceLocationDataType.AddCodeFragmentSearch));
+									new SD.GalbeRa.ApplicationCore.MessageReporting.SourceLocationData(SourceLocationDataType.ElementSearch));
 							};
 						MessageManagerSingleton.GetInstance().DispatchMessage(new SD.GalbeRa.ApplicationCore.MessageReporting.ErrorMessage("Element search '{0}'".AsFormatted(_currentSearchQuery.Name), true, error.ErrorText)
 							.AddCorrection("Manually correct the error in the query fragment editor area in the Element Search window.", 1, action, ApplicationCore.CorrectionActionType.OnCompilationEvent));
@@ -477,7 +477,7 @@ namespace SD.GalbeRa.Gui.Controls
 				return;
 			}
 			// get the elementtype from the combo
-			SearchableElementType elementType = SearchableElementType.Unknown;
+			SearchableElementType elementType = SearchableElementType.None;
 			if(_elementTypeComboBox.EditValue != null)
 			{
 				elementType = (SearchableElementType)_elementTypeComboBox.EditValue;

@@ -218,7 +218,7 @@ namespace SD.GalbeRa.Gui.Controls
 			
 			switch(msg.TypeOfMessage)
 			{
-				case MessageType.Warning:
+				case MessageType.WarningMessage:
 					// depending if it's an ignored warning or not. 
 					WarningMessage warning = (WarningMessage)msg;
 					// Image indexes follow the order in _messageTypeIcons: 0 is the
@@ -226,11 +226,11 @@ namespace SD.GalbeRa.Gui.Controls
 					// Warning-typed message is a WarningMessage.
 					e.Value = (warning.IsIgnored ? 0 : 2);
 					break;
-				case MessageType.Error:
+				case MessageType.ErrorMessage:
 				case MessageType.Exception:
 					e.Value = 1;
 					break;
-				case MessageType.Information:
+				case MessageType.InformationMessage:
 					e.Value = 3;
 					break;
 			}

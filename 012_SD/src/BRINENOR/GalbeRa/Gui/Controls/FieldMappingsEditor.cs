@@ -135,7 +135,7 @@ namespace SD.GalbeRa.Gui.Controls
 				// cache before the grid and editors use it.
 				ApplicationCore.Configuration.CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(_mappingToEdit.DriverID, false);
 				colSequenceToUse.Visible = (_mappingToEdit.TypeOfMapping == ApplicationCore.MappingType.EntityMapping);
-				bool isTypedViewMapping = (_mappingToEdit.TypeOfMapping == ApplicationCore.MappingType.TypedViewMapping);
+				bool isTypedViewMapping = (_mappingToEdit.TypeOfMapping == ApplicationCore.MappingType.TypedViewMaping);
 				_autoMapFieldsButtonPanel.Visible = !isTypedViewMapping;
 				_fieldEditButtonsPanel.Visible = !isTypedViewMapping;
 				// The panel is shown only for entity mappings that the user made, and only when

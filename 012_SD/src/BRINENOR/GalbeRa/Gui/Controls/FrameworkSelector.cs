@@ -28,7 +28,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		public FrameworkSelector()
 		{
-			_modelType = FrameworkUsingModelType.None;
+			_modelType = FrameworkUsingModelType.Unknown;
 			// Legacy frameworks are included unless a host clears this flag; the flag is only read
 			// in RefreshLookup, so changing it later has no effect until the next load or
 			// ModelType change.

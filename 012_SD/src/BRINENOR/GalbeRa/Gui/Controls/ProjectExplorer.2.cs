@@ -171,13 +171,13 @@ public partial class ProjectExplorer : XtraUserControl
         _actionPerBarItem[_reverseEngineerSPCallFromStoredProcedureMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformReverseEngineerSPCallsFromTargetsAction("");
         _actionPerBarItem[_reverseEngineerTypedViewFromTableMenuItem] = () =>
                                                                         GuiStateSingleton.GetInstance().GuiController
-                                                                                          .PerformReverseEngineerTypedViewsFromTargetsAction(ProjectElementMapTargetElementType.DatabaseTable, "");
+                                                                                          .PerformReverseEngineerTypedViewsFromTargetsAction(ProjectElementMapTargetElementType.Table, "");
         _actionPerBarItem[_reverseEngineerTypedViewFromViewMenuItem] = () =>
                                                                       GuiStateSingleton.GetInstance().GuiController
-                                                                                        .PerformReverseEngineerTypedViewsFromTargetsAction(ProjectElementMapTargetElementType.DatabaseView, "");
+                                                                                        .PerformReverseEngineerTypedViewsFromTargetsAction(ProjectElementMapTargetElementType.View, "");
         _actionPerBarItem[_reverseEngineerTypedViewFromResultSetMenuItem] = () =>
                                                                            GuiStateSingleton.GetInstance().GuiController
-                                                                                             .PerformReverseEngineerTypedViewsFromTargetsAction(ProjectElementMapTargetElementType.ResultSetDefinition,
+                                                                                             .PerformReverseEngineerTypedViewsFromTargetsAction(ProjectElementMapTargetElementType.StoredProcedureResultset,
                                                                                                                     "");
         _actionPerBarItem[_reverseEngineerTVFCallFromTVFMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformReverseEngineerTvfCallsFromTargetsAction("");
         _actionPerBarItem[_selectReturnElementMenuItem] = () => HandleSelectReturnElementForSelectedTvfCallCommand();

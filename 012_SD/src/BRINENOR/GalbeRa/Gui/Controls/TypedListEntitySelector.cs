@@ -388,7 +388,7 @@ namespace SD.GalbeRa.Gui.Controls
             {
                 // Only removal triggers a rebind and a recompute. Removing an entity can change
                 // both the grid rows and which entities are addable.
-                case TypedListChangeType.TypedListElementRemoved:
+                case TypedListChangeType.EntityAliasesSet:
                     BindEntityAliases();
                     EnableDisableProjectEntities();
                     break;
@@ -458,12 +458,13 @@ namespace SD.GalbeRa.Gui.Controls
             switch(typeOfChange)
             {
                 case GroupableModelElementChangeType.Name:
+                case GroupableModelElementChangeType.Rename:
                     itemToChange.Text = changedEntity.FullName;
                     break;
                 // Only inheritance-related changes can alter the icon, so only they recompute it.
-                case GroupableModelElementChangeType.Inheritance:
-                case GroupableModelElementChangeType.Abstract:
-                case GroupableModelElementChangeType.HierarchyType:
+                case GroupableModelElementChangeType.InheritanceHierarchy:
+                case GroupableModelElementChangeType.IsAbstract:
+                case GroupableModelElementChangeType.InheritanceType:
                     // determine icon and change it.
                     itemToChange.ImageIndex = DetermineIconIndex(changedEntity);
                     break;

@@ -56,14 +56,14 @@ namespace SD.GalbeRa.Gui.Forms
 		static LogNodeViewer()
 		{
 			// set to defaults. 
-			LogViewerCheckboxStates.Add(LogViewerContext.AdapterToSaveDetails, LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.SelfServicingAdapterToSaveDetails, LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.SelfServicingAdapterUsageDetails, LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.ApplicationLog, LogViewerCheckboxState.ShowChanges | LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.ModelSnapshot, LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.TransactionDetails, LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.TransactionLog, LogViewerCheckboxState.ShowChanges | LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.ModelCanvasContentSnapshot, LogViewerCheckboxState.ShowErrors | LogViewerCheckboxState.ShowNormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.AdapterToSaveDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.SelfServicingAdapterToSaveDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.SelfServicingAdapterUsageDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.GeneratorLog, LogViewerCheckboxState.Changes | LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.ModelSnapshot, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.TransactionDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.TransactionLog, LogViewerCheckboxState.Changes | LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.ModelCanvasContentSnapshot, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
 		}
 		#endregion
 
@@ -183,9 +183,9 @@ namespace SD.GalbeRa.Gui.Forms
 			// Setting Checked here can raise the CheckedChanged handlers, each of which calls
 			// DisplayLog; that can happen before the form is loaded and repeats on every box that
 			// changes.
-			_showNormalMessagesCheckBox.Checked = ((checkBoxState & LogViewerCheckboxState.ShowNormalMessages) == LogViewerCheckboxState.ShowNormalMessages);
-			_showErrorsCheckBox.Checked = ((checkBoxState & LogViewerCheckboxState.ShowErrors) == LogViewerCheckboxState.ShowErrors);
-			_showChangesCheckBox.Checked = ((checkBoxState & LogViewerCheckboxState.ShowChanges) == LogViewerCheckboxState.ShowChanges);
+			_showNormalMessagesCheckBox.Checked = ((checkBoxState & LogViewerCheckboxState.NormalMessages) == LogViewerCheckboxState.NormalMessages);
+			_showErrorsCheckBox.Checked = ((checkBoxState & LogViewerCheckboxState.Errors) == LogViewerCheckboxState.Errors);
+			_showChangesCheckBox.Checked = ((checkBoxState & LogViewerCheckboxState.Changes) == LogViewerCheckboxState.Changes);
 		}
 
 
@@ -224,7 +224,7 @@ namespace SD.GalbeRa.Gui.Forms
 		private void ViewNode(LogNode nodeToView, int recursionLevel, XmlNode parentNode)
 		{
 			// viewing depends on the type of node
-			bool isInformation = ((nodeToView.NodeType & LogNodeType.Info) == LogNodeType.Info);
+			bool isInformation = ((nodeToView.NodeType & LogNodeType.Information) == LogNodeType.Information);
 			bool isMessage = ((nodeToView.NodeType & LogNodeType.Message) == LogNodeType.Message);
 			bool isError = ((nodeToView.NodeType & LogNodeType.Error) == LogNodeType.Error);
 			bool isWarning = ((nodeToView.NodeType & LogNodeType.Warning) == LogNodeType.Warning);
@@ -372,15 +372,15 @@ namespace SD.GalbeRa.Gui.Forms
 			LogViewerCheckboxState newCheckBoxState = LogViewerCheckboxState.None;
 			if(_showErrorsCheckBox.Checked)
 			{
-				newCheckBoxState |= LogViewerCheckboxState.ShowErrors;
+				newCheckBoxState |= LogViewerCheckboxState.Errors;
 			}
 			if(_showChangesCheckBox.Checked)
 			{
-				newCheckBoxState |= LogViewerCheckboxState.ShowChanges;
+				newCheckBoxState |= LogViewerCheckboxState.Changes;
 			}
 			if(_showNormalMessagesCheckBox.Checked)
 			{
-				newCheckBoxState |= LogViewerCheckboxState.ShowNormalMessages;
+				newCheckBoxState |= LogViewerCheckboxState.NormalMessages;
 			}
 			// State is only saved through the Close button; closing the window another way keeps
 			// the earlier state for this context.

@@ -108,7 +108,7 @@ namespace SD.GalbeRa.Gui.Classes
         {
 			// Only FieldsChanged can alter membership. InTypedList's setter raises no notification
 			// itself, so binding learns of an add or remove only through this handler.
-			if(e.TypeOfChange == TypedListChangeType.FieldsChanged)
+			if(e.TypeOfChange == TypedListChangeType.Fields)
             {
                 // if this is the case, our field candidate is possibly changed. The state of DetermineIfInTypedList
                 // is possibly out of sync. So raise event

@@ -199,16 +199,16 @@ namespace SD.GalbeRa.Gui.Classes
 		{
 			// Add throws on a duplicate key, so each state may appear only once. A duplicate would
 			// make the type initializer fail.
-			_contextStateDescriptions.Add(ContextSensitiveState.StartState, "Start");
-			_contextStateDescriptions.Add(ContextSensitiveState.NewProject, "New project created");
-			_contextStateDescriptions.Add(ContextSensitiveState.ExistingProject, "Existing project loaded");
-			_contextStateDescriptions.Add(ContextSensitiveState.DatabaseStructureRetrieved, "Relational model data retrieved.");
-			_contextStateDescriptions.Add(ContextSensitiveState.DatabaseStructureRefreshed, "Relational model data refreshed");
-			_contextStateDescriptions.Add(ContextSensitiveState.DatabaseElementsAdded, "Relational model data container created");
-			_contextStateDescriptions.Add(ContextSensitiveState.ProjectReverseEngineered, "Project elements reverse engineered");
-			_contextStateDescriptions.Add(ContextSensitiveState.ProjectValidated, "Project validated");
+			_contextStateDescriptions.Add(ContextSensitiveState.EmptyDesigner, "Start");
+			_contextStateDescriptions.Add(ContextSensitiveState.ProjectCreated, "New project created");
+			_contextStateDescriptions.Add(ContextSensitiveState.ProjectLoaded, "Existing project loaded");
+			_contextStateDescriptions.Add(ContextSensitiveState.RelationalModelDataRetrieved, "Relational model data retrieved.");
+			_contextStateDescriptions.Add(ContextSensitiveState.RelationalModelDataSynced, "Relational model data refreshed");
+			_contextStateDescriptions.Add(ContextSensitiveState.RelationalModelDataContainerCreated, "Relational model data container created");
+			_contextStateDescriptions.Add(ContextSensitiveState.ProjectElementsReverseEngineered, "Project elements reverse engineered");
+			_contextStateDescriptions.Add(ContextSensitiveState.ProjectSuccessfullyValidated, "Project validated");
 			_contextStateDescriptions.Add(ContextSensitiveState.EntityCreated, "Entity created");
-			_contextStateDescriptions.Add(ContextSensitiveState.ProjectChanged, "MetaData has been changed");
+			_contextStateDescriptions.Add(ContextSensitiveState.MetaDataChanged, "MetaData has been changed");
 			_contextStateDescriptions.Add(ContextSensitiveState.CodeGenerated, "Code has been generated");
 		}
 	}

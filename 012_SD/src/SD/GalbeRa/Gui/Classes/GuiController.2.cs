@@ -95,7 +95,7 @@ namespace SD.GalbeRa.Gui.Classes
 
                 bool wasFocusOnly;
                 TextEditor textEditor = (TextEditor)OpenFormInMdiHost(fileToOpen, 
-					() => new TextEditor(s => _mainWindow.SetTextEditorCaretPosSBPanelText(s)), SourceLocationEditorHintType.NormalText, null, out wasFocusOnly );
+					() => new TextEditor(s => _mainWindow.SetTextEditorCaretPosSBPanelText(s)), SourceLocationEditorHintType.Unknown, null, out wasFocusOnly );
 				// If the file was already open, its tab is only focused and the editor contents
 				// are not reloaded. The post-save action is still replaced.
 				if(!wasFocusOnly)
@@ -366,7 +366,7 @@ namespace SD.GalbeRa.Gui.Classes
 				// need the gatherer dialog confirmed with OK, otherwise nothing runs.
 				switch(runnerArguments.Description.TypeOfPlugin)
 				{
-					case PluginType.SinglePlugin:
+					case PluginType.DirectRun:
 					case PluginType.ModelLoaderPlugin:
 						// The flag is set before the run, so the finally block restores the
 						// suppressed explorers even if the plugin throws.
@@ -438,12 +438,12 @@ namespace SD.GalbeRa.Gui.Classes
 				{
 					// start the progress viewer.
 					pvs.Show(_mainWindow);
-					callBacks.Add(ProgressCallBack.SubTaskStart, pvs.SubTaskProgressInitHandler);
-					callBacks.Add(ProgressCallBack.SubTaskCompleted, pvs.SubTaskProgressTaskCompletedHandler);
-					callBacks.Add(ProgressCallBack.SubTaskStarted, pvs.SubTaskProgressTaskStartHandler);
+					callBacks.Add(ProgressCallBack.InitSubtasks, pvs.SubTaskProgressInitHandler);
+					callBacks.Add(ProgressCallBack.SubtaskComplete, pvs.SubTaskProgressTaskCompletedHandler);
+					callBacks.Add(ProgressCallBack.SubtaskStart, pvs.SubTaskProgressTaskStartHandler);
 					callBacks.Add(ProgressCallBack.InitTasks, pvs.TaskProgressInitHandler);
-					callBacks.Add(ProgressCallBack.TaskCompleted, pvs.TaskProgressTaskCompletedHandler);
-					callBacks.Add(ProgressCallBack.TaskStarted, pvs.TaskProgressTaskStartHandler);
+					callBacks.Add(ProgressCallBack.TaskComplete, pvs.TaskProgressTaskCompletedHandler);
+					callBacks.Add(ProgressCallBack.TaskStart, pvs.TaskProgressTaskStartHandler);
 				}
 				pluginToRun.Callbacks = callBacks;
 				string backedUpFilename;
@@ -654,7 +654,7 @@ namespace SD.GalbeRa.Gui.Classes
 					}
 					if(project.DerivedModels.Any())
 					{
-						FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.DerivedModelDefined, true);
+						FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.DerivedModelCreated, true);
 					}
 					GuiStateSingleton.GetInstance().ProjectCloner.ProjectWasOpened();
 				}
@@ -710,7 +710,7 @@ namespace SD.GalbeRa.Gui.Classes
 			newProjectData.CreatedProject.ResetSortOrderPerDBTypeListsForLoadedDrivers();
 			_mainWindow.PerformPostNewProjectActions();
 
-			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.NewProjectCreated);
+			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectCreated);
 
 			// save the new project first: we don't use SaveAs because that
 			// operation changes the value of changed to false which
@@ -799,9 +799,9 @@ namespace SD.GalbeRa.Gui.Classes
 
 				// Wizard code generation preferences apply only if the project already has entity
 				// model tasks and the wizard returned preferences.
-				if(toCreate.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.EntityModel).Count > 0 && codeGenPrefsFromWizard!=null)
+				if(toCreate.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.SourceCode).Count > 0 && codeGenPrefsFromWizard!=null)
 				{
-					toCreate.UpdateCodeGenerationCyclePreferences(CodeGenerationCycleOutputType.EntityModel, codeGenPrefsFromWizard);
+					toCreate.UpdateCodeGenerationCyclePreferences(CodeGenerationCycleOutputType.SourceCode, codeGenPrefsFromWizard);
 				}
 
 				toReturn.VerifyProjectSettings = npir.VerifyProjectSettings;

@@ -120,7 +120,7 @@ namespace SD.GalbeRa.Gui.Classes
 			FeatureHintManagerSingleton.GetInstance().Reset();
 			// After closing, the feature hints revert to the start page context because no project
 			// is loaded anymore.
-			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.Startpage);
+			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EmptyDesigner);
 			return true;
 		}
 
@@ -419,7 +419,7 @@ namespace SD.GalbeRa.Gui.Classes
 				{
 					if(allowOpenNewInEditor && GuiStateSingleton.GetInstance().Preferences.OpenNewlyCreatedProjectElementInEditor)
 					{
-						OpenEntityInEditor(entityDefinition, SourceLocationEditorHintType.None, null);
+						OpenEntityInEditor(entityDefinition, SourceLocationEditorHintType.Unknown, null);
 					}
 				}
 			}

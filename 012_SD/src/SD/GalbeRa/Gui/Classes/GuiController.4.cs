@@ -205,7 +205,7 @@ namespace SD.GalbeRa.Gui.Classes
 				// the preference asks for it.
 				if(valueType != null && GuiStateSingleton.GetInstance().Preferences.OpenNewlyCreatedProjectElementInEditor)
 				{
-					this.OpenValueTypeInEditor(valueType as ValueTypeDefinition, SourceLocationEditorHintType.Default, null);
+					this.OpenValueTypeInEditor(valueType as ValueTypeDefinition, SourceLocationEditorHintType.Unknown, null);
 				}
 			}
 		}
@@ -229,7 +229,7 @@ namespace SD.GalbeRa.Gui.Classes
 			// for it.
 			if(typedList != null && GuiStateSingleton.GetInstance().Preferences.OpenNewlyCreatedProjectElementInEditor)
 			{
-				this.OpenTypedListInEditor(typedList as TypedListDefinition, SourceLocationEditorHintType.Default, null);
+				this.OpenTypedListInEditor(typedList as TypedListDefinition, SourceLocationEditorHintType.Unknown, null);
 			}
 		}
 
@@ -273,7 +273,7 @@ namespace SD.GalbeRa.Gui.Classes
 						}
 						if(GuiStateSingleton.GetInstance().Preferences.OpenNewlyCreatedProjectElementInEditor)
 						{
-							this.OpenTypedListInEditor(typedList, SourceLocationEditorHintType.Default, null);
+							this.OpenTypedListInEditor(typedList, SourceLocationEditorHintType.Unknown, null);
 						}
 					}
 				});
@@ -561,7 +561,7 @@ namespace SD.GalbeRa.Gui.Classes
 				// The wait cursor covers building the list of elements. The finally block restores
 				// the default cursor even if building the list throws.
 				_mainWindow.Cursor = Cursors.WaitCursor;
-				rawEntitiesToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.EntityDefinition, "Reverse engineer relational model data elements to Entity Definitions", "New Entities", "Entity name");
+				rawEntitiesToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.Entity, "Reverse engineer relational model data elements to Entity Definitions", "New Entities", "Entity name");
 			}
 			finally
 			{
@@ -579,7 +579,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewEntities, ()=>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewEntityDefinitionsFromRawDefinitions(rawEntitiesToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsAdded, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
 				});
 		}
 
@@ -592,7 +592,7 @@ namespace SD.GalbeRa.Gui.Classes
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "2")]
 		internal void PerformReverseEngineerTypedViewsFromTargetsAction(IEnumerable<IProjectElementMapTargetElement> mappableTargets)
 		{
-			List<RawElementDefinition> rawTypedViewsToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.TypedViewDefinition, "Reverse engineer relational model data elements to TypedView Definitions", "New TypedViews", "TypedView name");
+			List<RawElementDefinition> rawTypedViewsToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.TypedView, "Reverse engineer relational model data elements to TypedView Definitions", "New TypedViews", "TypedView name");
 			// Nothing to add means no undo entry is created.
 			if(rawTypedViewsToReverseEngineer.Count <= 0)
 			{
@@ -602,7 +602,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewTypedViews, () =>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewTypedViewDefinitionsFromRawDefinitions(rawTypedViewsToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsAdded, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
 				});
 		}
 
@@ -615,7 +615,7 @@ namespace SD.GalbeRa.Gui.Classes
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "2")]
 		internal void PerformReverseEngineerSPCallsFromTargetsAction(IEnumerable<IProjectElementMapTargetElement> mappableTargets)
 		{
-			var rawSPCallsToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.SPCallDefinition, "Reverse engineer relational model data elements to Stored Procedure calls", "New Stored Procedure Calls", "Call name");
+			var rawSPCallsToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.SPCall, "Reverse engineer relational model data elements to Stored Procedure calls", "New Stored Procedure Calls", "Call name");
 			// Nothing to add means no undo entry is created.
 			if(rawSPCallsToReverseEngineer.Count <= 0)
 			{
@@ -625,7 +625,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewSPCalls, () =>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewSPCallDefinitionsFromRawDefinitions(rawSPCallsToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsAdded, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
 				});
 		}
 
@@ -637,7 +637,7 @@ namespace SD.GalbeRa.Gui.Classes
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "SD.Tools.Algorithmia.Commands.UndoablePeriodCommand.#ctor(System.String)")]
 		internal void PerformReverseEngineerTvfCallsFromTargetsAction(IEnumerable<IProjectElementMapTargetElement> mappableTargets)
 		{
-			var rawTvfCallsToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.TvfCallDefinition, "Reverse engineer relational model data elements to Table Valued Function calls", "New Table Valued Function Calls", "Call name");
+			var rawTvfCallsToReverseEngineer = this.ObtainListOfElementsToAddToProject(mappableTargets, ProjectElementType.TvfCall, "Reverse engineer relational model data elements to Table Valued Function calls", "New Table Valued Function Calls", "Call name");
 			// Nothing to add means no undo entry is created.
 			if(rawTvfCallsToReverseEngineer.Count <= 0)
 			{
@@ -647,7 +647,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewTvfCalls, () =>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewTvfCallDefinitionsFromRawDefinitions(rawTvfCallsToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsAdded, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
 				});
 		}
 		#endregion

@@ -54,7 +54,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <returns>LogNode with all sync results</returns>
 		internal LogNode PerformSyncTasks(List<BindableSyncTask> tasksToPerform)
 		{
-			var returnValue = new LogNode("Results of running selected sync tasks", LogNodeType.Headline);
+			var returnValue = new LogNode("Results of running selected sync tasks", LogNodeType.HeaderNode);
 			// Handlers are consulted before the task list is checked, so a denial is reported even
 			// when no tasks are enabled.
 			var handlerReaction = DesignerEventController.OnSyncRelationalModelDataBeforeStart(GuiStateSingleton.GetInstance().CurrentProject);
@@ -68,7 +68,7 @@ namespace SD.GalbeRa.Gui.Classes
 			// any backup or pause happens.
 			if(tasksToPerform == null || !tasksToPerform.Any(t=>t.IsEnabled))
 			{
-				returnValue.Nodes.Add(Guid.NewGuid(), new LogNode("No tasks specified/enabled, nothing to do.", LogNodeType.Info));
+				returnValue.Nodes.Add(Guid.NewGuid(), new LogNode("No tasks specified/enabled, nothing to do.", LogNodeType.Information));
 				return returnValue;
 			}
 			bool runSucceeded = false;
@@ -116,7 +116,7 @@ namespace SD.GalbeRa.Gui.Classes
 				if(runSucceeded)
 				{
 					_mainWindow.PerformPostMetaDataRefreshActions();
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.PostSyncAction);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.RelationalModelDataSynced);
 				}
 				// resume, done
 				CoreStateSingleton.GetInstance().RealTimeController.Resume();
@@ -266,22 +266,22 @@ namespace SD.GalbeRa.Gui.Classes
 			switch(catalogElements[0].ElementType)
 			{
 				case ProjectElementMapTargetElementType.View:
-				case ProjectElementMapTargetElementType.TableView:
-				case ProjectElementMapTargetElementType.FunctionScalar:
+				case ProjectElementMapTargetElementType.Table:
+				case ProjectElementMapTargetElementType.ViewParameterized:
 					// Views, table-views and scalar functions can be targets of both entities and
 					// typed views, so both mappings are searched.
 					elementsToMark.AddRange(project.GetAllMappedEntitiesPerTarget(catalogElements[0].DriverID).Where(kvp=>catalogElements.Cast<IProjectElementMapTargetElement>().Contains(kvp.Key)).SelectMany(kvp=>kvp.Value));
 					elementsToMark.AddRange(project.GetAllMappedTypedViewsPerTarget(catalogElements[0].DriverID).Where(kvp=>catalogElements.Cast<IProjectElementMapTargetElement>().Contains(kvp.Key)).SelectMany(kvp=>kvp.Value));
 					break;
-				case ProjectElementMapTargetElementType.SP:
+				case ProjectElementMapTargetElementType.StoredProcedure:
 					elementsToMark.AddRange(project.GetAllMappedSPCallsPerTarget(catalogElements[0].DriverID).Where(kvp=>catalogElements.Cast<IProjectElementMapTargetElement>().Contains(kvp.Key)).SelectMany(kvp=>kvp.Value));
 					break;
-				case ProjectElementMapTargetElementType.SPResultset:
+				case ProjectElementMapTargetElementType.StoredProcedureResultset:
 					// A stored procedure resultset can only be the target of a typed view, so only
 					// typed-view mappings are searched.
 					elementsToMark.AddRange(project.GetAllMappedTypedViewsPerTarget(catalogElements[0].DriverID).Where(kvp=>catalogElements.Cast<IProjectElementMapTargetElement>().Contains(kvp.Key)).SelectMany(kvp=>kvp.Value));
 					break;
-				case ProjectElementMapTargetElementType.TVF:
+				case ProjectElementMapTargetElementType.TableValuedFunction:
 					elementsToMark.AddRange(project.GetAllMappedTvfCallsPerTarget(catalogElements[0].DriverID).Where(kvp=>catalogElements.Cast<IProjectElementMapTargetElement>().Contains(kvp.Key)).SelectMany(kvp=>kvp.Value));
 					break;
 			}

@@ -83,7 +83,7 @@ namespace SD.GalbeRa.Gui.Classes
 				_mainWindow.Cursor = System.Windows.Forms.Cursors.Default;
 
 				// show the log data
-				LogNodeViewer viewer = new LogNodeViewer(toShow, "Import model data results", "Import model data results", "Import model data results", LogViewerContext.Import);
+				LogNodeViewer viewer = new LogNodeViewer(toShow, "Import model data results", "Import model data results", "Import model data results", LogViewerContext.ImportLog);
 				viewer.ShowDialog(_mainWindow);
 				MessageManagerSingleton.GetInstance().DispatchMessage(new NormalMessage(MessageSourceConstants.Import, "Importing data into the active loaded project completed on {0} {1}",
 																						DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()));
@@ -153,7 +153,7 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			
 			// create a new instance of the form we have to show. In that way we control the instantiation of the form
-			OpenFormInMdiHost(toOpen.FormID, () => e.FormToOpen , SourceLocationEditorHintType.First, null, null);
+			OpenFormInMdiHost(toOpen.FormID, () => e.FormToOpen , SourceLocationEditorHintType.Unknown, null, null);
 		}
 		#endregion
 	
@@ -304,7 +304,7 @@ namespace SD.GalbeRa.Gui.Classes
 		{
 			foreach(RootDocumentDefinition selected in sourceNodes.Select(e=>e.RepresentedObject).Cast<RootDocumentDefinition>().ToList())
 			{
-				RawImportableDerivedModelElementDefinition toAdd = new RawImportableDerivedModelElementDefinition(ImportableElementType.DerivedModelDocument, selected.Name, selected.ContainingModelName) { IsIncludedDirectly = true };
+				RawImportableDerivedModelElementDefinition toAdd = new RawImportableDerivedModelElementDefinition(ImportableElementType.RootDocumentDefinition, selected.Name, selected.ContainingModelName) { IsIncludedDirectly = true };
 				rawElementsToCopy.Add(toAdd);
 				elementsForCache.Add(toAdd.ObjectID, selected);
 			}

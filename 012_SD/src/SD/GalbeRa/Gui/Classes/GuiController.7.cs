@@ -590,7 +590,7 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			if(isValid)
 			{
-				FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectValidated, true);
+				FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectSuccessfullyValidated, true);
 			}
 			if(showResultMessage)
 			{
@@ -783,7 +783,7 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			PerformInitializeSyncSources();
 			_mainWindow.VisualizeMetaData();
-			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.DatabaseStructureRetrieved, true);
+			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.RelationalModelDataRetrieved, true);
 		}
 
 
@@ -934,18 +934,18 @@ namespace SD.GalbeRa.Gui.Classes
 		{
 			var manager = FeatureHintManagerSingleton.GetInstance();
 			manager.AddFeatureHint(new FeatureHint("Create a new project", "Creates a new, empty project.", () => this.PerformCreateNewProjectAction()),
-								   new List<ContextSensitiveState> { ContextSensitiveState.NoProjectLoaded });
+								   new List<ContextSensitiveState> { ContextSensitiveState.EmptyDesigner });
 			manager.AddFeatureHint(new FeatureHint("Open a project", "Opens an existing project file.", () => this.PerformOpenProjectAction()),
-								   new List<ContextSensitiveState> { ContextSensitiveState.NoProjectLoaded });
+								   new List<ContextSensitiveState> { ContextSensitiveState.EmptyDesigner });
 			manager.AddFeatureHint(new FeatureHint("Add relational model data from a database", "Retrieves tables, views, stored procedures and other elements from a database.", 
 												   this.PerformAddMetaDataFromDatabaseAction),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.NewProjectCreated });
+								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated });
 			manager.AddFeatureHint(new FeatureHint("Add an entity", "Adds a new entity definition to the entity model.", () => this.PerformCreateNewEntityAction(string.Empty, null, true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.NewProjectCreated, ContextSensitiveState.DatabaseStructureRetrieved });
+								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated, ContextSensitiveState.RelationalModelDataRetrieved });
 			manager.AddFeatureHint(new FeatureHint("Validate the project", "Validates the project and shows the errors and warnings found.", () => this.PerformProjectValidationAction(true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectElementsAdded, ContextSensitiveState.EntityCreated });
+								   new List<ContextSensitiveState> { ContextSensitiveState.EntityCreated, ContextSensitiveState.EntityCreated });
 			manager.AddFeatureHint(new FeatureHint("Generate source code", "Generates source code from the project.", this.PerformGenerateSourceCodeAction),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectValidated });
+								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectSuccessfullyValidated });
 		}
 
 
@@ -1059,7 +1059,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void PerformReverseEngineerEntitiesFromTablesAction()
 		{
-			this.PerformReverseEngineerEntitiesFromTargetsAction(ProjectElementMapTargetElementType.DatabaseTable);
+			this.PerformReverseEngineerEntitiesFromTargetsAction(ProjectElementMapTargetElementType.Table);
 		}
 
 
@@ -1068,7 +1068,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void PerformReverseEngineerEntitiesFromViewsAction()
 		{
-			this.PerformReverseEngineerEntitiesFromTargetsAction(ProjectElementMapTargetElementType.DatabaseView);
+			this.PerformReverseEngineerEntitiesFromTargetsAction(ProjectElementMapTargetElementType.View);
 		}
 
 
@@ -1099,7 +1099,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			this.PerformReverseEngineerSPCallsFromTargetsAction(GuiStateSingleton.GetInstance().CurrentProject.MetaData.GetAllMappingTargets(theDriverId)
-																			 .Where(mt => mt.ElementType == ProjectElementMapTargetElementType.DBStoredProcedure));
+																			 .Where(mt => mt.ElementType == ProjectElementMapTargetElementType.StoredProcedure));
 		}
 
 
@@ -1115,7 +1115,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			this.PerformReverseEngineerTvfCallsFromTargetsAction(GuiStateSingleton.GetInstance().CurrentProject.MetaData.GetAllMappingTargets(theDriverId)
-																			  .Where(mt => mt.ElementType == ProjectElementMapTargetElementType.DBTableValuedFunction));
+																			  .Where(mt => mt.ElementType == ProjectElementMapTargetElementType.TableValuedFunction));
 		}
 		#endregion
 	}

@@ -107,10 +107,10 @@ namespace SD.GalbeRa.Gui.Classes
 				case ReverseEngineerTargetType.TypedView:
 					this.PerformReverseEngineerTypedViewsFromTargetsAction(sourceElementType, driverID);
 					break;
-				case ReverseEngineerTargetType.SPCall:
+				case ReverseEngineerTargetType.StoredProcedureCall:
 					this.PerformReverseEngineerSPCallsFromTargetsAction(driverID);
 					break;
-				case ReverseEngineerTargetType.TvfCall:
+				case ReverseEngineerTargetType.TableValuedFunctionCall:
 					this.PerformReverseEngineerTvfCallsFromTargetsAction(driverID);
 					break;
 			}
@@ -204,7 +204,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="typedListDefinition">Typed list definition to edit.</param>
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="representedObject">The represented object.</param>
-		internal void OpenTypedListInEditor(TypedListDefinition typedListDefinition, SourceLocationEditorHintType editorHint=SourceLocationEditorHintType.None,
+		internal void OpenTypedListInEditor(TypedListDefinition typedListDefinition, SourceLocationEditorHintType editorHint=SourceLocationEditorHintType.Unknown,
 											object representedObject = null)
 		{
 			// The definition instance itself is the tab key, so each typed list gets one editor
@@ -219,7 +219,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="typedViewDefinition">Typed view definition to edit.</param>
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="representedObject">The represented object.</param>
-		internal void OpenTypedViewInEditor(TypedViewDefinition typedViewDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.None,
+		internal void OpenTypedViewInEditor(TypedViewDefinition typedViewDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.Unknown,
 											object representedObject = null)
 		{
 			this.OpenFormInMdiHost(typedViewDefinition, () => new TypedViewEditor(typedViewDefinition), editorHint, null, representedObject);
@@ -232,7 +232,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="spCallDefinition">SP call definition to edit.</param>
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="representedObject">The represented object.</param>
-		internal void OpenSPCallInEditor(SPCallDefinition spCallDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.None,
+		internal void OpenSPCallInEditor(SPCallDefinition spCallDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.Unknown,
 										 object representedObject = null)
 		{
 			this.OpenFormInMdiHost(spCallDefinition, () => new SPCallEditor(spCallDefinition), editorHint, null, representedObject);
@@ -245,7 +245,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="tvfCallDefinition">TVF call definition to edit.</param>
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="representedObject">The represented object.</param>
-		internal void OpenTvfCallInEditor(TvfCallDefinition tvfCallDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.None,
+		internal void OpenTvfCallInEditor(TvfCallDefinition tvfCallDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.Unknown,
 										 object representedObject = null)
 		{
 			this.OpenFormInMdiHost(tvfCallDefinition, () => new TvfCallEditor(tvfCallDefinition), editorHint, null, representedObject);
@@ -269,7 +269,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="entityDefinition">Entity definition.</param>
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="representedObject">The represented object.</param>
-		internal void OpenEntityInEditor(EntityDefinition entityDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.None,
+		internal void OpenEntityInEditor(EntityDefinition entityDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.Unknown,
 										 object representedObject = null)
 		{
 			this.OpenFormInMdiHost(entityDefinition, () => new EntityEditor(entityDefinition), editorHint, null, representedObject);
@@ -292,7 +292,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="valueTypeDefinition">valuetype definition to edit.</param>
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="representedObject">The represented object.</param>
-		internal void OpenValueTypeInEditor(ValueTypeDefinition valueTypeDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.None,
+		internal void OpenValueTypeInEditor(ValueTypeDefinition valueTypeDefinition, SourceLocationEditorHintType editorHint = SourceLocationEditorHintType.Unknown,
 											object representedObject = null)
 		{
 			this.OpenFormInMdiHost(valueTypeDefinition, () => new ValueTypeEditor(valueTypeDefinition), editorHint, null, representedObject);
@@ -625,7 +625,7 @@ namespace SD.GalbeRa.Gui.Classes
 			// opened tab refer to different registrations. The cast throws if something other than
 			// a CatalogDetailsViewer was registered under this key.
 			var viewer = (CatalogDetailsViewer)this.OpenFormInMdiHost("D6568843-A488-4050-AFDD-2A6C25F05C8F", 
-										() =>  new CatalogDetailsViewer(), SourceLocationEditorHintType.None, null, null);
+										() =>  new CatalogDetailsViewer(), SourceLocationEditorHintType.Unknown, null, null);
 			viewer.VisualizeDetails(elementNodesFromCatalogExplorer);
 		}
 
@@ -736,7 +736,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="editorHint">The editor hint.</param>
 		/// <param name="preferredTabIcon">The preferred tab icon.</param>
 		/// <param name="representedObject">The represented object to focus.</param>
-		internal Control OpenFormInMdiHost(object formKey, Func<Control> formCreatorFunc, SourceLocationEditorHintType editorHint=SourceLocationEditorHintType.None,
+		internal Control OpenFormInMdiHost(object formKey, Func<Control> formCreatorFunc, SourceLocationEditorHintType editorHint=SourceLocationEditorHintType.Unknown,
 			Image preferredTabIcon = null, object representedObject = null)
 		{
 			// The discard receives the already-open flag, which callers of this overload do not

@@ -21,29 +21,14 @@ namespace SD.GalbeRa.Gui.Classes
 			Empty = 0,
 
 			/// <summary>
-			/// Same as Empty: nothing to load on startup
-			/// </summary>
-			Nothing = Empty,
-
-			/// <summary>
 			/// The info is about a file to load on startup
 			/// </summary>
 			Filename = 1,
 
 			/// <summary>
-			/// Same as Filename: a project file to load on startup
-			/// </summary>
-			HaveProjectFile = Filename,
-
-			/// <summary>
 			/// The info is about a new project request
 			/// </summary>
-			NewProject = 2,
-
-			/// <summary>
-			/// Same as NewProject: a new project, created in memory, to work on after startup
-			/// </summary>
-			HaveWorkFile = NewProject
+			NewProject = 2
 		};
 		#endregion
 

@@ -23,16 +23,6 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Makes the context of this designer instance the current context, so the singleton states are the ones of this instance. Call
-		/// this before an operation on this instance is performed.
-		/// </summary>
-		public void ActivateContext()
-		{
-			GuiController.SwitchSingletonStatesToContext(this.ContextId);
-		}
-
-
-		/// <summary>
 		/// Gets the main window of the designer instance. Null if the designer couldn't be started.
 		/// </summary>
 		public IDesignerMainWindow DesignerMainWindow { get; }

@@ -65,6 +65,10 @@ namespace SD.GalbeRa.Gui.Controls
 		/// longer in the tree.
 		/// </summary>
 		private TreeListNode _lastFocusedNodeParent;
+		/// <summary>
+		/// Nesting depth of BeginBatchUpdate calls; the tree is redrawn again when it drops back to 0.
+		/// </summary>
+		private int _batchUpdateCount;
 		#endregion
 		
 		/// <summary> CTor</summary>
@@ -675,6 +679,36 @@ namespace SD.GalbeRa.Gui.Controls
 				// work period.
 				_lastFocusedNode = null;
 				_lastFocusedNodeParent = null;
+			}
+		}
+
+
+		/// <summary>
+		/// Begins a batch update of the tree: the tree isn't redrawn until the matching <see cref="EndBatchUpdate"/>.
+		/// </summary>
+		internal void BeginBatchUpdate()
+		{
+			if(_batchUpdateCount == 0)
+			{
+				this.BeginUpdate();
+			}
+			_batchUpdateCount++;
+		}
+
+
+		/// <summary>
+		/// Ends a batch update of the tree started with <see cref="BeginBatchUpdate"/>.
+		/// </summary>
+		internal void EndBatchUpdate()
+		{
+			if(_batchUpdateCount <= 0)
+			{
+				return;
+			}
+			_batchUpdateCount--;
+			if(_batchUpdateCount == 0)
+			{
+				this.EndUpdate();
 			}
 		}
 		

@@ -31,7 +31,6 @@ namespace SD.GalbeRa.Gui.Controls
 		private readonly List<IconStatePair> _iconStatePairs;
 		private ProjectController _controller;
 		private bool _eventsBound;
-		private int _batchUpdateCount;
 		#endregion
 
 
@@ -171,11 +170,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		internal void BeginBatchUpdate()
 		{
-			if(_batchUpdateCount == 0)
-			{
-				_mainTreeView.BeginUpdate();
-			}
-			_batchUpdateCount++;
+			_mainTreeView.BeginBatchUpdate();
 		}
 
 
@@ -184,15 +179,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		internal void EndBatchUpdate()
 		{
-			if(_batchUpdateCount <= 0)
-			{
-				return;
-			}
-			_batchUpdateCount--;
-			if(_batchUpdateCount == 0)
-			{
-				_mainTreeView.EndUpdate();
-			}
+			_mainTreeView.EndBatchUpdate();
 		}
 
 

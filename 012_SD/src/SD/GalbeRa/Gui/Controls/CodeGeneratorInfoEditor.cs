@@ -91,15 +91,16 @@ namespace SD.GalbeRa.Gui.Controls
 				case FrameworkSettingTargetElementType.Entity:
 					iconIndex = (int)IconIndex.Entity;
 					break;
-				case FrameworkSettingTargetElementType.ValueTypeDefinition:
+				case FrameworkSettingTargetElementType.ValueType:
 					iconIndex = (int)IconIndex.ValueType;
 					break;
-				case FrameworkSettingTargetElementType.EntityField:
+				case FrameworkSettingTargetElementType.NormalField:
+				case FrameworkSettingTargetElementType.ValueTypeDefinitionField:
 				case FrameworkSettingTargetElementType.TypedViewField:
 					iconIndex = (int)IconIndex.Field;
 					break;
-				case FrameworkSettingTargetElementType.NavigatorToSingle:
-				case FrameworkSettingTargetElementType.NavigatorToMany:
+				case FrameworkSettingTargetElementType.NavigatorSingleValue:
+				case FrameworkSettingTargetElementType.NavigatorCollection:
 					iconIndex = (int)IconIndex.Navigator;
 					break;
 				case FrameworkSettingTargetElementType.TypedList:
@@ -108,26 +109,28 @@ namespace SD.GalbeRa.Gui.Controls
 				case FrameworkSettingTargetElementType.TypedView:
 					iconIndex = (int)IconIndex.TypedView;
 					break;
-				case FrameworkSettingTargetElementType.FieldOnRelatedField:
+				case FrameworkSettingTargetElementType.FieldMappedOntoRelatedField:
 					iconIndex = (int)IconIndex.Forf;
 					break;
-				case FrameworkSettingTargetElementType.SpCall:
+				case FrameworkSettingTargetElementType.SPCall:
 					iconIndex = (int)IconIndex.SPCall;
 					break;
-				case FrameworkSettingTargetElementType.SpCallParameter:
+				case FrameworkSettingTargetElementType.SPCallParameter:
 				case FrameworkSettingTargetElementType.TvfCallParameter:
 					iconIndex = (int)IconIndex.Parameter;
 					break;
 				case FrameworkSettingTargetElementType.TvfCall:
 					iconIndex = (int)IconIndex.TvfCall;
 					break;
-				case FrameworkSettingTargetElementType.RootDocumentField:
+				case FrameworkSettingTargetElementType.DerivedElementFieldScalar:
+				case FrameworkSettingTargetElementType.EmbeddedDocumentField:
+				case FrameworkSettingTargetElementType.ValueTypeDocumentField:
 					iconIndex = (int)IconIndex.DocumentField;
 					break;
-				case FrameworkSettingTargetElementType.EmbeddedDocument:
+				case FrameworkSettingTargetElementType.EmbeddedDerivedElement:
 					iconIndex = (int)IconIndex.EmbeddedDocument;
 					break;
-				case FrameworkSettingTargetElementType.RootDocument:
+				case FrameworkSettingTargetElementType.RootDerivedElement:
 					iconIndex = (int)IconIndex.RootDocument;
 					break;
 			}

@@ -165,8 +165,8 @@ namespace SD.GalbeRa.Gui.Controls {
         {
             switch(e.TypeOfChange)
             {
-                case GroupableModelElementChangeType.NameChanged:
-                case GroupableModelElementChangeType.GroupNameChanged:
+                case GroupableModelElementChangeType.Name:
+                case GroupableModelElementChangeType.GroupName:
                     // Only a rename of the currently selected entity triggers a refill; renames of
                     // other entities leave their displayed names and sort position stale until
                     // another refill.

@@ -766,7 +766,7 @@ namespace SD.GalbeRa.Gui.Controls
 			if(currentProject.Properties.AutomaticallyGenerateSourceCodeOnProjectSave)
 			{
 				_autoCodeGenConfigStateButton.Enabled = true;
-				List<CodeGenerationTaskBase> tasks = currentProject.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.CodeFile);
+				List<CodeGenerationTaskBase> tasks = currentProject.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.SourceCode);
 				_autoCodeGenConfigStateButton.Hint =
 					"Source code will be generated automatically after a manual save of the project. Click this button to edit the code generation task details.";
 				// An empty task list counts as invalid, because with no tasks nothing would be

@@ -232,17 +232,17 @@ namespace SD.GalbeRa.Gui.Controls
 
 		private void _numberOfErrorsButton_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			SelectFirstMessageOfTypeInErrorWarningList(MessageType.Error);
+			SelectFirstMessageOfTypeInErrorWarningList(MessageType.ErrorMessage);
 		}
 
 		private void _numberOfWarningsButton_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			SelectFirstMessageOfTypeInErrorWarningList(MessageType.Warning);
+			SelectFirstMessageOfTypeInErrorWarningList(MessageType.WarningMessage);
 		}
 
 		private void _numberOfInfoMessagesButton_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			SelectFirstMessageOfTypeInErrorWarningList(MessageType.Information);
+			SelectFirstMessageOfTypeInErrorWarningList(MessageType.InformationMessage);
 		}
 
 		#endregion
@@ -534,7 +534,7 @@ namespace SD.GalbeRa.Gui.Controls
 			// type is something other than Nothing. HandleProjectSpecifiedAtStartup repeats this
 			// same test, so it does nothing when it is called without start info.
 			bool projectSpecifiedAtStartup = (this.StartInfoForInitialContents != null) && 
-											(this.StartInfoForInitialContents.TypeOfInfo != StartInfo.InfoType.Nothing);
+											(this.StartInfoForInitialContents.TypeOfInfo != StartInfo.InfoType.Empty);
 			if(GuiStateSingleton.GetInstance().Preferences.ShowHomeTabOnStartup)
 			{
 				// show home tab. It can then be closed. It can only be closed if it isn't specified at startup or 
@@ -547,7 +547,7 @@ namespace SD.GalbeRa.Gui.Controls
 			}
 			
 			// set feature hint manager to no project
-			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.NoProjectLoaded);
+			FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EmptyDesigner);
 
 			// Show message of completion
 			MessageManager.GetInstance().DispatchNormalMessage("System", "Done", true);
@@ -567,7 +567,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		private void HandleProjectSpecifiedAtStartup()
 		{
-			if((this.StartInfoForInitialContents == null) || (this.StartInfoForInitialContents.TypeOfInfo == StartInfo.InfoType.Nothing))
+			if((this.StartInfoForInitialContents == null) || (this.StartInfoForInitialContents.TypeOfInfo == StartInfo.InfoType.Empty))
 			{
 				// no project specified, do nothing
 				return;

@@ -657,16 +657,16 @@ namespace SD.GalbeRa.Gui.Controls
 			{
 				switch(group.Key)
 				{
-					case MessageType.Error:
+					case MessageType.ErrorMessage:
 						errorMessages += group.Count();
 						break;
-					case MessageType.Warning:
+					case MessageType.WarningMessage:
 						warningMessages += group.Count();
 						break;
 					// Unknown messages are counted as info messages. Any other type is not counted
 					// in any button.
-					case MessageType.Information:
-					case MessageType.Unknown:
+					case MessageType.InformationMessage:
+					case MessageType.NormalMessage:
 						infoMessages += group.Count();
 						break;
 					default:
@@ -710,7 +710,7 @@ namespace SD.GalbeRa.Gui.Controls
 			}
 			// ResetBeforeRun is false, so the plugin is run without being reset first, and it gets
 			// empty arguments rather than a selection.
-			GuiStateSingleton.GetInstance().GuiController.PerformRunPluginAction(plugin, new RunPluginEventArgs(null, RunPluginEventArgumentType.EmptyArguments, plugin.Describe()) { ResetBeforeRun = false });
+			GuiStateSingleton.GetInstance().GuiController.PerformRunPluginAction(plugin, new RunPluginEventArgs(null, RunPluginEventArgumentType.Undefined, plugin.Describe()) { ResetBeforeRun = false });
 		}
 		
 		

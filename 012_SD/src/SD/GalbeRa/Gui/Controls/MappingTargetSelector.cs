@@ -221,7 +221,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// <param name="e">The <see cref="SD.Tools.Algorithmia.GeneralDataStructures.EventArguments.ElementChangedEventArgs`2"/> instance containing the event data.</param>
 		private void controller_MetaDataChanged(object sender, ElementChangedEventArgs<MetaDataChangeType, SD.GalbeRa.ApplicationCore.MetaData.DatabaseMetaData> e)
 		{
-			if(e.TypeOfChange == MetaDataChangeType.DriverSetRefreshed)
+			if(e.TypeOfChange == MetaDataChangeType.MetaDataContainerChanged)
 			{
 				EnableDisableNewTargetButton();
 			}

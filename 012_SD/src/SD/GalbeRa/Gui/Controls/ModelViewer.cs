@@ -917,13 +917,13 @@ namespace SD.GalbeRa.Gui.Controls
 		{
 			switch(e.TypeOfChange)
 			{
-				case ModelViewChangeType.Renamed:
+				case ModelViewChangeType.Name:
 					if(this._toolbarManager!=null)
 					{
 						this._toolbarManager.DocumentName = this._view.Name;
 					}
 					break;
-				case ModelViewChangeType.GraphModified:
+				case ModelViewChangeType.Entities:
 					// This fires only when the graph holds exactly one vertex, for example after
 					// the first entity is added to an empty view.
 					if(_view.Vertices.Count() == 1)

@@ -70,7 +70,6 @@ namespace SD.GalbeRa.Gui.Controls
 		private readonly HashSet<string> _expandedNodesAtResetCache;
 		private readonly HashSet<string> _selectedNodesAtResetCache;
 		private readonly List<IconStatePair> _iconStatePairs;
-		private int _batchUpdateCount;
 		#endregion
 
 
@@ -229,11 +228,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		internal void BeginBatchUpdate()
 		{
-			if(_batchUpdateCount == 0)
-			{
-				_mainTreeView.BeginUpdate();
-			}
-			_batchUpdateCount++;
+			_mainTreeView.BeginBatchUpdate();
 		}
 
 
@@ -242,15 +237,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		internal void EndBatchUpdate()
 		{
-			if(_batchUpdateCount <= 0)
-			{
-				return;
-			}
-			_batchUpdateCount--;
-			if(_batchUpdateCount == 0)
-			{
-				_mainTreeView.EndUpdate();
-			}
+			_mainTreeView.EndBatchUpdate();
 		}
 
 

@@ -43,7 +43,7 @@ namespace SD.GalbeRa.Gui.Controls
 					// Only stored procedure targets with at least one resultset can have typed
 					// views mapped onto them; other targets and procedures without resultsets are
 					// skipped.
-					foreach(var storedProc in mappings.Where(m => m.MappedTarget != null && m.MappedTarget.ElementType == ProjectElementMapTargetElementType.DBStoredProcedure).Select(m => m.MappedTarget).Cast<DBStoredProcedure>().Where(p => p.Resultsets.Count > 0))
+					foreach(var storedProc in mappings.Where(m => m.MappedTarget != null && m.MappedTarget.ElementType == ProjectElementMapTargetElementType.StoredProcedure).Select(m => m.MappedTarget).Cast<DBStoredProcedure>().Where(p => p.Resultsets.Count > 0))
 					{
 						mappedResultsets.AddRange(storedProc.Resultsets);
 					}
@@ -85,7 +85,7 @@ namespace SD.GalbeRa.Gui.Controls
 				// Both calls to GetAllMappingsForGroupableModelElement, with true and with false,
 				// are combined, and only mappings whose target is a stored procedure resultset are
 				// kept; Union drops mappings present in both.
-				var tvfMappings = currentProject.GetAllMappingsForGroupableModelElement(selectedTypedView, true).Union(currentProject.GetAllMappingsForGroupableModelElement(selectedTypedView, false)).Where(m => m.MappedTarget != null && m.MappedTarget.ElementType == ProjectElementMapTargetElementType.DBStoredProcedureResultset);
+				var tvfMappings = currentProject.GetAllMappingsForGroupableModelElement(selectedTypedView, true).Union(currentProject.GetAllMappingsForGroupableModelElement(selectedTypedView, false)).Where(m => m.MappedTarget != null && m.MappedTarget.ElementType == ProjectElementMapTargetElementType.StoredProcedureResultset);
 				// A typed view maps to a resultset, and the stored procedure owning it is what the
 				// SP call lookup below is keyed on.
 				mappedStoredProcedures.AddRange(tvfMappings.Select(m => m.MappedTarget).Cast<DBStoredProcedureResultset>().Select(rs => rs.OwningStoredProcedure));
@@ -169,7 +169,7 @@ namespace SD.GalbeRa.Gui.Controls
 				}
 				// Value types used by this value type's fields are related as well as the entities
 				// and value types that use it.
-				elementsToHighlight.AddRange(valueType.GetAllFieldsInElement(true, true).Where(f => f.FieldType.KindOfType==FieldTypeKind.ValueType).Select(f => f.FieldType));
+				elementsToHighlight.AddRange(valueType.GetAllFieldsInElement(true, true).Where(f => f.FieldType.KindOfType==FieldTypeKind.ValueTypeDefinition).Select(f => f.FieldType));
 				elementsToHighlight.AddRange(usingValueTypes);
 			}
 			// Selected value types are removed last, so a value type that uses another selected

@@ -42,7 +42,7 @@ namespace SD.GalbeRa.Gui.Controls
 				DevExpress.XtraTreeList.Nodes.TreeListNode parentNode = this.CreateRelationshipNode(null, _toView);
 				// An indirect relationship gets its two underlying relationships as children of
 				// its own node, so they show the same field pairs and navigators.
-				if(_toView.RelationshipType == ApplicationCore.EntityRelationshipType.Indirect)
+				if(_toView.RelationshipType == ApplicationCore.EntityRelationshipType.ManyToMany)
 				{
 					// add the two juncture relationships as well.
 					var indirectEdge = _toView as ApplicationCore.EntityModel.IndirectRelationshipEdge;

@@ -474,7 +474,7 @@ namespace SD.GalbeRa.Gui.Controls
 				IDocumentFieldSource fieldSource = docFieldDefinition.Source;
 				switch(fieldSource.SourceType)
 				{
-					case DocumentFieldSourceType.Navigator:
+					case DocumentFieldSourceType.ListOfDocuments:
 						EmbeddedDocumentDefinition embeddedDocumentDefinition = (EmbeddedDocumentDefinition)fieldSource;
 						// A navigator source whose root element carries a value type stands for a
 						// value-type structure field, not a related entity.
@@ -487,7 +487,7 @@ namespace SD.GalbeRa.Gui.Controls
 							CheckValueTypeNode(parent, embeddedDocumentDefinition);
 						}
 						break;
-					case DocumentFieldSourceType.EmbeddedDocument:
+					case DocumentFieldSourceType.Document:
 						CheckNavigatorNode(parent, fieldSource as EmbeddedDocumentDefinition);
 						break;
 					case DocumentFieldSourceType.EntityField:
@@ -1010,7 +1010,7 @@ namespace SD.GalbeRa.Gui.Controls
 		private void AddFieldNode(TreeListNode parentNode, IFieldElementCore f)
 		{
 			// A missing field type is treated as a plain field.
-			bool isValueTypeField = (f.FieldType?.KindOfType == FieldTypeKind.ValueType);
+			bool isValueTypeField = (f.FieldType?.KindOfType == FieldTypeKind.ValueTypeDefinition);
 			TreeListNode fieldNode = _mainTreeView.CreateAndAddNewTreeListNode<NodeType>(parentNode, 
 														new object[]{f.FullName, f.FieldTypeAsString, "Field"}, 
 														isValueTypeField ? NodeType.ValueType : NodeType.EntityField, 
@@ -1476,10 +1476,10 @@ namespace SD.GalbeRa.Gui.Controls
 			string toReturn = string.Empty;
 			switch(cardinality)
 			{
-				case CardinalityType.Many:
+				case CardinalityType.MultiElement:
 					toReturn = "Multi-element set";
 					break;
-				case CardinalityType.One:
+				case CardinalityType.SingleElement:
 					toReturn = "Single-element reference";
 					break;
 			}

@@ -457,11 +457,11 @@ namespace SD.GalbeRa.Gui.Controls
 
 			switch(fieldSource.SourceType)
 			{
-				case SD.GalbeRa.ApplicationCore.DocumentFieldSourceType.EmbeddedDocument:
+				case SD.GalbeRa.ApplicationCore.DocumentFieldSourceType.Document:
 					return "Field, Single element";
 				case SD.GalbeRa.ApplicationCore.DocumentFieldSourceType.EntityField:
 					return "Field";
-				case SD.GalbeRa.ApplicationCore.DocumentFieldSourceType.EntityList:
+				case SD.GalbeRa.ApplicationCore.DocumentFieldSourceType.ListOfDocuments:
 					return "Field, Set of elements";
 			}
 

@@ -238,8 +238,8 @@ namespace SD.GalbeRa.Gui.Controls
 		{
 			switch(e.TypeOfChange)
 			{
-				case GroupableModelElementChangeType.Renamed:
-				case GroupableModelElementChangeType.Regrouped:
+				case GroupableModelElementChangeType.Name:
+				case GroupableModelElementChangeType.GroupName:
 					// refresh list if this entity is the currently selected supertype
 					if(SelectedValue == e.InvolvedElement) 
 					{

@@ -43,13 +43,13 @@ namespace SD.GalbeRa.Gui.Controls
 			// fill comboboxes. 
 			_syncSourceSelector.Items.Add(SyncSourceType.Model);
 			_syncSourceSelector.Items.Add(SyncSourceType.Database);
-			_syncSourceSelector.Items.Add(SyncSourceType.Undefined);
+			_syncSourceSelector.Items.Add(SyncSourceType.NotSet);
 			// The empty string is the first choice so that the local override can be cleared back
 			// to having no override.
 			_nullableSyncSourceSelector.Items.Add(string.Empty);
 			_nullableSyncSourceSelector.Items.Add(SyncSourceType.Model);
 			_nullableSyncSourceSelector.Items.Add(SyncSourceType.Database);
-			_nullableSyncSourceSelector.Items.Add(SyncSourceType.Undefined);
+			_nullableSyncSourceSelector.Items.Add(SyncSourceType.NotSet);
 		}
 
 

@@ -66,10 +66,10 @@ namespace SD.GalbeRa.Gui.Controls
             // Any other hint leaves the currently selected tab unchanged.
             switch(editorHint)
             {
-                case SourceLocationEditorHintType.Parameterlist:
+                case SourceLocationEditorHintType.Fields:
                     _mappingTabs.SelectedTabPage = _parameterMappingsTab;
                     break;
-                case SourceLocationEditorHintType.ResultElement:
+                case SourceLocationEditorHintType.ReturnType_Mappings:
                     _mappingTabs.SelectedTabPage = _returnElementMappingsTab;
                     break;
             }

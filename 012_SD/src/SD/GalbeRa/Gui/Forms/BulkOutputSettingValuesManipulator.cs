@@ -85,8 +85,8 @@ namespace SD.GalbeRa.Gui.Forms
 			// their model type matches the selected model.
 			_elementTypesToIgnore = new HashSet<FrameworkSettingTargetElementType>()
 			{
-				FrameworkSettingTargetElementType.Unknown,
-				FrameworkSettingTargetElementType.FieldInRelatedElement,
+				FrameworkSettingTargetElementType.None,
+				FrameworkSettingTargetElementType.FieldMappedOntoRelatedField,
 				FrameworkSettingTargetElementType.Project
 			};
 
@@ -247,11 +247,11 @@ namespace SD.GalbeRa.Gui.Forms
 					break;
 				case FrameworkSettingTargetElementType.TypedListField:
 				case FrameworkSettingTargetElementType.TypedViewField:
-				case FrameworkSettingTargetElementType.Field:
+				case FrameworkSettingTargetElementType.NormalField:
 					iconIndex = (int) IconIndex.Field;
 					break;
-				case FrameworkSettingTargetElementType.Navigator:
-				case FrameworkSettingTargetElementType.NavigatorSingleElement:
+				case FrameworkSettingTargetElementType.NavigatorCollection:
+				case FrameworkSettingTargetElementType.NavigatorSingleValue:
 					iconIndex = (int) IconIndex.Navigator;
 					break;
 				case FrameworkSettingTargetElementType.TypedList:
@@ -260,28 +260,28 @@ namespace SD.GalbeRa.Gui.Forms
 				case FrameworkSettingTargetElementType.TypedView:
 					iconIndex = (int) IconIndex.TypedView;
 					break;
-				case FrameworkSettingTargetElementType.StoredProcedureCallDefinition:
+				case FrameworkSettingTargetElementType.SPCall:
 					iconIndex = (int) IconIndex.SPCall;
 					break;
 				case FrameworkSettingTargetElementType.ForeignKeyField:
 					iconIndex = (int) IconIndex.Forf;
 					break;
-				case FrameworkSettingTargetElementType.StoredProcedureCallParameterDefinition:
+				case FrameworkSettingTargetElementType.SPCallParameter:
 					iconIndex = (int) IconIndex.Parameter;
 					break;
-				case FrameworkSettingTargetElementType.TableValueFunctionCallDefinition:
+				case FrameworkSettingTargetElementType.TvfCall:
 					iconIndex = (int) IconIndex.TvfCall;
 					break;
-				case FrameworkSettingTargetElementType.TableValueFunctionCallParameterDefinition:
+				case FrameworkSettingTargetElementType.TvfCallParameter:
 					iconIndex = (int) IconIndex.Parameter;
 					break;
-				case FrameworkSettingTargetElementType.RootDocumentDefinition:
+				case FrameworkSettingTargetElementType.RootDerivedElement:
 					iconIndex = (int) IconIndex.RootDocument;
 					break;
-				case FrameworkSettingTargetElementType.EmbeddedDocumentDefinition:
+				case FrameworkSettingTargetElementType.EmbeddedDerivedElement:
 					iconIndex = (int) IconIndex.EmbeddedDocument;
 					break;
-				case FrameworkSettingTargetElementType.DocumentFieldDefinition:
+				case FrameworkSettingTargetElementType.DerivedElementFieldScalar:
 				case FrameworkSettingTargetElementType.ExtractedIdentifier:
 				case FrameworkSettingTargetElementType.FilterProperty:
 					iconIndex = (int) IconIndex.DocumentField;
@@ -323,7 +323,7 @@ namespace SD.GalbeRa.Gui.Forms
 				case FrameworkSettingTargetElementType.ValueType:
 					setValuesTargets = new FilteringBindingList<ValueTypeDefinition>(currentProject.ValueTypes.OrderBy(v=>v.FullName, ApplicationUtils.GetNameOrderingComparer()));
 					break;
-				case FrameworkSettingTargetElementType.Field:
+				case FrameworkSettingTargetElementType.NormalField:
 					// Entity fields come before value type fields. Union drops any parent that
 					// appears in both sequences, so its fields are not listed twice.
 					setValuesTargets = new FilteringBindingList<FieldElement>(currentProject.GetAllEntities().OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).Cast<GroupableModelElement>().Union(
@@ -341,13 +341,13 @@ namespace SD.GalbeRa.Gui.Forms
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					break;
-				case FrameworkSettingTargetElementType.Navigator:
+				case FrameworkSettingTargetElementType.NavigatorCollection:
 					// Navigators keep the order of the model's edges and are not sorted.
 					setValuesTargets = new FilteringBindingList<Navigator>(currentProject.EntityModel.Edges.SelectMany(r => r.GetCollectionNavigators()));
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					break;
-				case FrameworkSettingTargetElementType.NavigatorSingleElement:
+				case FrameworkSettingTargetElementType.NavigatorSingleValue:
 					setValuesTargets = new FilteringBindingList<Navigator>(currentProject.EntityModel.Edges.SelectMany(r => r.GetSingleElementNavigators()));
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
@@ -363,43 +363,43 @@ namespace SD.GalbeRa.Gui.Forms
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					break;
-				case FrameworkSettingTargetElementType.StoredProcedureCallDefinition:
+				case FrameworkSettingTargetElementType.SPCall:
 					setValuesTargets = new FilteringBindingList<ApplicationCore.StoredProcedureCalls.SPCallDefinition>(currentProject.SPCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()));
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					showAttributes = false;
 					break;
-				case FrameworkSettingTargetElementType.TableValueFunctionCallDefinition:
+				case FrameworkSettingTargetElementType.TvfCall:
 					setValuesTargets = new FilteringBindingList<ApplicationCore.TvfCalls.TvfCallDefinition>(currentProject.TvfCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()));
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					showAttributes = false;
 					break;
-				case FrameworkSettingTargetElementType.StoredProcedureCallParameterDefinition:
+				case FrameworkSettingTargetElementType.SPCallParameter:
 					setValuesTargets = new FilteringBindingList<ApplicationCore.StoredProcedureCalls.SPCallParameterDefinition>(currentProject.SPCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(sp => sp.Fields).Cast<ApplicationCore.StoredProcedureCalls.SPCallParameterDefinition>());
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					showAttributes = false;
 					break;
-				case FrameworkSettingTargetElementType.TableValueFunctionCallParameterDefinition:
+				case FrameworkSettingTargetElementType.TvfCallParameter:
 					setValuesTargets = new FilteringBindingList<ApplicationCore.TvfCalls.TvfCallParameterDefinition>(currentProject.TvfCalls.OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(tvf => tvf.Fields).Cast<ApplicationCore.TvfCalls.TvfCallParameterDefinition>());
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					showAttributes = false;
 					break;
-				case FrameworkSettingTargetElementType.RootDocumentDefinition:
+				case FrameworkSettingTargetElementType.RootDerivedElement:
 					// Documents are gathered from all derived models, not only from the model
 					// picked in the selector.
 					setValuesTargets = new FilteringBindingList<RootDocumentDefinition>(currentProject.DerivedModels.SelectMany(dm=>dm).OrderBy(d=>d.FullName, ApplicationUtils.GetNameOrderingComparer()));
 					break;
-				case FrameworkSettingTargetElementType.EmbeddedDocumentDefinition:
+				case FrameworkSettingTargetElementType.EmbeddedDerivedElement:
 					setValuesTargets = new FilteringBindingList<EmbeddedDocumentDefinition>(GetAllEmbeddedDocuments(currentProject).OrderBy(d=>d.FullName, ApplicationUtils.GetNameOrderingComparer()));
 					break;
-				case FrameworkSettingTargetElementType.DocumentFieldDefinition:
+				case FrameworkSettingTargetElementType.DerivedElementFieldScalar:
 					// This case and the next two read the same field trees. They differ only in
 					// the field source type, so each field lands under exactly one of the three
 					// element types.
-					setValuesTargets = new FilteringBindingList<DocumentFieldDefinition>(currentProject.DerivedModels.SelectMany(dm => dm).OrderBy(d=>d.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(d=>d.GetFieldsOfCompleteTree()).Where(f=>f.Source.SourceType == DocumentFieldSourceType.DocumentField));
+					setValuesTargets = new FilteringBindingList<DocumentFieldDefinition>(currentProject.DerivedModels.SelectMany(dm => dm).OrderBy(d=>d.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(d=>d.GetFieldsOfCompleteTree()).Where(f=>f.Source.SourceType == DocumentFieldSourceType.EntityField));
 					showAdditionalInterfaces = false;
 					showAdditionalNamespaces = false;
 					break;

@@ -272,7 +272,7 @@ namespace SD.GalbeRa.Gui.Forms
 						{
 							RootNamespace = rootNamespace,
 							FrameworkName = this.SelectedFramework.Name,
-							OutputType = CodeGenerationCycleOutputType.EntityModel
+							OutputType = CodeGenerationCycleOutputType.SourceCode
 						};
 			}
 		}

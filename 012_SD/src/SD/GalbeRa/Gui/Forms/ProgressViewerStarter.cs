@@ -98,12 +98,12 @@ namespace SD.GalbeRa.Gui.Forms
 			// Keyed by callback type; each key is added once, so adding a duplicate here would
 			// throw. Values are null if Show has not run yet.
 			Dictionary<ProgressCallBack, object> toReturn = new Dictionary<ProgressCallBack, object>();
-			toReturn.Add(ProgressCallBack.SubtaskInit, this.SubTaskProgressInitHandler);
-			toReturn.Add(ProgressCallBack.SubtaskTaskCompletedCall, this.SubTaskProgressTaskCompletedHandler);
-			toReturn.Add(ProgressCallBack.SubTaskStartTaskCall, this.SubTaskProgressTaskStartHandler);
-			toReturn.Add(ProgressCallBack.TaskInit, this.TaskProgressInitHandler);
-			toReturn.Add(ProgressCallBack.TaskTaskCompletedCall, this.TaskProgressTaskCompletedHandler);
-			toReturn.Add(ProgressCallBack.StartTaskCall, this.TaskProgressTaskStartHandler);
+			toReturn.Add(ProgressCallBack.InitSubtasks, this.SubTaskProgressInitHandler);
+			toReturn.Add(ProgressCallBack.SubtaskComplete, this.SubTaskProgressTaskCompletedHandler);
+			toReturn.Add(ProgressCallBack.SubtaskStart, this.SubTaskProgressTaskStartHandler);
+			toReturn.Add(ProgressCallBack.InitTasks, this.TaskProgressInitHandler);
+			toReturn.Add(ProgressCallBack.TaskComplete, this.TaskProgressTaskCompletedHandler);
+			toReturn.Add(ProgressCallBack.TaskStart, this.TaskProgressTaskStartHandler);
 			return toReturn;
 		}
 		#endregion

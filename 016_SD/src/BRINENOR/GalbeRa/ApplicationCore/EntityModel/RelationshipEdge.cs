@@ -878,7 +878,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
                 return;
             }
             // The navigator reports its side itself, so one handler serves both navigators.
-            MarkElementAsChanged(e.InvolvedElement.IsStartNavigator ? RelationshipEdgeChangeType.StartNavigatorName : RelationshipEdgeChangeType.EndNavigatorName);
+            MarkElementAsChanged(e.InvolvedElement.IsStartNavigator ? RelationshipEdgeChangeType.StartEntityNavigator : RelationshipEdgeChangeType.EndEntityNavigator);
         }
         #endregion
 

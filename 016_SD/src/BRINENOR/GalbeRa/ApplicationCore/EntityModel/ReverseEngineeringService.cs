@@ -63,9 +63,9 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 													// does the catalog path have an entity which is mapped to this target?
 													entitiesPerTarget.ContainsKey(edge.StartVertex) && entitiesPerTarget.ContainsKey(edge.EndVertex) &&
 													// check if the databaseSynced requirement are ok:
-													(!databaseSyncedOnly || (edge.EndVertex.ContainingSchema.EffectiveSyncSource == SD.GalbeRa.Core.SyncSourceType.DbElementsAreTruth && edge.StartVertex.ContainingSchema.EffectiveSyncSource == SD.GalbeRa.Core.SyncSourceType.DbElementsAreTruth)) &&
+													(!databaseSyncedOnly || (edge.EndVertex.ContainingSchema.EffectiveSyncSource == SD.GalbeRa.Core.SyncSourceType.Database && edge.StartVertex.ContainingSchema.EffectiveSyncSource == SD.GalbeRa.Core.SyncSourceType.Database)) &&
 													// check if the relationship is 1:n/m:1 or 1:1, otherwise we ignore it. 1:n/m:1 rels are used as a basis for m:n rels.
-													(edge.RelationshipType == DBRelationshipType.OneToOne || edge.RelationshipType == DBRelationshipType.OneToManyOrManyToOne) &&
+													(edge.RelationshipType == DBRelationshipType.OneToOne || edge.RelationshipType == DBRelationshipType.ManyToOne) &&
 													// check if one of the tables belongs to an entity to process. If not, ignore this relationship: we're not dealing with that part of the db.
 													(targetsForEntitiesToProcess.Contains(edge.EndVertex) || targetsForEntitiesToProcess.Contains(edge.StartVertex)))
 									// we're sure that the edge is of type RelationshipEdge now.
@@ -105,8 +105,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			tsort.Sort();
 
 			var dbDriver = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(driverID, false);
-			bool fkIsUpdateRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.UpdateRestrictingForeignKeys);
-			bool fkIsDeleteRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.DeleteRestrictingForeignKeys);
+			bool fkIsUpdateRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForUpdateOnCreatedNewFks);
+			bool fkIsDeleteRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForDeleteOnCreatedNewFks);
 			var relationshipsToReturn = new List<NormalRelationshipEdge>();
 			// Union drops duplicates. A self-referencing table that the sorter also returned is
 			// therefore visited once, and a table with several self references isn't visited more

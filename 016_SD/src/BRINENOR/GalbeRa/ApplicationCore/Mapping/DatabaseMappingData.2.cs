@@ -88,7 +88,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 						// For schemas synced from an external database, a missing constraint is
 						// reported only as a warning and never makes the method return false.
 						// Without the project setting it is not reported at all.
-						case SyncSourceType.ExternalDatabase:
+						case SyncSourceType.Database:
 							// If the project setting RelationshipsFollowFKConstraints is true, and the target schema effective sync source is an external database, 
 							// this is a warning, not an error.
 							if(relationshipsFollowFKCs)
@@ -102,8 +102,8 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 						// For manually maintained or unsynced schemas the relational model is
 						// expected to be produced from the entity model, so a missing constraint
 						// is an error and a sync is offered as a correction.
-						case SyncSourceType.ManuallyMaintained:
-						case SyncSourceType.NoSync:
+						case SyncSourceType.Model:
+						case SyncSourceType.Mixed:
 							toReturn = false;
 							ErrorMessage message = new ErrorMessage(fkSideMapping.MappedEntity.FullName.AsFormatted("{0} mapping"), true,
 								"For the database with driver '{0}', the relationship '{1}' has no backing foreign key constraint defined on the target FK side table '{2}'.",
@@ -127,14 +127,14 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 						{
 							// Unlike the missing-FK case, this warning is reported whatever the
 							// value of RelationshipsFollowDBForeignKeyConstraints.
-							case SyncSourceType.ExternalDatabase:
+							case SyncSourceType.Database:
 								// If the project setting RelationshipsFollowFKConstraints is true, and the target schema effective sync source is an external database, 
 								// this is a warning, not an error.
 								errorMessages.Add(new WarningMessage(fkSideMapping.MappedEntity.FullName.AsFormatted("{0} mapping"),
 									"DZ0026", true, errorMessage, dbDescription, edge.Key.FullDescription, targetTable.FullNameWithCatalog));
 								break;
-							case SyncSourceType.ManuallyMaintained:
-							case SyncSourceType.NoSync:
+							case SyncSourceType.Model:
+							case SyncSourceType.Mixed:
 								toReturn = false;
 								ErrorMessage message = new ErrorMessage(fkSideMapping.MappedEntity.FullName.AsFormatted("{0} mapping"), true, errorMessage,
 														dbDescription, edge.Key.FullDescription, targetTable.FullNameWithCatalog);
@@ -231,7 +231,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 						// As with relationships, an external sync source yields at most a warning
 						// and leaves the return value true. Without
 						// IdentifyingFieldsFollowDBPrimaryKeyConstraints nothing is reported.
-						case SyncSourceType.ExternalDatabase:
+						case SyncSourceType.Database:
 							// If the project setting IdentifyingFieldsFollowDBPrimaryKeyConstraints is true, and the target schema effective sync source is an external database, 
 							// this is a warning, not an error.
 							if(identifyingFieldsFollowPKConstraints)
@@ -257,8 +257,8 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 								}
 							}
 							break;
-						case SyncSourceType.ManuallyMaintained:
-						case SyncSourceType.NoSync:
+						case SyncSourceType.Model:
+						case SyncSourceType.Mixed:
 							if(!table.PrimaryKeyFields.SetEqual(pkFields))
 							{
 								toReturn = false;

@@ -94,7 +94,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 							// the action is applied as-is.
 							break;
 						case ProjectElementMapTargetElementType.View:
-						case ProjectElementMapTargetElementType.ResultsetStructure:
+						case ProjectElementMapTargetElementType.StoredProcedureResultset:
 						case ProjectElementMapTargetElementType.StoredProcedure:
 						case ProjectElementMapTargetElementType.TableValuedFunction:
 							// These elements can't be marked for deletion; raising an error is
@@ -153,7 +153,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 			{
 				// A typed view mapped on a resultset structure keeps the owning stored procedure
 				// in use as well; without this union that procedure would be reported as orphaned.
-				toReturn = toReturn.Union(groupTypedViewMappings.Where(tvm => tvm.MappedTarget != null && tvm.MappedTarget.ElementType == ProjectElementMapTargetElementType.ResultsetStructure).Select(tvm => ((DBStoredProcedureResultset)tvm.MappedTarget).OwningStoredProcedure));
+				toReturn = toReturn.Union(groupTypedViewMappings.Where(tvm => tvm.MappedTarget != null && tvm.MappedTarget.ElementType == ProjectElementMapTargetElementType.StoredProcedureResultset).Select(tvm => ((DBStoredProcedureResultset)tvm.MappedTarget).OwningStoredProcedure));
 			}
 			return toReturn;
 		}

@@ -83,7 +83,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			_populatedCatalogs = new NotifyingKeyedCommandifiedList<DBCatalog, string, DBCatalogChangeType>(c => c.CatalogName, "CatalogName");
 			_systemSequences = new List<DBSequence>();
 			_driverID = driverID;
-			_syncSource = new CommandifiedMember<SyncSourceType, GeneralPurposeChangeType>("SyncSource", GeneralPurposeChangeType.Undefined, null, SyncSourceType.UndefinedOrNA);
+			_syncSource = new CommandifiedMember<SyncSourceType, GeneralPurposeChangeType>("SyncSource", GeneralPurposeChangeType.None, null, SyncSourceType.NotSet);
 			_containingProject = containingProject;
 			this.BindEvents();
 		}
@@ -115,8 +115,8 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			_containingProject = containingProject;
 			// The initial sync source is copied from the first catalog's effective value. With no
 			// catalogs, it is UndefinedOrNA.
-			_syncSource = new CommandifiedMember<SyncSourceType, GeneralPurposeChangeType>("SyncSource", GeneralPurposeChangeType.Undefined, null, 
-									_populatedCatalogs.Any() ? _populatedCatalogs[0].EffectiveSyncSource : SyncSourceType.UndefinedOrNA);
+			_syncSource = new CommandifiedMember<SyncSourceType, GeneralPurposeChangeType>("SyncSource", GeneralPurposeChangeType.None, null, 
+									_populatedCatalogs.Any() ? _populatedCatalogs[0].EffectiveSyncSource : SyncSourceType.NotSet);
 			this.BindEvents();
 		}
 		#endregion
@@ -184,8 +184,8 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			// DetermineImpliedSyncSourceValue becomes the enum's default value.
 			get 
 			{
-				// special cases: if the member value is SyncSourceType.Full or there are no populated catalogs, return the member value
-				if(_syncSource.MemberValue == SyncSourceType.Full || !this.PopulatedCatalogs.Any())
+				// special cases: if the member value is SyncSourceType.Mixed or there are no populated catalogs, return the member value
+				if(_syncSource.MemberValue == SyncSourceType.Mixed || !this.PopulatedCatalogs.Any())
 				{
 					return _syncSource.MemberValue;
 				}
@@ -196,7 +196,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			{
 				// Full is never pushed down to catalogs. It is kept only on this object, and the
 				// getter then reports it no matter what the catalogs hold.
-				if(value != SyncSourceType.Full)
+				if(value != SyncSourceType.Mixed)
 				{
 					foreach(DBCatalog db in this.PopulatedCatalogs)
 					{
@@ -288,7 +288,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 		{
 			// Each check below reads EffectiveSyncSource, so the catalogs are evaluated up to
 			// twice per call.
-			get { return this.EffectiveSyncSource == SyncSourceType.Full || this.EffectiveSyncSource == SyncSourceType.ModelOnly; }
+			get { return this.EffectiveSyncSource == SyncSourceType.Mixed || this.EffectiveSyncSource == SyncSourceType.Model; }
 		}
 		#endregion
 		
@@ -563,8 +563,8 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 					// The sync-source member is replaced while events are unbound. BindEvents at
 					// the end then attaches the handler to this new instance rather than the old
 					// one. Binding before this line would leave the new member without a handler.
-					_syncSource = new CommandifiedMember<SyncSourceType, GeneralPurposeChangeType>("SyncSource", GeneralPurposeChangeType.Undefined, null, 
-								subReader.GetOptionalAttribute("SyncSource", s=>(SyncSourceType)XmlConvert.ToInt32(s), SyncSourceType.UndefinedOrNA));
+					_syncSource = new CommandifiedMember<SyncSourceType, GeneralPurposeChangeType>("SyncSource", GeneralPurposeChangeType.None, null, 
+								subReader.GetOptionalAttribute("SyncSource", s=>(SyncSourceType)XmlConvert.ToInt32(s), SyncSourceType.NotSet));
 					// Unknown child elements fall through the switch and are ignored. Each known
 					// section is consumed by its own subtree reader.
 					while(subReader.ReadNext())
@@ -745,12 +745,12 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			var automaticNavigatorNameMapping = containingProject.RetrieveAutomaticNavigatorNamesForRelationships();
 			// The dictionary indexer throws when a ProgressCallBack key is missing, so callers
 			// must supply every key. A null value is replaced by a no-op delegate.
-			System.Action<int> callBack_ProgressMaximumSet = (System.Action<int>)callBacks[ProgressCallBack.ProgressMaximumSet] ?? ((v) => { var o = new object();});
-			System.Action callBack_ProgressIncremented = (System.Action)callBacks[ProgressCallBack.ProgressIncremented] ?? (() => { var o = new object();});
-			System.Action<string> callBack_StatusMessageText = (System.Action<string>)callBacks[ProgressCallBack.SetProgressCommentText] ?? ((v) => { var o = new object();});
-			System.Action<int> callBack_ProcessMaximumSet = (System.Action<int>)callBacks[ProgressCallBack.ProcessCountMaximumSet] ?? ((v) => { var o = new object();});
-			System.Action callBack_ProcessIncremented = (System.Action)callBacks[ProgressCallBack.ProcessIncremented] ?? (() => { var o = new object();});
-			System.Action<string> callBack_ProcessMessageText = (System.Action<string>)callBacks[ProgressCallBack.SetProcessCommentText] ?? ((v) => { var o = new object();});
+			System.Action<int> callBack_ProgressMaximumSet = (System.Action<int>)callBacks[ProgressCallBack.InitTasks] ?? ((v) => { var o = new object();});
+			System.Action callBack_ProgressIncremented = (System.Action)callBacks[ProgressCallBack.TaskComplete] ?? (() => { var o = new object();});
+			System.Action<string> callBack_StatusMessageText = (System.Action<string>)callBacks[ProgressCallBack.TaskStart] ?? ((v) => { var o = new object();});
+			System.Action<int> callBack_ProcessMaximumSet = (System.Action<int>)callBacks[ProgressCallBack.InitSubtasks] ?? ((v) => { var o = new object();});
+			System.Action callBack_ProcessIncremented = (System.Action)callBacks[ProgressCallBack.SubtaskComplete] ?? (() => { var o = new object();});
+			System.Action<string> callBack_ProcessMessageText = (System.Action<string>)callBacks[ProgressCallBack.SubtaskStart] ?? ((v) => { var o = new object();});
 			// Progress is set to 4 steps, one for each later ProgressIncremented call: the catalog
 			// swap, relationships, fixups and field index resets. Adding or removing a phase means
 			// changing this number as well.
@@ -810,7 +810,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 
 			callBack_ProgressIncremented();
 			// log node for post actions by the refresh process
-			LogNode postRefreshActionsLogNode = new LogNode("Post-migration actions performed on entity model and other project elements", LogNodeType.Header);
+			LogNode postRefreshActionsLogNode = new LogNode("Post-migration actions performed on entity model and other project elements", LogNodeType.HeaderNode);
 			refreshLogNode.Nodes.Add(Guid.NewGuid(), postRefreshActionsLogNode);
 			callBack_StatusMessageText("Migrating relationships and unique constraints");
 			// first resync relationships
@@ -1150,7 +1150,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			// The search starts from the parent of the first pair's Value1. It only works when
 			// that parent is a table, so anything else yields null.
 			if((fieldPairs.Count <= 0) || (fieldPairs[0].Value1 == null) || (fieldPairs[0].Value1.Parent == null) ||
-				(fieldPairs[0].Value1.Parent.ElementType != ProjectElementMapTargetElementType.DBTable))
+				(fieldPairs[0].Value1.Parent.ElementType != ProjectElementMapTargetElementType.Table))
 			{
 				return null;
 			}
@@ -1185,7 +1185,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			{
 				return null;
 			}
-			if(parentTable.ElementType != ProjectElementMapTargetElementType.DBTable)
+			if(parentTable.ElementType != ProjectElementMapTargetElementType.Table)
 			{
 				// oops
 				return null;
@@ -1218,7 +1218,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			// a view or other non-table target.
 			DBTable parentTable = (DBTable)fields[0].Parent;
 			// Check if the schema of the table is marked DatabaseOnly. If so, don't create the uc.
-			if(parentTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.DatabaseOnly)
+			if(parentTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.Database)
 			{
 				return null;
 			}
@@ -1284,7 +1284,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				return null;
 			}
 			// If the schema of the table is marked DatabaseOnly, don't bother setting the fields, and return empty node. 
-			if(target.ContainingSchema.EffectiveSyncSource == SyncSourceType.DatabaseOnly)
+			if(target.ContainingSchema.EffectiveSyncSource == SyncSourceType.Database)
 			{
 				return null;
 			}
@@ -1333,7 +1333,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				return null;
 			}
 			// If the schema of the table is marked DatabaseOnly, don't bother setting the fields, and return empty node.
-			if(pkTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.DatabaseOnly)
+			if(pkTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.Database)
 			{
 				return null;
 			}
@@ -1358,7 +1358,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				return null;
 			}
 			// If the schema of the table is marked DatabaseOnly, don't bother setting the fields, and return empty node. 
-			if(pkTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.DatabaseOnly)
+			if(pkTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.Database)
 			{
 				return null;
 			}
@@ -1513,7 +1513,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 		{
 			// Model-only catalogs are left out. Two catalogs with the same name would make
 			// ToDictionary throw.
-			return this.PopulatedCatalogs.Where(c => c.EffectiveSyncSource != SyncSourceType.ModelOnly)
+			return this.PopulatedCatalogs.Where(c => c.EffectiveSyncSource != SyncSourceType.Model)
 										.ToDictionary(catalog => catalog.CatalogName, catalog => catalog.GetAllElementNames());
 		}
 
@@ -1641,7 +1641,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				{
 					// if the entity has more mappable fields than the predicted target has fields and the target is a view, it's possible that the target is a partial target, 
 					// e.g. a view defined for a profile, and therefore it shouldn't be returned.
-					if((unmappedEntity.GetAllMappableFields(false).Count() > toReturn.Fields.Count) && (toReturn.ElementType == ProjectElementMapTargetElementType.DBView))
+					if((unmappedEntity.GetAllMappableFields(false).Count() > toReturn.Fields.Count) && (toReturn.ElementType == ProjectElementMapTargetElementType.View))
 					{
 						// potentially a declaration using a profile, so this was a wrong prediction after all.
 						toReturn = null;
@@ -1796,9 +1796,9 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				return;
 			}
 			// check if per constraint type, the constraints should be updated
-			bool updatePKs = properties.DoConstraintsRequireRenameAfterTableRename(DBElementType.DBPrimaryKeyConstraint);
-			bool updateFKs = properties.DoConstraintsRequireRenameAfterTableRename(DBElementType.DBForeignKeyConstraint);
-			bool updateUCs = properties.DoConstraintsRequireRenameAfterTableRename(DBElementType.DBUniqueConstraint);
+			bool updatePKs = properties.DoConstraintsRequireRenameAfterTableRename(DBElementType.PrimaryKeyConstraint);
+			bool updateFKs = properties.DoConstraintsRequireRenameAfterTableRename(DBElementType.ForeignKeyConstraint);
+			bool updateUCs = properties.DoConstraintsRequireRenameAfterTableRename(DBElementType.UniqueConstraint);
 			
 			// All three flags are already computed, so the non-short-circuit | has no side
 			// effects. If no constraint type asks for a rename, the used-name scan is skipped.
@@ -1887,9 +1887,9 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			}
 			// check if per constraint type, the constraints should be updated and if it's part of such a constraint. If it's not part, we also don't have to update
 			// the constraint.
-			bool updatePKs = properties.DoConstraintsRequireRenameAfterTableFieldRename(DBElementType.DBPrimaryKeyConstraint) && renamedTableField.IsPrimaryKey;
-			bool updateFKs = properties.DoConstraintsRequireRenameAfterTableFieldRename(DBElementType.DBForeignKeyConstraint) && renamedTableField.IsForeignKey;
-			bool updateUCs = properties.DoConstraintsRequireRenameAfterTableFieldRename(DBElementType.DBUniqueConstraint);
+			bool updatePKs = properties.DoConstraintsRequireRenameAfterTableFieldRename(DBElementType.PrimaryKeyConstraint) && renamedTableField.IsPrimaryKey;
+			bool updateFKs = properties.DoConstraintsRequireRenameAfterTableFieldRename(DBElementType.ForeignKeyConstraint) && renamedTableField.IsForeignKey;
+			bool updateUCs = properties.DoConstraintsRequireRenameAfterTableFieldRename(DBElementType.UniqueConstraint);
 			
 			if(!(updatePKs | updateFKs | updateUCs))
 			{
@@ -2207,7 +2207,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			{
 				// no existing catalogs present, these are all not allowing new sub elements or there are no catalogs. We check if it's allowed to create new sub elements in this object.
 				// If so, we create a new catalog object with the name specified. Otherwise, an empty catalog object is returned.
-				toReturn = new DBCatalog(this._driverID, catalogName) {CreatedByDesigner=true, SyncSource = SyncSourceType.ModelOnly};
+				toReturn = new DBCatalog(this._driverID, catalogName) {CreatedByDesigner=true, SyncSource = SyncSourceType.Model};
 				// Adding the catalog raises ContainedElementAdded, unless the object is being
 				// deserialized.
 				this._populatedCatalogs.Add(toReturn);
@@ -2233,7 +2233,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				this.ContainedElementChanged.RaiseEvent(sender, e);
 				// Only catalog-level changes are turned into property notifications on this
 				// object.
-				if(e.TypeOfContainedElement != ContainedElementType.DBCatalog)
+				if(e.TypeOfContainedElement != ContainedElementType.Catalog)
 				{
 					return;
 				}

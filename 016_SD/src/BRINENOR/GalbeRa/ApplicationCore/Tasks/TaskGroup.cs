@@ -226,7 +226,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			{
 				executingGenerator.PushNewDestinationRootFolder(Path.Combine(executingGenerator.DestinationRootFolder, this.AdditionalDestinationFolder));
 			}
-			this.ElementLogNode = new LogNode("Task group " + this.Name, (LogNodeType.GroupNode | LogNodeType.TaskGroup));
+			this.ElementLogNode = new LogNode("Task group " + this.Name, (LogNodeType.ContainingNode | LogNodeType.TaskGroup));
 			// A fresh GUID is used as the key, so groups with the same name each get their own log
 			// node.
 			parentNode.Nodes.Add(Guid.NewGuid().ToString(), this.ElementLogNode);

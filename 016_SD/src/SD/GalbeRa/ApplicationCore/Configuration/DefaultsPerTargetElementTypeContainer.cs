@@ -36,11 +36,11 @@ namespace SD.GalbeRa.ApplicationCore.Configuration
 
 			// Enumerating the enum rather than toProcess means values in toProcess that aren't
 			// defined members of the enum get no store, and stores are added in enum declaration
-			// order. Distinct, as members which are other names of a value repeat that value.
+			// order.
 			foreach(
 				FrameworkSettingTargetElementType targetElementType in
 				Enum.GetValues(typeof (FrameworkSettingTargetElementType)).Cast<FrameworkSettingTargetElementType>().Where(
-							targetElementType => toProcess.Contains(targetElementType)).Distinct())
+							targetElementType => toProcess.Contains(targetElementType)))
 			{
 				Add(targetElementType, new OutputSettingValuesContainer(targetElementType, "Defaults"));
 			}

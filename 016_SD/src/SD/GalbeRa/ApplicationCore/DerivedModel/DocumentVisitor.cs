@@ -77,10 +77,10 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 			switch(toVisit.Source.SourceType)
 			{
 				case DocumentFieldSourceType.EntityField:
-				case DocumentFieldSourceType.NoSource:
+				case DocumentFieldSourceType.Unknown:
 					break;
-				case DocumentFieldSourceType.EmbeddedDocument:
-				case DocumentFieldSourceType.RootDocument:
+				case DocumentFieldSourceType.Document:
+				case DocumentFieldSourceType.ListOfDocuments:
 					var embedded = toVisit.Source as EmbeddedDocumentDefinition;
 					if(embedded == null)
 					{

@@ -61,7 +61,7 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 			// document created with that generated name keeps following later source renames. A
 			// null root element gives an empty baseline, so any non-empty name counts as
 			// user-modified.
-			_generatedNameForRenameDetection = new CommandifiedMember<string, GeneralPurposeChangeType>("_generatedNameForRenameDetection", GeneralPurposeChangeType.Unspecified, rootElement == null ? String.Empty : rootElement.CreateEmbeddedDocumentName());
+			_generatedNameForRenameDetection = new CommandifiedMember<string, GeneralPurposeChangeType>("_generatedNameForRenameDetection", GeneralPurposeChangeType.None, rootElement == null ? String.Empty : rootElement.CreateEmbeddedDocumentName());
 		}
 
 
@@ -70,7 +70,7 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 		{
 			// populate field fields
 			_setOfSubtypes = new DocumentSubtypesList(this) {XmlElementName = _subtypesElementName};
-			_generatedNameForRenameDetection = new CommandifiedMember<string, GeneralPurposeChangeType>("_generatedNameForRenameDetection", GeneralPurposeChangeType.Unspecified, String.Empty);
+			_generatedNameForRenameDetection = new CommandifiedMember<string, GeneralPurposeChangeType>("_generatedNameForRenameDetection", GeneralPurposeChangeType.None, String.Empty);
 		}
 		
 		

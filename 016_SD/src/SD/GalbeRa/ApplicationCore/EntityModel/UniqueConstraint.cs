@@ -238,7 +238,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			else
 			{
 				// validate fields of a size that are allowed in a Unique Constraint
-				var invalidFields = this.ToListSafe().Where(f=>(f.FieldType != null) && (f.FieldType.KindOfType == FieldTypeKind.Primitive) 
+				var invalidFields = this.ToListSafe().Where(f=>(f.FieldType != null) && (f.FieldType.KindOfType == FieldTypeKind.DotNetType) 
 																  && (f.FieldType.RepresentedType == typeof(string)) && ((f.MaxLength == 0) || (f.MaxLength > 0x2000)));
 				// Strings count as breaking when MaxLength is 0 or above 0x2000 (8192). For
 				// example, MaxLength 8192 passes, 8193 fails, and 0 fails. Non-primitive and

@@ -557,7 +557,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility
 			bool toReturn = true;
 			// This needs FieldType to be non-null on every identifying field, since unlike the
 			// value-type check there is no null test here. Only simple byte[] types match.
-			foreach(var entity in toValidate.EntityModel.GetVerticesSyncedAsList().Where(e => e.IdentifyingFields.Any(f => (f.FieldType.KindOfType == FieldTypeKind.Simple) && (f.FieldType.RepresentedType == typeof(byte[])))))
+			foreach(var entity in toValidate.EntityModel.GetVerticesSyncedAsList().Where(e => e.IdentifyingFields.Any(f => (f.FieldType.KindOfType == FieldTypeKind.DotNetType) && (f.FieldType.RepresentedType == typeof(byte[])))))
 			{
 				toReturn = false;
 				var entityForClosure = entity;

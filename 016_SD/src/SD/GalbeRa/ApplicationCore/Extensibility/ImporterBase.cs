@@ -126,12 +126,12 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility
 			{
 				return;
 			}
-			this.TaskProgressInitHandler = GetCallBack(callBacks, ProgressCallBack.TaskProgressInit, this.TaskProgressInitHandler);
-			this.TaskProgressTaskStartHandler = GetCallBack(callBacks, ProgressCallBack.TaskProgressTaskStart, this.TaskProgressTaskStartHandler);
-			this.TaskProgressTaskCompletedHandler = GetCallBack(callBacks, ProgressCallBack.TaskProgressTaskCompleted, this.TaskProgressTaskCompletedHandler);
-			this.SubTaskProgressInitHandler = GetCallBack(callBacks, ProgressCallBack.SubTaskProgressInit, this.SubTaskProgressInitHandler);
-			this.SubTaskProgressTaskStartHandler = GetCallBack(callBacks, ProgressCallBack.SubTaskProgressTaskStart, this.SubTaskProgressTaskStartHandler);
-			this.SubTaskProgressTaskCompletedHandler = GetCallBack(callBacks, ProgressCallBack.SubTaskProgressTaskCompleted, this.SubTaskProgressTaskCompletedHandler);
+			this.TaskProgressInitHandler = GetCallBack(callBacks, ProgressCallBack.InitTasks, this.TaskProgressInitHandler);
+			this.TaskProgressTaskStartHandler = GetCallBack(callBacks, ProgressCallBack.TaskStart, this.TaskProgressTaskStartHandler);
+			this.TaskProgressTaskCompletedHandler = GetCallBack(callBacks, ProgressCallBack.TaskComplete, this.TaskProgressTaskCompletedHandler);
+			this.SubTaskProgressInitHandler = GetCallBack(callBacks, ProgressCallBack.InitSubtasks, this.SubTaskProgressInitHandler);
+			this.SubTaskProgressTaskStartHandler = GetCallBack(callBacks, ProgressCallBack.SubtaskStart, this.SubTaskProgressTaskStartHandler);
+			this.SubTaskProgressTaskCompletedHandler = GetCallBack(callBacks, ProgressCallBack.SubtaskComplete, this.SubTaskProgressTaskCompletedHandler);
 		}
 
 

@@ -209,9 +209,9 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility
 		protected virtual void LogLineToApplicationOutput(string lineToLog, string source, bool isVerboseMessage, bool appendNewLine)
 		{
 			// Check if we have a valid callback and invoke if valid.
-			if((_callBacks != null) && (_callBacks.Count > 0) && _callBacks.ContainsKey(ProgressCallBack.LogLineToApplicationOutput))
+			if((_callBacks != null) && (_callBacks.Count > 0) && _callBacks.ContainsKey(ProgressCallBack.SubTaskName))
 			{
-				((ApplicationOutputLogLineCallBack)_callBacks[ProgressCallBack.LogLineToApplicationOutput]).Invoke(lineToLog, source, isVerboseMessage, appendNewLine);
+				((ApplicationOutputLogLineCallBack)_callBacks[ProgressCallBack.SubTaskName]).Invoke(lineToLog, source, isVerboseMessage, appendNewLine);
 			}
 		}
 

@@ -27,27 +27,29 @@ namespace SD.GalbeRa.ApplicationCore.Licensing
 			{
 				if(string.IsNullOrWhiteSpace(signedLicenseXml) || !BRINENOR.GalbeRa.LicensingLibrary.LicenseVerifier.Verify(signedLicenseXml))
 				{
-					errorReporterFunc("The license is modified and therefore void. Application could not start.", "Fatal error.");
+					errorReporterFunc?.Invoke("The license is modified and therefore void. Application could not start.", "Fatal error.");
 					return null;
 				}
 				var licenseDocument = new XmlDocument() { XmlResolver = null, PreserveWhitespace = true };
 				licenseDocument.LoadXml(signedLicenseXml);
-				toReturn = LicenseInfo.CreateLicenseInfo(licenseDocument.SelectSingleNode(".//GalbeRaLicense"));
+				// the license information is read from the data object the checked signature covers (LicenseCreator signs it under the Id GalbeRaLicense)
+				XmlNode signature = licenseDocument.GetElementsByTagName("Signature")[0];
+				toReturn = LicenseInfo.CreateLicenseInfo(signature.SelectSingleNode("*[local-name()='Object' and @Id='GalbeRaLicense']/descendant-or-self::GalbeRaLicense"));
 			}
 			catch(Exception ex)
 			{
 				// e.g. a document without a signature or with unreadable license values.
-				errorReporterFunc(string.Format("The license could not be verified due to the following error: {0}{0}{1}{0}{0}Application could not start.", Environment.NewLine, ex.Message), "Fatal error.");
+				errorReporterFunc?.Invoke(string.Format("The license could not be verified due to the following error: {0}{0}{1}{0}{0}Application could not start.", Environment.NewLine, ex.Message), "Fatal error.");
 				return null;
 			}
 			if(toReturn == null)
 			{
-				errorReporterFunc("The license doesn't contain license information. Application could not start.", "Fatal error.");
+				errorReporterFunc?.Invoke("The license doesn't contain license information. Application could not start.", "Fatal error.");
 				return null;
 			}
 			if(toReturn.Expires && ((toReturn.ExpirationDateUTC < DateTime.UtcNow) || (nullDate > DateTime.UtcNow)))
 			{
-				noLicenseFoundReporterFunc(string.Format("The {0} license has expired on {1:dd-MMM-yyyy}. Please install a valid license file in the application's folder or in 'My Documents\\GalbeRa' and restart GalbeRa.exe.", 
+				noLicenseFoundReporterFunc?.Invoke(string.Format("The {0} license has expired on {1:dd-MMM-yyyy}. Please install a valid license file in the application's folder or in 'My Documents\\GalbeRa' and restart GalbeRa.exe.", 
 														 toReturn.TypeOfLicense.ToString().ToLowerInvariant(), toReturn.ExpirationDateUTC), "License expired");
 				return null;
 			}

@@ -40,14 +40,14 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 			// Stays true unless the action is RaiseError; every other action lets the mapping
 			// validity check continue.
 			bool toReturn = true;
-			if(actionType == ExcludableOrphanedElementDetectedActionType.Nothing || orphanedElement == null)
+			if(actionType == ExcludableOrphanedElementDetectedActionType.Ignore || orphanedElement == null)
 			{
 				return true;
 			}
 			
 			// this is a removal done during a sync to an external target, it should stay in the project
-			if(orphanedElement.ContainingSchema.EffectiveSyncSource == SyncSourceType.ExternalSource 
-				|| (orphanedElement.ContainingSchema.EffectiveSyncSource == SyncSourceType.ExternalTarget && orphanedElement.ElementType != ProjectElementMapTargetElementType.DBTable))
+			if(orphanedElement.ContainingSchema.EffectiveSyncSource == SyncSourceType.Database 
+				|| (orphanedElement.ContainingSchema.EffectiveSyncSource == SyncSourceType.Mixed && orphanedElement.ElementType != ProjectElementMapTargetElementType.Table))
 			{
 				// Schemas synced from an external source, and non-table elements in schemas synced
 				// to an external target, are left alone: no message, no exclusion, and validation
@@ -57,7 +57,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 
 			// Only tables can be marked for deletion. For other element types, MarkForDeletion
 			// changes nothing, and the correction list does not offer it.
-			bool elementIsMarkableForDeletion = orphanedElement.ElementType == ProjectElementMapTargetElementType.DBTable;
+			bool elementIsMarkableForDeletion = orphanedElement.ElementType == ProjectElementMapTargetElementType.Table;
 
 			// This remark goes out for every action that reaches here, LogRemarkOnly included.
 			// That is why the LogRemarkOnly case below has nothing left to do.
@@ -310,7 +310,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 		{
 			// Only entities mapped onto tables and defining at least one unique constraint are
 			// checked.
-			var entityMappings = _entityMappings.OfType<EntityMapping>().Where(m => m.MappedTarget != null && m.MappedTarget.ElementType == ProjectElementMapTargetElementType.DBTable &&
+			var entityMappings = _entityMappings.OfType<EntityMapping>().Where(m => m.MappedTarget != null && m.MappedTarget.ElementType == ProjectElementMapTargetElementType.Table &&
 							m.MappedEntity.UniqueConstraints.Any()).ToList();
 			bool requireUCsFollowDbUCs = containingProject.Properties.UniqueConstraintsFollowDBUniqueConstraints;
 			bool toReturn = true;
@@ -364,8 +364,8 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 					// and any other value reports nothing.
 					switch(targetedTable.ContainingSchema.EffectiveSyncSource)
 					{
-						case SyncSourceType.CurrentProject:
-						case SyncSourceType.ExternalTarget:
+						case SyncSourceType.Model:
+						case SyncSourceType.Mixed:
 							// has to be synced, error
 							toReturn = false;
 							MessageManagerSingleton.GetInstance().DispatchMessage(new ErrorMessage($"{mapping.MappedElement.FullName} mapping", true,
@@ -374,7 +374,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 										.AddCorrection("Open 'Sync Relational Model Data' to perform a Sync operation to synchronize the relational model data with the entity model.", 1, () =>
 											{ MessageManagerSingleton.GetInstance().RaiseGoLocationRequested(new SourceLocationData(SourceLocationDataType.SyncRelationalModelData)); }));
 							break;
-						case SyncSourceType.ExternalSource:
+						case SyncSourceType.Database:
 							// warning only if the setting requires it
 							if(requireUCsFollowDbUCs)
 							{

@@ -224,7 +224,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 					// of one constraint mapped to columns of T1 and T2 give 2, which is an error.
 					// Only the first such constraint is reported.
 					if(this.FieldMappings.Where(efm=> (efm.MappedTarget != null) && 
-									(efm.MappedFieldInstance.TypeOfMappableField == MappableFieldType.Field) &&
+									(efm.MappedFieldInstance.TypeOfMappableField == MappableFieldType.FieldElement) &&
 									uc.Contains((FieldElement)efm.MappedFieldInstance)).Select(efm => efm.MappedTarget.Parent).Distinct().Count() > 1)
 					{
 						LoggedErrors.AppendPropertyError("FieldMappings", "The unique constraint '{0}' is mapped onto two or more tables".AsFormatted(uc.Name));

@@ -384,7 +384,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 			}
 			IFieldType netType = element.FieldType;
 			bool isNetTypeMatch = (netType != null) &&
-										(netType.KindOfType == FieldTypeKind.TypeShortcut) &&
+										(netType.KindOfType == FieldTypeKind.DotNetType) &&
 										(netType.RepresentedType == MappedTarget.TypeDefinition.DBTypeAsNETType);
 			
 			// With the flag set, syncing happens only when the .NET types already match, so the

@@ -216,7 +216,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 				if(FieldMappings.Any(efm => efm.MappedTarget == null))
 				{
 					// check if the targetschema has a sync source which allows automapping to new fields
-					return new[] { SyncSourceType.DBScheme, SyncSourceType.Mixed }.Contains(MappedTarget.ContainingSchema.EffectiveSyncSource);
+					return new[] { SyncSourceType.Model, SyncSourceType.Mixed }.Contains(MappedTarget.ContainingSchema.EffectiveSyncSource);
 				}
 			}
 			return false;
@@ -1116,7 +1116,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 				return;
 			}
 			// Only a new target or an index change can alter which type conversion applies.
-			if(e.TypeOfChange == FieldMappingChangeType.MapTo || e.TypeOfChange == FieldMappingChangeType.Index)
+			if(e.TypeOfChange == FieldMappingChangeType.MappedTarget || e.TypeOfChange == FieldMappingChangeType.MappedField)
 			{
 				// convert the field mapping to a correct type mapping, if possible
 				e.InvolvedElement.SetTypeConverterFromMatchingTypeConversionIfRequired(MappedElement.ContainingProject);

@@ -36,7 +36,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 			}
 			var containingMapping = mapping.ContainingMapping;
 			if((containingMapping == null) || (containingMapping.MappedTarget==null) ||
-				(containingMapping.MappedTarget.ElementType != ProjectElementMapTargetElementType.DBTableOrView) ||
+				(containingMapping.MappedTarget.ElementType != ProjectElementMapTargetElementType.Table) ||
 				(containingMapping.FieldMappings.Count <= 0))
 			{
 				return false;
@@ -69,7 +69,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 		public static List<LogNode> AutoMapUnmappedFieldsToNewFieldsInMapping(GroupableModelElementMapping mapping, Project containingProject)
 		{
 			if(mapping == null || mapping.MappedTarget==null ||
-				(mapping.MappedTarget.ElementType != ProjectElementMapTargetElementType.DBTableOrView)||
+				(mapping.MappedTarget.ElementType != ProjectElementMapTargetElementType.Table)||
 				(mapping.FieldMappings.Count <= 0))
 			{
 				return null;
@@ -215,7 +215,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 			// is given. This must happen before target fields are determined, or there would be
 			// nothing to match against. A target that already has fields is matched by name and
 			// type instead, and remapping includes field mappings that already had a target.
-			if(target.Fields.Count <= 0 && driverToUse != null && target.ElementType == ProjectElementMapTargetElementType.DBTableOrView)
+			if(target.Fields.Count <= 0 && driverToUse != null && target.ElementType == ProjectElementMapTargetElementType.Table)
 			{
 				// create fields for the table. Do this before determining target fields!
 				List<LogNode> logNodes;
@@ -416,7 +416,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 							{
 								// only no identity if the target isn't identity, the mapping 
 								// is for a table or view, and the sequence is known on the driver.
-								if((mapping.MappedTarget?.ElementType == ProjectElementMapTargetElementType.DBTableOrView) && !target.IsIdentity && driverToUse.GetAllSystemSequences().Contains(fieldMapping.SequenceToUse))
+								if((mapping.MappedTarget?.ElementType == ProjectElementMapTargetElementType.Table) && !target.IsIdentity && driverToUse.GetAllSystemSequences().Contains(fieldMapping.SequenceToUse))
 								{
 									sequenceRemoved = true;
 									// The message must be built before SequenceToUse is cleared,
@@ -573,7 +573,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 		{
 			resultNodes = new List<LogNode>();
 			var toReturn = new Dictionary<FieldMapping, IProjectElementFieldMapTargetElement>();
-			if((target == null) || (mapping.FieldMappings.Count <= 0) || (target.ElementType != ProjectElementMapTargetElementType.DBTableOrView) || (driverToUse == null))
+			if((target == null) || (mapping.FieldMappings.Count <= 0) || (target.ElementType != ProjectElementMapTargetElementType.Table) || (driverToUse == null))
 			{
 				return toReturn;
 			}

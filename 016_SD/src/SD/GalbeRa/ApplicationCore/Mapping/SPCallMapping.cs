@@ -55,15 +55,6 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 
 		#region Class Property Declarations
 		/// <summary>
-		/// Gets the stored procedure call mapped.
-		/// </summary>
-		public SPCallDefinition MappedSPCall
-		{
-			get { return (SPCallDefinition)this.MappedElement; }
-		}
-
-
-		/// <summary>
 		/// Gets the types of the targets a stored procedure call can be mapped onto: a stored procedure.
 		/// </summary>
 		public override List<ProjectElementMapTargetElementType> UsableTargetTypes

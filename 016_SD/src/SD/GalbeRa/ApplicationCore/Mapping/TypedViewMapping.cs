@@ -61,15 +61,6 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 
 		#region Class Property Declarations
 		/// <summary>
-		/// Gets the typed view mapped.
-		/// </summary>
-		public TypedViewDefinition MappedTypedView
-		{
-			get { return (TypedViewDefinition)this.MappedElement; }
-		}
-
-
-		/// <summary>
 		/// Gets the types of the targets a typed view can be mapped onto: a table, a view or the resultset of a stored procedure.
 		/// </summary>
 		public override List<ProjectElementMapTargetElementType> UsableTargetTypes

@@ -214,7 +214,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			// dropping or rewriting relationships. Relationships between entities on modelled
 			// schemas are kept as they are.
 			HashSet<EntityDefinition> entitiesMappedOnDatabaseSyncedElements = new HashSet<EntityDefinition>(
-				allMappedEntitiesPerTarget.Where(kvp=>kvp.Key.ContainingSchema.EffectiveSyncSource==SyncSourceType.SyncedWithDB).SelectMany(kvp=>kvp.Value));
+				allMappedEntitiesPerTarget.Where(kvp=>kvp.Key.ContainingSchema.EffectiveSyncSource==SyncSourceType.Database).SelectMany(kvp=>kvp.Value));
 
 			// Remove LDM inheritance relationships which targets aren't valid anymore (if the schema they were in was synced, so we know the target
 			// elements are gone). Do this also when there's no database definition, e.g. if the database is configured to be a non-existent one as the user might
@@ -258,8 +258,8 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				// Update and delete rules are only copied from the database when the driver
 				// reports that the database supports them, so a database without them leaves the
 				// project values in place.
-				bool referentialActionOnUpdateExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.ReferentialActionOnUpdateExists);
-				bool referentialActionOnDeleteExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.ReferentialActionOnDeleteExists);
+				bool referentialActionOnUpdateExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForUpdateOnCreatedNewFks);
+				bool referentialActionOnDeleteExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForDeleteOnCreatedNewFks);
 
 				//STEP 2: For the existing FK metadata elements, check if they still match the stored definition. If one or more properties
 				//of the FK constraint are different, set the property accordingly.
@@ -274,7 +274,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 							DBTable appliesToTable = kvp.Value.Value1.AppliesToTable;
 							// Rules and multiplicity are only rematched when the FK's table is in
 							// a synced schema, or when it has no table.
-							if (appliesToTable == null || appliesToTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.SyncedWithDB)
+							if (appliesToTable == null || appliesToTable.ContainingSchema.EffectiveSyncSource == SyncSourceType.Database)
 							{
 								if (referentialActionOnUpdateExists && kvp.Key.UpdateRuleAction != kvp.Value.Value1.UpdateRuleAction)
 								{
@@ -402,7 +402,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 		/// <param name="parentLogNode">The parent log node in which the log of the performed steps should be added as extra child node.</param>
 		internal static void AddNewFoundElementsToProjectAfterRefresh(Project containingProject, IEnumerable<DBCatalog> populatedCatalogs, LogNode parentLogNode)
 		{
-			LogNode newElementsLogNode = new LogNode("New elements found and added to project", LogNodeType.Normal);
+			LogNode newElementsLogNode = new LogNode("New elements found and added to project", LogNodeType.Message);
 			parentLogNode.Nodes.Add("New elements added", newElementsLogNode);
 
 			// get all existing targets
@@ -559,10 +559,10 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				// database delivered them.
 				switch(schema.EffectiveSyncSource)
 				{
-					case SyncSourceType.ModelBased:
+					case SyncSourceType.Model:
 						MoveOldModelSyncedSchemaToNewCatalog(schema);
 						break;
-					case SyncSourceType.MixedSyncedModelled:
+					case SyncSourceType.Mixed:
 						CopyTablesAndSequencesOfMixedSyncedSchemaToNewSchema(schema);
 						break;
 				}
@@ -631,7 +631,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			DBSchema newSchema = GetNewSchema(null, oldSchema);
 			// The old schema is only moved when the new catalog lacks a schema with the same
 			// owner. If the database now delivers such a schema, the database version is kept.
-			if((oldSchema!=null)&& (oldSchema.EffectiveSyncSource==SyncSourceType.ModelBased) && newSchema==null)
+			if((oldSchema!=null)&& (oldSchema.EffectiveSyncSource==SyncSourceType.Model) && newSchema==null)
 			{
 				oldSchema.MoveToNewCatalog(_newCatalog);
 			}
@@ -646,9 +646,9 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 		private void CopyTablesAndSequencesOfMixedSyncedSchemaToNewSchema(DBSchema oldSchema)
 		{
 			DBSchema newSchema = GetNewSchema(null, oldSchema);
-			if((oldSchema!=null)&& (oldSchema.EffectiveSyncSource==SyncSourceType.MixedSyncedModelled) && (newSchema!=null))
+			if((oldSchema!=null)&& (oldSchema.EffectiveSyncSource==SyncSourceType.Mixed) && (newSchema!=null))
 			{
-				newSchema.SyncSource = SyncSourceType.MixedSyncedModelled;
+				newSchema.SyncSource = SyncSourceType.Mixed;
 				List<DBSequence> sequencesToRemove = new List<DBSequence>();
 				// Sequences with the same names are first taken out of the new schema and detached
 				// from it. Then all of the old schema's sequences are moved in, so the modelled
@@ -2303,7 +2303,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 		/// <param name="parentLogNode">The parent log node in which the log of the performed steps should be added as extra child node.</param>
 		private static void FixDuplicateNamesAfterRefresh(Project containingProject, LogNode parentLogNode)
 		{
-			LogNode renameCorrectionsPerformed = new LogNode("Duplicate names correction actions performed", LogNodeType.Normal);
+			LogNode renameCorrectionsPerformed = new LogNode("Duplicate names correction actions performed", LogNodeType.Message);
 			
 			// Fix entity and element names which are in conflict. This is required as the refresh erases the previously existing element names.
 			// First gather all elements which can have the name collision: entities, typed views, stored procedure calls, tvf calls and typed lists.

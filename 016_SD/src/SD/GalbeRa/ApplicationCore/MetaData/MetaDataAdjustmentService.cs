@@ -51,7 +51,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			// Step 1: remove orphaned target mappings
 			if(!_containingProject.MappingData.CheckAndApplyActionForOrphanedMetaDataElements())
 			{
-				resultNode.Nodes.Add(Guid.NewGuid(), new LogNode("Orphaned relational model element cleanup reported one or more errors. Please consult the errors / warnings pane for details", LogNodeType.ErrorNode));
+				resultNode.Nodes.Add(Guid.NewGuid(), new LogNode("Orphaned relational model element cleanup reported one or more errors. Please consult the errors / warnings pane for details", LogNodeType.Error));
 			}
 			
 			// Step 2: produce set identifying for target relations which have an incoming target FK.
@@ -166,7 +166,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			// always shows the step, even when nothing changed.
 			if(node.Nodes.Count <= 0)
 			{
-				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.InformationalNode));
+				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.Information));
 			}
 			return node;
 		}
@@ -238,7 +238,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 
 			if(node.Nodes.Count <= 0)
 			{
-				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.InformationalNode));
+				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.Information));
 			}
 			return node;
 		}
@@ -361,7 +361,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 
 			if(node.Nodes.Count <= 0)
 			{
-				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.InformationalNode));
+				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.Information));
 			}
 			return node;
 		}
@@ -458,7 +458,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			}
 			if(node.Nodes.Count <= 0)
 			{
-				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.InformationalNode));
+				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.Information));
 			}
 			return node;
 		}
@@ -512,7 +512,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			}
 			if(node.Nodes.Count <= 0)
 			{
-				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.InformationalNode));
+				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.Information));
 			}
 			return node;
 		}
@@ -572,7 +572,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			}
 			if(node.Nodes.Count <= 0)
 			{
-				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.InformationalNode));
+				node.Nodes.Add(Guid.NewGuid(), new LogNode("No actions necessary", LogNodeType.Information));
 			}
 			return node;
 		}

@@ -505,7 +505,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				var mappingForEntity = mappingRetrieverFunc(ucsPerEntity.Key, driverID);
 				// Entities with no mapping, no target, or a non-table target such as a view are
 				// skipped entirely. Their constraints then get no entry in the result.
-				if((mappingForEntity == null) || (mappingForEntity.MappedTarget == null) || (mappingForEntity.MappedTarget.ElementType != ProjectElementMapTargetElementType.DBTable))
+				if((mappingForEntity == null) || (mappingForEntity.MappedTarget == null) || (mappingForEntity.MappedTarget.ElementType != ProjectElementMapTargetElementType.Table))
 				{
 					continue;
 				}
@@ -561,7 +561,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 																	 kvp => kvp.Value.Where(
 																		 c =>
 																		 (c.SchemaSyncSourceType == SyncSourceType.Database) ||
-																		 (c.SchemaSyncSourceType == SyncSourceType.ModelAndDatabase)).ToList());
+																		 (c.SchemaSyncSourceType == SyncSourceType.Mixed)).ToList());
 				// Execute a task to write all elements of this targetdatabase to the model.
 				toReturn.Add(new SyncWithDatabaseTask(databaseMetaData.DriverID, filteredElementNames) { CurrentProject = _containingProject });
 			}

@@ -379,8 +379,8 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 			var result = new List<CodeGenerationTaskBase>();
 			switch(outputType)
 			{
-				case CodeGenerationCycleOutputType.DDL:
-				case CodeGenerationCycleOutputType.SQL:
+				case CodeGenerationCycleOutputType.CreateDDLSQL:
+				case CodeGenerationCycleOutputType.UpdateDDLSQL:
 					{
 						result.Add(new DDLSQLCodeGenerationTask(GetLastUsedCodeGenerationCyclePreferencesForOutput(outputType).Clone(), this));
 					}

@@ -811,7 +811,7 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 					// and schemas, raise no invalidation here.
 					if(e.TypeOfContainedElement == Core.ContainedElementType.Table ||
 						e.TypeOfContainedElement == Core.ContainedElementType.View ||
-						e.TypeOfContainedElement == Core.ContainedElementType.Procedure ||
+						e.TypeOfContainedElement == Core.ContainedElementType.StoredProcedure ||
 						e.TypeOfContainedElement == Core.ContainedElementType.TableValuedFunction)
 						GroupableModelElementMappingTargetSetInvalidated.RaiseEvent(this, new ContainerEventArgs<string>(e.DriverID));
 					break;

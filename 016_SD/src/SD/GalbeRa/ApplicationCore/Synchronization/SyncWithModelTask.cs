@@ -39,7 +39,7 @@ namespace SD.GalbeRa.ApplicationCore.Synchronization
 			// are processed; other schemas are left untouched. The list is built once per run, so
 			// the steps below all see the same mappings.
 			_mappingsToProcess =
-				GetAllMappingsWithTablesInSchemasWithSyncSource(new HashSet<SyncSourceType> {SyncSourceType.SchemaManuallyAltered, SyncSourceType.SchemaModelSynced})
+				GetAllMappingsWithTablesInSchemasWithSyncSource(new HashSet<SyncSourceType> {SyncSourceType.Mixed, SyncSourceType.Model})
 					.ToList();
 		}
 

@@ -126,12 +126,12 @@ namespace SD.GalbeRa.ApplicationCore.WorkBroker
 		{
 			// A missing key yields null for that handler; a value of the wrong delegate type makes
 			// the cast throw.
-			this.TaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.TaskProgressInit);
-			this.TaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.TaskProgressTaskStart);
-			this.TaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.TaskProgressTaskCompleted);
-			this.SubTaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.SubTaskProgressInit);
-			this.SubTaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.SubTaskProgressTaskStart);
-			this.SubTaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.SubTaskProgressTaskCompleted);
+			this.TaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.InitTasks);
+			this.TaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.TaskStart);
+			this.TaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.TaskComplete);
+			this.SubTaskProgressInitHandler = (Action<int>)callBacks.GetValue(ProgressCallBack.InitSubtasks);
+			this.SubTaskProgressTaskStartHandler = (Action<string>)callBacks.GetValue(ProgressCallBack.SubtaskStart);
+			this.SubTaskProgressTaskCompletedHandler = (Action)callBacks.GetValue(ProgressCallBack.SubtaskComplete);
 		}
 
 		#region Class Property Definitions

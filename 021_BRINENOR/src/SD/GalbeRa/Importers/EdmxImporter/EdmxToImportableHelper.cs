@@ -321,8 +321,8 @@ namespace SD.GalbeRa.Importers.EdmxImporter
                 // A subtype with a discriminator Condition in its root's mapping is treated as
                 // single-table inheritance. Without one, it is treated as target-per-entity.
                 EdmProperty discriminatorProperty = this.GetDiscriminatorProperty(entity);
-                inheritanceType = (discriminatorProperty == null) ? InheritanceHierarchyType.TargetPerEntity : InheritanceHierarchyType.SingleTargetTable;
-                if (inheritanceType == InheritanceHierarchyType.SingleTargetTable)
+                inheritanceType = (discriminatorProperty == null) ? InheritanceHierarchyType.TargetPerEntity : InheritanceHierarchyType.TargetPerEntityHierarchy;
+                if (inheritanceType == InheritanceHierarchyType.TargetPerEntityHierarchy)
                 {
                     discriminatorValue = this.GetDiscriminatorValue(entity);
                     // Only the root of a single-table hierarchy carries the discriminator field.
@@ -1909,7 +1909,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
 
             // Single-table subtypes get no field mappings of their own. Their fields map through
             // the shared table of the root.
-            if (importableEntity.InheritanceType == InheritanceHierarchyType.SingleTargetTable && entity.BaseType != null)
+            if (importableEntity.InheritanceType == InheritanceHierarchyType.TargetPerEntityHierarchy && entity.BaseType != null)
             {
                 return toReturn;
             }

@@ -90,7 +90,7 @@ namespace SD.GalbeRa.Gui.Controls.Diagramming
                 // A field without a type gets the normal icon instead of failing on FieldType.
                 if (_representedField.FieldType != null)
                 {
-                    if (_representedField.FieldType.KindOfType == FieldTypeKind.ValueType)
+                    if (_representedField.FieldType.KindOfType == FieldTypeKind.ValueTypeDefinition)
                     {
                         iconToUse = _valueTypeFieldImage;
                     }
@@ -152,9 +152,9 @@ namespace SD.GalbeRa.Gui.Controls.Diagramming
             {
                 // These changes alter neither the name text nor the icon, so they are ignored.
                 case IFieldElementCoreChangeType.Virtuality:
-                case IFieldElementCoreChangeType.CharacterLength:
-                case IFieldElementCoreChangeType.NumericScale:
-                case IFieldElementCoreChangeType.NumericPrecision:
+                case IFieldElementCoreChangeType.MaxLength:
+                case IFieldElementCoreChangeType.Scale:
+                case IFieldElementCoreChangeType.Precision:
                     break;
                 case IFieldElementCoreChangeType.Name:
                     ReflectName();
@@ -164,7 +164,7 @@ namespace SD.GalbeRa.Gui.Controls.Diagramming
                 case IFieldElementCoreChangeType.Filter:
                     ReflectName();
                     break;
-                case IFieldElementCoreChangeType.DataType:
+                case IFieldElementCoreChangeType.FieldType:
                 // Only data type and identifying-field changes reselect the icon; a change of
                 // foreign-key status or of the hide preference does not refresh it.
                 case IFieldElementCoreChangeType.IsPartOfIdentifyingFields:

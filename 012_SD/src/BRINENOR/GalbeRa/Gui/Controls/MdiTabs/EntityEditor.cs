@@ -123,26 +123,26 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs {
 			// field is selected.
 			var fieldToSelect = representedObject as IFieldElementCore;
 			switch(editorHint) {
-				case SourceLocationEditorHintType.EntityElements_FieldCore:
-				case SourceLocationEditorHintType.EntityElements_RelatedField:
+				case SourceLocationEditorHintType.Fields:
+				case SourceLocationEditorHintType.Fields_Forfs:
 					_mainTabs.SelectedTabPage = _fieldsTab;
 					_fieldsTabTabs.SelectedTabPage = _entityFieldsTab;
 					if(fieldToSelect != null)
 						this._fieldsEditor.SelectField(fieldToSelect);
 					break;
-				case SourceLocationEditorHintType.EntityElements_Mappings:
+				case SourceLocationEditorHintType.Mappings:
 					_mainTabs.SelectedTabPage = _fieldMappingsTab;
 					if(fieldToSelect != null)
 						this._entityMappingsEditor.SelectFieldMapping(fieldToSelect);
 					break;
-				case SourceLocationEditorHintType.EntityElements_FrameworkOutputSettings:
+				case SourceLocationEditorHintType.CodeGenerationInfo:
 					this._mainTabs.SelectedTabPage = _codeGenInfoTab;
 					this._codeGenerationInfoEditor.SelectElement(representedObject);
 					break;
-				case SourceLocationEditorHintType.EntityElements_InheritanceInfo:
+				case SourceLocationEditorHintType.InheritanceInfo:
 					this._mainTabs.SelectedTabPage = _inheritanceInfoTab;
 					break;
-				case SourceLocationEditorHintType.EntityElements_UniqueConstraint:
+				case SourceLocationEditorHintType.Fields_UniqueConstraints:
 					_mainTabs.SelectedTabPage = _fieldsTab;
 					_fieldsTabTabs.SelectedTabPage = _uniqueConstraintsTab;
 					break;
@@ -351,15 +351,15 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs {
 				return;
 
 			switch(e.TypeOfChange) {
-				case GroupableModelElementChangeType.InheritanceChange:
-				case GroupableModelElementChangeType.SubTypeChange:
+				case GroupableModelElementChangeType.InheritanceHierarchy:
+				case GroupableModelElementChangeType.SuperType:
 					// calculate state of disabled/enabled controls.
 					HandleInheritanceInfoChangedForEntityEdited();
 					break;
-				case GroupableModelElementChangeType.NameChange:
-				case GroupableModelElementChangeType.FieldChange:
-				case GroupableModelElementChangeType.UniqueConstraintChange:
-				case GroupableModelElementChangeType.ForeignKeyMappedFieldChange:
+				case GroupableModelElementChangeType.Name:
+				case GroupableModelElementChangeType.Fields:
+				case GroupableModelElementChangeType.UniqueConstraints:
+				case GroupableModelElementChangeType.FieldsMappedOntoRelatedFields:
 				case GroupableModelElementChangeType.FieldMappingChange:
 					RefreshCodeGenerationInfoEditor();
 					break;

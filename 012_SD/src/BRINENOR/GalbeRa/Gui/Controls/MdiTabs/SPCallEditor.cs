@@ -78,22 +78,22 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			var fieldToSelect = representedObject as IFieldElementCore;
 			switch(editorHint)
 			{
-				case SourceLocationEditorHintType.ActivateGeneralInfoPart:
-				case SourceLocationEditorHintType.ActivateElementProperty:
+				case SourceLocationEditorHintType.Unknown:
+				case SourceLocationEditorHintType.Fields:
 					_editorTabs.SelectedTabPage = _parametersTab;
 					if(fieldToSelect != null)
 					{
 						_parametersEditor.SelectField(fieldToSelect);
 					}
 					break;
-				case SourceLocationEditorHintType.ActivateListOfParameterMapping:
+				case SourceLocationEditorHintType.Mappings:
 					_editorTabs.SelectedTabPage = _mappingsTab;
 					if(fieldToSelect != null)
 					{
 						_spCallMappingsEditor.SelectFieldMapping(fieldToSelect);
 					}
 					break;
-				case SourceLocationEditorHintType.ActivateCodeGenerationSetting:
+				case SourceLocationEditorHintType.CodeGenerationInfo:
 					_editorTabs.SelectedTabPage = _codeGenInfoTab;
 					// Unlike the other tabs, the code generation editor is given the object even
 					// when it is null or not a field.

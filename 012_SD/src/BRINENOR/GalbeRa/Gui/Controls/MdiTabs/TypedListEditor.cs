@@ -75,7 +75,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			var representedField = representedObject as TypedListFieldDefinition;
 			switch(editorHint)
 			{
-				case SourceLocationEditorHintType.Default:
+				case SourceLocationEditorHintType.Unknown:
 					_editorTabs.SelectedTabPage = _entitiesTab;
 					break;
 				case SourceLocationEditorHintType.Fields:
@@ -87,10 +87,10 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 						_fieldsEditor.SelectField(representedField);
 					}
 					break;
-				case SourceLocationEditorHintType.Relations:
+				case SourceLocationEditorHintType.Relationships:
 					_editorTabs.SelectedTabPage = _relationshipsTab;
 					break;
-				case SourceLocationEditorHintType.CodeGeneratorInfo:
+				case SourceLocationEditorHintType.CodeGenerationInfo:
 					_editorTabs.SelectedTabPage = _codeGenInfoTab;
 					// representedObject goes through unchecked, so it may be the list, a field, or
 					// null.
@@ -228,7 +228,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			{
 				// Only field add, remove and rename change the element set or its ordering in the
 				// code generation editor; other changes need no refresh.
-				case TypedListChangeType.FieldAdded:
+				case TypedListChangeType.Fields:
 				case TypedListChangeType.FieldRemoved:
 				case TypedListChangeType.FieldRenamed:
 					RefreshCodeGenerationInfoEditor();

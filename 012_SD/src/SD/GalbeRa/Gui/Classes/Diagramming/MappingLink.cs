@@ -34,7 +34,7 @@ namespace SD.GalbeRa.Gui.Classes.Diagramming
 		private void FillData()
 		{
 			// Every mapping type other than ReadWrite is labelled as read-only.
-			if(_mapping.TypeOfMapping == MappingType.ReadWrite)
+			if(_mapping.TypeOfMapping == MappingType.EntityMapping)
 			{
 				this.Text = "R/W";
 			}

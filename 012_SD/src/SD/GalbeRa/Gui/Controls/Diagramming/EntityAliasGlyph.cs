@@ -70,10 +70,10 @@ namespace SD.GalbeRa.Gui.Controls.Diagramming
 			// types are ignored.
 			switch(typeOfChange)
 			{
-				case EntityAliasChangeType.AliasChanged:
+				case EntityAliasChangeType.Alias:
 					this.SetAliasText();
 					break;
-				case EntityAliasChangeType.EntityChanged:
+				case EntityAliasChangeType.AliassedEntity:
 					SetEntityNameText();
 					break;
 				default:

@@ -54,8 +54,8 @@ namespace SD.GalbeRa.Gui.Controls.Diagramming
 		{
 			switch(typeOfChange)
 			{
-				case GroupableModelElementChangeType.NameChanged:
-				case GroupableModelElementChangeType.NamespaceChanged:
+				case GroupableModelElementChangeType.Name:
+				case GroupableModelElementChangeType.GroupName:
 					SetElementNameText();
 					break;
 				default:

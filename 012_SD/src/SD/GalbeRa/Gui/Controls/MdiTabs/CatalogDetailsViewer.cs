@@ -1056,7 +1056,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				case ContainedElementType.StoredProcedure:
 					mustRefresh = (nodeType == CatalogExplorerNodeType.StoredProcedure) || (nodeType == CatalogExplorerNodeType.Parameter);
 					break;
-				case ContainedElementType.Field:
+				case ContainedElementType.TableField:
 					mustRefresh = (nodeType == CatalogExplorerNodeType.Table) || (nodeType == CatalogExplorerNodeType.TableFieldsRoot) ||
 								  (nodeType == CatalogExplorerNodeType.TableField);
 					break;
@@ -1093,7 +1093,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				case ContainedElementType.Table:
 					toReturn = ((ContainerEventArgs<DBTable>)e.RelatedEventArgs).Value;
 					break;
-				case ContainedElementType.Field:
+				case ContainedElementType.TableField:
 					toReturn = ((ContainerEventArgs<DBTableField>)e.RelatedEventArgs).Value;
 					break;
 				case ContainedElementType.Sequence:
@@ -1213,7 +1213,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 					case ContainedElementType.Table:
 						tagFirstItem.NodeTypeSpecification = CatalogExplorerNodeType.Table;
 						break;
-					case ContainedElementType.Field:
+					case ContainedElementType.TableField:
 						tagFirstItem.NodeTypeSpecification = CatalogExplorerNodeType.TableField;
 						break;
 					case ContainedElementType.Sequence:

@@ -205,7 +205,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			// document is the one edited here; removals of other documents are ignored. The
 			// general editor drops its document and shows the select message on any removal, since
 			// it is shared across documents.
-			if(e.TypeOfChange == DerivedModelContainingDocumentsChangeType.DocumentRemoved)
+			if(e.TypeOfChange == DerivedModelContainingDocumentsChangeType.RootDocumentRemoved)
 			{
 				// remove this entity from the editor if required
 				if(_inSpecificDocumentMode)

@@ -257,7 +257,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				return;
 			}
 			// The log viewer opens as a modal dialog owned by this tab.
-			var verif = new LogNodeViewer(project.LastSyncLogNode, "Sync Relational Model Data Task processing results", LogViewerContext.Default);
+			var verif = new LogNodeViewer(project.LastSyncLogNode, "Sync Relational Model Data Task processing results", LogViewerContext.SyncRelationalModelDataLog);
 			verif.ShowDialog(this);
 		}
 

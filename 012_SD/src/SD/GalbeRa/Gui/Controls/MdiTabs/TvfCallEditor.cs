@@ -108,8 +108,8 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			{
 				// Parameter hints select the parameters tab and, when a field object is given,
 				// that field in the parameter grid.
-				case SourceLocationEditorHintType.TvfCallParameters:
-				case SourceLocationEditorHintType.RelatedFieldsInFieldMapping:
+				case SourceLocationEditorHintType.Fields:
+				case SourceLocationEditorHintType.Fields_Forfs:
 					_editorTabs.SelectedTabPage = _parametersTab;
 					if(fieldRepresentedObject != null)
 					{
@@ -118,7 +118,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 					break;
 				// Mapping hints also pick the matching sub-tab of the mappings editor before any
 				// field mapping is selected.
-				case SourceLocationEditorHintType.TvfCallReturnFieldMapping:
+				case SourceLocationEditorHintType.ReturnType_Mappings:
 					_editorTabs.SelectedTabPage = _mappingsTab;
 					_tvfCallMappingsEditor.SelectSubTab(editorHint);
 					if(fieldRepresentedObject != null)
@@ -348,7 +348,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				case GroupableModelElementChangeType.OutputSettingValueContainerChanged:
 					this.RefreshCodeGenerationInfoEditor();
 					break;
-				case GroupableModelElementChangeType.ReturnElementChanged:
+				case GroupableModelElementChangeType.ReturnElement:
 					// This keeps the selector in step when the return element changes outside this
 					// editor, such as through undo or redo.
 					SelectReturnElement();

@@ -120,14 +120,14 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
             switch (editorHint)
             {
                 case SourceLocationEditorHintType.PK:
-                case SourceLocationEditorHintType.FieldDefinition:
+                case SourceLocationEditorHintType.Fields:
                     this._editorTabs.SelectedTabPage = _fieldsTab;
                     if (fieldDefinitionToSelect != null)
                     {
                         this._fieldsEditor.SelectField(fieldDefinitionToSelect);
                     }
                     break;
-                case SourceLocationEditorHintType.DbObjectFieldMapping:
+                case SourceLocationEditorHintType.Mappings:
                     this._editorTabs.SelectedTabPage = _mappingsTab;
                     if (fieldDefinitionToSelect != null)
                     {
@@ -265,7 +265,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				// generation targets; other change kinds leave that editor correct, so it is not
 				// refreshed.
 				case GroupableModelElementChangeType.Removed:
-				case GroupableModelElementChangeType.OrderOfFieldsChangedByUserOnName:
+				case GroupableModelElementChangeType.FieldIndexes:
 					RefreshCodeGenerationInfoEditor();
 					break;
 			}

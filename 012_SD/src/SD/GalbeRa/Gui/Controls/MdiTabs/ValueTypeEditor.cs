@@ -73,6 +73,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			switch(editorHint)
 			{
 				case SourceLocationEditorHintType.Fields:
+				case SourceLocationEditorHintType.FieldProperties:
 					this._editorTabs.SelectedTabPage = this._fieldsTab;
 					if(representedObjectAsFieldCore != null)
 					{
@@ -224,8 +225,8 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			// against the edited type, so a change to any value type triggers the refresh.
 			switch(e.TypeOfChange)
 			{
-				case GroupableModelElementChangeType.AddedOrChanged:
-				case GroupableModelElementChangeType.GroupNameChanged:
+				case GroupableModelElementChangeType.None:
+				case GroupableModelElementChangeType.GroupName:
 					this.RefreshCodeGenerationInfoEditor();
 					break;
 			}

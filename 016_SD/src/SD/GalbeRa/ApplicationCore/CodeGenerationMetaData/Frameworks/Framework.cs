@@ -509,7 +509,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks
 			{
 				// Base and Project get no defaults store at all. Every other key already present
 				// in toFill gets one, even when no defaults were parsed for it.
-				if((targetElement == FrameworkSettingTargetElementType.Base) || (targetElement == FrameworkSettingTargetElementType.Project))
+				if((targetElement == FrameworkSettingTargetElementType.None) || (targetElement == FrameworkSettingTargetElementType.Project))
 				{
 					// ignore the base element (and project, which doesn't have defaults)
 					continue;
@@ -593,8 +593,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks
 			// Base is excluded from the result. Every other flag is kept only when all of its bits
 			// are present in enumValue, so a value of 0 yields an empty list and the default is
 			// silently dropped.
-			// Distinct, as members which are other names of a value make Enum.GetValues return that value more than once.
-			return ((FrameworkSettingTargetElementType[])Enum.GetValues(typeof(FrameworkSettingTargetElementType))).Where(value => value!=FrameworkSettingTargetElementType.Base && ((enumValue & (int)value)==(int)value)).Distinct().ToList();
+			return ((FrameworkSettingTargetElementType[])Enum.GetValues(typeof(FrameworkSettingTargetElementType))).Where(value => value!=FrameworkSettingTargetElementType.None && ((enumValue & (int)value)==(int)value)).ToList();
 		}
 		#endregion
 

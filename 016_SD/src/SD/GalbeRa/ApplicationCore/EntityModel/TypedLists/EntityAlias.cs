@@ -296,7 +296,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 				// Only these change types reach this alias as an entity change; other changes to
 				// the entity are ignored.
 				case GroupableModelElementChangeType.Name:
-				case GroupableModelElementChangeType.OtherName:
+				case GroupableModelElementChangeType.GroupName:
 				case GroupableModelElementChangeType.InheritanceHierarchy:
 					this.MarkElementAsChanged(EntityAliasChangeType.AliassedEntity);
 					break;

@@ -159,7 +159,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 				{
 					_valueTypePerImportable[toImport] = existing;
 					RegisterValueTypeName(toImport, existing);
-					AddLine(LogNodeType.Info, "Value type '{0}' already exists, matched with the existing value type.", toImport.FullName);
+					AddLine(LogNodeType.Information, "Value type '{0}' already exists, matched with the existing value type.", toImport.FullName);
 					return;
 				}
 			}
@@ -189,7 +189,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 				if(existing != null)
 				{
 					_entityPerImportable[toImport] = existing;
-					AddLine(LogNodeType.Info, "Entity '{0}' already exists, matched with the existing entity.", toImport.FullName);
+					AddLine(LogNodeType.Information, "Entity '{0}' already exists, matched with the existing entity.", toImport.FullName);
 					return;
 				}
 			}
