@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SD.GalbeRa.Core.GeneralDataStructures;
-using System.IO;
 
 namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 {
@@ -209,23 +208,19 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 
 
 		/// <summary>
-		/// Executes the contents of this element. It's up to the element to honor the request. An additional root namespace and destination folder 
-		/// set on this group are used for its contents.
+		/// Executes the contents of this element. It's up to the element to honor the request.
 		/// </summary>
 		/// <param name="executingGenerator">The generator which requests the elements to run.</param>
 		/// <param name="parentNode">The parent node.</param>
 		/// <returns>true if all contained elements succeeded, false otherwise</returns>
 		protected override bool PerformElement(IGenerator executingGenerator, LogNode parentNode)
 		{
+			if(!this.IsEnabled)
+			{
+				// task group is disabled, so skip.
+				return true;
+			}
 			bool toReturn = true;
-			if(this.AdditionalRootNamespace.Length > 0)
-			{
-				executingGenerator.PushNewRootNamespaceToUse(executingGenerator.RootNamespaceToUse + this.AdditionalRootNamespace);
-			}
-			if(this.AdditionalDestinationFolder.Length > 0)
-			{
-				executingGenerator.PushNewDestinationRootFolder(Path.Combine(executingGenerator.DestinationRootFolder, this.AdditionalDestinationFolder));
-			}
 			this.ElementLogNode = new LogNode("Task group " + this.Name, (LogNodeType.ContainingNode | LogNodeType.TaskGroup));
 			// A fresh GUID is used as the key, so groups with the same name each get their own log
 			// node.
@@ -264,14 +259,6 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 				}
 			}
 			this.LogLine("Execution task group done.", this.Name, false, true);
-			if(this.AdditionalDestinationFolder.Length > 0)
-			{
-				executingGenerator.PopDestinationRootFolder();
-			}
-			if(this.AdditionalRootNamespace.Length > 0)
-			{
-				executingGenerator.PopRootNamespaceToUse();
-			}
 			return toReturn;
 		}
 

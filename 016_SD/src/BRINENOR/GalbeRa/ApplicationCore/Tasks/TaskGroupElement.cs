@@ -32,8 +32,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 		#endregion
 
 		/// <summary>
-		/// Performs this TaskGroupElement object, if it's enabled, is for the database the generator targets (if it's for a specific one), the cycle task
-		/// it depends on (if any) has completed and its perform rule allows it. 
+		/// Performs this TaskGroupElement object, if it's enabled. 
 		/// </summary>
 		/// <param name="executingGenerator">The generator executing this taskgroup element object.</param>
 		/// <param name="parentNode">The log node acting as the parent node.</param>
@@ -42,19 +41,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 		{
 			if(!this.IsEnabled)
 			{
-				return true;
-			}
-			if(!string.IsNullOrEmpty(this.ForSpecificDatabase) && (this.ForSpecificDatabase != executingGenerator.DriverID))
-			{
-				return true;
-			}
-			if(!string.IsNullOrWhiteSpace(this.DependsOnCycleTask) && ((executingGenerator.CycleCache == null) ||
-																	  !executingGenerator.CycleCache.DetermineIfCycleTaskHasBeenCompleted(this.DependsOnCycleTask)))
-			{
-				return true;
-			}
-			if(!this.PerformRuleToUse.Evaluate(executingGenerator.TargetFrameworkHolder ?? executingGenerator.ProjectDefinition, null))
-			{
+				// element is disabled, so skip.
 				return true;
 			}
 			return PerformElement(executingGenerator, parentNode);
@@ -128,8 +115,6 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			this.ForSpecificDatabase = string.Empty;
 			this.DependsOnCycleTask = string.Empty;
 			this.PerformRuleToUse = new PerformRule();
-			// Changes to the perform rule are raised as changes of this element.
-			this.PerformRuleToUse.HasBeenChanged += (s, e) => OnChanged();
 			_dependences = new List<string>();
 			_name = string.Empty;
 			_description = string.Empty;
