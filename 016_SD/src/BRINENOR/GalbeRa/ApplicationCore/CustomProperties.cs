@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.Xml;
@@ -7,10 +9,11 @@ using SD.GalbeRa.Core.Xml;
 namespace SD.GalbeRa.ApplicationCore
 {
 	/// <summary>
-	///	This is a name-value dictionary which will be used for extending
-	/// core classes with new properties. It is serialized to xml as a CustomProperties element with a Property element per name-value pair.
+	///	This is a serializable hashtable class which will be used for extending
+	/// core classes with new properties.
 	/// </summary>
-	public class CustomProperties : Dictionary<string, string>, ISerializableToXml
+	[Serializable()]
+	public class CustomProperties : Hashtable, System.Runtime.Serialization.ISerializable
 	{
 		#region Events
 		/// <summary>
@@ -33,45 +36,31 @@ namespace SD.GalbeRa.ApplicationCore
 
 
 		/// <summary>
-		/// Serializes the custom properties to the writer of the serializer specified. Nothing is written if there are none.
+		/// CTor - Deserializes itself using the
+		/// datamembers passed in.
 		/// </summary>
-		/// <param name="serializer">The serializer.</param>
-		public void SerializeToWriter(ISerializer serializer)
+		/// <param name="info">The serialization info.</param>
+		/// <param name="context">The serialization context.</param>
+		internal CustomProperties(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
 		{
-			if(this.Count <= 0)
-			{
-				return;
-			}
-			serializer.Writer.WriteStartElement("CustomProperties");
-			XmlUtils.SerializeNameValuePairs(serializer.Writer, this, true, false, "Property");
-			serializer.Writer.WriteEndElement();
+			// Reads the flag written in GetObjectData. The base constructor restores the hashtable
+			// entries.
+			this._isManuallyChanged = info.GetBoolean("_isManuallyChanged");
+			return;
 		}
 
 
 		/// <summary>
-		/// Reads the custom properties from the CustomProperties element the reader is positioned on.
+		/// Implements ISerializable.GetObjectData.
 		/// </summary>
-		/// <param name="reader">The reader.</param>
-		public void DeserializeFromReader(XmlReader reader)
+		/// <param name="info"></param>
+		/// <param name="context"></param>
+		public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 		{
-			XmlUtils.DeserializeNameValuePairs(reader, this, true);
-		}
-
-
-		/// <summary>
-		/// Merges the custom properties specified into this instance: names not present here are added, names present get the value of toMerge.
-		/// </summary>
-		/// <param name="toMerge">The custom properties to merge with this instance. Can be null.</param>
-		public void MergeCustomProperties(IEnumerable<KeyValuePair<string, string>> toMerge)
-		{
-			if(toMerge == null)
-			{
-				return;
-			}
-			foreach(var pair in toMerge)
-			{
-				this[pair.Key] = pair.Value;
-			}
+			info.AddValue("_isManuallyChanged", this._isManuallyChanged);
+			base.GetObjectData(info, context);
+			return;
 		}
 
 		/// <summary>
@@ -85,6 +74,75 @@ namespace SD.GalbeRa.ApplicationCore
 			}
 		}
 
+
+		/// <summary>
+		/// Serializes the custom properties to the writer of the serializer specified, as a CustomProperties element with a Property element per
+		/// name-value pair. Nothing is written if there are none.
+		/// </summary>
+		/// <param name="serializer">The serializer.</param>
+		public void SerializeToWriter(ISerializer serializer)
+		{
+			if(this.Count <= 0)
+			{
+				return;
+			}
+			serializer.Writer.WriteStartElement("CustomProperties");
+			XmlUtils.SerializeNameValuePairs(serializer.Writer, this.Cast<DictionaryEntry>().ToDictionary(e => (string)e.Key, e => (string)e.Value), true, false, "Property");
+			serializer.Writer.WriteEndElement();
+		}
+
+
+		/// <summary>
+		/// Reads the custom properties from the CustomProperties element the reader is positioned on.
+		/// </summary>
+		/// <param name="reader">The reader.</param>
+		public void DeserializeFromReader(XmlReader reader)
+		{
+			var pairs = new Dictionary<string, string>();
+			XmlUtils.DeserializeNameValuePairs(reader, pairs, true);
+			MergeCustomProperties(pairs);
+		}
+
+
+		/// <summary>
+		/// Merges the custom properties specified into this instance: names not present here are added, names present get the value of toMerge.
+		/// </summary>
+		/// <param name="toMerge">The custom properties to merge with this instance. Can be null.</param>
+		public void MergeCustomProperties(IDictionary toMerge)
+		{
+			if(toMerge == null)
+			{
+				return;
+			}
+			foreach(DictionaryEntry entry in toMerge)
+			{
+				this[entry.Key] = entry.Value;
+			}
+		}
+
+
+		/// <summary>
+		/// Gets the value of the custom property with the name specified, or null if there's no such property.
+		/// </summary>
+		/// <param name="key">The name of the property.</param>
+		public string GetValue(string key)
+		{
+			return (string)this[key];
+		}
+
+		/// <summary>
+		/// Override. The key and the value are going to be added as string. Calls ToString() on both.
+		/// </summary>
+		/// <param name="key"></param>
+		/// <param name="value"></param>
+		public override void Add(object key, object value)
+		{
+			// Keys and values are stored as strings. A null key or value throws
+			// NullReferenceException, not ArgumentNullException. The base indexer setter does not
+			// convert.
+			base.Add(key.ToString(), value.ToString());
+		}
+
 		/// <summary>
 		/// Gets the bindable custom properties from this collection. This collection holds the custom properties as BindableCustomProperties 
 		/// wrapping the orignal DictionaryEntry. 
@@ -93,10 +151,11 @@ namespace SD.GalbeRa.ApplicationCore
 		public List<BindableCustomProperty> GetBindableCustomProperties()
 		{
 			var dataSource = new List<BindableCustomProperty>();
-			foreach(KeyValuePair<string, string> entry in this)
+			// Hashtable order is unspecified, so the order of bound rows may change between calls.
+			foreach(DictionaryEntry entry in this)
 			{
 				// Each wrapper holds copies of the key and value. Editing a wrapper's Value does
-				// not update this table.
+				// not update this table. Values must be strings or the cast throws.
 				BindableCustomProperty bProp = new BindableCustomProperty(entry);
 				dataSource.Add(bProp);
 			}
@@ -112,10 +171,13 @@ namespace SD.GalbeRa.ApplicationCore
 		public CustomProperties CreateDeepCopy()
 		{
 			CustomProperties toReturn = new CustomProperties();
-			foreach(var pair in this)
+			// Keys are copied first so this table can be read while the copy is filled. The casts
+			// assume string keys and values, which Add guarantees.
+			ArrayList keys = new ArrayList(this.Keys);
+			for(int i = 0;i<keys.Count;i++)
 			{
 				// _isManuallyChanged is not copied, so the copy always starts as false.
-				toReturn.Add(pair.Key, pair.Value);
+				toReturn.Add(string.Copy((string)keys[i]),string.Copy((string)this[keys[i]]));
 			}
 
 			return toReturn;
@@ -150,13 +212,13 @@ namespace SD.GalbeRa.ApplicationCore
 		#endregion
 
 		/// <summary>
-		/// CTor, accepting a key/value pair
+		/// CTor, accepting a dictionaryentry
 		/// </summary>
 		/// <param name="entry">The entry.</param>
-		public BindableCustomProperty(KeyValuePair<string, string> entry)
+		public BindableCustomProperty(DictionaryEntry entry)
 		{
-			_key = entry.Key;
-			_value = entry.Value;
+			_key = (string)entry.Key;
+			_value = (string)entry.Value;
 		}
 
 		/// <summary>
