@@ -224,6 +224,12 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 		[AllowInFilter(8)]
 		[AllowInSettingRule("Is pure M:N intermediate")]
 		public bool IsPureManyToManyIntermediate { get { return CheckIfIsPureManyToManyIntermediate(); } }
+
+		/// <summary>
+		/// Gets a value indicating whether this entity can be mapped onto a target: every entity can be mapped onto a table or a view (see
+		/// EntityMapping.UsableTargetTypes), so this is true.
+		/// </summary>
+		public bool IsMappable { get { return true; } }
 		#endregion
 
 

@@ -246,12 +246,14 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
             // check which elements don't have a mapping in the mappings set passed in. The mappings set is not checked as this needs to be done
             // for each mapping.
             HashSet<TElement> nonMappedElements;
-            // Mappings with a null MappedElement are left out of the subtraction. (Entities have no
-            // 'IsMappable' flag, so every entity mapping counts.)
+            // Entity mappings count as mapped only when the mapped entity has IsMappable set to
+            // true. Such an entity therefore shows up in the non-mapped set, while mappings with a
+            // null MappedElement are left out of the subtraction.
             if(typeof(TElement) == typeof(EntityDefinition))
             {
-                // we're validating entities.
-                nonMappedElements = new HashSet<TElement>(allExistingElements.Except(mappingList.Where(m=>m.MappedElement!=null)
+                // we're validating entities, we ignore the mappings for elements which have IsMappable set to false.
+                nonMappedElements = new HashSet<TElement>(allExistingElements.Except(mappingList.Where(m=>m.MappedElement!=null && 
+                                                                                                        ((EntityDefinition)m.MappedElement).IsMappable)
                                                                                                 .Select(m=>m.MappedElement).Cast<TElement>()));
             }
             else
@@ -330,8 +332,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
                         msg.AddCorrection("Remove the mapping to target '{0}".AsFormatted(mappingForClosure.MappedTarget.FullNameWithCatalog), correctionNumber,
                                 () =>
                                 {
-                                    containingProject.RemoveGroupableModelElementMapping(mappingForClosure);
-                                    return true;
+                                    return containingProject.RemoveMappingBetweenCatalogElementAndDatabaseOfThisDriver(mappingForClosure);
                                 }, CorrectionActionType.None);
 
                         correctionNumber++;

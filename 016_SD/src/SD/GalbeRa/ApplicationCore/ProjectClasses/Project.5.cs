@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.Synchronization;
 using SD.GalbeRa.Core.GeneralDataStructures;
@@ -44,6 +45,19 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 				}
 			}
 			return validated;
+		}
+
+
+		/// <summary>
+		/// Removes the mapping specified, between a model element and a catalog element in the relational model data of the database of the
+		/// mapping's driver. For the correction of an element mapped more than once onto the same kind of target.
+		/// </summary>
+		/// <param name="toRemove">The mapping to remove.</param>
+		/// <returns>true, as the mapping is removed</returns>
+		internal bool RemoveMappingBetweenCatalogElementAndDatabaseOfThisDriver(GroupableModelElementMapping toRemove)
+		{
+			RemoveGroupableModelElementMapping(toRemove);
+			return true;
 		}
 
 
