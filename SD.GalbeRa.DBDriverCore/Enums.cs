@@ -148,7 +148,15 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Tables can alternatively be mapped to per-entity views
 		/// </summary>
-		AllowsAlternativeTableMappingToPerEntityViews
+		AllowsAlternativeTableMappingToPerEntityViews,
+		/// <summary>
+		/// Foreign key constraints read from the database have an update rule action
+		/// </summary>
+		ReferentialActionOnUpdateExists,
+		/// <summary>
+		/// Foreign key constraints read from the database have a delete rule action
+		/// </summary>
+		ReferentialActionOnDeleteExists
 	}
 
 

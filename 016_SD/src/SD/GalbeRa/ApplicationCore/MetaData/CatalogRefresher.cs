@@ -258,8 +258,8 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 				// Update and delete rules are only copied from the database when the driver
 				// reports that the database supports them, so a database without them leaves the
 				// project values in place.
-				bool referentialActionOnUpdateExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForUpdateOnCreatedNewFks);
-				bool referentialActionOnDeleteExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForDeleteOnCreatedNewFks);
+				bool referentialActionOnUpdateExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.ReferentialActionOnUpdateExists);
+				bool referentialActionOnDeleteExists = driver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.ReferentialActionOnDeleteExists);
 
 				//STEP 2: For the existing FK metadata elements, check if they still match the stored definition. If one or more properties
 				//of the FK constraint are different, set the property accordingly.
