@@ -46,7 +46,11 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// A target which isn't a database object, e.g. a class
 		/// </summary>
-		NonMappedType
+		NonMappedType,
+		/// <summary>
+		/// A scalar function
+		/// </summary>
+		FunctionScalar
 	}
 
 

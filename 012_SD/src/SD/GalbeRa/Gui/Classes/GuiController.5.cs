@@ -267,7 +267,7 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				case ProjectElementMapTargetElementType.View:
 				case ProjectElementMapTargetElementType.Table:
-				case ProjectElementMapTargetElementType.ViewParameterized:
+				case ProjectElementMapTargetElementType.FunctionScalar:
 					// Views, table-views and scalar functions can be targets of both entities and
 					// typed views, so both mappings are searched.
 					elementsToMark.AddRange(project.GetAllMappedEntitiesPerTarget(catalogElements[0].DriverID).Where(kvp=>catalogElements.Cast<IProjectElementMapTargetElement>().Contains(kvp.Key)).SelectMany(kvp=>kvp.Value));
