@@ -160,7 +160,15 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Foreign key constraints read from the database have a delete rule action
 		/// </summary>
-		ReferentialActionOnDeleteExists
+		ReferentialActionOnDeleteExists,
+		/// <summary>
+		/// Foreign key constraints of the database restrict updates of the referenced fields: their update rule action is used
+		/// </summary>
+		UpdateRestrictingForeignKeys,
+		/// <summary>
+		/// Foreign key constraints of the database restrict deletes of the referenced rows: their delete rule action is used
+		/// </summary>
+		DeleteRestrictingForeignKeys
 	}
 
 

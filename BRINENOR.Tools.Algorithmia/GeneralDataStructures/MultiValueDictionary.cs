@@ -57,6 +57,19 @@ namespace BRINENOR.Tools.Algorithmia.GeneralDataStructures
 
 
 		/// <summary>
+		/// Determines whether the value is stored under the key.
+		/// </summary>
+		/// <param name="key">The key.</param>
+		/// <param name="value">The value.</param>
+		/// <returns>true if the key is present and the value is in its set of values, false otherwise</returns>
+		public bool ContainsValue(TKey key, TValue value)
+		{
+			HashSet<TValue> valuesForKey = this.GetValues(key, false);
+			return (valuesForKey != null) && valuesForKey.Contains(value);
+		}
+
+
+		/// <summary>
 		/// Merges the keys and values of the dictionary specified into this dictionary.
 		/// </summary>
 		/// <param name="toMerge">The dictionary to merge.</param>

@@ -105,8 +105,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			tsort.Sort();
 
 			var dbDriver = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(driverID, false);
-			bool fkIsUpdateRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForUpdateOnCreatedNewFks);
-			bool fkIsDeleteRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.SetsDataAccessRulesForDeleteOnCreatedNewFks);
+			bool fkIsUpdateRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.UpdateRestrictingForeignKeys);
+			bool fkIsDeleteRestricting = dbDriver.RdbmsFunctionalityAspects.Any(a => a == RdbmsFunctionalityAspect.DeleteRestrictingForeignKeys);
 			var relationshipsToReturn = new List<NormalRelationshipEdge>();
 			// Union drops duplicates. A self-referencing table that the sorter also returned is
 			// therefore visited once, and a table with several self references isn't visited more
@@ -158,8 +158,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 											// Check if the fk is not ignored because the fk table is part of the entity as self-mapped relationship. If so, the fk shouldn't be
 											// added as a relationship from/to the entity, but included in the entity. IgnoreFKsAsRelationshipPerEntity contains the fks
 											// which relate to that entity.
-											if(!fksToIgnorePerGroup.GetValues(fkSideEntity.GroupName, true).Contains(relationship.FkConstraint) &&
-												!fksToIgnorePerGroup.GetValues(pkSideEntity.GroupName, true).Contains(relationship.FkConstraint))
+											if(!fksToIgnorePerGroup.ContainsValue(fkSideEntity.GroupName, relationship.FkConstraint) &&
+												!fksToIgnorePerGroup.ContainsValue(pkSideEntity.GroupName, relationship.FkConstraint))
 											{
 												// Events on the FK-side entity stay suppressed for
 												// the whole inner loop over PK-side entities. They
