@@ -1157,8 +1157,7 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 
 			List<DBTableField> pkFields = new List<DBTableField>();
 			List<DBTableField> fkFields = new List<DBTableField>();
-			pkFields.AddRange(fieldPairs.Select(p => (DBTableField)p.Value1));
-			fkFields.AddRange(fieldPairs.Select(p => (DBTableField)p.Value2));
+			fieldPairs.SplitPairs(pkFields, fkFields);
 			// now search for the FK
 			return ((DBTable)fieldPairs[0].Value1.Parent).FindFKConstraintsByFieldSets(pkFields, fkFields).Where(fk => !fk.MarkedForDeletion).FirstOrDefault();
 		}
