@@ -39,6 +39,51 @@ namespace SD.GalbeRa.Core.Attributes
 
 
 	/// <summary>
+	/// The kind of value a property marked with AllowInFilter holds.
+	/// </summary>
+	public enum FilterPropertyType
+	{
+		/// <summary>
+		/// A value to display
+		/// </summary>
+		DisplayTemplate,
+		/// <summary>
+		/// The name of a field
+		/// </summary>
+		FieldName,
+		/// <summary>
+		/// The name of a typed list
+		/// </summary>
+		TypedListName,
+		/// <summary>
+		/// A caption
+		/// </summary>
+		Caption,
+		/// <summary>
+		/// The name of a type
+		/// </summary>
+		TypeName
+	}
+
+
+	/// <summary>
+	/// Flags for the use of a property marked with AllowInFilter.
+	/// </summary>
+	[Flags]
+	public enum AttributeFlags
+	{
+		/// <summary>
+		/// No flags
+		/// </summary>
+		None = 0,
+		/// <summary>
+		/// The property can be used in conditional expressions over the project
+		/// </summary>
+		CanBeUsedInProjectConditionalExpressions = 1
+	}
+
+
+	/// <summary>
 	/// Marks a property of a class marked with FilterProperties as usable in element filters (element search queries, code completion).
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
@@ -75,6 +120,24 @@ namespace SD.GalbeRa.Core.Attributes
 		/// </summary>
 		/// <param name="visibility">Whether the property is shown.</param>
 		public AllowInFilterAttribute(FilterOptions visibility)
+		{
+		}
+
+
+		/// <summary>
+		/// CTor, for a visible property usable everywhere, sort order 0.
+		/// </summary>
+		/// <param name="propertyType">The kind of value the property holds.</param>
+		public AllowInFilterAttribute(FilterPropertyType propertyType)
+		{
+		}
+
+
+		/// <summary>
+		/// CTor, for a visible property usable everywhere, sort order 0.
+		/// </summary>
+		/// <param name="flags">The flags for the use of the property.</param>
+		public AllowInFilterAttribute(AttributeFlags flags)
 		{
 		}
 	}

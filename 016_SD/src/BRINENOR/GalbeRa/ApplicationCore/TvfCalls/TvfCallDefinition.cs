@@ -296,7 +296,7 @@ namespace SD.GalbeRa.ApplicationCore.TvfCalls
 		/// <summary>
 		/// Gets or sets the return element.
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(AttributeFlags.CanBeUsedInProjectConditionalExpressions)]
 		public GroupableModelElement ReturnElement
 		{
 			get { return _returnElement.MemberValue; }

@@ -117,7 +117,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Returns the field in the related typed list entity to which the mapped field maps to, prefixed with the alias the entity has, e.g. 'DerivedCustomer.CustomerID'
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(FilterPropertyType.DisplayTemplate)]
 		public string MappedFieldWithSourceEntityAliasAsString
 		{
 			get { return string.Format("{0}.{1}", _sourceEntityAlias.TextualRepresentation, _mappedField.PathAsString); }
@@ -126,7 +126,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Get / set the alias name of this typed list field
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(FilterPropertyType.FieldName)]
 		[AllowInSettingRule("Field alias")]
 		public string FieldAlias 
 		{ 
@@ -137,7 +137,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Gets the typedlist's full name (namespace+name) in which this field is contained. Used for filtering.
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(FilterPropertyType.TypedListName)]
 		public string ContainingTypedListFullName
 		{
 			// Empty while the field isn't attached to a typed list, so filters on this name don't
@@ -148,7 +148,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Get / set the caption of this typed list field
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(FilterPropertyType.Caption)]
 		[AllowInSettingRule("Caption")]
 		public string Caption 
 		{ 
@@ -159,7 +159,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Get / set AggregateFunctionToUse. When set to none (typical) no aggregate function is specified for this field. Not used/supported by all targets.
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(FilterPropertyType.DisplayTemplate)]
 		[AllowInSettingRule("Aggregate function")]
 		public AggregateFunction AggregateFunctionToUse 
 		{ 
@@ -197,7 +197,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 		/// <summary>
 		/// Gets the type name of the mapped field, or an empty string if the mapped field has no type.
 		/// </summary>
-		[AllowInFilter]
+		[AllowInFilter(FilterPropertyType.TypeName)]
 		public string MappedFieldTypeAsString
 		{
 			get { return MappedFieldInstance.FieldType == null ? string.Empty : MappedFieldInstance.FieldType.TypeName; }
