@@ -52,7 +52,7 @@ namespace SD.GalbeRa.ApplicationCore.Xml {
                 if (_serializing) {
                     return _writer;
                 }
-                throw new SD.GalbeRa.Core.Exceptions.InternalErrorException(System.Reflection.MethodBase.GetCurrentMethod(), "Get access on Writer while Serializer is in deserialization phase");
+                throw new SD.GalbeRa.Core.Exceptions.InternalErrorException("get_Writer", "InMemorySerializer", "Get access on Writer while Serializer is in deserialization phase");
             }
             set {
                 throw new System.NotSupportedException("The writer is already managed by this class, it's  not settable");
