@@ -943,7 +943,7 @@ namespace SD.GalbeRa.Gui.Classes
 			manager.AddFeatureHint(new FeatureHint("Add an entity", "Adds a new entity definition to the entity model.", () => this.PerformCreateNewEntityAction(string.Empty, null, true)),
 								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated, ContextSensitiveState.RelationalModelDataRetrieved });
 			manager.AddFeatureHint(new FeatureHint("Validate the project", "Validates the project and shows the errors and warnings found.", () => this.PerformProjectValidationAction(true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EntityCreated, ContextSensitiveState.EntityCreated });
+								   new List<ContextSensitiveState> { ContextSensitiveState.EntityCreated, ContextSensitiveState.ProjectElementsReverseEngineered });
 			manager.AddFeatureHint(new FeatureHint("Generate source code", "Generates source code from the project.", this.PerformGenerateSourceCodeAction),
 								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectSuccessfullyValidated });
 		}
