@@ -175,7 +175,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// Log of a transaction
 		/// </summary>
-		TransactionLog = 14
+		TransactionLog = 14,
+		/// <summary>
+		/// Log of the application
+		/// </summary>
+		ApplicationLog = 15
 	}
 
 	/// <summary>
@@ -301,7 +305,11 @@ namespace SD.GalbeRa.ApplicationCore {
 		/// <summary>
 		/// An exception
 		/// </summary>
-		Exception
+		Exception,
+		/// <summary>
+		/// The type of the message isn't known
+		/// </summary>
+		Unknown
 	};
 
 	/// <summary>

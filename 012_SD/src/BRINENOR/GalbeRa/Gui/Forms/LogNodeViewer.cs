@@ -59,7 +59,7 @@ namespace SD.GalbeRa.Gui.Forms
 			LogViewerCheckboxStates.Add(LogViewerContext.AdapterToSaveDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
 			LogViewerCheckboxStates.Add(LogViewerContext.SelfServicingAdapterToSaveDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
 			LogViewerCheckboxStates.Add(LogViewerContext.SelfServicingAdapterUsageDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
-			LogViewerCheckboxStates.Add(LogViewerContext.GeneratorLog, LogViewerCheckboxState.Changes | LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
+			LogViewerCheckboxStates.Add(LogViewerContext.ApplicationLog, LogViewerCheckboxState.Changes | LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
 			LogViewerCheckboxStates.Add(LogViewerContext.ModelSnapshot, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
 			LogViewerCheckboxStates.Add(LogViewerContext.TransactionDetails, LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);
 			LogViewerCheckboxStates.Add(LogViewerContext.TransactionLog, LogViewerCheckboxState.Changes | LogViewerCheckboxState.Errors | LogViewerCheckboxState.NormalMessages);

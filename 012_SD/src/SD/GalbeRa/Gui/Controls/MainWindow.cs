@@ -666,7 +666,7 @@ namespace SD.GalbeRa.Gui.Controls
 					// Unknown messages are counted as info messages. Any other type is not counted
 					// in any button.
 					case MessageType.InformationMessage:
-					case MessageType.NormalMessage:
+					case MessageType.Unknown:
 						infoMessages += group.Count();
 						break;
 					default:
