@@ -537,6 +537,10 @@ namespace SD.GalbeRa.Core
 					return Encoding.ASCII;
 				case EncodingType.UsAscii:
 					return Encoding.GetEncoding("us-ascii");
+				case EncodingType.UTF7:
+					return Encoding.UTF7;
+				case EncodingType.BigEndianUnicode:
+					return Encoding.BigEndianUnicode;
 				default:
 					return Encoding.UTF8;
 			}

@@ -22,6 +22,14 @@ namespace SD.GalbeRa.Core
 		/// <summary>
 		/// US-ASCII
 		/// </summary>
-		UsAscii
+		UsAscii,
+		/// <summary>
+		/// UTF-7
+		/// </summary>
+		UTF7,
+		/// <summary>
+		/// UTF-16 (big endian)
+		/// </summary>
+		BigEndianUnicode
 	}
 }

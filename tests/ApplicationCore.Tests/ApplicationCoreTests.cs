@@ -11,6 +11,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.ApplicationCore.Xml;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
@@ -169,6 +170,22 @@ namespace ApplicationCore.Tests
 			// fk fields are derived top down along the relationships: the pk side comes first.
 			Assert.True(sorted.IndexOf(customer) < sorted.IndexOf(order));
 			Assert.True(sorted.IndexOf(order) < sorted.IndexOf(orderLine));
+		}
+
+
+		[Fact]
+		public void PreferencesKeepTheBigEndianUnicodeAndUtf7EncodingsThroughSaveAndLoad()
+		{
+			foreach(var encoding in new[] { EncodingType.BigEndianUnicode, EncodingType.UTF7 })
+			{
+				using(var serializer = new InMemorySerializerDeserializer(EncodingType.Utf8))
+				{
+					new UserConfiguration { EncodingToUse = encoding }.SerializeToWriter(serializer);
+					var read = new UserConfiguration();
+					read.DeserializeFromReader(serializer.Reader);
+					Assert.Equal(encoding, read.EncodingToUse);
+				}
+			}
 		}
 
 

@@ -598,6 +598,9 @@ namespace SD.GalbeRa.ApplicationCore.Configuration
 						EncodingType encoding = EncodingType.Utf8;
 						switch(value.ToLowerInvariant())
 						{
+							case "utf7":
+								encoding = EncodingType.UTF7;
+								break;
 							case "utf8":
 								encoding = EncodingType.Utf8;
 								break;
@@ -610,6 +613,9 @@ namespace SD.GalbeRa.ApplicationCore.Configuration
 								break;
 							case "usascii":
 								encoding = EncodingType.UsAscii;
+								break;
+							case "bigendianunicode":
+								encoding = EncodingType.BigEndianUnicode;
 								break;
 						}
 						this.EncodingToUse = encoding;
