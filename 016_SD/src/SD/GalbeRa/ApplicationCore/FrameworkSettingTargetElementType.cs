@@ -86,6 +86,10 @@ namespace SD.GalbeRa.ApplicationCore
 		/// <summary>
 		/// Field of a value type in a document
 		/// </summary>
-		ValueTypeDocumentField = 67108864
+		ValueTypeDocumentField = 67108864,
+		/// <summary>
+		/// Field in a related element
+		/// </summary>
+		FieldInRelatedElement = 134217728
 	}
 }

@@ -86,7 +86,7 @@ namespace SD.GalbeRa.Gui.Forms
 			_elementTypesToIgnore = new HashSet<FrameworkSettingTargetElementType>()
 			{
 				FrameworkSettingTargetElementType.None,
-				FrameworkSettingTargetElementType.FieldMappedOntoRelatedField,
+				FrameworkSettingTargetElementType.FieldInRelatedElement,
 				FrameworkSettingTargetElementType.Project
 			};
 
@@ -263,6 +263,7 @@ namespace SD.GalbeRa.Gui.Forms
 				case FrameworkSettingTargetElementType.SPCall:
 					iconIndex = (int) IconIndex.SPCall;
 					break;
+				case FrameworkSettingTargetElementType.FieldMappedOntoRelatedField:
 				case FrameworkSettingTargetElementType.ForeignKeyField:
 					iconIndex = (int) IconIndex.Forf;
 					break;
@@ -358,6 +359,7 @@ namespace SD.GalbeRa.Gui.Forms
 				case FrameworkSettingTargetElementType.TypedView:
 					setValuesTargets = new FilteringBindingList<TypedViewDefinition>(currentProject.TypedViews.OrderBy(tv=>tv.FullName, ApplicationUtils.GetNameOrderingComparer()));
 					break;
+				case FrameworkSettingTargetElementType.FieldMappedOntoRelatedField:
 				case FrameworkSettingTargetElementType.ForeignKeyField:
 					setValuesTargets = new FilteringBindingList<FieldMappedOntoRelatedField>(currentProject.GetAllEntities().OrderBy(e=>e.FullName, ApplicationUtils.GetNameOrderingComparer()).SelectMany(e => e.FieldsMappedOntoRelatedFields));
 					showAdditionalInterfaces = false;
