@@ -46,7 +46,11 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// A target which isn't a database object, e.g. a class
 		/// </summary>
-		NonMappedType
+		NonMappedType,
+		/// <summary>
+		/// A scalar function
+		/// </summary>
+		FunctionScalar
 	}
 
 
@@ -148,7 +152,23 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Tables can alternatively be mapped to per-entity views
 		/// </summary>
-		AllowsAlternativeTableMappingToPerEntityViews
+		AllowsAlternativeTableMappingToPerEntityViews,
+		/// <summary>
+		/// Foreign key constraints read from the database have an update rule action
+		/// </summary>
+		ReferentialActionOnUpdateExists,
+		/// <summary>
+		/// Foreign key constraints read from the database have a delete rule action
+		/// </summary>
+		ReferentialActionOnDeleteExists,
+		/// <summary>
+		/// Foreign key constraints of the database restrict updates of the referenced fields: their update rule action is used
+		/// </summary>
+		UpdateRestrictingForeignKeys,
+		/// <summary>
+		/// Foreign key constraints of the database restrict deletes of the referenced rows: their delete rule action is used
+		/// </summary>
+		DeleteRestrictingForeignKeys
 	}
 
 
