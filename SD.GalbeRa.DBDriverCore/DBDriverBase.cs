@@ -366,6 +366,21 @@ namespace SD.GalbeRa.DBDriverCore
 
 
 		/// <summary>
+		/// Converts the db type specified to the .NET type its values are read as, for a field with the precision and scale specified: drivers
+		/// whose numeric types are read as a .NET type which depends on these (e.g. a NUMBER(p, s)) override this. By default the .NET type of
+		/// the db type.
+		/// </summary>
+		/// <param name="dbType">The db type.</param>
+		/// <param name="precision">The precision.</param>
+		/// <param name="scale">The scale.</param>
+		/// <returns>the .NET type, or null if the type is unknown</returns>
+		public virtual Type ConvertDBTypeToNETType(int dbType, int precision, int scale)
+		{
+			return ConvertDBTypeToNETType(dbType);
+		}
+
+
+		/// <summary>
 		/// Determines whether a field of the db type specified requires a value at insert time. True, unless the driver knows the database 
 		/// fills in values of the type itself.
 		/// </summary>

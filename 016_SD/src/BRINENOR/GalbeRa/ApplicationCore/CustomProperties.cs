@@ -26,7 +26,7 @@ namespace SD.GalbeRa.ApplicationCore
 
 
 		/// <summary>CTor - Creates instance of the CustomProperties</summary>
-		internal CustomProperties()
+		public CustomProperties()
 		{
 			_isManuallyChanged = false;
 		}

@@ -1,5 +1,5 @@
-using System.Data.Metadata.Edm;
-using System.Data.Objects;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Core.Objects;
 
 namespace BRINENOR.Tools.Edmx
 {
@@ -16,7 +16,7 @@ namespace BRINENOR.Tools.Edmx
 		public ObjectContextExtended(string connectionString, string ssdlFileName)
 			: base(connectionString)
 		{
-			System.Data.Metadata.Edm.ItemCollection itemCollection;
+			System.Data.Entity.Core.Metadata.Edm.ItemCollection itemCollection;
 			// The connection string's metadata may not cover the storage space; only when no
 			// SSpace collection is registered yet is one loaded from the ssdl file, since
 			// registering a second collection for the same space would clash.

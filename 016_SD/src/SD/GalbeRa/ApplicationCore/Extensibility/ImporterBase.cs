@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -51,7 +52,8 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility
 				SubTaskProgressInitHandler = n => this.SubTaskProgressInitHandler(n),
 				SubTaskProgressTaskStartHandler = s => this.SubTaskProgressTaskStartHandler(s),
 				SubTaskProgressTaskCompletedHandler = () => this.SubTaskProgressTaskCompletedHandler(),
-				EntryExeLocation = AppDomain.CurrentDomain.BaseDirectory
+				// the executable whose configuration file this program runs with: <exe>.config
+				EntryExeLocation = Path.ChangeExtension(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, null)
 			};
 		}
 

@@ -5,9 +5,9 @@ using System.Configuration;
 using System.Text;
 using System.ComponentModel;
 using System.Data;
-using System.Data.EntityClient;
-using System.Data.Metadata.Edm;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.EntityClient;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -231,14 +231,14 @@ namespace SD.GalbeRa.Importers.EdmxImporter
             {
                 EntityType storeEntityType = this.GetEntityTypeInStore(entity);
                 string groupName = this.GetGroupNameToUse(storeEntityType);
-                RawImportableElementDefinition rawElement = new RawImportableElementDefinition(ImportableElementType.Entity, entity.Name, groupName);
+                RawImportableElementDefinition rawElement = new RawImportableEntityModelElementDefinition(ImportableElementType.Entity, entity.Name, groupName);
                 if (entity.BaseType != null)
                 {
                     // The base type's group is found through its own store table, because it may
                     // live in a different schema than the subtype.
                     EntityType storeBaseEntityType = this.GetEntityTypeInStore((EntityType)entity.BaseType);
                     string baseGroupName = this.GetGroupNameToUse(storeBaseEntityType);
-                    rawElement = new RawImportableElementDefinition(ImportableElementType.Entity, entity.Name, groupName, entity.BaseType.Name, baseGroupName);
+                    rawElement = new RawImportableEntityModelElementDefinition(ImportableElementType.Entity, entity.Name, groupName, entity.BaseType.Name, baseGroupName);
                 }
                 
                 // The ObjectID links the user's later choice back to the EntityType. Add throws if
@@ -258,7 +258,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
         /// <param name="importSuperTypesAutomatically">If super types of the chosen entities should be determined</param>
         public void DetermineEntitiesToImport(ImportableData secondLevelInfo, List<RawImportableElementDefinition> elementsToImport, bool importSuperTypesAutomatically)
         {
-            foreach (RawImportableElementDefinition elementToImport in elementsToImport.Where(re => re.ElementType == ImportableElementType.Entity))
+            foreach (RawImportableEntityModelElementDefinition elementToImport in elementsToImport.Where(re => re.ElementType == ImportableElementType.Entity))
             {
                 // Raw elements with an unknown ObjectID are skipped silently.
                 EntityType entity = _entityTypePerRawElementObjectID.GetValue(elementToImport.ObjectID);
@@ -1378,7 +1378,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
             var complexTypes = _context.MetadataWorkspace.GetItems<ComplexType>(DataSpace.CSpace);
             foreach (ComplexType complexType in complexTypes)
             {
-                RawImportableElementDefinition rawElement = new RawImportableElementDefinition(ImportableElementType.ValueType, complexType.Name, string.Empty);
+                RawImportableElementDefinition rawElement = new RawImportableEntityModelElementDefinition(ImportableElementType.ValueType, complexType.Name, string.Empty);
 
 
                 // The ObjectID links the user's choice back to the ComplexType. Value types start
@@ -1399,7 +1399,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
             HashSet<ComplexType> complexTypesFound = new HashSet<ComplexType>();
             Dictionary<ComplexType, string> complexTypeToDestinationGroupName = new Dictionary<ComplexType, string>();
 
-            foreach (RawImportableElementDefinition elementToImport in elementsToImport.Where(re => re.ElementType == ImportableElementType.ValueType))
+            foreach (RawImportableEntityModelElementDefinition elementToImport in elementsToImport.Where(re => re.ElementType == ImportableElementType.ValueType))
             {
                 ComplexType complexType = _complexTypePerRawElementObjectID.GetValue(elementToImport.ObjectID);
                 if (complexType != null)
@@ -1684,8 +1684,8 @@ namespace SD.GalbeRa.Importers.EdmxImporter
         {
             foreach (TypeShortcut shortcut in _typeShorcutsDefaults.Values)
             {
-                // Duplicate shortcut names overwrite each other. The last one written wins.
-                secondLevelInfo.TypeShortcuts[shortcut.Shortcut] = shortcut.RepresentedType;
+                // The defaults are keyed by shortcut name, so each name is added once.
+                secondLevelInfo.TypeShortcuts.Add(new ImportableTypeShortcut(shortcut));
             }
         }
         #endregion

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using System.Data.Metadata.Edm;
-using System.Data.Objects;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Core.Objects;
 
-namespace BRINENOR.GalbeRa.Importers.EdmxImporter.CustomExtensions
+namespace SD.GalbeRa.Importers.EdmxImporter.CustomExtensions
 {
     public static class EdmPropertyExtensions
     {
