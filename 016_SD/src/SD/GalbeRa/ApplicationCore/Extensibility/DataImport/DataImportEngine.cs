@@ -10,19 +10,18 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.DBDriverCore;
 using UniqueConstraint = SD.GalbeRa.ApplicationCore.EntityModel.UniqueConstraint;
 
 namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 {
 	/// <summary>
 	/// Imports the data of an ImportableData container into a project: type shortcuts, value types, entities (fields, identifying fields,
-	/// unique constraints, discriminator), inheritance edges, normal and indirect relationships and fields mapped onto related fields.
+	/// unique constraints, discriminator), inheritance edges, normal and indirect relationships, fields mapped onto related fields, typed views,
+	/// stored procedure calls, table valued function calls, typed lists, derived models, relational model data and the mappings onto it.
 	/// Used by Project.ImportData (importers, e.g. the EDMX importer) and by Project.PasteData (copy/paste between projects).
 	/// </summary>
-	/// <remarks>Relational model data (ImportableData.DBData) and mapping data (ImportableData.MappingData) are not imported by this engine: 
-	/// the log returned reports them as skipped, the model elements are imported without mappings. The entities can be mapped afterwards by
-	/// a relational model data sync.</remarks>
-	public class DataImportEngine
+	public partial class DataImportEngine
 	{
 		#region Class Member Declarations
 		private readonly Project _targetProject;
@@ -52,6 +51,10 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 			_fieldPerImportable = new Dictionary<ImportableField, FieldElement>();
 			_valueTypeNameTranslations = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			_relationshipPerImportable = new Dictionary<ImportableNormalRelationship, NormalRelationshipEdge>();
+			_elementPerImportable = new Dictionary<ImportableGroupableModelElement, GroupableModelElement>();
+			_targetPerImportable = new Dictionary<ImportableDBTarget, IProjectElementMapTargetElement>();
+			_targetFieldPerImportable = new Dictionary<ImportableDBField, IProjectElementFieldMapTargetElement>();
+			_catalogsPerDriverID = new Dictionary<string, IList<DBCatalog>>();
 		}
 
 
@@ -119,11 +122,15 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 			{
 				ImportForfs(entity, _entityPerImportable.GetValue(entity));
 			}
-			if(dataToImport.DBData.Any() || dataToImport.MappingData.Any(md => md != null && !md.IsEmpty()))
-			{
-				AddLine(LogNodeType.Warning, "Relational model data and mappings in the data to import were skipped: only the model elements were imported. " +
-											 "Synchronize the relational model data of the project to map the new elements.");
-			}
+			// typed views first: a tvf call can return a typed view.
+			ImportGroupableModelElements(dataToImport.TypedViews, (i, g, n) => _targetProject.CreateNewTypedViewDefinition(g, n), e => _targetProject.TypedViews.Add(e));
+			ImportGroupableModelElements(dataToImport.SPCalls, (i, g, n) => _targetProject.CreateNewSPCallDefinition(g, n), e => _targetProject.SPCalls.Add(e));
+			ImportGroupableModelElements(dataToImport.TvfCalls, (i, g, n) => _targetProject.CreateNewTvfCallDefinition(g, n, GetImportedElement(i.ReturnElement)), 
+										 e => _targetProject.TvfCalls.Add(e));
+			ImportTypedLists(dataToImport.TypedLists);
+			ImportDerivedModels(dataToImport.DerivedModels, dataToImport.RootDocuments);
+			ImportRelationalModelData(dataToImport.DBData);
+			ImportMappings(dataToImport.MappingData);
 			return _log;
 		}
 
@@ -210,7 +217,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// Adds the fields of the importable element to the element specified. Fields with a name already in use in the element are matched
 		/// with the existing field.
 		/// </summary>
-		private void PopulateFields(ImportableEntityBaseElement toImport, EntityBaseElement target)
+		private void PopulateFields(ImportableGroupableModelElement toImport, GroupableModelElement target)
 		{
 			if(target == null)
 			{
