@@ -44,8 +44,7 @@ namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
         {
             // Must run after LoadDatabaseDriverDefinitions; with no definitions loaded this loop
             // adds nothing and raises no error.
-            // Drivers already loaded (by an earlier load) keep their instance.
-            foreach(DatabaseDriverConfiguration driverDefinition in _databaseDriverDefinitions.Values.Where(d => !this.ContainsKey(d.DriverID)).ToList())
+            foreach(DatabaseDriverConfiguration driverDefinition in _databaseDriverDefinitions.Values)
             {
                 // Each driver is loaded in its own try, so one bad driver never stops the others
                 // from loading.
@@ -96,8 +95,8 @@ namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
             {
                 // build filename, see if it's there
                 string filename = Path.Combine(subDir, "driver.config");
-                // Subfolders without a driver.config, and the ones read by an earlier load, are skipped silently.
-                if(File.Exists(filename) && !_databaseDriverDefinitions.Values.Any(d => d.FullDriverPath == subDir))
+                // Subfolders without a driver.config are skipped silently.
+                if(File.Exists(filename))
                 {
                     // load XML and descramble configuration.
                     XmlDocument driverDefinitionXmlFile = new XmlDocument();

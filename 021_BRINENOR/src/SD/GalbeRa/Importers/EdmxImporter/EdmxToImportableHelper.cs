@@ -1729,13 +1729,18 @@ namespace SD.GalbeRa.Importers.EdmxImporter
             try
             {
                 string coreLocation = Path.GetDirectoryName(typeof(CoreStateSingleton).Assembly.Location);
-                CoreStateSingleton.GetInstance().Initialize(coreLocation, loggingFunction, loggingFunction, loggingFunction);
+                // A core the host program has initialized already is used as it is: initializing it
+                // again repeats its licence check and loads its drivers a second time.
+                if(!CoreStateSingleton.GetInstance().IsInitialized)
+                {
+                    CoreStateSingleton.GetInstance().Initialize(coreLocation, loggingFunction, loggingFunction, loggingFunction);
                     
-                // The driver configuration is read from the entry executable's config file, so
-                // that path must point to the host application.
-                System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(entryExeLocation);
-                CoreStateSingleton.GetInstance().ConfigurationSettings = new ApplicationConfiguration(config, coreLocation);
-                CoreStateSingleton.GetInstance().LoadObjectsAndConfigData();
+                    // The driver configuration is read from the entry executable's config file, so
+                    // that path must point to the host application.
+                    System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(entryExeLocation);
+                    CoreStateSingleton.GetInstance().ConfigurationSettings = new ApplicationConfiguration(config, coreLocation);
+                    CoreStateSingleton.GetInstance().LoadObjectsAndConfigData();
+                }
 
                 // An unknown provider gives an empty driver ID here. A null driver aborts below.
                 _driverToUse = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(_driverID, false);
@@ -1916,8 +1921,8 @@ namespace SD.GalbeRa.Importers.EdmxImporter
 
             foreach (var field in importableEntity.Fields)
             {
-                // Unmapped fields fall back to their own name. The column lookup ignores case.
-                string targetFieldName = propertyToColumnMapping.GetValue(field.Name) ?? field.Name;
+                // Unmapped fields fall back to their own name, the discriminator field to its column. The column lookup ignores case.
+                string targetFieldName = propertyToColumnMapping.GetValue(field.Name) ?? ((field == importableEntity.DiscriminatorField) ? this.GetDiscriminatorProperty(entity).Name : field.Name);
                 ImportableDBField targetImportableField = importableDbTable.Fields.FirstOrDefault(f => f.FieldName.ToLower() == targetFieldName.ToLower());
 
                 // A field already mapped by name is not mapped twice.
