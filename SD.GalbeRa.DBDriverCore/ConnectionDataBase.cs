@@ -101,6 +101,11 @@ namespace SD.GalbeRa.DBDriverCore
 			if(Enum.TryParse(propertyName, out element))
 			{
 				this.ConnectionElementValues[element] = value;
+				if((element == ConnectionElement.WindowsSecurity) && string.IsNullOrEmpty(value))
+				{
+					// the presence of the element selects the operating system's authentication.
+					this.ConnectionElementValues.Remove(element);
+				}
 				this.OnDataCollectionChanged();
 			}
 		}
@@ -108,11 +113,11 @@ namespace SD.GalbeRa.DBDriverCore
 
 		#region Class Property Declarations
 		/// <summary>
-		/// Gets a value indicating whether all properties filled by FillProperties have a value.
+		/// Gets a value indicating whether all properties filled by FillProperties have a value, WindowsSecurity, which is optional, aside.
 		/// </summary>
 		public override bool IsReady
 		{
-			get { return this.PropertySpecifications.All(p => !string.IsNullOrEmpty(this.GetValue(p.Name) as string)); }
+			get { return this.PropertySpecifications.Where(p => p.Name != ConnectionElement.WindowsSecurity.ToString()).All(p => !string.IsNullOrEmpty(this.GetValue(p.Name) as string)); }
 		}
 
 		/// <summary>

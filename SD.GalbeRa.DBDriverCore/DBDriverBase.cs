@@ -33,6 +33,7 @@ namespace SD.GalbeRa.DBDriverCore
 		{
 			this.DBTypesAsString = new string[numberOfDBTypes];
 			this.DBTypesAsNETType = new Type[numberOfDBTypes];
+			this.DBTypesAsProviderType = new string[numberOfDBTypes];
 			this.NETToDBTypeConversions = new List<NETToDBTypeConversion>();
 			this.RdbmsFunctionalityAspects = new HashSet<RdbmsFunctionalityAspect>();
 			_connectionElements = new Dictionary<ConnectionElement, string>();
@@ -67,20 +68,22 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Populates the catalogs specified with the meta-data of the elements specified, retrieved from the database. Per catalog, each 
 		/// schema is populated by the driver; an error in a schema is logged in the schema's error log and doesn't stop the other schemas from
-		/// being populated. The populated catalogs are synced with the database. Progress is reported through the callbacks: 
-		/// InitTasks/TaskStart/TaskComplete per catalog, InitSubtasks/SubtaskStart/SubtaskComplete per schema.
+		/// being populated. After its schemas, what spans the schemas of the catalog is populated by the driver (PopulateCatalogAfterSchemas);
+		/// an error there is logged in the catalog's error log. The populated catalogs are synced with the database. Progress is reported 
+		/// through the callbacks, which the driver can use as well while populating: InitTasks/TaskStart/TaskComplete per catalog, 
+		/// InitSubtasks/SubtaskStart/SubtaskComplete per schema.
 		/// </summary>
 		/// <param name="callBacks">The progress callbacks. Can be empty.</param>
 		/// <param name="elementsToPopulate">The names of the elements to retrieve, per schema, per catalog name. Null retrieves nothing.</param>
 		/// <returns>the populated catalogs</returns>
 		public List<DBCatalog> PopulateCatalogs(Dictionary<ProgressCallBack, object> callBacks, Dictionary<string, List<DBSchemaElementNameContainer>> elementsToPopulate)
 		{
-			var initTasks = GetCallBack<Action<int>>(callBacks, ProgressCallBack.InitTasks);
-			var taskStart = GetCallBack<Action<string>>(callBacks, ProgressCallBack.TaskStart);
-			var taskComplete = GetCallBack<Action>(callBacks, ProgressCallBack.TaskComplete);
-			var initSubtasks = GetCallBack<Action<int>>(callBacks, ProgressCallBack.InitSubtasks);
-			var subtaskStart = GetCallBack<Action<string>>(callBacks, ProgressCallBack.SubtaskStart);
-			var subtaskComplete = GetCallBack<Action>(callBacks, ProgressCallBack.SubtaskComplete);
+			this.TaskProgressInitHandler = GetCallBack<Action<int>>(callBacks, ProgressCallBack.InitTasks);
+			this.TaskProgressTaskStartHandler = GetCallBack<Action<string>>(callBacks, ProgressCallBack.TaskStart);
+			this.TaskProgressTaskCompletedHandler = GetCallBack<Action>(callBacks, ProgressCallBack.TaskComplete);
+			this.SubTaskProgressInitHandler = GetCallBack<Action<int>>(callBacks, ProgressCallBack.InitSubtasks);
+			this.SubTaskProgressTaskStartHandler = GetCallBack<Action<string>>(callBacks, ProgressCallBack.SubtaskStart);
+			this.SubTaskProgressTaskCompletedHandler = GetCallBack<Action>(callBacks, ProgressCallBack.SubtaskComplete);
 
 			var toReturn = new List<DBCatalog>();
 			var toPopulate = elementsToPopulate ?? new Dictionary<string, List<DBSchemaElementNameContainer>>();
@@ -89,16 +92,16 @@ namespace SD.GalbeRa.DBDriverCore
 			CommandQueueManagerSingleton.GetInstance().BeginNonUndoablePeriod();
 			try
 			{
-				initTasks(toPopulate.Count);
+				this.TaskProgressInitHandler(toPopulate.Count);
 				foreach(var catalogElements in toPopulate)
 				{
-					taskStart(string.Format("Retrieving meta-data of catalog '{0}'", catalogElements.Key));
+					this.TaskProgressTaskStartHandler(string.Format("Retrieving meta-data of catalog '{0}'", catalogElements.Key));
 					var catalog = new DBCatalog(this.DBDriverID, catalogElements.Key);
 					var schemasToPopulate = catalogElements.Value ?? new List<DBSchemaElementNameContainer>();
-					initSubtasks(schemasToPopulate.Count);
+					this.SubTaskProgressInitHandler(schemasToPopulate.Count);
 					foreach(var schemaElements in schemasToPopulate)
 					{
-						subtaskStart(string.Format("Retrieving meta-data of schema '{0}'", schemaElements.SchemaName));
+						this.SubTaskProgressTaskStartHandler(string.Format("Retrieving meta-data of schema '{0}'", schemaElements.SchemaName));
 						var schema = new DBSchema(schemaElements.SchemaName);
 						catalog.Schemas.Add(schema);
 						try
@@ -110,11 +113,21 @@ namespace SD.GalbeRa.DBDriverCore
 							schema.ErrorLog.Add(new DBErrorLogEntry("Schema retrieval", ex.Message, false));
 						}
 						schema.LastSyncWithDatabaseUTC = syncMoment;
-						subtaskComplete();
+						this.SubTaskProgressTaskCompletedHandler();
 					}
+					try
+					{
+						this.PopulateCatalogAfterSchemas(catalog, schemasToPopulate);
+					}
+					catch(Exception ex)
+					{
+						catalog.ErrorLog.Add(new DBErrorLogEntry("Catalog retrieval", ex.Message, false));
+					}
+					// what was retrieved is as it is in the database: none of it is a change to export.
+					catalog.ResetExportState();
 					catalog.SyncSource = SyncSourceType.Database;
 					toReturn.Add(catalog);
-					taskComplete();
+					this.TaskProgressTaskCompletedHandler();
 				}
 			}
 			finally
@@ -133,6 +146,18 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <param name="schemaToPopulate">The schema to populate. It's in its catalog already.</param>
 		/// <param name="elementsToRetrieve">The names of the elements to retrieve.</param>
 		protected abstract void PopulateSchema(DBSchema schemaToPopulate, DBSchemaElementNameContainer elementsToRetrieve);
+
+
+		/// <summary>
+		/// Populates what spans the schemas of the catalog specified, after all its schemas have been populated, e.g. the unique constraints,
+		/// the foreign key constraints (also those which refer to a table in another schema of the catalog) and the comments of the elements
+		/// retrieved. Does nothing by default.
+		/// </summary>
+		/// <param name="catalogToPopulate">The catalog, with its populated schemas.</param>
+		/// <param name="elementsRetrieved">The names of the elements retrieved, per schema.</param>
+		protected virtual void PopulateCatalogAfterSchemas(DBCatalog catalogToPopulate, List<DBSchemaElementNameContainer> elementsRetrieved)
+		{
+		}
 		#endregion
 
 
@@ -377,6 +402,27 @@ namespace SD.GalbeRa.DBDriverCore
 
 
 		/// <summary>
+		/// Determines whether the db type specified is a numeric type. False, unless the driver knows the type is numeric.
+		/// </summary>
+		/// <param name="dbType">The db type.</param>
+		public virtual bool DBTypeIsNumeric(int dbType)
+		{
+			return false;
+		}
+
+
+		/// <summary>
+		/// Converts the db type specified to the name of the type of the ADO.NET provider its parameters are of, from DBTypesAsProviderType.
+		/// </summary>
+		/// <param name="dbType">The db type.</param>
+		/// <returns>the name of the provider type, or the empty string if the type is unknown</returns>
+		public virtual string DBType2DBNETProviderType(int dbType)
+		{
+			return ((dbType < 0) || (dbType >= this.DBTypesAsProviderType.Length)) ? string.Empty : (this.DBTypesAsProviderType[dbType] ?? string.Empty);
+		}
+
+
+		/// <summary>
 		/// Gets the db type definitions compatible with the .NET type specified, for the length, precision and scale specified, from the
 		/// conversions of this driver: the type with the name specified first, then in the order of the conversions' sort order.
 		/// </summary>
@@ -555,6 +601,65 @@ namespace SD.GalbeRa.DBDriverCore
 		public abstract string DBDriverType { get; }
 
 		/// <summary>
+		/// Gets the vendor (developer) of this driver. Empty by default.
+		/// </summary>
+		public virtual string DBDriverVendor
+		{
+			get { return string.Empty; }
+		}
+
+		/// <summary>
+		/// Gets the version of this driver. Empty by default.
+		/// </summary>
+		public virtual string DBDriverVersion
+		{
+			get { return string.Empty; }
+		}
+
+		/// <summary>
+		/// Gets the copyright message of this driver. Empty by default.
+		/// </summary>
+		public virtual string DBDriverCopyright
+		{
+			get { return string.Empty; }
+		}
+
+		/// <summary>
+		/// Gets or sets the time in seconds a command the drivers execute to retrieve meta-data may take. 30 by default.
+		/// </summary>
+		public static int CommandTimeOut { get; set; } = 30;
+
+		/// <summary>
+		/// Gets the callback which sets the number of tasks, while catalogs are populated. A callback which does nothing if none was given.
+		/// </summary>
+		protected Action<int> TaskProgressInitHandler { get; private set; }
+
+		/// <summary>
+		/// Gets the callback which reports the start of a task, with its description, while catalogs are populated.
+		/// </summary>
+		protected Action<string> TaskProgressTaskStartHandler { get; private set; }
+
+		/// <summary>
+		/// Gets the callback which reports that a task is completed, while catalogs are populated.
+		/// </summary>
+		protected Action TaskProgressTaskCompletedHandler { get; private set; }
+
+		/// <summary>
+		/// Gets the callback which sets the number of subtasks of the current task, while catalogs are populated.
+		/// </summary>
+		protected Action<int> SubTaskProgressInitHandler { get; private set; }
+
+		/// <summary>
+		/// Gets the callback which reports the start of a subtask, with its description, while catalogs are populated.
+		/// </summary>
+		protected Action<string> SubTaskProgressTaskStartHandler { get; private set; }
+
+		/// <summary>
+		/// Gets the callback which reports that a subtask is completed, while catalogs are populated.
+		/// </summary>
+		protected Action SubTaskProgressTaskCompletedHandler { get; private set; }
+
+		/// <summary>
 		/// Gets the names of the db types, indexed by db type.
 		/// </summary>
 		public string[] DBTypesAsString { get; private set; }
@@ -563,6 +668,11 @@ namespace SD.GalbeRa.DBDriverCore
 		/// Gets the .NET types of the db types, indexed by db type.
 		/// </summary>
 		protected Type[] DBTypesAsNETType { get; private set; }
+
+		/// <summary>
+		/// Gets the names of the types of the ADO.NET provider the parameters of the db types are of, indexed by db type.
+		/// </summary>
+		protected string[] DBTypesAsProviderType { get; private set; }
 
 		/// <summary>
 		/// Gets the conversions from .NET types to db types.

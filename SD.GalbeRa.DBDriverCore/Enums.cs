@@ -148,7 +148,23 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// Tables can alternatively be mapped to per-entity views
 		/// </summary>
-		AllowsAlternativeTableMappingToPerEntityViews
+		AllowsAlternativeTableMappingToPerEntityViews,
+		/// <summary>
+		/// The database has stored procedures
+		/// </summary>
+		StoredProcedureSupport,
+		/// <summary>
+		/// The database supports transactions
+		/// </summary>
+		TransactionsManagement,
+		/// <summary>
+		/// The database executes batches of update statements (Oracle)
+		/// </summary>
+		BatchUpdatesOracleOnly,
+		/// <summary>
+		/// The fields of a query's resultset can be retrieved by evaluating the query (SQL Server)
+		/// </summary>
+		RetrieveFieldInfoFromEvaluatedQuerySQLServerOnly
 	}
 
 
@@ -176,7 +192,15 @@ namespace SD.GalbeRa.DBDriverCore
 		/// <summary>
 		/// The password to connect with.
 		/// </summary>
-		Password
+		Password,
+		/// <summary>
+		/// The server (data source) to connect to.
+		/// </summary>
+		ServerName,
+		/// <summary>
+		/// If present, the operating system's authentication is used to connect instead of the user name and password.
+		/// </summary>
+		WindowsSecurity
 	}
 
 
