@@ -1,200 +1,41 @@
 #region Class OracleCatalogRetriever, supports the retrieval of schemas
 using System;
 using System.Collections;
-using BRINENOR.GalbeRa.DBDriverCore;
+using System.Collections.Generic;
+using System.Linq;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
 
-namespace BRINENOR.GalbeRa.DBDrivers.Oracle
+namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 {
     /// <summary>
-    /// Database catalog retriever class for Oracle. Retrieves all schemas of a catalog using all kinds of schema retrievers, for now ADO Schema and direct SQL
+    /// Database catalog retriever class for Oracle. Determines what spans the schemas of a catalog, after its schemas have been retrieved with the
+    /// schema retriever: unique constraints, foreign key constraints and comments. Synonyms have no place in the relational model and aren't
+    /// retrieved.
     /// </summary>
-    public class OracleCatalogRetriever : DBCatalogRetriever
+    public class OracleCatalogRetriever
     {
-        /// <summary>
-        /// Schema owner names to turn into DBSchema entries. Each name is used as a dictionary key,
-        /// so a duplicate name makes the Add in RetrieveSchemas throw.
-        /// </summary>
-        private ArrayList _schemaNamesToRetrieve;
-        /// <summary>
-        /// Keyed by schema owner. Each value is the SortedList of SynonymDBTable objects from the
-        /// schema retriever for that owner. The table objects are only added to the schema's Tables
-        /// after foreign keys have been read.
-        /// </summary>
-        private Hashtable _synonymTablesInCatalog;
-        /// <summary>
-        /// Keyed by schema owner. Each value is a SortedList from "OWNER.TABLE" to the
-        /// SynonymDBTable for it. The synonym FK pass uses it to resolve the PK side of a relation.
-        /// </summary>
-        private Hashtable _tableNamesToSynonymNames;
-
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        public OracleCatalogRetriever() : base()
-        {
-            // All three collections are created empty here and only ever filled. A second
-            // RetrieveSchemas call on the same instance hits the same owner keys again, and the
-            // Hashtable.Add calls there then throw.
-            _schemaNamesToRetrieve = new ArrayList();
-            _synonymTablesInCatalog = new Hashtable();	
-            _tableNamesToSynonymNames = new Hashtable();
-        }
-
-
-        /// <summary>
-        /// sets the schemanamestoretrieve list, which are the single owners of the schemas the user wants to retrieve
-        /// </summary>
-        public ArrayList SchemaNamesToRetrieve
-        {
-            get { return _schemaNamesToRetrieve; } 
-            set { _schemaNamesToRetrieve=value; }
-        }
-
-	
 		/// <summary>
-		/// Retrieves the schemas which names are in the list supplied with SchemaNamesToRetrieve and stores it into
-		/// catalogToRetrieve. This routine should only try to retrieve metadata, no data. This routine is called with the interface as parameter
-		/// so the user can supply his/her own IDBCatalog implementation. 
+		/// Retrieves what spans the schemas of catalogToRetrieve, after the schemas have been retrieved by the schema retriever, and stores it into
+		/// catalogToRetrieve: the unique constraints, the foreign key constraints and the comments. This routine should only try to retrieve 
+		/// metadata, no data.
 		/// </summary>
 		/// <param name="connectionString">connection string with which a connection can be made to a db and open it. Could be discarded, is for 
 		/// convenience to retrieve the metadata</param>
-		/// <param name="catalogToRetrieve">Catalog to retrieve, to store into</param>
+		/// <param name="catalogToRetrieve">Catalog to retrieve, to store into, with its retrieved schemas</param>
 		/// <param name="fetchFlags">SchemaFetchFlag values, one or more</param>
         /// <returns>true if ok, false otherwise</returns>
-		public override bool RetrieveSchemas(string connectionString, IDBCatalog catalogToRetrieve, SchemaFetchFlags fetchFlags)
+		public bool RetrieveSchemas(string connectionString, DBCatalog catalogToRetrieve, SchemaFetchFlags fetchFlags)
 		{
             // the oracle checkConnection object, we need it a lot, always the same, we need ODP.NET
 			Oracle.DataAccess.Client.OracleConnection connectionOracle = new Oracle.DataAccess.Client.OracleConnection(connectionString);
-            // Each schema retriever gets the same connection details through the MSDAORA OLE DB
-            // provider. The ODP.NET connection above serves the direct dictionary queries.
-            string oleDbConnectionString = "Provider=MSDAORA;" + connectionString;
 
             // The finally block only closes the ODP.NET connection, and only if it has been
-            // opened. That happens after the per-schema retrieval, so an exception thrown earlier
-            // leaves nothing to close.
+            // opened.
             try
             {
-				// Starts true and is ANDed with each schema's result, so one failing schema makes
-				// the whole call return false while the other schemas are still processed.
-				bool retValue = true;
-
-				// first create a new IDBSchema for each schema we need to retrieve
-				foreach(string schemaName in _schemaNamesToRetrieve)
-				{
-					// One DBSchema per owner name, keyed by SchemaOwner. Later steps look schemas
-					// up by owner, using the names that come back from the data dictionary.
-					IDBSchema schemaToRetrieve = new DBSchema();
-					schemaToRetrieve.SchemaOwner=schemaName;
-					catalogToRetrieve.DBSchemas.Add(schemaToRetrieve.SchemaOwner, schemaToRetrieve);
-					schemaToRetrieve.ParentCatalog = catalogToRetrieve;
-				}
-
-				// Now an adapter, we need it to get .NET Data Types AND Native DB Types.
-				OracleSchemaRetriever sr = new OracleSchemaRetriever();
-
-				// Both settings are passed to the retriever once and then reused for every schema
-				// in the loop below.
-				sr.OleDbConnectionString = oleDbConnectionString;
-                sr.Properties = this.Properties;
-
-                // Stored procedures are only offered when tables and views are retrieved and the
-                // "only tables and views" option is off. For example, RetrieveTablesViews = true
-                // with RetrieveOnlyTablesViews = false gives true. Either option in the other
-                // state gives false.
-                bool effRecordsOnly = (bool)this.Properties[CatalogElementRetrievalOption.RetrieveTablesViews];
-                effRecordsOnly &= !((bool)this.Properties[CatalogElementRetrievalOption.RetrieveOnlyTablesViews]);
-
-				// RetrieveAllStoredProcedures fills each schema's StoredProcedures before the user
-				// is asked. The handler then fills selectedStoredProcedures, and every procedure
-				// in it is removed from its schema by owner and name.
-				if((fetchFlags & SchemaFetchFlags.RetrieveStoredProcedures)==SchemaFetchFlags.RetrieveStoredProcedures)
-				{
-					// check if the user want to retrieve stored procedure defs at all.
-					if(effRecordsOnly)
-					{
-						// Gathers procedures from every selected schema so the user picks from one
-						// combined list.
-						ArrayList storedProceduresToConsider = new ArrayList();
-						// get all sprocs in the selected schemas and ask the user to select the sprocs
-						foreach(IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
-						{
-							// Uses the ODP.NET connection, which has not been opened explicitly at
-							// this point.
-							sr.RetrieveAllStoredProcedures(connectionOracle, schemaToRetrieve);
-							storedProceduresToConsider.AddRange(schemaToRetrieve.StoredProcedures.Values);
-						}
-						// ask the user to select stored procedures
-						if(storedProceduresToConsider.Count > 0)
-						{
-							// Sized to the candidate count. The handler fills it by ref.
-							Hashtable selectedStoredProcedures = new Hashtable(storedProceduresToConsider.Count);
-							// Looked up by the containing schema's owner, so a procedure from a
-							// schema outside the catalog would fail the cast or dereference.
-							this.SelectStoredProcsToRetrieveHandler(catalogToRetrieve.CatalogName, false, storedProceduresToConsider, false, ref selectedStoredProcedures);
-							// from each schema, remove all deselected stored procedures
-							foreach(IDBStoredProcedure storedProcedureToConsider in selectedStoredProcedures.Values)
-							{
-								((IDBSchema)catalogToRetrieve.DBSchemas[storedProcedureToConsider.ContainingSchema.SchemaOwner]).StoredProcedures.Remove(storedProcedureToConsider.StoredProcedureName);
-							}
-						}
-					}
-				}
-
-                // One progress step per schema, plus three more: unique constraints, foreign keys
-                // and relations, and comments. Every branch below calls start/completed for each
-                // step so the count stays exact. With 2 schemas the total is 5.
-                TaskProgressInitHandler(catalogToRetrieve.DBSchemas.Count + 3);
-
-                // we also have now a set of schemas to which we need to retrieve schema data for, by providing ownernames
-                sr.SubTaskProgressInitHandler = this.SubTaskProgressInitHandler;
-                // These handlers are forwarded only while the per-schema retrieval runs and are
-                // detached right after it.
-                sr.SubTaskProgressTaskCompletedHandler = this.SubTaskProgressTaskCompletedHandler;
-                sr.SubTaskProgressTaskStartHandler = this.SubTaskProgressTaskStartHandler;
-                sr.SelectStoredProcsToRetrieveHandler = this.SelectStoredProcsToRetrieveHandler;
-
-				// The same retriever instance is reused for every schema. SynonymTables,
-				// TableNameToSynonym and SynonymViews are read right after each RetrieveSchema
-				// call so they belong to the schema just retrieved.
-				foreach(IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
-				{
-                    // RetrieveSchema receives the plain connection string, not the ODP.NET
-                    // connection.
-                    TaskProgressTaskStartHandler("Retrieving schema '" + schemaToRetrieve.SchemaOwner + "'");
-					// &= keeps looping after a failure, and the final result is false if any
-					// schema failed.
-					retValue &= sr.RetrieveSchema(connectionString, schemaToRetrieve, fetchFlags);
-                    // Hashtable.Add throws on a repeated owner, and the owners come from the
-                    // DBSchemas keys.
-                    _synonymTablesInCatalog.Add(schemaToRetrieve.SchemaOwner, sr.SynonymTables);
-                    _tableNamesToSynonymNames.Add(schemaToRetrieve.SchemaOwner, sr.TableNameToSynonym);
-
-                    // Synonym views go into the schema's Views right away. Synonym tables are held
-                    // back until foreign keys have been read, because the synonym FK pass looks up
-                    // their columns through the synonym tables instead.
-                    if ((fetchFlags & SchemaFetchFlags.RetrieveViews) == SchemaFetchFlags.RetrieveViews)
-                    {
-                        // synonyms to views, copy them to the main tree.
-                        for(int i=0;i<sr.SynonymViews.Count;i++)
-                        {
-                            // GetByIndex walks the SortedList in key order. Views.Add throws if a
-                            // view with the same name already exists in the schema.
-                            SynonymDBView viewToBeAdded = (SynonymDBView)sr.SynonymViews.GetByIndex(i);
-                            schemaToRetrieve.Views.Add(viewToBeAdded.ViewObject.ViewName, viewToBeAdded.ViewObject);
-                        }
-                    }
-                    // Marks the step for this schema as done.
-                    TaskProgressTaskCompletedHandler();
-				}
-
-                // clear the schemaretriever handlers
-                sr.SubTaskProgressInitHandler = null;
-                // Detached so the retriever holds no reference to this object's handlers after
-                // retrieval.
-                sr.SubTaskProgressTaskCompletedHandler = null;
-                sr.SubTaskProgressTaskStartHandler = null;
-                sr.SelectStoredProcsToRetrieveHandler = null;
-
+				// The schemas have been retrieved by the schema retriever, each reported as a
+				// subtask; the three steps below are reported as tasks.
                 // Opened here, after the schema retriever has finished. The dictionary queries
                 // below all run on this open connection, and the finally block closes it.
                 connectionOracle.Open();
@@ -205,42 +46,22 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 				// Constraint columns are matched against fields, so without field retrieval there
 				// is nothing to attach them to. The progress step is still started and completed
 				// so the step count matches.
-				if((fetchFlags & SchemaFetchFlags.RetrieveFields)==SchemaFetchFlags.RetrieveFields)
+				if((fetchFlags & SchemaFetchFlags.Tables)==SchemaFetchFlags.Tables)
 				{
-					// Must run after the schema loop: it needs the tables and fields, and the
-					// synonym lists stored in _synonymTablesInCatalog.
+					// Must run after the schemas are retrieved: it needs the tables and fields.
 					DetermineUniqueConstraints(connectionOracle, catalogToRetrieve);
 				}
                 // Closes the unique constraint step.
                 TaskProgressTaskCompletedHandler();
 
-                // Foreign keys, synonym table merge and relations share one progress step.
+                // Foreign keys share one progress step.
                 TaskProgressTaskStartHandler("Retrieving all Foreign Key Constraints in schemas.");
                 // Skipped without fields for the same reason as unique constraints.
-                if ((fetchFlags & SchemaFetchFlags.RetrieveFields) == SchemaFetchFlags.RetrieveFields)
+                if ((fetchFlags & SchemaFetchFlags.Tables) == SchemaFetchFlags.Tables)
                 {
-                    // Runs before the synonym tables are merged into the schemas. The normal FK
-                    // pass only sees real tables, and the synonym pass handles the synonym table
-                    // objects directly.
+                    // The relations between the tables follow from the foreign keys in the
+                    // relational model.
                     DetermineForeignKeyConstraints(connectionOracle, catalogToRetrieve);
-                    // add synonyms combined with tables to table collections of schemas of synonym owners.
-                    foreach (DictionaryEntry synonimLocationGroup in _synonymTablesInCatalog)
-                    {
-                        // The owner came from the DBSchemas keys, so the lookup finds the schema.
-                        IDBSchema destinationSchema = (IDBSchema)catalogToRetrieve.DBSchemas[(string)synonimLocationGroup.Key];
-                        // Each entry is a SortedList of SynonymDBTable, indexed by position.
-                        for (int i = 0; i < ((SortedList)synonimLocationGroup.Value).Count; i++)
-                        {
-                            SynonymDBTable tableToBeAdded = (SynonymDBTable)((SortedList)synonimLocationGroup.Value).GetByIndex(i);
-                            // Added under the wrapped table object's TableName. A real table with
-                            // the same name already in the schema makes Add throw.
-                            destinationSchema.Tables.Add(tableToBeAdded.TableObject.TableName, tableToBeAdded.TableObject);
-                        }
-                    }
-
-                    // Runs after synonym tables are merged, so relations can also include the
-                    // foreign keys placed on synonym table objects.
-                    RetrieveRelations(catalogToRetrieve);
                 }
                 // Closes the foreign key step, whether or not it ran.
                 TaskProgressTaskCompletedHandler();
@@ -250,7 +71,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                 TaskProgressTaskStartHandler("Retrieving all table and column comments in schema.");
                 // Needs the tables, views and their fields to already exist. Comments are written
                 // into CustomProperties["Description"].
-                if ((fetchFlags & SchemaFetchFlags.RetrieveComments) == SchemaFetchFlags.RetrieveComments)
+                if ((fetchFlags & SchemaFetchFlags.Comments) == SchemaFetchFlags.Comments)
                 {
                     // Uses the already open connection.
                     RetrieveTableViewColumnComments(connectionOracle, catalogToRetrieve);
@@ -258,9 +79,8 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                 // Closes the last of the three extra progress steps.
                 TaskProgressTaskCompletedHandler();
 
-				// Only reflects the per-schema retrieval results. The constraint and comment steps
-				// throw instead of changing this value.
-				return retValue;
+				// The constraint and comment steps throw instead of returning false.
+				return true;
 			}
 			finally
 			{
@@ -280,7 +100,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 		/// </summary>
 		/// <param name="connectionOracle">Already opened checkConnection. No new will be opened</param>
 		/// <param name="catalogToRetrieve">Catalog to store the unique contraints in</param>
-		private void DetermineUniqueConstraints(Oracle.DataAccess.Client.OracleConnection connectionOracle, IDBCatalog catalogToRetrieve)
+		private void DetermineUniqueConstraints(Oracle.DataAccess.Client.OracleConnection connectionOracle, DBCatalog catalogToRetrieve)
 		{
 			// Retrieve Unique constraints in the current schema of the user. No relations to other users table will be found (just the user doesn't 
 			// have to have access to those tables)
@@ -312,9 +132,8 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 			commandOracle.Connection = connectionOracle;
 			commandOracle.CommandType = System.Data.CommandType.Text;
 
-			// Pass 1 covers only tables that exist by name in the schema's own Tables. Synonym
-			// tables are not in Tables yet, so they are handled in pass 2.
-			foreach(IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
+			// Only tables that exist by name in the schema's own Tables are covered.
+			foreach(DBSchema schemaToRetrieve in catalogToRetrieve.Schemas)
 			{
 				// A fresh DataTable per schema, so rows from the previous owner are not mixed in.
 				System.Data.DataTable contypes = new System.Data.DataTable();
@@ -329,7 +148,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 				for (int i=0;i<contypes.Rows.Count;i++)
 				{
 					// fill tables with uqName and column. If the uq exists already, store it
-					IDBTable tableToConsider = (IDBTable)schemaToRetrieve.Tables[contypes.Rows[i]["TABLE_NAME"].ToString()];
+					DBTable tableToConsider = schemaToRetrieve.FindTableByName(contypes.Rows[i]["TABLE_NAME"].ToString());
 					// Constraints on tables that were not retrieved are ignored.
 					if(tableToConsider!=null)
 					{
@@ -337,118 +156,27 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 						// table merge into one constraint.
 						string uqName = contypes.Rows[i]["CONSTRAINT_NAME"].ToString();
 						// The field lookup result is added as is, with no null check.
-						IDBTableField fieldContainedIn = tableToConsider.GetFieldByFieldName(contypes.Rows[i]["COLUMN_NAME"].ToString());
+						DBTableField fieldContainedIn = (DBTableField)tableToConsider.FindFieldByName(contypes.Rows[i]["COLUMN_NAME"].ToString());
 						// A repeat of the name means another column of the same constraint.
-						if(tableToConsider.UniqueConstraints.ContainsKey(uqName))
+						if(tableToConsider.UniqueConstraints.Any(uc => uc.ConstraintName == uqName))
 						{
 							// add just the field to the list
-							((IDBUniqueConstraint)tableToConsider.UniqueConstraints[uqName]).Fields.Add(fieldContainedIn);
+							tableToConsider.UniqueConstraints.First(uc => uc.ConstraintName == uqName).Fields.Add(fieldContainedIn);
 						}
 						else
 						{
 							// add the name to the list
-							IDBUniqueConstraint uqToBeAdded = new DBUniqueConstraint();
+							DBUniqueConstraint uqToBeAdded = new DBUniqueConstraint(uqName);
 							// The first column of this constraint creates the object, and further
 							// rows only add fields.
 							uqToBeAdded.Fields.Add(fieldContainedIn);
-							// Set before the Add so the key and the ConstraintName always match.
-							uqToBeAdded.ConstraintName = uqName;
-							// The back reference lets consumers reach the owning table from the
-							// constraint.
-							uqToBeAdded.AppliesToTable = tableToConsider;
-							// Keyed by constraint name, which is unique per owner in Oracle.
-							tableToConsider.UniqueConstraints.Add(uqName, uqToBeAdded);
+							// Added to the table it applies to, which consumers reach from the
+							// constraint. Its name is unique per owner in Oracle.
+							tableToConsider.UniqueConstraints.Add(uqToBeAdded);
 						}
 					}
 				}
 			}
-
-            // Pass 2 uses the real owner and table behind each synonym, and also filters by
-            // TABLE_NAME because the real owner can hold many tables.
-            tempString = "SELECT ALL_CONSTRAINTS.*, ALL_CONS_COLUMNS.COLUMN_NAME FROM ALL_CONSTRAINTS, ALL_CONS_COLUMNS " +
-                    "WHERE ALL_CONSTRAINTS.CONSTRAINT_NAME = ALL_CONS_COLUMNS.CONSTRAINT_NAME AND ALL_CONSTRAINTS.OWNER = ALL_CONS_COLUMNS.OWNER " +
-                    "AND ALL_CONSTRAINTS.CONSTRAINT_TYPE='U' AND ALL_CONSTRAINTS.OWNER=:schemaOwner AND ALL_CONSTRAINTS.TABLE_NAME=:tableName";
-
-            // A new command with its own two parameters, bound to the connection at creation.
-            commandOracle = new Oracle.DataAccess.Client.OracleCommand(tempString, connectionOracle);
-            // Same driver timeout as the first query.
-            commandOracle.CommandTimeout = DBDriverBase.CommandTimeOut;
-            // Plain SQL text with named binds.
-            commandOracle.CommandType = System.Data.CommandType.Text;
-
-            // The new adapter wraps the second command.
-            oda = new Oracle.DataAccess.Client.OracleDataAdapter(commandOracle);
-
-            // add schema owner parameter.
-            param = new Oracle.DataAccess.Client.OracleParameter("schemaOwner", Oracle.DataAccess.Client.OracleDbType.Varchar2, 250,
-                System.Data.ParameterDirection.Input, false, 0, 0, "", System.Data.DataRowVersion.Proposed, "");
-            // Filled with the synonym's original schema, not the schema being iterated.
-            commandOracle.Parameters.Add(param);
-
-            // add tablename parameter.
-            Oracle.DataAccess.Client.OracleParameter tableNameParam = new Oracle.DataAccess.Client.OracleParameter("tableName", Oracle.DataAccess.Client.OracleDbType.Varchar2, 250,
-                System.Data.ParameterDirection.Input, false, 0, 0, "", System.Data.DataRowVersion.Proposed, "");
-            // Filled with the synonym's original table name.
-            commandOracle.Parameters.Add(tableNameParam);
-            
-            // cycle now trough all schemas, retrieve synonyms. Add all unique constraints from those tables to the table objects of the synonyms
-            // in the _synonymTablesInCatalog field for later processing.
-            foreach (IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
-            {
-                // Every schema in the catalog has an entry here, because RetrieveSchemas adds one
-                // per schema before this runs.
-                SortedList synonymTablesInSchema = (SortedList)_synonymTablesInCatalog[schemaToRetrieve.SchemaOwner];
-                // Walks by index in the SortedList's key order.
-                for (int j = 0; j < synonymTablesInSchema.Count; j++)
-                {
-                    // The SynonymDBTable wraps the table object held by the synonym's schema.
-                    // Constraints are attached to that object, not to the original table.
-                    SynonymDBTable synonymTable = (SynonymDBTable)synonymTablesInSchema.GetByIndex(j);
-                    // Fields are looked up on this object, so the synonym's columns must carry the
-                    // original column names.
-                    IDBTable tableObject = synonymTable.TableObject;
-                    // Both parameter values are reset for every synonym before Fill.
-                    tableNameParam.Value = synonymTable.OriginalTableName;
-                    // The original owner may not be among the retrieved schemas. The query still
-                    // runs as long as the connecting user can see that owner's constraints.
-                    param.Value = synonymTable.OriginalSchema;
-
-                    // A fresh DataTable per synonym, so rows from the previous synonym are not
-                    // mixed in.
-                    System.Data.DataTable contypes = new System.Data.DataTable();
-                    // Same per-column row shape as pass 1.
-                    oda.Fill(contypes);
-                    // The same name-based grouping as pass 1, applied to the synonym's table
-                    // object.
-                    for (int i = 0; i < contypes.Rows.Count; i++)
-                    {
-                        // fill tables with uqName and column. If the uq exists already, store it
-                        string uqName = contypes.Rows[i]["CONSTRAINT_NAME"].ToString();
-                        // The field is looked up on the synonym's table object, not the original
-                        // table.
-                        IDBTableField fieldContainedIn = tableObject.GetFieldByFieldName(contypes.Rows[i]["COLUMN_NAME"].ToString());
-                        // A repeat of the name means another column of the same constraint.
-                        if (tableObject.UniqueConstraints.ContainsKey(uqName))
-                        {
-                            // add just the field to the list
-                            ((IDBUniqueConstraint)tableObject.UniqueConstraints[uqName]).Fields.Add(fieldContainedIn);
-                        }
-                        else
-                        {
-                            // add the name to the list
-                            IDBUniqueConstraint uqToBeAdded = new DBUniqueConstraint();
-                            // The first column creates the constraint.
-                            uqToBeAdded.Fields.Add(fieldContainedIn);
-                            // Set before the Add so the key and the ConstraintName always match.
-                            uqToBeAdded.ConstraintName = uqName;
-                            // The back reference points at the synonym's table object.
-                            uqToBeAdded.AppliesToTable = tableObject;
-                            // Keyed by name on the synonym's table object.
-                            tableObject.UniqueConstraints.Add(uqName, uqToBeAdded);
-                        }
-                    }
-                }
-            }
         }
 
 
@@ -457,7 +185,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
         /// </summary>
         /// <param name="openOracleConnection">Open oracle connection object</param>
         /// <param name="catalogToRetrieve">Catalog. For every schemaowner listed, the comments will be retrieved.</param>
-        private void RetrieveTableViewColumnComments(Oracle.DataAccess.Client.OracleConnection openOracleConnection, IDBCatalog catalogToRetrieve)
+        private void RetrieveTableViewColumnComments(Oracle.DataAccess.Client.OracleConnection openOracleConnection, DBCatalog catalogToRetrieve)
         {
             // Ordered by TABLE_TYPE, so all TABLE rows come before all VIEW rows. The code below
             // does not depend on this order.
@@ -485,7 +213,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
             // Retrieve comments on tables and views.
             // cycle trough catalogToRetrieve. Get for each schema we have the comments from the result set and set the comment on the 
             // appropriate table or view object.
-            foreach (IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
+            foreach (DBSchema schemaToRetrieve in catalogToRetrieve.Schemas)
             {
                 // A fresh DataTable per schema.
                 System.Data.DataTable tableComments = new System.Data.DataTable();
@@ -497,12 +225,12 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 
                 // Declared outside the row loop, so customProperties keeps its value from the
                 // previous row.
-                IDBTable tableObject = null;
+                DBTable tableObject = null;
                 // Declared outside the row loop, like the table object above.
-                IDBView viewObject = null;
+                DBView viewObject = null;
                 // Any TABLE_TYPE other than TABLE or VIEW matches no case and writes to the
                 // previous row's properties, or throws if there was none.
-                Hashtable customProperties = null;
+                Dictionary<string, string> customProperties = null;
                 // continue inside the switch skips the Description write for objects that were not
                 // retrieved.
                 for (int i = 0; i < tableComments.Rows.Count; i++)
@@ -514,7 +242,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                         // Matched case-sensitively against the trimmed TABLE_TYPE.
                         case "TABLE":
                             // get table object
-                            tableObject = (IDBTable)schemaToRetrieve.Tables[tableComments.Rows[i]["TABLE_NAME"].ToString().Trim()];
+                            tableObject = schemaToRetrieve.FindTableByName(tableComments.Rows[i]["TABLE_NAME"].ToString().Trim());
                             // Tables that were not retrieved are skipped.
                             if(tableObject==null)
                             {
@@ -525,10 +253,10 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                             customProperties = tableObject.CustomProperties;
                             // Falls through to the shared write below the switch.
                             break;
-                        // Views are looked up in Views, which also holds synonym views.
+                        // Views are looked up in Views.
                         case "VIEW":
                             // get view object
-                            viewObject = (IDBView)schemaToRetrieve.Views[tableComments.Rows[i]["TABLE_NAME"].ToString().Trim()];
+                            viewObject = schemaToRetrieve.FindViewByName(tableComments.Rows[i]["TABLE_NAME"].ToString().Trim());
                             // Views that were not retrieved are skipped.
                             if(viewObject==null)
                             {
@@ -570,7 +298,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
             commandOracle.CommandType = System.Data.CommandType.Text;
 
             // Same per-schema pattern as the table comments.
-            foreach (IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
+            foreach (DBSchema schemaToRetrieve in catalogToRetrieve.Schemas)
             {
                 // A fresh DataTable per schema.
                 System.Data.DataTable columnComments = new System.Data.DataTable();
@@ -582,14 +310,14 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                 // Declared outside the row loop and overwritten on every matched row.
                 string columnName = string.Empty;
                 // Reassigned on every TABLE row.
-                IDBTable tableObject = null;
+                DBTable tableObject = null;
                 // Reassigned on every VIEW row.
-                IDBView viewObject = null;
+                DBView viewObject = null;
                 // Held over from the previous row for unmatched TABLE_TYPE values, as in the table
                 // comments loop.
-                Hashtable customProperties = null;
+                Dictionary<string, string> customProperties = null;
                 // The field lookup result is used without a null check.
-                IDBField fieldObject = null;
+                DBElementBase fieldObject = null;
 
                 // Get the comments of the columns in the schema:
                 for (int i = 0; i < columnComments.Rows.Count; i++)
@@ -600,7 +328,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                         // Column rows of tables.
                         case "TABLE":
                             // get table object
-                            tableObject = (IDBTable)schemaToRetrieve.Tables[columnComments.Rows[i]["TABLE_NAME"].ToString().Trim()];
+                            tableObject = schemaToRetrieve.FindTableByName(columnComments.Rows[i]["TABLE_NAME"].ToString().Trim());
                             // Tables that were not retrieved are skipped.
                             if(tableObject==null)
                             {
@@ -610,7 +338,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                             // Trimmed before the lookup by column name.
                             columnName = columnComments.Rows[i]["COLUMN_NAME"].ToString().Trim();
                             // The result is not checked for null.
-                            fieldObject = tableObject.GetFieldByFieldName(columnName);
+                            fieldObject = (DBElementBase)tableObject.FindFieldByName(columnName);
                             // This dereferences the field returned by the lookup.
                             customProperties = fieldObject.CustomProperties;
                             // Falls through to the shared write below the switch.
@@ -618,7 +346,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                         // Column rows of views.
                         case "VIEW":
                             // get view object
-                            viewObject = (IDBView)schemaToRetrieve.Views[columnComments.Rows[i]["TABLE_NAME"].ToString().Trim()];
+                            viewObject = schemaToRetrieve.FindViewByName(columnComments.Rows[i]["TABLE_NAME"].ToString().Trim());
                             // Views that were not retrieved are skipped.
                             if(viewObject==null)
                             {
@@ -628,7 +356,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                             // Trimmed before the lookup by column name.
                             columnName = columnComments.Rows[i]["COLUMN_NAME"].ToString().Trim();
                             // Looked up on the view object.
-                            fieldObject = viewObject.GetFieldByFieldName(columnName);
+                            fieldObject = (DBElementBase)viewObject.FindFieldByName(columnName);
                             // This dereferences the field returned by the lookup.
                             customProperties = fieldObject.CustomProperties;
                             // Falls through to the shared write below the switch.
@@ -647,7 +375,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 		/// </summary>
 		/// <param name="connectionOracle">Already opened checkConnection. No new will be opened</param>
 		/// <param name="catalogToRetrieve">Catalog to store the foreign key constraints in</param>
-		private void DetermineForeignKeyConstraints(Oracle.DataAccess.Client.OracleConnection connectionOracle, IDBCatalog catalogToRetrieve)
+		private void DetermineForeignKeyConstraints(Oracle.DataAccess.Client.OracleConnection connectionOracle, DBCatalog catalogToRetrieve)
 		{
             // First retrieve normal FK constraints. They are split in 2 parts. First the foreign key fields, then the primary key fields. 
 		    string oracleQueryForFKConstraintsInNormalSchemas = "SELECT * FROM " +
@@ -693,7 +421,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 			
 			// Only foreign keys owned by the retrieved schemas are read, but the PK side may be in
 			// another owner.
-			foreach(IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
+			foreach(DBSchema schemaToRetrieve in catalogToRetrieve.Schemas)
 			{
 				// A fresh DataTable per schema.
 				System.Data.DataTable contypes = new System.Data.DataTable();
@@ -709,14 +437,14 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 				string lastRelationToLookFor="";
 				// Replaced when a new constraint starts. This initial object is never added to a
 				// table.
-				IDBForeignKeyConstraint relationToFill = new DBForeignKeyConstraint();
+				DBForeignKeyConstraint relationToFill = new DBForeignKeyConstraint(string.Empty);
                 // Kept between rows, because PK rows reuse fkTable from the FK rows of the same
                 // constraint.
-                IDBSchema fkSchema=null;
-                IDBSchema pkSchema=null;
-                IDBTable fkTable=null;
+                DBSchema fkSchema=null;
+                DBSchema pkSchema=null;
+                DBTable fkTable=null;
                 // Set by the PK rows of each constraint.
-                IDBTable pkTable=null;
+                DBTable pkTable=null;
                 // Cleared when a table lookup fails or an exception occurs. The remaining rows of
                 // that constraint are then skipped until the key changes.
                 bool thisFKIsOk = true;
@@ -765,28 +493,27 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                         if (isForeignKeyField)
                         {
                             // get FK table first.
-                            if (!catalogToRetrieve.DBSchemas.ContainsKey(fxTableSchema))
+                            if (catalogToRetrieve.FindSchemaByName(fxTableSchema) == null)
                             {
                                 // The FK owner is not in the catalog.
                                 thisFKIsOk = false;
                                 continue;
                             }
-                            fkSchema = (IDBSchema)catalogToRetrieve.DBSchemas[fxTableSchema];
-                            // Only tables already in Tables count. Synonym tables are merged
-                            // later, so they never match here.
-                            if (!fkSchema.Tables.ContainsKey(fkTableName))
+                            fkSchema = catalogToRetrieve.FindSchemaByName(fxTableSchema);
+                            // Only tables already in Tables count.
+                            if (fkSchema.FindTableByName(fkTableName) == null)
                             {
                                 // The FK table was not retrieved.
                                 thisFKIsOk = false;
                                 continue;
                             }
                             // Reused by the PK rows of the same constraint.
-                            fkTable = (IDBTable)fkSchema.Tables[fkTableName];
+                            fkTable = fkSchema.FindTableByName(fkTableName);
                         }
                         else
                         {
                             // get PK table first
-                            if (!catalogToRetrieve.DBSchemas.ContainsKey(pkTableSchema))
+                            if (catalogToRetrieve.FindSchemaByName(pkTableSchema) == null)
                             {
                                 // A reference into an owner that was not retrieved drops the whole
                                 // relation.
@@ -794,17 +521,17 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                                 continue;
                             }
                             // Looked up by the owner reported for the PK side.
-                            pkSchema = (IDBSchema)catalogToRetrieve.DBSchemas[pkTableSchema];
+                            pkSchema = catalogToRetrieve.FindSchemaByName(pkTableSchema);
 
                             // The PK table must be among the retrieved tables.
-                            if (!pkSchema.Tables.ContainsKey(pkTableName))
+                            if (pkSchema.FindTableByName(pkTableName) == null)
                             {
                                 // The PK table was not retrieved.
                                 thisFKIsOk = false;
                                 continue;
                             }
                             // Used only by the PK branch below.
-                            pkTable = (IDBTable)pkSchema.Tables[pkTableName];
+                            pkTable = pkSchema.FindTableByName(pkTableName);
                         }
 					
                         // A new constraint is created only on its first row, which is an FK row
@@ -812,261 +539,66 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
                         if (lastRelationToLookFor != relationToLookFor)
                         {
                             // new tablename encountered, make a new relation, add it to the table
-                            relationToFill = new DBForeignKeyConstraint();
-                            // Added right away. If a later row throws, the catch block takes it
-                            // out again by name.
-                            fkTable.ForeignKeyConstraints.Add(fkName, relationToFill);
+                            relationToFill = new DBForeignKeyConstraint(fkName);
+                            // Added right away, to the table it applies to. If a later row throws,
+                            // the catch block takes it out again.
+                            fkTable.ForeignKeyConstraints.Add(relationToFill);
                         }
 						
 						// fill relation
-						relationToFill.AppliesToTable = fkTable;
-						// Set on every row, which is harmless because the value stays the same
-						// within a constraint.
-						relationToFill.ConstraintName = fkName;
 						if(isForeignKeyField)
 						{
-							// add this field as a FK field, use GetFieldByFieldName to retrieve the right one for this table
-							IDBTableField fieldToAddToRelation = fkTable.GetFieldByFieldName(fkField);
-							// Marks the column as a foreign key field. This flag is not cleared if
-							// the constraint is removed later.
-							fieldToAddToRelation.IsForeignKey = true;
+							// add this field as a FK field, use FindFieldByName to retrieve the right one for this table
+							DBTableField fieldToAddToRelation = (DBTableField)fkTable.FindFieldByName(fkField);
 							// FK fields are added in POSITION order.
 							relationToFill.ForeignKeyFields.Add(fieldToAddToRelation);
 						}
 						else
 						{
-							// add this field as a PK field, use GetFieldByFieldName to retrieve the right one for this table
-							IDBTableField fieldToAddToRelation = pkTable.GetFieldByFieldName(pkField);
+							// add this field as a PK field, use FindFieldByName to retrieve the right one for this table
+							DBTableField fieldToAddToRelation = (DBTableField)pkTable.FindFieldByName(pkField);
+							// the PK table is the table the relation refers to
+							if(relationToFill.PKSide != pkTable)
+							{
+								relationToFill.SetNewPkSide(pkTable);
+							}
                             // fields must be added to the PK list
 							relationToFill.PrimaryKeyFields.Add(fieldToAddToRelation);
 						}
 						// set defaults for rule actions, is not retrieve by oracle meta data.
-						relationToFill.UpdateRuleAction = ForeignKeyRuleAction.None;
+						relationToFill.UpdateRuleAction = ForeignKeyRuleAction.NoAction;
 						// Oracle has no update rule, and the delete rule is not read, so both
-						// actions are None.
-						relationToFill.DeleteRuleAction = ForeignKeyRuleAction.None;
+						// actions are NoAction.
+						relationToFill.DeleteRuleAction = ForeignKeyRuleAction.NoAction;
 					}
                     catch(Exception ex)
                     {
-                        ((DBSchema)schemaToRetrieve).LogError(ex, "Normal FK retrieval: FK constraint '" + fkName + "' caused an exception and is skipped.", 
-                                    "OracleCatalogRetriever.DetermineForeignKeyConstraints()");
+                        schemaToRetrieve.ErrorLog.Add(new DBErrorLogEntry("OracleCatalogRetriever.DetermineForeignKeyConstraints()", 
+                                    "Normal FK retrieval: FK constraint '" + fkName + "' caused an exception and is skipped.", false));
                         // Rejects the remaining rows of this constraint.
                         thisFKIsOk = false;
                         // remove the FK from the table object, which could have been added already
-                        if (fkTable.ForeignKeyConstraints.Contains(relationToFill.ConstraintName))
+                        if (fkTable.ForeignKeyConstraints.Contains(relationToFill))
                         {
                             // Takes out the partly filled constraint so no FK without PK fields is
                             // left behind.
-                            fkTable.ForeignKeyConstraints.Remove(relationToFill.ConstraintName);
+                            fkTable.ForeignKeyConstraints.Remove(relationToFill);
                         }
                     }
 				}
 			}
-			
-            // Now retrieve FK constraints for synonyms pointing to tables. They are split in 2 parts. First the foreign key fields, then the primary key fields. 
-            oracleQueryForFKConstraintsInNormalSchemas = "SELECT * FROM " +
-                "(SELECT CFK.OWNER AS FK_TABLE_SCHEMA, CFK.TABLE_NAME AS FK_TABLE_NAME, CCFK.COLUMN_NAME AS FK_COLUMN, CCFK.POSITION AS FK_POSITION, CPK.OWNER AS PK_TABLE_SCHEMA, CPK.TABLE_NAME AS PK_TABLE_NAME, NULL AS PK_COLUMN, TO_NUMBER(NULL) AS PK_POSITION, CFK.CONSTRAINT_NAME AS FK_NAME FROM" +
-                " ALL_CONSTRAINTS CFK, ALL_CONSTRAINTS CPK, ALL_CONS_COLUMNS CCFK WHERE " +
-                "CFK.CONSTRAINT_TYPE='R' AND CPK.CONSTRAINT_TYPE='P' AND " +
-                "CFK.R_CONSTRAINT_NAME = CPK.CONSTRAINT_NAME AND CFK.R_OWNER = CPK.OWNER  AND CFK.OWNER= :realSchema1 "+
-                "AND CFK.TABLE_NAME=:realTable1 AND CFK.OWNER = CCFK.OWNER AND CFK.CONSTRAINT_NAME = CCFK.CONSTRAINT_NAME " +
-                "UNION ALL " +
-                "SELECT CFK.OWNER AS FK_TABLE_SCHEMA, CFK.TABLE_NAME AS FK_TABLE_NAME, NULL AS FK_COLUMN, TO_NUMBER(NULL) AS FK_POSITION, CPK.OWNER AS PK_TABLE_SCHEMA, CPK.TABLE_NAME AS PK_TABLE_NAME, CCPK.COLUMN_NAME AS PK_COLUMN, CCPK.POSITION AS PK_POSITION, CFK.CONSTRAINT_NAME AS FK_NAME" +
-                " FROM ALL_CONSTRAINTS CFK, ALL_CONSTRAINTS CPK, ALL_CONS_COLUMNS CCPK WHERE " +
-                "CFK.CONSTRAINT_TYPE='R' AND CPK.CONSTRAINT_TYPE='P' AND " +
-                "CFK.R_CONSTRAINT_NAME = CPK.CONSTRAINT_NAME AND CFK.R_OWNER = CPK.OWNER AND CFK.OWNER= :realSchema2 "+
-                "AND CFK.TABLE_NAME=:realTable2 AND CPK.OWNER = CCPK.OWNER AND CPK.CONSTRAINT_NAME = CCPK.CONSTRAINT_NAME) " +
-                "ORDER BY FK_TABLE_NAME, FK_NAME, FK_POSITION, PK_POSITION";
-
-            // The same union, restricted to one real table per synonym by owner and table name.
-            commandOracle = new Oracle.DataAccess.Client.OracleCommand(oracleQueryForFKConstraintsInNormalSchemas);
-            // Same driver timeout as the other queries.
-            commandOracle.CommandTimeout = DBDriverBase.CommandTimeOut;
-
-            // add the schema params
-            Oracle.DataAccess.Client.OracleParameter realSchemaParam1 = new Oracle.DataAccess.Client.OracleParameter("realSchema1", Oracle.DataAccess.Client.OracleDbType.Varchar2,
-                250, System.Data.ParameterDirection.Input, false, 0, 0, "", System.Data.DataRowVersion.Proposed, "");
-            // Four binds: the real owner and real table, once for each half of the union.
-            commandOracle.Parameters.Add(realSchemaParam1);
-            Oracle.DataAccess.Client.OracleParameter realTableParam1 = new Oracle.DataAccess.Client.OracleParameter("realTable1", Oracle.DataAccess.Client.OracleDbType.Varchar2,
-                250, System.Data.ParameterDirection.Input, false, 0, 0, "", System.Data.DataRowVersion.Proposed, "");
-            // Real table name for the FK half.
-            commandOracle.Parameters.Add(realTableParam1);
-            Oracle.DataAccess.Client.OracleParameter realSchemaParam2 = new Oracle.DataAccess.Client.OracleParameter("realSchema2", Oracle.DataAccess.Client.OracleDbType.Varchar2,
-                250, System.Data.ParameterDirection.Input, false, 0, 0, "", System.Data.DataRowVersion.Proposed, "");
-            // Real owner for the PK half.
-            commandOracle.Parameters.Add(realSchemaParam2);
-            Oracle.DataAccess.Client.OracleParameter realTableParam2 = new Oracle.DataAccess.Client.OracleParameter("realTable2", Oracle.DataAccess.Client.OracleDbType.Varchar2,
-                250, System.Data.ParameterDirection.Input, false, 0, 0, "", System.Data.DataRowVersion.Proposed, "");
-            // Real table name for the PK half.
-            commandOracle.Parameters.Add(realTableParam2);
-
-            // Reused for every synonym, with only the four bind values changing.
-            oda = new Oracle.DataAccess.Client.OracleDataAdapter(commandOracle);
-            // Runs on the already open connection.
-            commandOracle.Connection = connectionOracle;
-            // Plain SQL text.
-            commandOracle.CommandType = System.Data.CommandType.Text;
-
-            // cycle now trough all schemas, retrieve synonyms. Add all foreign key constraints of the tables the synonyms point to
-            // to the table objects of those synonyms.
-            foreach (IDBSchema schemaToRetrieve in catalogToRetrieve.DBSchemas.Values)
-            {
-                // There is one entry for every schema, and both lists come from the same retriever
-                // call.
-                SortedList synonymTablesInSchema = (SortedList)_synonymTablesInCatalog[schemaToRetrieve.SchemaOwner];
-                // Maps "OWNER.TABLE" of a real table to its synonym entry, so the referenced table
-                // has to be reachable through a synonym.
-                SortedList tableNamesToSynonymNames = (SortedList)_tableNamesToSynonymNames[schemaToRetrieve.SchemaOwner];
-
-                string relationToLookFor = "";
-                string lastRelationToLookFor="";
-                IDBForeignKeyConstraint relationToFill = new DBForeignKeyConstraint();
-                bool thisFKIsOk = true;
-                // Enumerates in the SortedList's key order.
-                foreach (SynonymDBTable synonymTable in synonymTablesInSchema.Values)
-                {
-                    // A fresh DataTable per synonym.
-                    System.Data.DataTable contypes = new System.Data.DataTable();
-                    // All four binds come from the synonym's original object.
-                    realTableParam1.Value = synonymTable.OriginalTableName;
-                    realSchemaParam1.Value = synonymTable.OriginalSchema;
-                    realTableParam2.Value = synonymTable.OriginalTableName;
-                    realSchemaParam2.Value = synonymTable.OriginalSchema;
-                    // Returns the foreign keys of the original table, grouped per constraint.
-                    oda.Fill(contypes);
-                    // The grouping state is reset for each synonym.
-                    relationToLookFor="";
-                    lastRelationToLookFor="";
-                    // Stays null until the first FK row of a constraint. If a PK row arrives
-                    // before any FK row, the catch block dereferences this null.
-                    relationToFill=null;
-                    // Set on each PK row.
-                    SynonymDBTable pkSynonymEntry = null;
-                    // Each synonym starts in the valid state.
-                    thisFKIsOk = true;
-                    // Same FK-then-PK row stream as the normal pass.
-                    for (int i = 0; i < contypes.Rows.Count; i++)
-                    {
-                        // fill tables with fkName and column. If the fk exists already, store it
-                        string fkName = contypes.Rows[i]["FK_NAME"].ToString();
-                        string fkTableSchema = contypes.Rows[i]["FK_TABLE_SCHEMA"].ToString();
-                        string fkTableName = contypes.Rows[i]["FK_TABLE_NAME"].ToString();
-                        string fkField = contypes.Rows[i]["FK_COLUMN"].ToString();
-                        string pkTableSchema = contypes.Rows[i]["PK_TABLE_SCHEMA"].ToString();
-                        string pkTableName = contypes.Rows[i]["PK_TABLE_NAME"].ToString();
-                        string pkField = contypes.Rows[i]["PK_COLUMN"].ToString();
-                        // An empty FK_COLUMN marks a PK row.
-                        bool isForeignKeyField = fkField.Trim().Length > 0;
-
-                        // Each row's errors are contained here, as in the normal pass.
-                        try
-                        {
-                            // Kept so that a new constraint can be detected below.
-                            lastRelationToLookFor = relationToLookFor;
-                            // Uses the real owner and table, so the key matches across rows of one
-                            // constraint.
-                            relationToLookFor = string.Format(@"{0}.{1}.{2}", fkTableSchema, fkTableName, fkName);
-
-                            // if relationToLookFor == lastRelationToLookFor, no new FK has to be created, just add fields to the relation. 
-                            // If the FK is set bad, don't handle the extra fields either.
-                            if (lastRelationToLookFor != relationToLookFor)
-                            {
-                                // A new constraint starts valid again.
-                                thisFKIsOk = true;
-                            }
-
-                            // The remaining rows of a rejected constraint are skipped.
-                            if (!thisFKIsOk)
-                            {
-                                continue;
-                            }
-
-                            // The FK side is the synonym itself, so only PK rows need a lookup.
-                            if (!isForeignKeyField)
-                            {
-                                // PK only field: make sure the PK table is available!
-                                string pkTableAndSchema = pkTableSchema + "." + pkTableName;
-                                // The referenced table must be reachable through a synonym in this
-                                // same schema's map.
-                                if (!tableNamesToSynonymNames.ContainsKey(pkTableAndSchema))
-                                {
-                                    // No synonym found for the referenced table.
-                                    thisFKIsOk = false;
-                                    continue;
-                                }
-                                // Looked up as "OWNER.TABLE" in the synonym map.
-                                pkSynonymEntry = (SynonymDBTable)tableNamesToSynonymNames[pkTableAndSchema];
-                                // A null value in the map is treated like a missing key.
-                                if (pkSynonymEntry == null)
-                                {
-                                    // The constraint is rejected.
-                                    thisFKIsOk = false;
-                                    continue;
-                                }
-                                // The constraint is keyed by fkName, but the check uses
-                                // "OWNER.TABLE.FKNAME", so the two only match if the names happen
-                                // to be equal.
-                                if (synonymTable.TableObject.ForeignKeyConstraints.Contains(relationToLookFor))
-                                {
-                                    // already relation in there, with more fields, skip.
-                                    continue;
-                                }
-                            }
-
-                            // A new constraint is created on its first row.
-                            if (lastRelationToLookFor != relationToLookFor)
-                            {
-                                // new tablename encountered, make a new relation, add it to the table
-                                relationToFill = new DBForeignKeyConstraint();
-                                // Added immediately, and taken out again by the catch block on
-                                // failure.
-                                synonymTable.TableObject.ForeignKeyConstraints.Add(fkName, relationToFill);
-                            }
-						
-                            // fill relation
-                            relationToFill.AppliesToTable = synonymTable.TableObject;
-                            // The value stays the same within a constraint.
-                            relationToFill.ConstraintName = fkName;
-                            if (isForeignKeyField)
-                            {
-                                // add this field as a FK field, use GetFieldByFieldName to retrieve the right one for this table
-                                IDBTableField fieldToAddToRelation = synonymTable.TableObject.GetFieldByFieldName(fkField);
-                                // Marks the synonym's column as a foreign key field. This is not
-                                // undone if the constraint is removed later.
-                                fieldToAddToRelation.IsForeignKey = true;
-                                // FK fields are added in POSITION order.
-                                relationToFill.ForeignKeyFields.Add(fieldToAddToRelation);
-                            }
-                            else
-                            {
-                                // add this field as a PK field, use GetFieldByFieldName on the table object of the pk synonym
-                                // to retrieve the right one for this table
-                                IDBTableField fieldToAddToRelation = pkSynonymEntry.TableObject.GetFieldByFieldName(pkField);
-                                // PK fields are added in POSITION order.
-                                relationToFill.PrimaryKeyFields.Add(fieldToAddToRelation);
-                            }
-                            // set defaults for rule actions, is not retrieve by oracle meta data.
-                            relationToFill.UpdateRuleAction = ForeignKeyRuleAction.None;
-                            // Both actions default to None, as in the normal pass.
-                            relationToFill.DeleteRuleAction = ForeignKeyRuleAction.None;
-                        }
-                        catch (Exception ex)
-                        {
-                            ((DBSchema)schemaToRetrieve).LogError(ex, "Synonym FK retrieval: FK constraint '" + fkName + "' caused an exception and is skipped.", "OracleCatalogRetriever.DetermineForeignKeyConstraints()");
-                            // Rejects the remaining rows of this constraint.
-                            thisFKIsOk = false;
-                            // remove the FK from the table object, which could have been added already
-                            if (synonymTable.TableObject.ForeignKeyConstraints.Contains(relationToFill.ConstraintName))
-                            {
-                                // Takes out the partly built constraint by name.
-                                synonymTable.TableObject.ForeignKeyConstraints.Remove(relationToFill.ConstraintName);
-                            }
-                        }
-                    }
-                }
-            }
 		}
+
+
+		/// <summary>
+		/// Gets or sets the callback which reports the start of a retrieval step, with its description.
+		/// </summary>
+		public Action<string> TaskProgressTaskStartHandler { get; set; }
+
+		/// <summary>
+		/// Gets or sets the callback which reports that a retrieval step is completed.
+		/// </summary>
+		public Action TaskProgressTaskCompletedHandler { get; set; }
 		
 	}		// class OracleCatalogRetriever
 }		// namespace

@@ -2,20 +2,21 @@ using System;
 using System.Text;
 using System.Data;
 using System.Data.Common;
-using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 using Oracle.DataAccess.Types;
 using Oracle.DataAccess.Client;
 
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.DBDriverCore;
 
 namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 {
 	/// <summary>
 	/// DBDriver implementation for Oracle 10g.
 	/// </summary>
-	public class OracleDBDriver : DBDriverBase, IDBConnectionDataControlProvider
+	public class OracleDBDriver : DBDriverBase
 	{
 		#region Class code
 		#region Class Constants
@@ -29,11 +30,12 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// <summary>
 		/// CTor.
 		/// </summary>
-		public OracleDBDriver() : base((int)OracleDbTypes.MaxValue)
+		public OracleDBDriver() : base((int)OracleDbTypes.AmountOfOracleDbTypes)
 		{
-			// The base constructor receives OracleDbTypes.MaxValue before the tables are filled.
-			// The DBType2* lookups accept only indexes below that value.
+			// The base constructor receives OracleDbTypes.AmountOfOracleDbTypes before the tables are filled.
+			// The DBType lookups accept only indexes below that value.
 			FillDBTypeConvertArrays();
+			FillNETToDBTypeConversions();
 			FillRdbmsFunctionalityAspectList();
 		}
 		#endregion
@@ -100,11 +102,11 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			DBTypesAsProviderType[(int)OracleDbTypes.SmallInt]				= OracleDbType.Int16.ToString();
 			DBTypesAsProviderType[(int)OracleDbTypes.String]				= OracleDbType.Varchar2.ToString();
 			DBTypesAsProviderType[(int)OracleDbTypes.TimeStamp]				= OracleDbType.TimeStamp.ToString();
-			DBTypesAsProviderType[(int)OracleDbTypes.TimeStampLTZ]			= OracleDbType.TimeStampLTZ.ToString();
-			DBTypesAsProviderType[(int)OracleDbTypes.TimeStampTZ]			= OracleDbType.TimeStampTZ.ToString();
+			DBTypesAsProviderType[(int)OracleDbTypes.TimeStampWithLocalTimeZone]			= OracleDbType.TimeStampLTZ.ToString();
+			DBTypesAsProviderType[(int)OracleDbTypes.TimeStampWithTimeZone]			= OracleDbType.TimeStampTZ.ToString();
 			DBTypesAsProviderType[(int)OracleDbTypes.URowId]				= OracleDbType.Varchar2.ToString();
-			DBTypesAsProviderType[(int)OracleDbTypes.Varchar]				= OracleDbType.Varchar2.ToString();
-			DBTypesAsProviderType[(int)OracleDbTypes.Varchar2]				= OracleDbType.Varchar2.ToString();
+			DBTypesAsProviderType[(int)OracleDbTypes.VarChar]				= OracleDbType.Varchar2.ToString();
+			DBTypesAsProviderType[(int)OracleDbTypes.VarChar2]				= OracleDbType.Varchar2.ToString();
 			DBTypesAsProviderType[(int)OracleDbTypes.XmlType]				= OracleDbType.XmlType.ToString();
 			// Float4 is the FLOAT with precision below 50 and uses Double, while Float stays
 			// Decimal.
@@ -151,11 +153,11 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			DBTypesAsNETType[(int)OracleDbTypes.SmallInt]					= typeof(System.Int16);
 			DBTypesAsNETType[(int)OracleDbTypes.String]						= typeof(System.String);
 			DBTypesAsNETType[(int)OracleDbTypes.TimeStamp]					= typeof(System.DateTime);
-			DBTypesAsNETType[(int)OracleDbTypes.TimeStampLTZ]				= typeof(System.DateTime);
-			DBTypesAsNETType[(int)OracleDbTypes.TimeStampTZ]				= typeof(System.DateTime);
+			DBTypesAsNETType[(int)OracleDbTypes.TimeStampWithLocalTimeZone]				= typeof(System.DateTime);
+			DBTypesAsNETType[(int)OracleDbTypes.TimeStampWithTimeZone]				= typeof(System.DateTime);
 			DBTypesAsNETType[(int)OracleDbTypes.URowId]						= typeof(System.String);
-			DBTypesAsNETType[(int)OracleDbTypes.Varchar]					= typeof(System.String);
-			DBTypesAsNETType[(int)OracleDbTypes.Varchar2]					= typeof(System.String);
+			DBTypesAsNETType[(int)OracleDbTypes.VarChar]					= typeof(System.String);
+			DBTypesAsNETType[(int)OracleDbTypes.VarChar2]					= typeof(System.String);
 			DBTypesAsNETType[(int)OracleDbTypes.XmlType]					= typeof(System.String);
 			DBTypesAsNETType[(int)OracleDbTypes.Float4]						= typeof(System.Double);
 
@@ -196,17 +198,44 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			DBTypesAsString[(int)OracleDbTypes.SmallInt]					= "SMALLINT";
 			DBTypesAsString[(int)OracleDbTypes.String]						= "STRING";
 			DBTypesAsString[(int)OracleDbTypes.TimeStamp]					= "TIMESTAMP";
-			DBTypesAsString[(int)OracleDbTypes.TimeStampLTZ]				= "TIMESTAMP WITH LOCAL TIME ZONE";
-			DBTypesAsString[(int)OracleDbTypes.TimeStampTZ]					= "TIMESTAMP WITH TIME ZONE";
+			DBTypesAsString[(int)OracleDbTypes.TimeStampWithLocalTimeZone]				= "TIMESTAMP WITH LOCAL TIME ZONE";
+			DBTypesAsString[(int)OracleDbTypes.TimeStampWithTimeZone]					= "TIMESTAMP WITH TIME ZONE";
 			DBTypesAsString[(int)OracleDbTypes.URowId]						= "UROWID";
-			DBTypesAsString[(int)OracleDbTypes.Varchar]						= "VARCHAR";
-			DBTypesAsString[(int)OracleDbTypes.Varchar2]					= "VARCHAR2";
+			DBTypesAsString[(int)OracleDbTypes.VarChar]						= "VARCHAR";
+			DBTypesAsString[(int)OracleDbTypes.VarChar2]					= "VARCHAR2";
 			DBTypesAsString[(int)OracleDbTypes.XmlType]						= "XMLTYPE";
-			// Float and Float4 share the name "FLOAT", so DBType2String returns the same text for
+			// Float and Float4 share the name "FLOAT", so ConvertDBTypeToString returns the same text for
 			// both. Only precision separates them, in String2DBType.
 			DBTypesAsString[(int)OracleDbTypes.Float4]						= "FLOAT";
 		}
 		
+
+		/// <summary>
+		/// Fills the conversions from .NET types to DBTypes, with which the fields of entities get a type in relational model data created
+		/// from the entity model. Per .NET type the DBTypes a column of it can have, in the order of preference: where one exists, a type
+		/// whose .NET type in the tables above is that .NET type, otherwise a NUMBER with the precision of the .NET type.
+		/// </summary>
+		private void FillNETToDBTypeConversions()
+		{
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.String), (int)OracleDbTypes.VarChar2) { LengthFilter = l => (l > 0) && (l <= 4000) });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.String), (int)OracleDbTypes.NVarChar2) { LengthFilter = l => (l > 0) && (l <= 2000), SortOrder = 1 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.String), (int)OracleDbTypes.Clob) { SortOrder = 2 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Int32), (int)OracleDbTypes.Integer));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Int16), (int)OracleDbTypes.SmallInt));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Int64), (int)OracleDbTypes.Number) { PrecisionOverride = 18, ScaleOverride = 0 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Byte), (int)OracleDbTypes.Number) { PrecisionOverride = 3, ScaleOverride = 0 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Boolean), (int)OracleDbTypes.Number) { PrecisionOverride = 1, ScaleOverride = 0 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Decimal), (int)OracleDbTypes.Number));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Double), (int)OracleDbTypes.Float4));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Single), (int)OracleDbTypes.Real));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.DateTime), (int)OracleDbTypes.Date));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.DateTime), (int)OracleDbTypes.TimeStamp) { SortOrder = 1 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.TimeSpan), (int)OracleDbTypes.IntervalDayToSecond));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Byte[]), (int)OracleDbTypes.Raw) { LengthFilter = l => (l > 0) && (l <= 2000) });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Byte[]), (int)OracleDbTypes.Blob) { SortOrder = 1 });
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Guid), (int)OracleDbTypes.Raw) { LengthOverride = 16 });
+		}
+
 
 		/// <summary>
 		/// Converts a string to one of the DBTypes, using an input string which resembles a non-standard DBType. The symbols
@@ -218,10 +247,10 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// <returns>The int value of the enum type</returns>
 		internal static int String2DBType(string oracleType, int precision)
 		{
-			// The value one past OracleDbTypes.MaxValue marks an unknown type name. It comes back
-			// unchanged when neither the switch nor the substring checks below match, and the
-			// DBType2* lookups reject it with ArgumentOutOfRangeException.
-			int toReturn = (int)OracleDbTypes.MaxValue + 1;
+			// OracleDbTypes.NotSupportedUserDefinedType, one past AmountOfOracleDbTypes, marks an unknown
+			// type name. It comes back unchanged when neither the switch nor the substring checks below
+			// match, and the DBType lookups know no type for it.
+			int toReturn = (int)OracleDbTypes.NotSupportedUserDefinedType;
 			// Upper-casing with the invariant culture makes matching independent of the thread
 			// culture, so lower- or mixed-case names still hit the cases. A null oracleType throws
 			// NullReferenceException here.
@@ -346,29 +375,29 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					toReturn = (int)OracleDbTypes.TimeStamp;
 					break;
 				case "TIMESTAMP WITH LOCAL TIME ZONE":
-					toReturn = (int)OracleDbTypes.TimeStampLTZ;
+					toReturn = (int)OracleDbTypes.TimeStampWithLocalTimeZone;
 					break;
 				case "TIMESTAMP WITH TIME ZONE":
-					toReturn = (int)OracleDbTypes.TimeStampTZ;
+					toReturn = (int)OracleDbTypes.TimeStampWithTimeZone;
 					break;
 				case "UROWID":
 					toReturn = (int)OracleDbTypes.URowId;
 					break;
 				case "VARCHAR":
-					toReturn = (int)OracleDbTypes.Varchar;
+					toReturn = (int)OracleDbTypes.VarChar;
 					break;
 				case "VARCHAR2":
-					toReturn = (int)OracleDbTypes.Varchar2;
+					toReturn = (int)OracleDbTypes.VarChar2;
 					break;
 				case "XMLTYPE":
 					toReturn = (int)OracleDbTypes.XmlType;
 					break;
 				default:
-					toReturn = (int)OracleDbTypes.MaxValue + 1;
+					toReturn = (int)OracleDbTypes.NotSupportedUserDefinedType;
 					break;
 			}
 			// extra non-standard checks
-			if(toReturn == (int)OracleDbTypes.MaxValue + 1)
+			if(toReturn == (int)OracleDbTypes.NotSupportedUserDefinedType)
 			{
 				// This runs only when no exact name matched. It catches names that carry
 				// precision, such as "INTERVAL DAY(2) TO SECOND(6)". Any INTERVAL name without DAY
@@ -393,11 +422,11 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					{
 						if(oracleTypeUppered.IndexOf("LOCAL")>=0)
 						{
-							toReturn = (int)OracleDbTypes.TimeStampLTZ;
+							toReturn = (int)OracleDbTypes.TimeStampWithLocalTimeZone;
 						}
 						else
 						{
-							toReturn = (int)OracleDbTypes.TimeStampTZ;
+							toReturn = (int)OracleDbTypes.TimeStampWithTimeZone;
 						}
 					}
 					else
@@ -468,85 +497,86 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 
 		/// <summary>
-		/// Populates a specified list of catalogs, synchroneous using meta-data calls. If fetchFlags is null, all catalog names are retrieved,
-		/// without any further data like schema names / links. Otherwise fetchFlags is used to determine what exactly to fetch. If there are
-		/// already catalogs in the catalog list, the ones specified are updated, if not found or no longer existent they're removed, if new
-		/// catalogs are found (e.g. the db caused new catalogs to be created) they're added. Returns the catalogs which were selected and updated
-		/// in an ArrayList. If the update failed, the list will contain zero elements, otherwise 1 element.
-		/// Catalog properties as documented:
-		/// "CatalogOwner"			-> catalog owner to use in the query. Default: server login name.
-		/// "ObjectOwnerFilter"		-> Owners to filter for in the query. Default: not used.
-		/// "ProcedurePackageName"	-> Package name of procedures to retrieve. Default: not used.
+		/// Populates the schema specified with the elements specified, synchroneous using meta-data calls. What to fetch is determined by 
+		/// the elements specified: the tables with their fields, primary keys and the sequences of the schema if tables are specified, the
+		/// views with their fields if views are specified, the stored procedures with their parameters if stored procedures are specified.
+		/// Elements retrieved which aren't specified are removed again.
 		/// </summary>
-		/// <param name="callBacks">Hashtable containing the progress callbacks in supported progress callback sets. Maybe empty for no callback support.</param>
-		/// <param name="connectionElements">Connection data from a ConnectionStringWizard dialog as a Hashtable.</param>
-		/// <param name="fetchFlags">Flags which indicate what information to fetch. (note: DBProject ignores these value(s) and is fetching all info.)</param>
-		/// <param name="properties">Various properties used by the driver, as documented.</param>
-		/// <returns>ArrayList containing all catalogs updated as IDBCatalog objects. ArrayList will contain zero elements upon failure.</returns>
-		public override ArrayList PopulateSelectedCatalogs(Hashtable callBacks, Hashtable connectionElements, 
-			SchemaFetchFlags fetchFlags, Hashtable properties)
+		/// <param name="schemaToPopulate">The schema to populate. Its name is the owner of the elements.</param>
+		/// <param name="elementsToRetrieve">The names of the elements to retrieve.</param>
+		protected override void PopulateSchema(DBSchema schemaToPopulate, DBSchemaElementNameContainer elementsToRetrieve)
 		{
-			IDBCatalogRetriever ocr = this.CatalogRetrieverFactory();
-			ocr.Properties = properties;
-			// A key missing from callBacks yields a null handler, so an empty Hashtable runs
-			// without progress reporting. A null callBacks throws NullReferenceException.
-			ocr.SubTaskProgressInitHandler = (SubTaskProgressInitCallBack)callBacks[DBDriverCore.ProgressCallBack.SubTaskProgressInitCallBack];
-			ocr.SubTaskProgressTaskCompletedHandler = (SubTaskProgressTaskCompletedCallBack)callBacks[DBDriverCore.ProgressCallBack.SubTaskProgressTaskCompletedCallBack];
-			ocr.SubTaskProgressTaskStartHandler = (SubTaskProgressTaskStartCallBack)callBacks[DBDriverCore.ProgressCallBack.SubTaskProgressTaskStartCallBack];
-			ocr.TaskProgressInitHandler = (TaskProgressInitCallBack)callBacks[DBDriverCore.ProgressCallBack.TaskProgressInitCallBack];
-			ocr.TaskProgressTaskCompletedHandler = (TaskProgressTaskCompletedCallBack)callBacks[DBDriverCore.ProgressCallBack.TaskProgressTaskCompletedCallBack];
-			ocr.TaskProgressTaskStartHandler = (TaskProgressTaskStartCallBack)callBacks[DBDriverCore.ProgressCallBack.TaskProgressTaskStartCallBack];
-			ocr.SelectStoredProcsToRetrieveHandler = (SelectStoredProcsToRetrieveCallBack)callBacks[DBDriverCore.ProgressCallBack.SelectStoredProcsToRetrieveCallBack];
-			ArrayList toReturn = new ArrayList();
-			try
-			{
-				// in oracle, it doesn't make sense to retrieve multiple catalogs using one db connection. Retrieve the catalog name from the 
-				// connectionelements and only retrieve information for this catalog. We rely on the ocr to correctly retrieve the necessary information
-				string selectedCatalog = (string)connectionElements[ConnectionElement.Database];
-				// Earlier contents of DBCatalogs are dropped. Exactly one catalog is then added,
-				// named and owned by the Database connection element, so Add never meets a
-				// duplicate key.
-				DBCatalogs.Clear();
-				IDBCatalog catalog = new DBCatalog();
-				catalog.CatalogName = selectedCatalog;
-				catalog.CatalogOwner = selectedCatalog;
-				DBCatalogs.Add(selectedCatalog, catalog);
-				// retrieve selected schema names
-				ArrayList schemaNames = (ArrayList)connectionElements[ConnectionElement.SchemaNames];
-				((OracleCatalogRetriever)ocr).SchemaNamesToRetrieve = schemaNames;
-				string connectionString = ConstructConnectionString(connectionElements);
-				ocr.RetrieveSchemas(connectionString, catalog, fetchFlags);
-				// The catalog joins the result only after RetrieveSchemas returns. If that call
-				// throws, the exception propagates and nothing is returned, but DBCatalogs already
-				// holds only the new catalog.
-				toReturn.Add(catalog);
-			}
-			finally
-			{
-				// set all callbacks to null, so the ConnectionStringProvider can be re-used in the same thread. If these will
-				// not be reset, the object where this method was called in the thread listening to the event-source may not 
-				// be reachable anymore, since it will be in a separate thread.
-				ocr.SubTaskProgressInitHandler = null;
-				ocr.SubTaskProgressTaskCompletedHandler = null;
-				ocr.SubTaskProgressTaskStartHandler = null;
-				ocr.TaskProgressInitHandler = null;
-				ocr.TaskProgressTaskCompletedHandler = null;
-				ocr.TaskProgressTaskStartHandler = null;
-				ocr.SelectStoredProcsToRetrieveHandler = null;
-			}
+			OracleSchemaRetriever sr = new OracleSchemaRetriever();
+			// the progress of the schema retrieval is reported as subtasks of the catalog's task.
+			sr.SubTaskProgressInitHandler = this.SubTaskProgressInitHandler;
+			sr.SubTaskProgressTaskCompletedHandler = this.SubTaskProgressTaskCompletedHandler;
+			sr.SubTaskProgressTaskStartHandler = this.SubTaskProgressTaskStartHandler;
+			string connectionString = this.GetConnectionStringToUse();
+			sr.RetrieveSchema(connectionString, schemaToPopulate, DetermineFetchFlags(new[] { elementsToRetrieve }));
+			// only the elements selected are kept, as with the stored procedures the user selected.
+			RemoveElementsNotSelected(schemaToPopulate.Tables, elementsToRetrieve.TableNames);
+			RemoveElementsNotSelected(schemaToPopulate.Views, elementsToRetrieve.ViewNames);
+			RemoveElementsNotSelected(schemaToPopulate.StoredProcedures, elementsToRetrieve.StoredProcedureNames);
+		}
 
-			return toReturn;
-		}	
-		
 
 		/// <summary>
-		/// Constructs a connectionstring using the given hashtable. The hashtable contains all connection string elements
-		/// fetched from a connectionstring wizard dialog. The generated connectionstring is returned. The hashtable contains only
+		/// Populates what spans the schemas of the catalog specified, after its schemas have been populated: the unique constraints, the 
+		/// foreign key constraints (also those which refer to a table in another schema of the catalog) and the comments of the tables, views 
+		/// and their fields. In oracle, it doesn't make sense to retrieve multiple catalogs using one db connection: the catalog is the database
+		/// connected to, its schemas are the owners of the elements.
+		/// </summary>
+		/// <param name="catalogToPopulate">The catalog, with its populated schemas.</param>
+		/// <param name="elementsRetrieved">The names of the elements retrieved, per schema.</param>
+		protected override void PopulateCatalogAfterSchemas(DBCatalog catalogToPopulate, List<DBSchemaElementNameContainer> elementsRetrieved)
+		{
+			OracleCatalogRetriever ocr = this.CatalogRetrieverFactory();
+			ocr.TaskProgressTaskCompletedHandler = this.TaskProgressTaskCompletedHandler;
+			ocr.TaskProgressTaskStartHandler = this.TaskProgressTaskStartHandler;
+			string connectionString = this.GetConnectionStringToUse();
+			ocr.RetrieveSchemas(connectionString, catalogToPopulate, DetermineFetchFlags(elementsRetrieved));
+		}
+
+
+		/// <summary>
+		/// Determines what to fetch for the elements specified: tables, views and stored procedures if any of them is specified, and the 
+		/// comments of the tables and views.
+		/// </summary>
+		private static SchemaFetchFlags DetermineFetchFlags(IEnumerable<DBSchemaElementNameContainer> elementsToRetrieve)
+		{
+			SchemaFetchFlags toReturn = 0;
+			foreach(var elements in elementsToRetrieve)
+			{
+				toReturn |= (elements.TableNames.Count > 0) ? SchemaFetchFlags.Tables | SchemaFetchFlags.Comments : 0;
+				toReturn |= (elements.ViewNames.Count > 0) ? SchemaFetchFlags.Views | SchemaFetchFlags.Comments : 0;
+				toReturn |= (elements.StoredProcedureNames.Count > 0) ? SchemaFetchFlags.Procedures : 0;
+			}
+			return toReturn;
+		}
+
+
+		/// <summary>
+		/// Removes the elements whose name isn't in the names specified (case insensitive) from the elements specified.
+		/// </summary>
+		private static void RemoveElementsNotSelected<TElement>(BRINENOR.Tools.Algorithmia.GeneralDataStructures.CommandifiedList<TElement> elements, List<DBElementName> selectedNames)
+			where TElement : DBSchemaElement
+		{
+			var namesToKeep = new HashSet<string>(selectedNames.Select(n => n.Name), StringComparer.OrdinalIgnoreCase);
+			foreach(var element in elements.Where(e => !namesToKeep.Contains(e.Name)).ToList())
+			{
+				elements.Remove(element);
+			}
+		}
+
+
+		/// <summary>
+		/// Constructs a connectionstring using the given connection elements. The connection elements are all connection string elements
+		/// fetched from a connection data collector. The generated connectionstring is returned. The connection elements contain only
 		/// information about the connection string itself, not about the database / catalog which is to be used.
 		/// </summary>
-		/// <param name="connectionElements">Hashtable with the connectionelements stored in indexes</param>
+		/// <param name="connectionElements">The connection elements</param>
 		/// <returns>The generated connectionstring</returns>
-		public override string ConstructConnectionString(Hashtable connectionElements)
+		public override string ConstructConnectionString(Dictionary<ConnectionElement, string> connectionElements)
 		{
 			StringBuilder connectionString = new StringBuilder();
 
@@ -561,12 +591,12 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			}
 			else                                                       // uses database security
 			{
-				// ServerName, Username and Password must all be present, because a missing key
-				// throws NullReferenceException on ToString. "persist security info=false" keeps
+				// ServerName, UserName and Password must all be present, because a missing key
+				// throws KeyNotFoundException. "persist security info=false" keeps
 				// the password out of the connection's ConnectionString once it is open.
 				connectionString.AppendFormat("data source={0};user id={1};password={2};persist security info=false;", 
 						connectionElements[ConnectionElement.ServerName].ToString(),
-						connectionElements[ConnectionElement.Username].ToString().Replace(";","';'"),
+						connectionElements[ConnectionElement.UserName].ToString().Replace(";","';'"),
 						connectionElements[ConnectionElement.Password].ToString().Replace(";","';'")
 					);
 			}
@@ -585,31 +615,14 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// <returns>string representation of the .NET provider type</returns>
 		public override string DBType2DBNETProviderType(int dbType)
 		{
-			// Valid indexes are 0 to MaxValue - 1. MaxValue itself and the unknown-type marker
+			// Valid indexes are 0 to AmountOfOracleDbTypes - 1. AmountOfOracleDbTypes itself and the unknown-type marker
 			// from String2DBType both throw.
-			if(dbType<0 || dbType >= (int)OracleDbTypes.MaxValue)
+			if(dbType<0 || dbType >= (int)OracleDbTypes.AmountOfOracleDbTypes)
 			{
 				throw new ArgumentOutOfRangeException("dbType", dbType, "OracleDBDriver::DBType2DBNETProviderType: wrong DBType specified.");
 			}
 
 			return(DBTypesAsProviderType[dbType]);
-		}
-		
-
-		/// <summary>
-		/// Returns the .NET type of a value of the dbType. Only valid when a DBType is placed in
-		/// the DataColumn.ExtendedProperties ("DBType").
-		/// </summary>
-		/// <param name="dbType">the DBType for which to return the .NET type</param>
-		/// <returns>the .NET type of the DBType parameter</returns>
-		public override Type DBType2NETType(int dbType)
-		{
-			if(dbType<0 || dbType >= (int)OracleDbTypes.MaxValue)
-			{
-				throw new ArgumentOutOfRangeException("dbType", dbType, "OracleDBDriver::DBType2NETType: wrong DBType specified.");
-			}
-
-			return(DBTypesAsNETType[dbType]);
 		}
 		
 
@@ -691,9 +704,9 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					}
 					break;
 				default:
-					// All other types go through the range-checked overload, so an out-of-range
-					// dbType throws there. Number and Float are resolved above without that check.
-					toReturn = DBType2NETType(dbType);
+					// All other types go through the table, so an out-of-range dbType gives null
+					// there. Number and Float are resolved above without the table.
+					toReturn = this.ConvertDBTypeToNETType(dbType);
 					break;
 			}
 			return toReturn;
@@ -701,140 +714,37 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 
 		/// <summary>
-		/// Returns the given dbType as a string for a value of the dbType. 
-		/// Simply returns the table for the int constant (dbType)
-		/// </summary>
-		/// <param name="dbType">DBType for which to return the string representation</param>
-		/// <returns>The string representation of the DBType requested.</returns>
-		public override string DBType2String(int dbType)
-		{
-			if(dbType<0 || dbType >= (int)OracleDbTypes.MaxValue)
-			{
-				throw new ArgumentOutOfRangeException("dbType", dbType, "OracleDBDriver::DBType2String: wrong DBType specified.");
-			}
-
-			return(DBTypesAsString[dbType]);
-		}
-
-
-		/// <summary>
 		/// creates and returns a new OracleCatalogRetriever object, default instance.
 		/// </summary>
 		/// <returns>default new instance.</returns>
-		public override IDBCatalogRetriever CatalogRetrieverFactory()
+		public OracleCatalogRetriever CatalogRetrieverFactory()
 		{
 			return new OracleCatalogRetriever();
 		}
 
 
 		/// <summary>
-		/// Retrieve All catalog names (list of DataBases both visible and not visible.).
-		/// Clears DBCatalogs and fills it with newly fetched IDBCatalog instances (if succeeded).
+		/// Gets the ADO.NET provider factory to connect to the database with: ODP.NET's.
 		/// </summary>
-		/// <param name="connectionString">connectionstring to use</param>
-		/// <returns>true upon successfull retrieval, false otherwise. If false, DBCatalogs is empty.</returns>
-		private bool RetrieveAllCatalogsBody(string connectionString)
+		protected override DbProviderFactory GetDbProviderFactory()
 		{
-			using(OracleConnection testConnection = new OracleConnection(connectionString))
+			return OracleClientFactory.Instance;
+		}
+
+
+		/// <summary>
+		/// Gets the name of the default schema: in Oracle the schema of the user connected with, whose name Oracle keeps in upper case. 
+		/// SYSTEM if no user name is known.
+		/// </summary>
+		public override string GetDefaultSchemaName()
+		{
+			string userName;
+			if(this.ConnectionElements.TryGetValue(ConnectionElement.UserName, out userName) && !string.IsNullOrEmpty(userName))
 			{
-				try
-				{	
-					// Every owner with at least one object visible to the connected user becomes a
-					// catalog, and owners with no visible objects do not appear. DISTINCT keeps
-					// DBCatalogs.Add from meeting duplicate keys.
-					OracleCommand command = new OracleCommand("SELECT DISTINCT OWNER FROM ALL_OBJECTS", testConnection);
-					command.CommandTimeout = OracleDBDriver.CommandTimeOut;
-					DataTable dataTable = new DataTable();
-					OracleDataAdapter schemasAdapter = new OracleDataAdapter(command);
-					// Fill opens the closed connection and closes it again, and the using block
-					// disposes it afterwards.
-					schemasAdapter.Fill(dataTable); 
-
-					// create each catalog
-					DBCatalogs.Clear();
-					// DBCatalogs was cleared just above, after Fill succeeded, so a failed query
-					// leaves the earlier list in place.
-					DBCatalogs.Capacity = dataTable.Rows.Count;	// speed gain
-					for(int i=0;i<dataTable.Rows.Count;i++)
-					{
-						string catalogName = dataTable.Rows[i]["OWNER"].ToString();
-						IDBCatalog dbCatalog = new DBCatalog();
-						dbCatalog.CatalogName = catalogName;
-						dbCatalog.CatalogOwner = catalogName;
-						DBCatalogs.Add(catalogName, dbCatalog);
-					}
-					
-					// Every failure below leaves by an exception, so a caller sees either true or
-					// a thrown exception.
-					return true;
-				}
-				catch(OracleException ExcSql)
-				{
-					// Each provider error adds three lines: the message, the Oracle error number
-					// and the source. The Oracle exception is kept as the inner exception.
-					StringBuilder exceptionMessageBuilder = new StringBuilder();
-					for (int j=0; j<ExcSql.Errors.Count; j++)
-						{
-							exceptionMessageBuilder.AppendFormat("Error message: {0}{2}Oracle error: {1}{2}Provider used: {3}{2}",
-								ExcSql.Errors[j].Message,
-								ExcSql.Errors[j].Number.ToString(),
-								Environment.NewLine,
-								ExcSql.Errors[j].Source);
-						}
-					throw new ApplicationException(exceptionMessageBuilder.ToString(),ExcSql);
-				}
-				catch(Exception exc)
-				{
-					// The ApplicationException thrown by the catch above does not reach this
-					// clause, because a catch clause never handles exceptions thrown from a
-					// sibling catch. Only non-Oracle exceptions get this prefix.
-					throw new Exception("Fatal Exception caught in OracleDBDriver::RetrieveAllCatalogsBody. Exception: "+exc.Message, exc);
-				}
+				return userName.ToUpper(CultureInfo.InvariantCulture);
 			}
+			return "SYSTEM";
 		}
-
-
-		/// <summary>
-		/// Fills the arraylist 'DBCatalogs' with all catalogs of the server where the parameter points to. The arraylist DBCatalogs is cleared
-		/// before each retrieve etc. If the function returns false, no connection to the server could be made. The function uses trusted
-		/// security to make the connection. This method uses ADO.NET to retrieve the catalogs.
-		/// </summary>
-		/// <param name="serverName">servername to use</param>
-		/// <returns>true upon successfull retrieval, false on failure</returns>
-		public override bool RetrieveCatalogs(string serverName)
-		{
-			// validate if connection with this servername can be made. If so, retrieve all visible databases.
-			return RetrieveAllCatalogsBody("data source="+serverName+";user id=/;persist security info=false;");
-		}
-
-
-		/// <summary>
-		/// Fills the arraylist 'DBCatalogs' with all catalogs of the server where the parameter points to. The arraylist DBCatalogs is cleared
-		/// before each retrieve etc. If the function returns false, no connection to the server could be made. The function uses untrusted
-		/// security to make the connection. This method uses ADO.NET to retrieve the catalogs.
-		/// </summary>
-		/// <param name="serverName">servername to use</param>
-		/// <param name="userID">userid to use</param>
-		/// <param name="password">password to use</param>
-		/// <returns>true upon successfull retrieval, false on failure</returns>
-		public override bool RetrieveCatalogs(string serverName, string userID, string password)
-		{
-			// validate if connection with this servername can be made. If so, retrieve all visible databases.
-			return RetrieveAllCatalogsBody("data source="+serverName+";user id="+userID+";Password="+password+";persist security info=false;");
-		}
-		
-		#region IConnectionDataControlProvider Members
-
-		/// <summary>
-		/// Creates a new instance of the BRINENOR.GalbeRa.DBDriverCore.IConnectionDataControl implementing object and returns it.
-		/// </summary>
-		/// <returns>new instance of BRINENOR.GalbeRa.DBDriverCore.IConnectionDataControl</returns>
-		public IConnectionDataControl CreateConnectionDataControl(bool isForRefresh)
-		{
-			return new OracleConnectionData(this);
-		}
-
-		#endregion
 
 		
 		#region IDBDriver Members

@@ -1,14 +1,15 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Windows.Forms;
+using System.Linq;
 using System.Text;
 using System.Globalization;
 
 using Oracle.DataAccess.Client;
 
-using BRINENOR.GalbeRa.DBDriverCore;
+using SD.GalbeRa.DBDriverCore;
 
 namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 {
@@ -16,29 +17,17 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 	/// Oracle Schema Retriever Class. This class is used by the DBDriver components to retrieve
 	/// a schema from an Oracle database. This class internally uses ODP.NET.
 	/// In short, it retrieves Tables, views, table fields, view fields, 
-	/// synonyms, Stored procedures and existing stored procedures which are used to call stored procedures
-	/// in Oracle. 
+	/// Stored procedures and existing stored procedures which are used to call stored procedures
+	/// in Oracle. Synonyms have no place in the relational model and aren't retrieved.
 	/// </summary>
-	public class OracleSchemaRetriever : DBSchemaRetriever
+	public class OracleSchemaRetriever
 	{
 		#region Class Member Declarations
 		/// <summary>
 		/// This is set by RetrieveSchema and read by every retrieval step. All queries filter on
 		/// its SchemaOwner.
 		/// </summary>
-		private IDBSchema _currentSchema;
-		/// <summary>
-		/// These are keyed by synonym name and hold synonyms of tables. They are rebuilt on each
-		/// synonym retrieval.
-		/// </summary>
-		private SortedList _synonymTables;
-		private SortedList _synonymViews;
-		/// <summary>
-		/// These are keyed by "OWNER.TABLE" of the synonym's target. The synonym table PK pass uses
-		/// this key.
-		/// </summary>
-		private SortedList _tableNameToSynonym;
-		private SortedList _viewNameToSynonym;
+		private DBSchema _currentSchema;
 		/// <summary>
 		/// This is a copy of the flags passed to RetrieveSchema, read by the private steps.
 		/// </summary>
@@ -63,23 +52,20 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// <param name="schemaToRetrieve">the catalog to fill with the retrieved elements</param>
 		/// <param name="fetchFlags">What to fetch</param>
 		/// <returns>true</returns>
-		public override bool RetrieveSchema( string connectionString, IDBSchema schemaToRetrieve, SchemaFetchFlags fetchFlags)
+		public bool RetrieveSchema( string connectionString, DBSchema schemaToRetrieve, SchemaFetchFlags fetchFlags)
 		{
-			// the synonym tables are reset 
-			this._synonymTables = new SortedList();
-			this._synonymViews = new SortedList();
 			this._currentSchema = schemaToRetrieve;
 			this._fetchFlags = fetchFlags;
 			OracleConnection openOracleConnection = new OracleConnection( connectionString);
 			openOracleConnection.Open();
 
-			// Nine sub-tasks are announced, one for each start/completed pair below. Every pair
+			// Six sub-tasks are announced, one for each start/completed pair below. Every pair
 			// runs even when the fetch flags skip its work, so the progress count always reaches
-			// nine.
-			this.SubTaskProgressInitHandler( 9);
+			// six.
+			this.SubTaskProgressInitHandler( 6);
 
 			this.SubTaskProgressTaskStartHandler( "Retrieve all sequences.");
-			if( ((fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables))
+			if( ((fetchFlags & SchemaFetchFlags.Tables) == SchemaFetchFlags.Tables))
 			{
 				this.RetrieveAllSequences( openOracleConnection);
 			}
@@ -93,7 +79,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			this.SubTaskProgressTaskStartHandler( "Retrieve all table field definitions.");
 			// now retrieve all field definitions of all tables: add the results to the tables
 			// already present in the schema object.
-			if( ((fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables))
+			if( ((fetchFlags & SchemaFetchFlags.Tables) == SchemaFetchFlags.Tables))
 			{
 				this.PopulateAllTableFields( openOracleConnection);
 			}
@@ -101,45 +87,17 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 			this.SubTaskProgressTaskStartHandler( "Retrieve all view field definitions.");
 			// Now get all Oracle View definitions of all Oracle Views and store the result in the ViewFields of the different views
-			if( ((fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views))
+			if( ((fetchFlags & SchemaFetchFlags.Views) == SchemaFetchFlags.Views))
 			{
 				this.PopulateAllViewFields( openOracleConnection);
-			}
-			this.SubTaskProgressTaskCompletedHandler();
-
-			this.SubTaskProgressTaskStartHandler( "Retrieve all table and view synonym definitions.");
-			// Now get all synonyms of tables and views from the database and put it in the SynonymTables and SynonymViews lists.
-			this.RetrieveAllTablesViewsSynonyms( openOracleConnection);
-			this.SubTaskProgressTaskCompletedHandler();
-
-			this.SubTaskProgressTaskStartHandler( "Retrieve all synonym table field definitions.");
-			// now retrieve all field definitions of all tables synonyms: add the results to the synonym tables
-			// already present in the _synonymTables list.
-			if( ((fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables))
-			{
-				this.PopulateAllSynonymTableFields( openOracleConnection);
-			}
-			this.SubTaskProgressTaskCompletedHandler();
-
-			this.SubTaskProgressTaskStartHandler( "Retrieve all synonym view field definitions.");
-			// Now get all view synonyms definitions of all Oracle synonyms and store the result in the ViewFields of the different synonymed views
-			if( ((fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views))
-			{
-				this.PopulateAllSynonymViewFields( openOracleConnection);
 			}
 			this.SubTaskProgressTaskCompletedHandler();
 
 			this.SubTaskProgressTaskStartHandler( "Retrieve all existing stored procedure definitions.");
 			if( ((this._fetchFlags & SchemaFetchFlags.Procedures) == SchemaFetchFlags.Procedures))
 			{
-				// Standalone procedures are fetched when the StoredProcedures option is on, or
-				// when the PackageObjects option is off. RetrieveAllStoredProcedures also returns
-				// early if the schema already holds procedures.
-				if( (bool)this.Properties[ CatalogElementRetrievalOption.StoredProcedures] ||
-					!(bool)this.Properties[ CatalogElementRetrievalOption.PackageObjects])
-				{
-					this.RetrieveAllStoredProcedures( openOracleConnection);
-				}
+				// RetrieveAllStoredProcedures returns early if the schema already holds procedures.
+				this.RetrieveAllStoredProcedures( openOracleConnection);
 			}
 			this.SubTaskProgressTaskCompletedHandler();
 
@@ -171,61 +129,16 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			cmd.Parameters.Add( new OracleParameter( "schemaOwner", OracleDbType.Varchar2, this._currentSchema.SchemaOwner, ParameterDirection.Input));
 			OracleDataAdapter myAdapter = new OracleDataAdapter(cmd);
 			DataTable dataTable = new DataTable();
-			OracleDBDriver driver = new OracleDBDriver();
 			
 			try
 			{
 				myAdapter.Fill( dataTable);
 				for( int i=0;i<dataTable.Rows.Count;i++)
 				{
-					// create a new sequence.
-					IDBSequence dbSequence = new DBSequence();
-					dbSequence.TypeDefinition.DBType = (int)OracleDbTypes.Number;
-					dbSequence.TypeDefinition.DBTypeAsString = driver.DBType2String( dbSequence.TypeDefinition.DBType);
-					dbSequence.TypeDefinition.DBTypeAsNETType = typeof( object);
-					// Sequences are typed as Number with length 38 and precision 0. The .NET type
-					// is left as object rather than derived.
-					dbSequence.TypeDefinition.Length = 38 ;
-					dbSequence.TypeDefinition.Precision = 0;
-					// The key is the schema owner, a dot and the sequence name. The same key is
-					// used when adding the entry to Sequences.
-					dbSequence.SequenceName = this._currentSchema.SchemaOwner+"."+dataTable.Rows[i]["SEQUENCE_NAME"].ToString();
+					// create a new sequence. Its full name is the schema owner, a dot and the sequence name.
+					DBSequence dbSequence = new DBSequence( this._currentSchema, dataTable.Rows[i]["SEQUENCE_NAME"].ToString());
 					
-					_currentSchema.Sequences.Add( dbSequence.SequenceName, dbSequence);
-				}
-			}
-			catch( OracleException ex)
-			{
-				this.WrapAndThrowOracleException(ex);
-			}
-			catch( System.Exception ex)
-			{
-				throw new System.Exception( "Fatal Exception caught in OracleDBDriver::RetrieveAllSequences. Exception: "+ex.Message, ex);
-			}
-
-			// now get all synonyms which refer to sequences and add them too.
-			cmd.CommandText = "SELECT * FROM ALL_SYNONYMS WHERE TABLE_NAME IN (SELECT SEQUENCE_NAME FROM ALL_SEQUENCES WHERE SEQUENCE_OWNER = ALL_SYNONYMS.TABLE_OWNER AND SEQUENCE_NAME=ALL_SYNONYMS.TABLE_NAME) AND OWNER=:schemaOwner";
-			// Clear removes the rows but keeps the columns from the first query. Fill then adds
-			// the synonym rows, with their new columns, to the same table.
-			dataTable.Clear();
-			try
-			{
-				myAdapter.Fill( dataTable);
-				for( int i=0;i<dataTable.Rows.Count;i++)
-				{
-					// create a new sequence.
-					IDBSequence dbSequence = new DBSequence();
-					dbSequence.TypeDefinition.DBType = (int)OracleDbTypes.Number;
-					dbSequence.TypeDefinition.DBTypeAsString = driver.DBType2String( dbSequence.TypeDefinition.DBType);
-					dbSequence.TypeDefinition.DBTypeAsNETType = typeof( object);
-					dbSequence.TypeDefinition.Length = 38 ;
-					dbSequence.TypeDefinition.Precision = 0;
-					// A synonym is registered under the schema owner plus the synonym name, not
-					// under the target sequence's name. This way it appears as a sequence of this
-					// schema. For example, owner HR and synonym S1 give the name "HR.S1".
-					dbSequence.SequenceName = this._currentSchema.SchemaOwner+"."+dataTable.Rows[i]["SYNONYM_NAME"].ToString();
-					
-					_currentSchema.Sequences.Add( dbSequence.SequenceName, dbSequence);
+					_currentSchema.Sequences.Add( dbSequence);
 				}
 			}
 			catch( OracleException ex)
@@ -240,13 +153,13 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 
 		/// <summary>
-		/// This method will fill the _tables and _views de facto SortedLists with all
+		/// This method will fill the Tables and Views lists of the current schema with all
 		/// Tables and views in the current schema
 		/// </summary>
 		private void RetrieveAllTablesViews( OracleConnection openOracleConnection)
 		{
-			SortedList resultsTables = new SortedList();
-			if( ((this._fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables))
+			List<DBTable> resultsTables = new List<DBTable>();
+			if( ((this._fetchFlags & SchemaFetchFlags.Tables) == SchemaFetchFlags.Tables))
 			{
 				string commandString = "SELECT TABLE_NAME FROM ALL_TABLES WHERE OWNER=:schemaOwner";
 				OracleCommand command = new OracleCommand( commandString);
@@ -266,20 +179,14 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				{	
 					try
 					{					
-						IDBTable newTable = new DBTable();
-
 						// set the info gathered
-						newTable.CreationDate = DateTime.Now;
-						newTable.TableName = dataTable.Rows[i]["TABLE_NAME"].ToString();
-						newTable.ContainingSchema = this._currentSchema;
-						// Tables are keyed by name. A duplicate key makes SortedList.Add throw
-						// ArgumentException, which ends in the fatal catch below.
-						resultsTables.Add( newTable.TableName, newTable);
+						DBTable newTable = new DBTable( dataTable.Rows[i]["TABLE_NAME"].ToString());
+						resultsTables.Add( newTable);
 					}
 					catch( System.InvalidCastException invalidCastEx)
 					{
 						// log cast error
-						((DBSchema)this._currentSchema).LogError( invalidCastEx, "Table '"+dataTable.Rows[i]["TABLE_NAME"].ToString()+"' skipped due to cast exception.", "OracleSchemaRetriever::RetrieveSchema");
+						this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::RetrieveSchema", "Table '"+dataTable.Rows[i]["TABLE_NAME"].ToString()+"' skipped due to cast exception.", false));
 					}
 					catch( OracleException ex)
 					{
@@ -293,12 +200,12 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			}
 			else
 			{
-				// not required, provide a list with the same sorting so we can still execute the next part
-				resultsTables = new SortedList(0);
+				// not required, provide an empty list so we can still execute the next part
+				resultsTables = new List<DBTable>(0);
 			}
 	
-			SortedList resultsViews = new SortedList();
-			if( ((this._fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views))
+			List<DBView> resultsViews = new List<DBView>();
+			if( ((this._fetchFlags & SchemaFetchFlags.Views) == SchemaFetchFlags.Views))
 			{
 				string viewCommandString = "SELECT VIEW_NAME FROM ALL_VIEWS WHERE OWNER=:schemaOwner";
 				OracleCommand viewCommand = new OracleCommand( viewCommandString);
@@ -317,13 +224,9 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				{	
 					try
 					{					
-						IDBView newView = new DBView();
 						// set the info gathered
-						newView.CreationDate = DateTime.Now;
-						newView.IsSystemView = false;
-						newView.ViewName = viewDataTable.Rows[i]["VIEW_NAME"].ToString();
-						newView.ContainingSchema = this._currentSchema;
-						resultsViews.Add( newView.ViewName, newView);
+						DBView newView = new DBView( viewDataTable.Rows[i]["VIEW_NAME"].ToString());
+						resultsViews.Add( newView);
 					}
 					catch( OracleException ex)
 					{
@@ -332,7 +235,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					catch( System.InvalidCastException invalidCastEx)
 					{
 						// log cast error
-						((DBSchema)this._currentSchema).LogError( invalidCastEx, "View '"+viewDataTable.Rows[i]["VIEW_NAME"].ToString()+"' skipped due to cast exception.", "OracleSchemaRetriever::RetrieveSchema");
+						this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::RetrieveSchema", "View '"+viewDataTable.Rows[i]["VIEW_NAME"].ToString()+"' skipped due to cast exception.", false));
 					}
 					catch( System.Exception ex)
 					{
@@ -342,137 +245,21 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			}
 			else
 			{
-				// not required, provide a list with the same sorting so we can still execute the next part
-				resultsViews = new SortedList(0);
+				// not required, provide an empty list so we can still execute the next part
+				resultsViews = new List<DBView>(0);
 			}
-			// now assign the result lists to our catalog
-			this._currentSchema.Tables = resultsTables;
-			this._currentSchema.Views = resultsViews;
+			// now add the results to our schema
+			foreach( DBTable table in resultsTables)
+			{
+				this._currentSchema.Tables.Add( table);
+			}
+			foreach( DBView view in resultsViews)
+			{
+				this._currentSchema.Views.Add( view);
+			}
 		}
 
 
-		/// <summary>
-		/// This method will fill the _synonymTables and _synonymViews SortedList with all
-		/// synonyms for all tables and views in the current schema.
-		/// </summary>
-		private void RetrieveAllTablesViewsSynonyms( OracleConnection openOracleConnection)
-		{
-			// first reset the lists
-			this._synonymTables = new SortedList();
-			this._synonymViews = new SortedList();
-			this._tableNameToSynonym = new SortedList();
-			this._viewNameToSynonym = new SortedList();
-
-			// get all synonyms of tables and views.
-			string commandString = "SELECT * FROM ALL_SYNONYMS WHERE TABLE_NAME IN (SELECT TABLE_NAME FROM ALL_TABLES WHERE OWNER=ALL_SYNONYMS.TABLE_OWNER AND TABLE_NAME=ALL_SYNONYMS.TABLE_NAME) AND OWNER=:schemaOwner";
-			OracleCommand command = new OracleCommand( commandString);
-			command.CommandTimeout = DBDriverBase.CommandTimeOut;
-			command.Parameters.Add( new OracleParameter( "schemaOwner", OracleDbType.Varchar2, this._currentSchema.SchemaOwner, ParameterDirection.Input));
-			DataTable dataTable = new DataTable();
-			OracleDataAdapter adapter = new OracleDataAdapter( command);
-				
-			// Set OracleCommand properties
-			command.Connection = openOracleConnection;
-			command.CommandType = CommandType.Text;
-			adapter.Fill( dataTable);
-
-			// The query above always runs, but its rows are only turned into synonyms when tables
-			// are requested.
-			if( ((this._fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Tables))
-			{
-				for( int i=0;i<dataTable.Rows.Count;i++)
-				{
-					try
-					{					
-						SynonymDBTable newSynonymTable = new SynonymDBTable();
-						IDBTable newTable = new DBTable();
-						newSynonymTable.TableObject = newTable;
-						// set the info gathered
-						newTable.CreationDate = DateTime.Now;
-						newTable.TableName = dataTable.Rows[i]["SYNONYM_NAME"].ToString();
-						newTable.ContainingSchema = this._currentSchema;
-						newSynonymTable.OriginalSchema = dataTable.Rows[i]["TABLE_OWNER"].ToString();
-						newSynonymTable.OriginalTableName = dataTable.Rows[i]["TABLE_NAME"].ToString();
-						
-						// add this synonym to the list, but also add a reference from the table name to the synonym, so we can find
-						// it again when we need to set the PK field.
-						string tableID = newSynonymTable.OriginalSchema+"."+newSynonymTable.OriginalTableName;
-						// Only the first synonym found for a given target table is kept. Later
-						// synonyms of the same table are dropped silently, so each target maps to
-						// exactly one synonym.
-						if(!this._tableNameToSynonym.ContainsKey(tableID))
-						{
-							// add it
-							this._synonymTables.Add( newSynonymTable.TableObject.TableName, newSynonymTable);
-							this._tableNameToSynonym.Add( tableID, newSynonymTable);
-						}
-					}
-					catch( System.InvalidCastException invalidCastEx)
-					{
-						// log cast error
-						((DBSchema)this._currentSchema).LogError( invalidCastEx, "Synonym '"+dataTable.Rows[i]["SYNONYM_NAME"].ToString()+"' skipped due to cast exception.", "OracleSchemaRetriever::RetrieveAllTablesViewsSynonyms");
-					}
-					catch( OracleException ex)
-					{
-						this.WrapAndThrowOracleException(ex);
-					}
-					catch( System.Exception ex)
-					{
-						throw new System.Exception( "Fatal Exception caught in OracleSchemaRetriever::RetrieveAllTablesViewsSynonyms: "+ex.Message, ex);
-					}
-				}
-			}
-			if( ((this._fetchFlags & BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views) == BRINENOR.GalbeRa.DBDriverCore.SchemaFetchFlags.Views))
-			{
-				commandString = "SELECT * FROM ALL_SYNONYMS WHERE TABLE_NAME IN (SELECT VIEW_NAME FROM ALL_VIEWS WHERE OWNER=ALL_SYNONYMS.TABLE_OWNER AND VIEW_NAME=ALL_SYNONYMS.TABLE_NAME) AND OWNER=:schemaOwner";
-				// The command still carries the :schemaOwner parameter, so only the text changes.
-				// A new DataTable is used because the earlier table already holds the
-				// table-synonym rows.
-				command.CommandText = commandString;
-				dataTable = new DataTable();
-				adapter.Fill( dataTable);
-				for( int i=0;i<dataTable.Rows.Count;i++)
-				{	
-					try
-					{					
-						SynonymDBView newSynonymView = new SynonymDBView();
-						IDBView newView = new DBView();
-						newSynonymView.ViewObject = newView;
-						// set the info gathered
-						newView.CreationDate = DateTime.Now;
-						newView.IsSystemView = false;
-						newView.ViewName = dataTable.Rows[i]["SYNONYM_NAME"].ToString();
-						newView.ContainingSchema = this._currentSchema;
-						newSynonymView.OriginalSchema = dataTable.Rows[i]["TABLE_OWNER"].ToString();
-						newSynonymView.OriginalViewName = dataTable.Rows[i]["TABLE_NAME"].ToString();
-						// add this synonym to the list, but also add a reference from the view name to the synonym, so we can find
-						// it again when we need to set the PK field.
-						string viewID = newSynonymView.OriginalSchema+"."+newSynonymView.OriginalViewName;
-						// As with tables, only the first synonym per target view is kept.
-						if(!this._viewNameToSynonym.ContainsKey(viewID))
-						{
-							this._synonymViews.Add( newView.ViewName, newSynonymView);
-							this._viewNameToSynonym.Add( viewID, newSynonymView);
-						}
-					}
-					catch( System.InvalidCastException invalidCastEx)
-					{
-						// log cast error
-						((DBSchema)this._currentSchema).LogError( invalidCastEx, "Synonym '"+dataTable.Rows[i]["TABLE_NAME"].ToString()+"' skipped due to cast exception.", "OracleSchemaRetriever::RetrieveAllTablesViewsSynonyms");
-					}
-					catch( OracleException ex)
-					{
-						this.WrapAndThrowOracleException(ex);
-					}
-					catch( System.Exception ex)
-					{
-						throw new System.Exception( "Fatal Exception caught in OracleSchemaRetriever::RetrieveAllTablesViewsSynonyms: "+ex.Message, ex);
-					}
-				}
-			}
-		}
-
-		
 		#region RetrieveAllStoredProcedures and friend routines
 		/// <summary>
 		/// Routine to fetch all stored procedures in the database. The source catalog given however is checked
@@ -480,7 +267,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// </summary>
 		/// <param name="openOracleConnection">the opened connection to use</param>
 		/// <param name="schema">The schema to retrieve the stored procedures for.</param>
-		internal void RetrieveAllStoredProcedures( OracleConnection openOracleConnection, IDBSchema schema)
+		internal void RetrieveAllStoredProcedures( OracleConnection openOracleConnection, DBSchema schema)
 		{
 			// This overload lets a caller retrieve procedures for a given schema outside
 			// RetrieveSchema. The finally block sets _currentSchema back to null whether or not
@@ -532,36 +319,32 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			{	
 				try
 				{					
-					IDBStoredProcedure newStoredProcedure = new DBStoredProcedure();
-
 					// set the info gathered
-					newStoredProcedure.IsSystemStoredProcedure = false;
-					newStoredProcedure.IsExternal = false;
 					string procName = dataTable.Rows[i]["PROCEDURE_NAME"].ToString();
 					string packageName = dataTable.Rows[i]["OBJECT_NAME"].ToString();
 
 					// procedure name is created with packagename and procname, with '.' in between. If the procName is an empty string,
 					// the procedure is a 'package internal' procedure with perhaps 0 parameters. So in that case name it packageName only.
+					string storedProcedureName;
 					if(procName.Length<=0)
 					{
-						newStoredProcedure.StoredProcedureName = packageName;
+						storedProcedureName = packageName;
 					}
 					else
 					{
-						newStoredProcedure.StoredProcedureName = packageName + "." + procName;
+						storedProcedureName = packageName + "." + procName;
 					}
-					newStoredProcedure.ContainingSchema = this._currentSchema;
 
 					// some may have the packagename present more than once.
-					if(!resultProcs.ContainsKey(newStoredProcedure.StoredProcedureName))
+					if(!resultProcs.ContainsKey(storedProcedureName))
 					{
-						resultProcs.Add( newStoredProcedure.StoredProcedureName, newStoredProcedure);
+						resultProcs.Add( storedProcedureName, new DBStoredProcedure( storedProcedureName));
 					}
 				}
 				catch( System.InvalidCastException invalidCastEx)
 				{
 					// log cast error
-					((DBSchema)this._currentSchema).LogError( invalidCastEx, "Stored procedure '"+dataTable.Rows[i]["PROCEDURE_NAME"].ToString()+"' skipped due to cast exception.", "OracleSchemaRetriever::RetrieveAllStoredProcedures");
+					this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::RetrieveAllStoredProcedures", "Stored procedure '"+dataTable.Rows[i]["PROCEDURE_NAME"].ToString()+"' skipped due to cast exception.", false));
 				}
 				catch( OracleException ex)
 				{
@@ -572,7 +355,10 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					throw new System.Exception("Fatal Exception caught in OracleSchemaRetriever::RetrieveAllStoredProcedures: "+ex.Message, ex);
 				}
 			}
-			this._currentSchema.StoredProcedures = resultProcs;
+			foreach( DBStoredProcedure storedProcedure in resultProcs.Values)
+			{
+				this._currentSchema.StoredProcedures.Add( storedProcedure);
+			}
 		}
 		#endregion
 
@@ -606,8 +392,8 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			// loop would shift the indices used by GetByIndex.
 			for( int i=0;i<this._currentSchema.Tables.Count;i++)
 			{
-				IDBTable table = (IDBTable)this._currentSchema.Tables.GetByIndex(i);
-				tableNameParam.Value = table.TableName;
+				DBTable table = this._currentSchema.Tables[i];
+				tableNameParam.Value = table.Name;
 				
 				// first clear the datatable
 				dataTable.Clear();
@@ -617,17 +403,12 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				{
 					adapter.Fill( dataTable);
 
-					SortedList Fields =  new SortedList();
+					List<DBTableField> Fields =  new List<DBTableField>();
 					Hashtable FieldCheckTable = new Hashtable();
 					// iterate through the rows
 					for( int j=0;j<dataTable.Rows.Count;j++)
 					{	
-						IDBTableField newTableField = new DBTableField();
-						// Set a number of properties through the DBInfo class interface
-						newTableField.FieldName = dataTable.Rows[j]["COLUMN_NAME"].ToString();
-						// OrdinalPosition is 1-based in row order, and the query orders rows by
-						// COLUMN_ID. It is the key of Fields and of PrimaryKeyFields.
-						newTableField.OrdinalPosition = j+1;
+						DBTableField newTableField = new DBTableField( dataTable.Rows[j]["COLUMN_NAME"].ToString(), new DBTypeDefinition());
 
 						// check first if precision set, if so, we can retrieve it. We have to do this first, otherwise the String2DBType method won't work
 						if( dataTable.Rows[j]["DATA_PRECISION"].ToString().Length>0)
@@ -640,14 +421,14 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						}
 						newTableField.TypeDefinition.DBType = OracleDBDriver.String2DBType(dataTable.Rows[j]["DATA_TYPE"].ToString().TrimEnd(), newTableField.TypeDefinition.Precision);
 						
-						if( newTableField.TypeDefinition.DBType==(int)OracleDbTypes.UDT)
+						if( newTableField.TypeDefinition.DBType==(int)OracleDbTypes.NotSupportedUserDefinedType)
 						{
 							// UDT's aren't supported by this driver, skip table
-							throw new System.ApplicationException("Table "+table.TableName + " contains a user defined datatype which is not supported by the .NET driver: '"+dataTable.Rows[j]["DATA_TYPE"].ToString()+"'");
+							throw new System.ApplicationException("Table "+table.Name + " contains a user defined datatype which is not supported by the .NET driver: '"+dataTable.Rows[j]["DATA_TYPE"].ToString()+"'");
 						}
 
 
-						newTableField.TypeDefinition.DBTypeAsString = driver.DBType2String(newTableField.TypeDefinition.DBType);
+						newTableField.TypeDefinition.DBTypeAsString = driver.ConvertDBTypeToString(newTableField.TypeDefinition.DBType);
 						newTableField.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[j]["DATA_LENGTH"]);
 						newTableField.TypeDefinition.RequiresInsertValue = driver.DBTypeRequiresInsertValue(newTableField.TypeDefinition.DBType);
 
@@ -671,18 +452,13 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						}
 
 						newTableField.TypeDefinition.DBTypeAsNETType = driver.DBType2NETType( newTableField.TypeDefinition.DBType, newTableField.TypeDefinition.Precision, newTableField.TypeDefinition.Scale);
-						newTableField.IsComputed = false;
-						newTableField.IsIdentity = false;
-						newTableField.IsRowGUID = false;
-						newTableField.IsNullable = (dataTable.Rows[j]["NULLABLE"].ToString().ToUpper(CultureInfo.InvariantCulture)=="Y");
+						// Not computed, no identity. OrdinalPosition is 1-based in row order, and the query
+						// orders rows by COLUMN_ID.
+						newTableField.SetInitialValues( (dataTable.Rows[j]["NULLABLE"].ToString().ToUpper(CultureInfo.InvariantCulture)=="Y"), false, false, j+1);
 						newTableField.DefaultValue = dataTable.Rows[j]["DATA_DEFAULT"].ToString();
 						newTableField.TypeDefinition.UserDefinedTypeCatalog = "";
 						newTableField.TypeDefinition.UserDefinedTypeOwner = "";
 						newTableField.TypeDefinition.UserDefinedTypeName = "";
-						newTableField.IsTimeStamp = false;
-						newTableField.ParentTable = table;
-						newTableField.IsForeignKey = false;
-						newTableField.IsPrimaryKey = false;
 
 						// make sure length for blobs, longs long raws and xmltype fields are set correctly to Int32.MaxValue
 						this.SetRealFieldLength( newTableField.TypeDefinition);
@@ -693,14 +469,17 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						}
 						
 						// add it
-						Fields.Add( newTableField.OrdinalPosition, newTableField);
+						Fields.Add( newTableField);
 						// Hashtable.Add throws ArgumentException on a repeated column name. That
 						// exception ends in the fatal catch, not in the skip-table path.
 						FieldCheckTable.Add( newTableField.FieldName, newTableField);
 					}
 					FieldCheckTable.Clear();
 
-					table.Fields = Fields;
+					foreach( DBTableField field in Fields)
+					{
+						table.Fields.Add( field);
+					}
 				}
 				catch( OracleException ex)
 				{
@@ -712,24 +491,24 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				catch( System.InvalidCastException invalidCastEx)
 				{
 					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( invalidCastEx, "Table '"+table.TableName+"' removed from list due to cast exception in Field population.", "OracleSchemaRetriever::PopulateAllTableFields");
-					invalidTables.Add( table.TableName);
+					this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllTableFields", "Table '"+table.Name+"' removed from list due to cast exception in Field population.", false));
+					invalidTables.Add( table);
 				}
 				catch( System.ApplicationException appEx)
 				{
 					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( appEx, "Table '"+table.TableName+"' removed from list due to an internal exception in Field population: "+appEx.Message, "OracleSchemaRetriever::PopulateAllTableFields");
-					invalidTables.Add( table.TableName);
+					this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllTableFields", "Table '"+table.Name+"' removed from list due to an internal exception in Field population: "+appEx.Message, false));
+					invalidTables.Add( table);
 				}
 				catch( System.Exception ex)
 				{
-					throw new System.Exception("Fatal Exception caught in OracleSchemaRetriever::PopulateAllTableFields: "+ex.Message+System.Environment.NewLine+"while processing table "+table.TableName, ex);
+					throw new System.Exception("Fatal Exception caught in OracleSchemaRetriever::PopulateAllTableFields: "+ex.Message+System.Environment.NewLine+"while processing table "+table.Name, ex);
 				}
 			}
 			// remove tables which gave an error.
 			for( int i=0;i<invalidTables.Count;i++)
 			{
-				this._currentSchema.Tables.Remove( (string)invalidTables[i]);
+				this._currentSchema.Tables.Remove( (DBTable)invalidTables[i]);
 			}
 			
 			// retrieve the primary key fields
@@ -764,225 +543,23 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					currentTableName = dataTable.Rows[k]["TABLE_NAME"].ToString().Trim();
 					
 					// check if the table exists in the Tables sortedlist
-					if( this._currentSchema.Tables.ContainsKey(currentTableName))
+					if( this._currentSchema.FindTableByName(currentTableName) != null)
 					{
-						// ok, get the table object. It's the value of the item in the sortedlist
-						IDBTable currentTable = (IDBTable)this._currentSchema.Tables[ currentTableName];
+						// ok, get the table object.
+						DBTable currentTable = this._currentSchema.FindTableByName( currentTableName);
 						// now locate the field
 						string currentPrimaryKeyFieldName = dataTable.Rows[k]["COLUMN_NAME"].ToString().Trim();
 						// The column is expected to exist in a table that is still in the list.
-						// Its OrdinalPosition becomes the PrimaryKeyFields key.
-						IDBTableField currentPrimaryKeyField = currentTable.GetFieldByFieldName( currentPrimaryKeyFieldName);
-						currentPrimaryKeyField.IsPrimaryKey = true;
+						// The primary key fields are kept in the order of their OrdinalPosition.
+						DBTableField currentPrimaryKeyField = (DBTableField)currentTable.FindFieldByName( currentPrimaryKeyFieldName);
 						// add it, if not already present
-						if( !currentTable.PrimaryKeyFields.ContainsKey( currentPrimaryKeyField.OrdinalPosition))
-						{
-							currentTable.PrimaryKeyFields.Add( currentPrimaryKeyField.OrdinalPosition, currentPrimaryKeyField);
-						}
+						currentTable.SetPkFields( currentTable.PrimaryKeyFields.Concat( new[] { currentPrimaryKeyField }).OrderBy( f => f.OrdinalPosition).ToList());
 					}
 				}
 			}
 		}
 		
 
-		/// <summary>
-		/// This method will iterate over all tables in the list, and for each table, it will iterate over the found synonyms. 
-		/// In a second stage it will retrieve all fields for each synonymed database table and set the _synonymTables list up.
-		/// </summary>
-		private void PopulateAllSynonymTableFields( OracleConnection openOracleConnection)
-		{
-			// construct the query which is used to retrieve all field definitions for a certain synonymed table.
-			string commandString = "SELECT COLUMN_NAME, DATA_TYPE, DATA_LENGTH, DATA_PRECISION, DATA_SCALE, NULLABLE, DATA_DEFAULT, CHAR_LENGTH FROM ALL_TAB_COLUMNS WHERE OWNER=:schemaOwner AND TABLE_NAME=:tableName ORDER BY TABLE_NAME ASC, COLUMN_ID ASC";
-			OracleCommand command = new OracleCommand( commandString);
-			command.CommandTimeout = DBDriverBase.CommandTimeOut;
-			OracleParameter schemaOwnerParam = new OracleParameter( "schemaOwner", OracleDbType.Varchar2, 250, ParameterDirection.Input, false, 0,0, "", DataRowVersion.Proposed, "");
-			command.Parameters.Add( schemaOwnerParam);
-			OracleParameter tableNameParam = new OracleParameter( "tableName", OracleDbType.Varchar2, 250, ParameterDirection.Input, false, 0,0, "", DataRowVersion.Proposed, "");
-			command.Parameters.Add( tableNameParam);
-			DataTable dataTable = new DataTable();
-			OracleDataAdapter adapter = new OracleDataAdapter( command);
-				
-			// Set OracleCommand properties
-			command.Connection = openOracleConnection;
-			command.CommandType = CommandType.Text;
-			OracleDBDriver driver = new OracleDBDriver();
-			
-			ArrayList invalidTables = new ArrayList();
-
-			for( int i=0;i<this._synonymTables.Count;i++)
-			{
-				SynonymDBTable synonymTable = (SynonymDBTable)this._synonymTables.GetByIndex(i);
-				IDBTable table = synonymTable.TableObject;
-				// Columns are read from the synonym's target owner and table, not from the schema
-				// owner. That is why the owner parameter is set for each synonym.
-				tableNameParam.Value = synonymTable.OriginalTableName;
-				schemaOwnerParam.Value = synonymTable.OriginalSchema;
-				
-				// first clear the datatable
-				dataTable.Clear();
-
-				// retrieve the records using fill
-				adapter.Fill( dataTable);
-				try
-				{
-					SortedList Fields =  new SortedList();
-					Hashtable FieldCheckTable = new Hashtable();
-					// iterate through the rows
-					for( int j=0;j<dataTable.Rows.Count;j++)
-					{	
-						IDBTableField newTableField = new DBTableField();
-						// Set a number of properties through the DBInfo class interface
-						newTableField.FieldName = dataTable.Rows[j]["COLUMN_NAME"].ToString();
-						newTableField.OrdinalPosition = j+1;
-						
-						// check first if precision set, if so, we can retrieve it. We have to do this first, otherwise the String2DBType method won't work
-						if( dataTable.Rows[j]["DATA_PRECISION"].ToString().Length>0)
-						{
-							newTableField.TypeDefinition.Precision = Convert.ToInt32(dataTable.Rows[j]["DATA_PRECISION"]);
-						}
-						if( dataTable.Rows[j]["DATA_SCALE"].ToString().Length>0)
-						{
-							newTableField.TypeDefinition.Scale = Convert.ToInt32(dataTable.Rows[j]["DATA_SCALE"]);
-						}
-						newTableField.TypeDefinition.DBType = OracleDBDriver.String2DBType(dataTable.Rows[j]["DATA_TYPE"].ToString().TrimEnd(), newTableField.TypeDefinition.Precision);
-
-						if( newTableField.TypeDefinition.DBType==(int)OracleDbTypes.UDT)
-						{
-							// UDT's aren't supported by this driver, skip table
-							throw new System.ApplicationException("Table "+synonymTable.OriginalTableName + " contains a user defined datatype which is not supported by the .NET driver: '"+dataTable.Rows[j]["DATA_TYPE"].ToString()+"'");
-						}
-						
-						newTableField.TypeDefinition.DBTypeAsString = driver.DBType2String(newTableField.TypeDefinition.DBType);
-						newTableField.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[j]["DATA_LENGTH"]);
-						newTableField.TypeDefinition.RequiresInsertValue = driver.DBTypeRequiresInsertValue(newTableField.TypeDefinition.DBType);
-
-						if( (newTableField.TypeDefinition.DBType == (int)OracleDbTypes.Number) &&
-							(newTableField.TypeDefinition.Precision == 0))
-						{
-							// set to 38
-							newTableField.TypeDefinition.Precision = 38;
-						}
-						
-						if( (dataTable.Rows[j].ToString().Length>0) &&
-							!dataTable.Rows[j].IsNull("CHAR_LENGTH") &&
-							(Convert.ToInt32(dataTable.Rows[j]["CHAR_LENGTH"])>0))
-						{
-							newTableField.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[j]["CHAR_LENGTH"]);
-						}
-
-						newTableField.TypeDefinition.DBTypeAsNETType = driver.DBType2NETType( newTableField.TypeDefinition.DBType, newTableField.TypeDefinition.Precision, newTableField.TypeDefinition.Scale);
-						newTableField.IsComputed = false;
-						newTableField.IsIdentity = false;
-						newTableField.IsRowGUID = false;
-						newTableField.IsNullable = (dataTable.Rows[j]["NULLABLE"].ToString().ToUpper(CultureInfo.InvariantCulture)=="Y");
-						newTableField.DefaultValue = dataTable.Rows[j]["DATA_DEFAULT"].ToString();
-						newTableField.TypeDefinition.UserDefinedTypeCatalog = "";
-						newTableField.TypeDefinition.UserDefinedTypeOwner = "";
-						newTableField.TypeDefinition.UserDefinedTypeName = "";
-						newTableField.IsTimeStamp = false;
-						newTableField.ParentTable = synonymTable.TableObject;
-						newTableField.IsForeignKey = false;
-						newTableField.IsPrimaryKey = false;
-
-						// make sure length for blobs and longs are set correctly to Int32.MaxValue
-						this.SetRealFieldLength( newTableField.TypeDefinition);
-						// make sure precision never goes above 38, security measure, happens with funcion based indices.
-						if( newTableField.TypeDefinition.Precision>38)
-						{
-							newTableField.TypeDefinition.Precision = 38;
-						}
-						
-						// add it
-						Fields.Add( newTableField.OrdinalPosition, newTableField);
-						FieldCheckTable.Add( newTableField.FieldName, newTableField);
-					}
-					FieldCheckTable.Clear();
-
-					table.Fields = Fields;
-				}
-				catch( OracleException ex)
-				{
-					this.WrapAndThrowOracleException(ex);
-				}
-				catch( System.InvalidCastException invalidCastEx)
-				{
-					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( invalidCastEx, "Synonym '"+synonymTable.TableObject.TableName+"' removed from list due to cast exception in Field population.", "OracleSchemaRetriever::PopulateAllSynonymTableFields");
-					invalidTables.Add( synonymTable);
-				}
-				catch( System.ApplicationException appEx)
-				{
-					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( appEx, "Table '"+synonymTable.TableObject.TableName+"' removed from list due to an internal exception in Field population: "+appEx.Message, "OracleSchemaRetriever::PopulateAllSynonymTableFields");
-					invalidTables.Add( synonymTable);
-				}
-				catch( System.Exception ex)
-				{
-					throw new System.Exception("Fatal Exception caught in OracleSchemaRetriever::PopulateAllSynonymTableFields: "+ex.Message, ex);
-				}
-			}
-			// remove tables which gave an error.
-			for( int i=0;i<invalidTables.Count;i++)
-			{
-				// A failing synonym is removed from both the name list and the target lookup, so
-				// the PK pass below cannot reach a synonym without fields.
-				this._synonymTables.Remove( ((SynonymDBTable)invalidTables[i]).TableObject.TableName);
-				this._tableNameToSynonym.Remove( ((SynonymDBTable)invalidTables[i]).OriginalSchema+"."+((SynonymDBTable)invalidTables[i]).OriginalTableName);
-			}
-
-			// Now get the PK field definitions
-			commandString = "SELECT CC.OWNER, CC.TABLE_NAME, CC.COLUMN_NAME, CC.POSITION "+
-							"FROM ALL_CONS_COLUMNS CC, ALL_CONSTRAINTS C "+
-							"WHERE CC.CONSTRAINT_NAME = C.CONSTRAINT_NAME AND "+ 
-							"CC.OWNER = C.OWNER AND "+ 
-							"C.CONSTRAINT_TYPE='P' AND "+
-							"EXISTS (SELECT * FROM ALL_SYNONYMS S WHERE OWNER=:schemaOwner AND CC.TABLE_NAME=S.TABLE_NAME AND CC.OWNER = S.TABLE_OWNER) "+
-							"ORDER BY CC.TABLE_NAME, CC.COLUMN_NAME";
-			command = new OracleCommand( commandString);
-			command.CommandTimeout = DBDriverBase.CommandTimeOut;
-			command.Parameters.Add( new OracleParameter( "schemaOwner", OracleDbType.Varchar2, this._currentSchema.SchemaOwner, ParameterDirection.Input));
-			dataTable = new DataTable();
-			adapter = new OracleDataAdapter( command);
-				
-			// Set OracleCommand properties
-			command.Connection = openOracleConnection;
-			command.CommandType = CommandType.Text;
-
-			// now retrieve the PK fields in this datatable
-			adapter.Fill( dataTable);
-			
-			// now iterate through the _tables sortedlist. Each table has a name, find the syn pointer using the original tablename inside them
-			if( dataTable.Rows.Count>0)
-			{
-				string spkKey = string.Empty;
-	
-				for( int k=0;k<dataTable.Rows.Count;k++)
-				{
-					// The key is built the same way as tableID in RetrieveAllTablesViewsSynonyms.
-					// For example, OWNER SCOTT and TABLE_NAME EMP give "SCOTT.EMP".
-					spkKey = dataTable.Rows[k]["OWNER"].ToString().Trim()+"."+dataTable.Rows[k]["TABLE_NAME"].ToString().Trim();
-					
-					// check if the table exists in the _tableNameToSynonym SortedList
-					if( this._tableNameToSynonym.ContainsKey(spkKey))
-					{
-						// ok, get the synonymed table object. It's the value of the item in the sortedlist
-						SynonymDBTable synonym = (SynonymDBTable)this._tableNameToSynonym[spkKey];
-						IDBTable currentTable = synonym.TableObject;
-						// now locate the field
-						string currentPrimaryKeyFieldName = dataTable.Rows[k]["COLUMN_NAME"].ToString().Trim();
-						IDBTableField currentPrimaryKeyField = currentTable.GetFieldByFieldName( currentPrimaryKeyFieldName);
-						currentPrimaryKeyField.IsPrimaryKey = true;
-						// add it, if not already present
-						if( !currentTable.PrimaryKeyFields.ContainsKey( currentPrimaryKeyField.OrdinalPosition))
-						{
-							currentTable.PrimaryKeyFields.Add( currentPrimaryKeyField.OrdinalPosition, currentPrimaryKeyField);
-						}
-					}
-				}
-			}
-		}
-	
-	
 		/// <summary>
 		/// Populates all _views SortedList's Views objects with Views
 		/// </summary>
@@ -1009,8 +586,8 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			// GetByIndex stay valid.
 			for( int i=0;i<this._currentSchema.Views.Count;i++)
 			{
-				IDBView view = (IDBView)this._currentSchema.Views.GetByIndex(i);
-				viewNameParam.Value = view.ViewName;
+				DBView view = this._currentSchema.Views[i];
+				viewNameParam.Value = view.Name;
 				
 				// first clear the datatable
 				dataTable.Clear();
@@ -1018,14 +595,12 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				adapter.Fill( dataTable);
 				try
 				{
-					SortedList Fields =  new SortedList();
+					List<DBViewField> Fields =  new List<DBViewField>();
 					// iterate through the rows
 					for( int j=0;j<dataTable.Rows.Count;j++)
 					{	
-						IDBViewField newViewField = new DBViewField();
-						// Set a number of properties through the DBInfo class interface
-						newViewField.FieldName = dataTable.Rows[j]["COLUMN_NAME"].ToString();
-						newViewField.OrdinalPosition = j+1;
+						DBViewField newViewField = new DBViewField( dataTable.Rows[j]["COLUMN_NAME"].ToString(), new DBTypeDefinition(),
+											(dataTable.Rows[j]["NULLABLE"].ToString().ToUpper(CultureInfo.InvariantCulture)=="Y"), j+1);
 						
 						// check first if precision set, if so, we can retrieve it. We have to do this first, otherwise the String2DBType method won't work
 						if( dataTable.Rows[j]["DATA_PRECISION"].ToString().Length>0)
@@ -1037,13 +612,13 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 							newViewField.TypeDefinition.Scale = Convert.ToInt32(dataTable.Rows[j]["DATA_SCALE"]);
 						}
 						newViewField.TypeDefinition.DBType = OracleDBDriver.String2DBType(dataTable.Rows[j]["DATA_TYPE"].ToString().TrimEnd(), newViewField.TypeDefinition.Precision);
-						if( newViewField.TypeDefinition.DBType==(int)OracleDbTypes.UDT)
+						if( newViewField.TypeDefinition.DBType==(int)OracleDbTypes.NotSupportedUserDefinedType)
 						{
 							// UDT's aren't supported by this driver, skip view
-							throw new System.ApplicationException("View "+view.ViewName + " contains a user defined datatype which is not supported by the .NET driver: '"+dataTable.Rows[j]["DATA_TYPE"].ToString()+"'");
+							throw new System.ApplicationException("View "+view.Name + " contains a user defined datatype which is not supported by the .NET driver: '"+dataTable.Rows[j]["DATA_TYPE"].ToString()+"'");
 						}
 						
-						newViewField.TypeDefinition.DBTypeAsString = driver.DBType2String(newViewField.TypeDefinition.DBType);
+						newViewField.TypeDefinition.DBTypeAsString = driver.ConvertDBTypeToString(newViewField.TypeDefinition.DBType);
 						newViewField.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[j]["DATA_LENGTH"]);
 						newViewField.TypeDefinition.RequiresInsertValue = driver.DBTypeRequiresInsertValue(newViewField.TypeDefinition.DBType);
 
@@ -1068,7 +643,6 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						newViewField.TypeDefinition.UserDefinedTypeCatalog = "";
 						newViewField.TypeDefinition.UserDefinedTypeOwner = "";
 						newViewField.TypeDefinition.UserDefinedTypeName = "";
-						newViewField.ParentView = view;
 
 						// make sure length for blobs and longs are set correctly to Int32.MaxValue
 						this.SetRealFieldLength( newViewField.TypeDefinition);
@@ -1080,10 +654,13 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						}
 						
 						// add it
-						Fields.Add( newViewField.OrdinalPosition, newViewField);
+						Fields.Add( newViewField);
 					}
-					// Views only get fields. No primary key pass runs for views or view synonyms.
-					view.Fields = Fields;
+					// Views only get fields. No primary key pass runs for views.
+					foreach( DBViewField field in Fields)
+					{
+						view.Fields.Add( field);
+					}
 				}
 				catch( OracleException ex)
 				{
@@ -1092,14 +669,14 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				catch( System.InvalidCastException invalidCastEx)
 				{
 					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( invalidCastEx, "View '"+view.ViewName+"' removed from list due to cast exception in Field population.", "OracleSchemaRetriever::PopulateAllViewFields");
-					invalidViews.Add( view.ViewName);
+					this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllViewFields", "View '"+view.Name+"' removed from list due to cast exception in Field population.", false));
+					invalidViews.Add( view);
 				}
 				catch( System.ApplicationException appEx)
 				{
 					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( appEx, "View '"+view.ViewName+"' removed from list due to an internal exception in Field population: "+appEx.Message, "OracleSchemaRetriever::PopulateAllViewFields");
-					invalidViews.Add( view.ViewName);
+					this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllViewFields", "View '"+view.Name+"' removed from list due to an internal exception in Field population: "+appEx.Message, false));
+					invalidViews.Add( view);
 				}
 				catch( System.Exception ex)
 				{
@@ -1109,142 +686,9 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			// remove views which gave an error.
 			for( int i=0;i<invalidViews.Count;i++)
 			{
-				this._currentSchema.Views.Remove( (string)invalidViews[i]);
+				this._currentSchema.Views.Remove( (DBView)invalidViews[i]);
 			}
 			
-		}
-
-
-		/// <summary>
-		/// This method will iterate over all Views in the _synonymViews list and will retrieve for each view its fields and add it to the list. 
-		/// </summary>
-		private void PopulateAllSynonymViewFields( OracleConnection openOracleConnection)
-		{
-			// construct the query which is used to retrieve all field definitions for a certain synonymed view.
-			string commandString = "SELECT COLUMN_NAME, DATA_TYPE, DATA_LENGTH, DATA_PRECISION, DATA_SCALE, NULLABLE, DATA_DEFAULT, CHAR_LENGTH FROM ALL_TAB_COLUMNS WHERE OWNER=:schemaOwner AND TABLE_NAME=:viewName ORDER BY TABLE_NAME ASC, COLUMN_ID ASC";
-			OracleCommand command = new OracleCommand( commandString);
-			command.CommandTimeout = DBDriverBase.CommandTimeOut;
-			OracleParameter schemaOwnerParam = new OracleParameter( "schemaOwner", OracleDbType.Varchar2, 250, ParameterDirection.Input, false, 0,0, "", DataRowVersion.Proposed, "");
-			command.Parameters.Add( schemaOwnerParam);
-			OracleParameter viewNameParam = new OracleParameter( "viewName", OracleDbType.Varchar2, 250, ParameterDirection.Input, false, 0,0, "", DataRowVersion.Proposed, "");
-			command.Parameters.Add( viewNameParam);
-			DataTable dataTable = new DataTable();
-			OracleDataAdapter adapter = new OracleDataAdapter( command);
-				
-			// Set OracleCommand properties
-			command.Connection = openOracleConnection;
-			command.CommandType = CommandType.Text;
-			OracleDBDriver driver = new OracleDBDriver();
-			
-			ArrayList invalidViews = new ArrayList();
-
-			for( int i=0;i<this._synonymViews.Count;i++)
-			{
-				SynonymDBView synonymView = (SynonymDBView)this._synonymViews.GetByIndex(i);
-				IDBView view = synonymView.ViewObject;
-				// Columns are read from the synonym's target owner and view, so both parameters
-				// are set for each synonym.
-				viewNameParam.Value = synonymView.OriginalViewName;
-				schemaOwnerParam.Value = synonymView.OriginalSchema;
-				
-				// first clear the datatable
-				dataTable.Clear();
-
-				// retrieve the records using fill
-				adapter.Fill( dataTable);
-				try
-				{
-					SortedList Fields =  new SortedList();
-					// iterate through the rows
-					for( int j=0;j<dataTable.Rows.Count;j++)
-					{	
-						IDBViewField newViewField = new DBViewField();
-						// Set a number of properties through the DBInfo class interface
-						newViewField.FieldName = dataTable.Rows[j]["COLUMN_NAME"].ToString();
-						newViewField.OrdinalPosition = j+1;
-						
-						// check first if precision set, if so, we can retrieve it. We have to do this first, otherwise the String2DBType method won't work
-						if( dataTable.Rows[j]["DATA_PRECISION"].ToString().Length>0)
-						{
-							newViewField.TypeDefinition.Precision = Convert.ToInt32(dataTable.Rows[j]["DATA_PRECISION"]);
-						}
-						if( dataTable.Rows[j]["DATA_SCALE"].ToString().Length>0)
-						{
-							newViewField.TypeDefinition.Scale = Convert.ToInt32(dataTable.Rows[j]["DATA_SCALE"]);
-						}
-						newViewField.TypeDefinition.DBType = OracleDBDriver.String2DBType(dataTable.Rows[j]["DATA_TYPE"].ToString().TrimEnd(), newViewField.TypeDefinition.Precision);
-						
-						if( newViewField.TypeDefinition.DBType==(int)OracleDbTypes.UDT)
-						{
-							// UDT's aren't supported by this driver, skip view
-							throw new System.ApplicationException("View "+synonymView.OriginalViewName + " contains a user defined datatype which is not supported by the .NET driver: '"+dataTable.Rows[j]["DATA_TYPE"].ToString()+"'");
-						}
-
-						newViewField.TypeDefinition.DBTypeAsString = driver.DBType2String(newViewField.TypeDefinition.DBType);
-						newViewField.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[j]["DATA_LENGTH"]);
-						newViewField.TypeDefinition.RequiresInsertValue = driver.DBTypeRequiresInsertValue(newViewField.TypeDefinition.DBType);
-
-						if( (dataTable.Rows[j].ToString().Length>0) &&
-							!dataTable.Rows[j].IsNull("CHAR_LENGTH") &&
-							(Convert.ToInt32(dataTable.Rows[j]["CHAR_LENGTH"])>0))
-						{
-							newViewField.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[j]["CHAR_LENGTH"]);
-						}
-
-						if( (newViewField.TypeDefinition.DBType == (int)OracleDbTypes.Number) &&
-							(newViewField.TypeDefinition.Precision == 0))
-						{
-							// set to 38
-							newViewField.TypeDefinition.Precision = 38;
-						}
-
-						newViewField.TypeDefinition.DBTypeAsNETType = driver.DBType2NETType( newViewField.TypeDefinition.DBType, newViewField.TypeDefinition.Precision, newViewField.TypeDefinition.Scale);
-						newViewField.TypeDefinition.UserDefinedTypeCatalog = "";
-						newViewField.TypeDefinition.UserDefinedTypeOwner = "";
-						newViewField.TypeDefinition.UserDefinedTypeName = "";
-						newViewField.ParentView = synonymView.ViewObject;
-
-						// make sure length for blobs and longs are set correctly to Int32.MaxValue
-						this.SetRealFieldLength( newViewField.TypeDefinition);
-						// make sure precision never goes above 38, security measure, happens with funcion based indices.
-						if( newViewField.TypeDefinition.Precision>38)
-						{
-							newViewField.TypeDefinition.Precision = 38;
-						}
-						
-						// add it
-						Fields.Add( newViewField.OrdinalPosition, newViewField);
-					}
-					view.Fields = Fields;
-				}
-				catch( OracleException ex)
-				{
-					this.WrapAndThrowOracleException(ex);
-				}
-				catch( System.InvalidCastException invalidCastEx)
-				{
-					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( invalidCastEx, "View '"+synonymView.ViewObject.ViewName+"' removed from list due to cast exception in Field population.", "OracleSchemaRetriever::PopulateAllSynonymViewFields");
-					invalidViews.Add( synonymView);
-				}
-				catch( System.ApplicationException appEx)
-				{
-					// log lack of info message
-					((DBSchema)this._currentSchema).LogError( appEx, "View '"+synonymView.ViewObject.ViewName+"' removed from list due to an internal exception in Field population: "+appEx.Message, "OracleSchemaRetriever::PopulateAllSynonymViewFields");
-					invalidViews.Add( synonymView);
-				}
-				catch( System.Exception ex)
-				{
-					throw new System.Exception("Fatal Exception caught in OracleSchemaRetriever::PopulateAllSynonymViewFields: "+ex.Message, ex);
-				}
-			}
-			// remove views which gave an error.
-			for( int i=0;i<invalidViews.Count;i++)
-			{
-				// A failing synonym view is removed from both the name list and the target lookup.
-				this._synonymViews.Remove( ((SynonymDBView)invalidViews[i]).ViewObject.ViewName);
-				this._viewNameToSynonym.Remove( ((SynonymDBView)invalidViews[i]).OriginalSchema+"."+((SynonymDBView)invalidViews[i]).OriginalViewName);
-			}
 		}
 
 
@@ -1285,7 +729,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			string oldProcName = string.Empty;
 			string packageName = string.Empty;
 			string parsedProcNames = string.Empty;
-			IDBStoredProcedure currentSP = null;
+			DBStoredProcedure currentSP = null;
 			for( int i=0;i<dataTable.Rows.Count;i++)
 			{
 				// The previous row's qualified name is carried over, so a change of procedure is
@@ -1306,7 +750,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 				// overloaded package procs are very bad! We won't add the params, which are different for each overloaded proc, to the
 				// proc. These parameters are a mess.
-				if(this._currentSchema.StoredProcedures.ContainsKey(parsedProcNames))
+				if(this._currentSchema.FindStoredProcedureByName(parsedProcNames) != null)
 				{
 					// The procedure object is looked up, and its resultset count reset, only on
 					// the first argument row of each procedure. The following rows of the same
@@ -1314,29 +758,34 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					// of being reset on every row.
 					if(oldProcName != parsedProcNames)
 					{
-						currentSP = (IDBStoredProcedure)this._currentSchema.StoredProcedures[parsedProcNames];
+						currentSP = this._currentSchema.FindStoredProcedureByName(parsedProcNames);
 						// reset resultset count.
-						currentSP.AmountResultsets = 0;
+						currentSP.NumberOfResultsets = 0;
 					}
 
 					// found stored procedure, set up parameters
-					IDBStoredProcedureParameter newParameter = new DBStoredProcedureParameter();
+					// the parameter is created from these once they're all known.
+					DBStoredProcedureParameter newParameter = null;
+					string parameterName;
+					int ordinalPosition;
+					DBTypeDefinition typeDefinition = new DBTypeDefinition();
+					ParameterDirection direction;
 					try
 					{
 						// Set a number of properties through the DBInfo class interface
 						string paramName = dataTable.Rows[i]["ARGUMENT_NAME"].ToString();
 						if( paramName.Length > 0)
 						{
-							newParameter.ParameterName = paramName;
+							parameterName = paramName;
 						}
 						else
 						{
 							// Oracle reports a function's return value as an argument with no
 							// name. It is given the name RETURN_VALUE so that every parameter has
 							// a name.
-							newParameter.ParameterName = "RETURN_VALUE";
+							parameterName = "RETURN_VALUE";
 						}
-						newParameter.OrdinalPosition = Convert.ToInt32(dataTable.Rows[i]["POSITION"]);
+						ordinalPosition = Convert.ToInt32(dataTable.Rows[i]["POSITION"]);
 						string dataTypeString = dataTable.Rows[i]["DATA_TYPE"].ToString().TrimEnd();
 						// A row without a data type is not treated as a parameter. The continue
 						// skips it, so it gets no direction, no parent and no entry in the list.
@@ -1345,26 +794,26 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 							// there is a data type, so it's not a returning procedure: we can set the length and type
 							if( dataTable.Rows[i]["DATA_PRECISION"].ToString().Length>0)
 							{
-								newParameter.TypeDefinition.Precision = Convert.ToInt32(dataTable.Rows[i]["DATA_PRECISION"]);
+								typeDefinition.Precision = Convert.ToInt32(dataTable.Rows[i]["DATA_PRECISION"]);
 							}
-							newParameter.TypeDefinition.DBType = OracleDBDriver.String2DBType(dataTypeString, newParameter.TypeDefinition.Precision);
+							typeDefinition.DBType = OracleDBDriver.String2DBType(dataTypeString, typeDefinition.Precision);
 
-							if( newParameter.TypeDefinition.DBType==(int)OracleDbTypes.UDT)
+							if( typeDefinition.DBType==(int)OracleDbTypes.NotSupportedUserDefinedType)
 							{
                                 // UDT parameters cannot be supported at the moment, as they have to be bindable. UDT parameters are therefore
                                 // treated as errors.
-								throw new System.ArgumentOutOfRangeException(newParameter.ParameterName, dataTable.Rows[i]["DATA_TYPE"].ToString(), "Parameter's type is seen as a UDT and therefore not supported.");
+								throw new System.ArgumentOutOfRangeException(parameterName, dataTable.Rows[i]["DATA_TYPE"].ToString(), "Parameter's type is seen as a UDT and therefore not supported.");
 							}
-							newParameter.TypeDefinition.DBTypeAsString = driver.DBType2String(newParameter.TypeDefinition.DBType);
+							typeDefinition.DBTypeAsString = driver.ConvertDBTypeToString(typeDefinition.DBType);
 							if( dataTable.Rows[i]["DATA_SCALE"].ToString().Length>0)
 							{
-								newParameter.TypeDefinition.Scale = Convert.ToInt32(dataTable.Rows[i]["DATA_SCALE"]);
+								typeDefinition.Scale = Convert.ToInt32(dataTable.Rows[i]["DATA_SCALE"]);
 								// A negative scale is stored as its absolute value. For example, a
 								// scale of -2 becomes 2.
-								if(newParameter.TypeDefinition.Scale<0)
+								if(typeDefinition.Scale<0)
 								{
 									// invert it: Oracle assumes
-									newParameter.TypeDefinition.Scale = -newParameter.TypeDefinition.Scale;
+									typeDefinition.Scale = -typeDefinition.Scale;
 								}
 							}
 							if( dataTable.Rows[i]["DATA_LENGTH"].ToString().Length>0)
@@ -1372,62 +821,62 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 								// since float's and number's length aren't read from the db, but from the precision, set the length to the precision
 								// for floats and numbers if precision == 0. Do this here, and not in string2dbtype because not all usages of that
 								// method have a precision argument.
-								if(newParameter.TypeDefinition.DBType == (int)OracleDbTypes.Number)
+								if(typeDefinition.DBType == (int)OracleDbTypes.Number)
 								{
-									if(newParameter.TypeDefinition.Precision == 0)
+									if(typeDefinition.Precision == 0)
 									{
-										newParameter.TypeDefinition.Precision = Convert.ToInt32(dataTable.Rows[i]["DATA_LENGTH"]);
+										typeDefinition.Precision = Convert.ToInt32(dataTable.Rows[i]["DATA_LENGTH"]);
 									}
 								}
 								else
 								{
-									newParameter.TypeDefinition.Length = Convert.ToInt32(dataTable.Rows[i]["DATA_LENGTH"]);
+									typeDefinition.Length = Convert.ToInt32(dataTable.Rows[i]["DATA_LENGTH"]);
 								}
 							}
 
 							// for dbtypes for which a length/precision are mandatory, set them.
-							switch(newParameter.TypeDefinition.DBType)
+							switch(typeDefinition.DBType)
 							{
 								case (int)OracleDbTypes.Char:
-									if(newParameter.TypeDefinition.Length <= 0)
+									if(typeDefinition.Length <= 0)
 									{
-										newParameter.TypeDefinition.Length = 2000;		// char lengths might not always be present
+										typeDefinition.Length = 2000;		// char lengths might not always be present
 									}
 									break;
 								case (int)OracleDbTypes.NChar:
 								case (int)OracleDbTypes.NVarChar2:
 								case (int)OracleDbTypes.VarChar:
 								case (int)OracleDbTypes.VarChar2:
-									if(newParameter.TypeDefinition.Length <= 0)
+									if(typeDefinition.Length <= 0)
 									{
-										newParameter.TypeDefinition.Length = 4000;		// char lengths might not always be present
+										typeDefinition.Length = 4000;		// char lengths might not always be present
 									}
 									break;
 								case (int)OracleDbTypes.Date:
-									if(newParameter.TypeDefinition.Precision <= 0)
+									if(typeDefinition.Precision <= 0)
 									{
-										newParameter.TypeDefinition.Precision = 19;
+										typeDefinition.Precision = 19;
 									}
 									break;
 								case (int)OracleDbTypes.Number:
-									if(newParameter.TypeDefinition.Precision == 0)
+									if(typeDefinition.Precision == 0)
 									{
-										newParameter.TypeDefinition.Precision = 38;
+										typeDefinition.Precision = 38;
 									}
 									break;
 								case (int)OracleDbTypes.Float:
-									if(newParameter.TypeDefinition.Precision <= 0)
+									if(typeDefinition.Precision <= 0)
 									{
-										newParameter.TypeDefinition.Precision = 15;
+										typeDefinition.Precision = 15;
 									}
 									break;
 							}
 
-							this.SetRealFieldLength( newParameter.TypeDefinition);
-							newParameter.TypeDefinition.DBTypeAsNETType = driver.DBType2NETType( newParameter.TypeDefinition.DBType, newParameter.TypeDefinition.Precision, newParameter.TypeDefinition.Scale);
-							newParameter.TypeDefinition.UserDefinedTypeCatalog = "";
-							newParameter.TypeDefinition.UserDefinedTypeOwner = "";
-							newParameter.TypeDefinition.UserDefinedTypeName = "";
+							this.SetRealFieldLength( typeDefinition);
+							typeDefinition.DBTypeAsNETType = driver.DBType2NETType( typeDefinition.DBType, typeDefinition.Precision, typeDefinition.Scale);
+							typeDefinition.UserDefinedTypeCatalog = "";
+							typeDefinition.UserDefinedTypeOwner = "";
+							typeDefinition.UserDefinedTypeName = "";
 						}
 						else
 						{
@@ -1439,62 +888,61 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						switch( (string)dataTable.Rows[i]["IN_OUT"])
 						{
 							case "IN":
-								newParameter.Direction = StoredProcedureParameterDirection.InputParameter;
+								direction = ParameterDirection.Input;
 								break;
 							case "OUT":
 								// An OUT argument at position 0 is the function's return value.
 								// OUT arguments at any other position are ordinary output
 								// parameters.
-								if(newParameter.OrdinalPosition == 0)
+								if(ordinalPosition == 0)
 								{
-									newParameter.Direction = StoredProcedureParameterDirection.ReturnValue;
+									direction = ParameterDirection.ReturnValue;
 								}
 								else
 								{
-									newParameter.Direction = StoredProcedureParameterDirection.OutputParameter;
+									direction = ParameterDirection.Output;
 								}
 								break;
 							case "IN/OUT":
-								newParameter.Direction = StoredProcedureParameterDirection.InputOutputParameter;
+								direction = ParameterDirection.InputOutput;
 								break;
 							// Any IN_OUT value not matched above is treated as input/output.
 							default:
-								newParameter.Direction = StoredProcedureParameterDirection.InputOutputParameter;
+								direction = ParameterDirection.InputOutput;
 								break;
 						}
-						newParameter.ParentStoredProcedure = currentSP;
+						newParameter = new DBStoredProcedureParameter(parameterName, typeDefinition, direction, ordinalPosition);
 
 						// With Oracle, we should check the precision. Out of the description: "precision can be no larger than 38.", so we check here
 						// to make sure we won't blow it all up with huge values
-						if(newParameter.TypeDefinition.Precision>38)
+						if(typeDefinition.Precision>38)
 						{
-							newParameter.TypeDefinition.Precision = 38;
+							typeDefinition.Precision = 38;
 						}
 
 						// the data type of a resultset is ref cursor: OracleDbType.RefCursor, so check if the param type is a refcursor: if so, it's
 						// a resultset and we have to count it.
-						if(newParameter.TypeDefinition.DBType == (int)OracleDbTypes.RefCursor)
+						if(typeDefinition.DBType == (int)OracleDbTypes.RefCursor)
 						{
-							currentSP.AmountResultsets++;
-							newParameter.IsResultsetParameter = true;
+							currentSP.NumberOfResultsets++;
 						}
 
 						// fill in length of datatype.
-						this.SetRealFieldLength(newParameter.TypeDefinition);
+						this.SetRealFieldLength(typeDefinition);
 
 						// Overloaded package procedures share one qualified name, so their
 						// arguments map to the same OrdinalPosition keys. Only the first argument
 						// seen at each position is kept, and each later one is logged and skipped.
-						if(!currentSP.Parameters.Contains(newParameter.OrdinalPosition))
+						if(!currentSP.Parameters.ContainsKey(newParameter.OrdinalPosition))
 						{
 							// add it to the list by ordinal position. The position the list adds it with is the same as the ordinal position, so
 							// faster access afterwards.
-							currentSP.Parameters.Add( newParameter.OrdinalPosition, newParameter);
+							currentSP.AddParameter( newParameter);
 						}
 						else
 						{
 							// skip the param, it's probably because we've added more than one proc with the same name, but different parameters
-							((DBSchema)this._currentSchema).LogError( null,  "Parameter '"+newParameter.ParameterName+"' at position "+newParameter.OrdinalPosition+" is already present in stored procedure '"+currentSP.StoredProcedureName+"', probably due to overload in package (not supported). Skipped", "OracleSchemaRetriever::PopulateAllStoredProcedureParameters");
+							this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllStoredProcedureParameters", "Parameter '"+newParameter.ParameterName+"' at position "+newParameter.OrdinalPosition+" is already present in stored procedure '"+currentSP.Name+"', probably due to overload in package (not supported). Skipped", false));
 						}
 					}
 					catch( OracleException ex)
@@ -1506,15 +954,15 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 					}
 					catch( System.ArgumentOutOfRangeException invalidParamTypeEx)
 					{
-						((DBSchema)this._currentSchema).LogError( invalidParamTypeEx, "Stored procedure '"+parsedProcNames+"' removed from list due to a parameter that has an invalid type.", "OracleSchemaRetriever::PopulateAllStoredProcedureParameters");
+						this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllStoredProcedureParameters", "Stored procedure '"+parsedProcNames+"' removed from list due to a parameter that has an invalid type.", false));
 						// stored procedure is invalid: remove it from the list
-						invalidSPs.Add( currentSP.StoredProcedureName);
+						invalidSPs.Add( currentSP);
 					}
 					catch( System.InvalidCastException invalidCastEx)
 					{
 						// log lack of info message
-						((DBSchema)this._currentSchema).LogError( invalidCastEx, "Stored procedure '"+parsedProcNames+"' removed from list due to cast exception in Parameter population.", "OracleSchemaRetriever::PopulateAllStoredProcedureParameters");
-						invalidSPs.Add( currentSP.StoredProcedureName);
+						this._currentSchema.ErrorLog.Add( new DBErrorLogEntry( "OracleSchemaRetriever::PopulateAllStoredProcedureParameters", "Stored procedure '"+parsedProcNames+"' removed from list due to cast exception in Parameter population.", false));
+						invalidSPs.Add( currentSP);
 					}
 					catch( System.Exception ex)
 					{
@@ -1526,7 +974,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			// remove SP's which have errors. We don't have to convert the indices in the string, they're already in the proper format for the list.
 			for( int i=0;i<invalidSPs.Count;i++)
 			{
-				this._currentSchema.StoredProcedures.Remove((string)invalidSPs[i]);
+				this._currentSchema.StoredProcedures.Remove((DBStoredProcedure)invalidSPs[i]);
 			}
 		}
 		#endregion
@@ -1537,7 +985,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// Sets the length of a data type to Int32.MaxValue if the type is an Oracle Blob, Clob, NClob, Long, LongRaw, Raw or XmlType type. 
 		/// </summary>
 		/// <param name="typeDefinition">The type definition to adjust</param>
-		private void SetRealFieldLength( IDBTypeDefinition typeDefinition)
+		private void SetRealFieldLength( DBTypeDefinition typeDefinition)
 		{
 			// check if the DBType is a blob or long. If so, length is set to Int32.MaxValue, to indicate that an unlimited
 			// amount of storage is available for this field
@@ -1587,60 +1035,19 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 		#region Class Property Definitions
 		/// <summary>
-		/// Read-only property for retrieving the Synonym tables. There is no SynonymTables property in the main Interface;
-		/// add it in the application that uses these methods and cast to this driver if you need the SynonymTables. 
+		/// Gets or sets the callback which sets the number of retrieval steps.
 		/// </summary>
-		public SortedList SynonymTables
-		{
-			get
-			{
-				// Before any retrieval runs, this returns an empty list instead of null.
-				if( this._synonymTables==null)
-				{
-					this._synonymTables = new SortedList();
-				}
-				return this._synonymTables;
-			}
-		}
-
+		public Action<int> SubTaskProgressInitHandler { get; set; }
 
 		/// <summary>
-		/// Read-only property for retrieving the Synonym views. There is no SynonymViews property in the main Interface;
-		/// add it in the application that uses these methods and cast to this driver if you need the SynonymViews. 
+		/// Gets or sets the callback which reports the start of a retrieval step, with its description.
 		/// </summary>
-		public SortedList SynonymViews
-		{
-			get
-			{
-				if( this._synonymViews==null)
-				{
-					this._synonymViews = new SortedList();
-				}
-				return this._synonymViews;
-			}
-		}
-
+		public Action<string> SubTaskProgressTaskStartHandler { get; set; }
 
 		/// <summary>
-		///  Read-only property for retrieving the TableNameToSynonym list which allows to look up a synonym using its
-		///  OriginalSchema.OriginalTableName as lookup key.
+		/// Gets or sets the callback which reports that a retrieval step is completed.
 		/// </summary>
-		public SortedList TableNameToSynonym
-		{
-			// This is null until the synonym step of RetrieveSchema has run.
-			get { return this._tableNameToSynonym; }
-		}
-
-
-		/// <summary>
-		///  Read-only property for retrieving the ViewNameToSynonym list which allows to look up a synonym using its
-		///  OriginalSchema.OriginalViewName as lookup key.
-		/// </summary>
-		public SortedList ViewNameToSynonym
-		{
-			// This is null until the synonym step of RetrieveSchema has run.
-			get { return this._viewNameToSynonym; }
-		}
+		public Action SubTaskProgressTaskCompletedHandler { get; set; }
 		#endregion
 	}
 }

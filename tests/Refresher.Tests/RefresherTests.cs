@@ -80,6 +80,75 @@ namespace Refresher.Tests
 		}
 
 
+		[Fact]
+		public void OracleRelationalModelDataRefreshedWithDatabaseType6GetsTheColumnAddedInTheDatabaseAndIsSaved()
+		{
+			string catalogName;
+			var connectionElements = OracleTestDatabase.GetConnectionElements(out catalogName);
+			InitializeBehindLicenceCheck();
+			LoadConfiguration();
+			var driver = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(OracleTestDatabase.OracleDriverID, true);
+			driver.SetConnectionElements(connectionElements);
+			// a schema (owner) of its own, so the database the other tests read stays as it is.
+			string owner = "REFRESH" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+			ExecuteOnDatabase(driver, string.Format("CREATE SCHEMA {0}; CREATE TABLE {0}.product (product_id integer NOT NULL PRIMARY KEY, name varchar(40) NOT NULL)", owner));
+			try
+			{
+				var schemaElements = new DBSchemaElementNameContainer(owner);
+				schemaElements.TableNames.Add(new DBElementName("PRODUCT"));
+				var catalogs = driver.PopulateCatalogs(new Dictionary<ProgressCallBack, object>(),
+													   new Dictionary<string, List<DBSchemaElementNameContainer>> { { catalogName, new List<DBSchemaElementNameContainer> { schemaElements } } });
+				var project = new Project();
+				project.Properties.ProjectName = "OracleRefresherTest";
+				project.AddMetaData(driver, catalogs);
+				string projectFile = Path.Combine(_workFolder, "OracleRefresherTest.galberaj");
+				Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
+				CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = null;
+				ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL", owner));
+
+				string output;
+				int exitCode = ConsoleOutput.RunCapturingOutput(() => RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.OracleODPNet, true, _startupPath), out output);
+
+				Assert.True(exitCode == 0, output);
+				Assert.Contains("Project refreshed and saved successfully.", output);
+				var product = Project.Load(projectFile).MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).FindCatalogByName(catalogName).FindSchemaByName(owner)
+										.FindTableByName("PRODUCT");
+				Assert.Equal(new[] { "PRODUCT_ID", "NAME", "PRICE" }, product.Fields.Select(f => f.FieldName));
+				Assert.Equal("NUMBER(8,2) null", string.Format("{0}({1},{2}) {3}", product.Fields[2].DbTypeAsString, product.Fields[2].Precision, product.Fields[2].Scale,
+																 product.Fields[2].IsNullable ? "null" : "not null"));
+			}
+			finally
+			{
+				ExecuteOnDatabase(driver, string.Format("DROP SCHEMA {0} CASCADE", owner));
+			}
+		}
+
+
+		/// <summary>
+		/// Executes the SQL specified on the database of the driver specified, through the driver.
+		/// </summary>
+		private static void ExecuteOnDatabase(DBDriverBase driver, string sql)
+		{
+			var result = driver.ExecuteSqlString(null, sql, string.Empty, false, false);
+			Assert.Null(result.ExceptionCaughtDuringExecution);
+			Assert.All(result.QueryResults, r => Assert.Null(r.ExceptionCaughtDuringExecution));
+		}
+
+
+		/// <summary>
+		/// Loads the application configuration of the refresher and the core's objects, the drivers among them, as the refresher does, with
+		/// the preferences the designer would have.
+		/// </summary>
+		private void LoadConfiguration()
+		{
+			var coreState = CoreStateSingleton.GetInstance();
+			coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(typeof(DatabaseType).Assembly.Location), _startupPath);
+			coreState.LoadObjectsAndConfigData();
+			var preferences = new UserConfiguration();
+			coreState.PreferencesRetrievalFunc = () => preferences;
+		}
+
+
 		/// <summary>
 		/// Initializes the core state with the test's application folder, sets the licence state the licence check leaves when it passes, and
 		/// creates and saves a project with the relational model data of the test driver's database: catalog Shop, schema dbo, with the table 
@@ -89,11 +158,8 @@ namespace Refresher.Tests
 		private string CreateProjectWithCustomerTable()
 		{
 			InitializeBehindLicenceCheck();
+			LoadConfiguration();
 			var coreState = CoreStateSingleton.GetInstance();
-			coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(typeof(DatabaseType).Assembly.Location), _startupPath);
-			coreState.LoadObjectsAndConfigData();
-			var preferences = new UserConfiguration();
-			coreState.PreferencesRetrievalFunc = () => preferences;
 
 			RefresherTestDriver.Tables.Clear();
 			RefresherTestDriver.Tables.Add("Customer", new List<string> { "CustomerId", "CompanyName" });
@@ -146,6 +212,16 @@ namespace Refresher.Tests
 								  "<databaseShortName>Test</databaseShortName><assemblyFilename>Refresher.Tests.dll</assemblyFilename><namespace>Refresher.Tests</namespace>" +
 								  "<className>RefresherTestDriver</className><driverID>" + RefresherTestDriver.TestDriverID + "</driverID>" +
 								  "<dynamicQueryEngineNamespace>Refresher.Tests</dynamicQueryEngineNamespace><caseSensitiveElementNames>false</caseSensitiveElementNames></databaseDriver>");
+			}
+			// and the Oracle driver of the build, with its client.
+			string oracleDriverFolder = Path.Combine(_startupPath, "Drivers", "OracleODPNET");
+			if(!Directory.Exists(oracleDriverFolder))
+			{
+				Directory.CreateDirectory(oracleDriverFolder);
+				foreach(var file in Directory.GetFiles(Path.Combine(OracleTestDatabase.GetBuildApplicationFolder(), "Drivers", "OracleODPNET")))
+				{
+					File.Copy(file, Path.Combine(oracleDriverFolder, Path.GetFileName(file)));
+				}
 			}
 			// the other folders the application folder has.
 			foreach(var folder in new[] { "Plugins", "TypeConverters", "Frameworks", Path.Combine("SharedTemplates", "Tasks"), Path.Combine("SharedTemplates", "Templates") })

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Linq;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Core;
+using SD.GalbeRa.DBDriverCore;
+using Tests.Shared;
+using Xunit;
+
+// the core state is one per process: the tests run one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace OracleDriver.Tests
+{
+	/// <summary>
+	/// Tests of the Oracle driver (018), begun behind the licence check: the core is started with the build's application folder and its
+	/// GalbeRa.exe.config, as the designer starts it, with the state a passed licence check leaves set by reflection. The driver is the one
+	/// the core loads from the Drivers folder.
+	/// </summary>
+	public class OracleDriverTests
+	{
+		[Fact]
+		public void DriverReadsTablesViewsConstraintsAcrossSchemasSequenceProcedureAndCommentsOfTheTestDatabase()
+		{
+			string catalogName;
+			var connectionElements = OracleTestDatabase.GetConnectionElements(out catalogName);
+			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			driver.SetConnectionElements(connectionElements);
+			var sales = new DBSchemaElementNameContainer("SALES");
+			sales.TableNames.AddRange(new[] { new DBElementName("CUSTOMER"), new DBElementName("SALES_ORDER") });
+			sales.ViewNames.Add(new DBElementName("CUSTOMER_ORDERS"));
+			sales.StoredProcedureNames.Add(new DBElementName("GET_CUSTOMER_ORDERS"));
+			var hr = new DBSchemaElementNameContainer("HR");
+			hr.TableNames.Add(new DBElementName("EMPLOYEE"));
+
+			var catalog = driver.PopulateCatalogs(new Dictionary<ProgressCallBack, object>(),
+												  new Dictionary<string, List<DBSchemaElementNameContainer>> { { catalogName, new List<DBSchemaElementNameContainer> { sales, hr } } }).Single();
+
+			Assert.Empty(catalog.ErrorLog);
+			Assert.All(catalog.Schemas, s => Assert.Empty(s.ErrorLog.Select(e => e.ErrorDescription)));
+			var salesSchema = catalog.FindSchemaByName("SALES");
+			var hrSchema = catalog.FindSchemaByName("HR");
+			var customer = salesSchema.FindTableByName("CUSTOMER");
+			Assert.Equal(new[] { "CUSTOMER_ID", "COMPANY_NAME", "EMAIL" }, customer.Fields.Select(f => f.FieldName));
+			Assert.Equal(new[] { "NUMBER(10,0) not null", "VARCHAR2(80) not null", "VARCHAR2(120) null" },
+						 customer.Fields.Select(f => string.Format("{0}{1} {2}", f.DbTypeAsString, f.DbTypeAsString == "NUMBER" ? "(" + f.Precision + "," + f.Scale + ")" : "(" + f.Length + ")",
+																   f.IsNullable ? "null" : "not null")));
+			Assert.Equal(typeof(long), customer.Fields[0].TypeDefinition.DBTypeAsNETType);
+			Assert.Equal(new[] { "CUSTOMER_ID" }, customer.PrimaryKeyFields.Select(f => f.FieldName));
+			var uniqueConstraint = Assert.Single(customer.UniqueConstraints);
+			Assert.Equal("UC_CUSTOMER_EMAIL", uniqueConstraint.ConstraintName);
+			Assert.Equal(new[] { "EMAIL" }, uniqueConstraint.Fields.Select(f => f.FieldName));
+			Assert.Equal("The customers", customer.CustomProperties["Description"]);
+			Assert.Equal("The name of the customer's company", customer.Fields[1].CustomProperties["Description"]);
+
+			// the foreign keys, one to the table of the other schema, and one of the other schema's table to itself.
+			var order = salesSchema.FindTableByName("SALES_ORDER");
+			var employee = hrSchema.FindTableByName("EMPLOYEE");
+			Assert.Equal(new[] { "FK_SALES_ORDER_CUSTOMER: CUSTOMER_ID -> SALES.CUSTOMER.CUSTOMER_ID", "FK_SALES_ORDER_EMPLOYEE: SOLD_BY -> HR.EMPLOYEE.EMPLOYEE_ID" },
+						 order.ForeignKeyConstraints.Select(DescribeForeignKey).OrderBy(d => d));
+			Assert.Equal(new[] { "FK_EMPLOYEE_MANAGER: MANAGER_ID -> HR.EMPLOYEE.EMPLOYEE_ID" }, employee.ForeignKeyConstraints.Select(DescribeForeignKey));
+			Assert.True(order.ForeignKeyConstraints.All(fk => fk.CheckIfIsValid()));
+			Assert.Equal(new[] { "ORDER_ID" }, order.PrimaryKeyFields.Select(f => f.FieldName));
+			Assert.Equal(new[] { 12, 2 }, new[] { order.Fields[3].Precision, order.Fields[3].Scale });
+
+			var view = Assert.Single(salesSchema.Views);
+			Assert.Equal(new[] { "CUSTOMER_ID", "COMPANY_NAME", "ORDER_ID", "ORDER_DATE" }, view.Fields.Select(f => f.FieldName));
+			Assert.Equal("DATE", view.Fields[3].DbTypeAsString);
+			Assert.Equal("SALES.ORDER_SEQ", Assert.Single(salesSchema.Sequences).FullName);
+			var procedure = Assert.Single(salesSchema.StoredProcedures);
+			Assert.Equal("GET_CUSTOMER_ORDERS", procedure.Name);
+			Assert.Equal(new[] { "P_CUSTOMER_ID Input NUMBER", "P_ORDER_COUNT Output NUMBER", "P_ORDERS Output REF CURSOR" },
+						 procedure.Parameters.Values.OrderBy(p => p.OrdinalPosition).Select(p => p.ParameterName + " " + p.Direction + " " + p.DbTypeAsString));
+			Assert.Equal(1, procedure.NumberOfResultsets);
+		}
+
+
+		[Fact]
+		public void RelationalModelDataMadeFromTheEntityModelHasOracleTypesAndTheForeignKeyOfTheRelationship()
+		{
+			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			var project = new Project();
+			project.Properties.ProjectName = "ModelFirst";
+			var customer = project.AddNewEntity(string.Empty, "Customer");
+			AddField(project, customer, "CustomerId", "int", true, 0);
+			AddField(project, customer, "CompanyName", "string", false, 50);
+			var order = project.AddNewEntity(string.Empty, "Order");
+			AddField(project, order, "OrderId", "int", true, 0);
+			AddField(project, order, "OrderDate", "datetime", false, 0);
+			project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
+
+			project.AddEmptyMetaAndMappingDataStore(driver);
+			project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).SyncSource = SyncSourceType.Model;
+			foreach(var syncTask in project.GetAllSyncTasksForSyncProcess())
+			{
+				syncTask.Preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
+				syncTask.PerformSync();
+			}
+
+			var tables = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).PopulatedCatalogs.Single().Schemas.SelectMany(s => s.Tables).ToList();
+			Assert.Equal(new[] { "Customer: CompanyName VARCHAR2(50), CustomerId INTEGER", "Order: CustomerCustomerId INTEGER, OrderDate DATE, OrderId INTEGER" },
+						 tables.OrderBy(t => t.Name).Select(t => t.Name + ": " + string.Join(", ", t.Fields.OrderBy(f => f.FieldName)
+																										.Select(f => f.FieldName + " " + f.DbTypeAsString + (f.Length > 0 ? "(" + f.Length + ")" : string.Empty)))));
+			var orderTable = tables.Single(t => t.Name == "Order");
+			Assert.Equal(new[] { "CustomerCustomerId -> Customer.CustomerId" },
+						 orderTable.ForeignKeyConstraints.Select(fk => fk.ForeignKeyFields.Single().FieldName + " -> " + fk.PKSide.Name + "." + fk.PrimaryKeyFields.Single().FieldName));
+		}
+
+
+		private static string DescribeForeignKey(DBForeignKeyConstraint fk)
+		{
+			return string.Format("{0}: {1} -> {2}.{3}", fk.ConstraintName, string.Join(",", fk.ForeignKeyFields.Select(f => f.FieldName)), fk.PKSide.FullName,
+								 string.Join(",", fk.PrimaryKeyFields.Select(f => f.FieldName)));
+		}
+
+
+		private static void AddField(Project project, EntityDefinition entity, string name, string typeShortcut, bool isPk, int maxLength)
+		{
+			var field = new FieldElement(entity, FrameworkSettingTargetElementType.NormalField)
+			{
+				Name = name,
+				FieldType = project.GetFieldTypeInstance(typeShortcut),
+				MaxLength = maxLength,
+			};
+			entity.Fields.Add(field);
+			field.IsPartOfIdentifyingFields = isPk;
+		}
+
+
+		/// <summary>
+		/// Starts the core as the designer does (Program.DoApplicationStart), behind the licence check: the application folder is the build's
+		/// bin/, the configuration its GalbeRa.exe.config; the objects and configuration data, the drivers among them, are loaded from there.
+		/// </summary>
+		/// <returns>the Oracle driver the core loaded</returns>
+		private static DBDriverBase StartCoreAsTheDesignerAndGetOracleDriver()
+		{
+			// messages are dispatched on the caller's thread (the test runner's synchronization context would post them to other threads).
+			MessageManagerSingleton.GetInstance().Context = null;
+			string applicationFolder = OracleTestDatabase.GetBuildApplicationFolder();
+			var coreState = CoreStateSingleton.GetInstance();
+			if(!coreState.IsInitialized)
+			{
+				Action<string, string> ignore = (message, caption) => { };
+				coreState.Initialize(applicationFolder, ignore, ignore, ignore);
+				LicenceState.SetAsAfterPassedCheck(coreState, applicationFolder, "OracleDriver.Tests", LicenseType.Professional);
+				coreState.ConfigurationSettings = new ApplicationConfiguration(ConfigurationManager.OpenExeConfiguration(Path.Combine(applicationFolder, "GalbeRa.exe")), applicationFolder);
+				var preferences = new UserConfiguration();
+				coreState.PreferencesRetrievalFunc = () => preferences;
+				coreState.LoadObjectsAndConfigData();
+			}
+			Assert.Equal("Oracle 10g DBDriver (ODP.NET)", coreState.GetDriverConfigurationFromCache(OracleTestDatabase.OracleDriverID).Name);
+			var driver = coreState.GetDriverInstanceFromCache(OracleTestDatabase.OracleDriverID, true);
+			Assert.NotNull(driver);
+			return driver;
+		}
+	}
+}
