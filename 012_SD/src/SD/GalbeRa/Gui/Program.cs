@@ -145,15 +145,6 @@ namespace SD.GalbeRa.Gui {
             UserLookAndFeel.Default.SetSkinStyle(uiState.SkinName, uiState.SkinPaletteName);
             Splasher.SetDescription("Starting system...");
 
-            // The start dialog appears only for a standalone start without a file argument.
-            var showStartDialog = (!startedFromVSNET) && string.IsNullOrWhiteSpace(fileToLoad);
-            if(showStartDialog)
-            {
-                // wait for gettingCodeGenData to be finished, as we'll otherwise show the start dialog too early.
-                ApplicationUtils.WaitTasksAndReportExceptions(gettingCodeGenData);
-                StartDialogController.Show(uiState);
-            }
-
             //load intellisense initialization data
             GuiStateSingleton.GetIntellisenseSupport().LoadLanguageFilenames(conf);
             // async startup validation if cel languages are present
@@ -184,6 +175,16 @@ namespace SD.GalbeRa.Gui {
                     // Standalone startup ends here without running any form.
                     return null;
                 }
+            }
+
+            // The start dialog appears only for a standalone start without a file argument. It runs on its own thread and calls the
+            // GuiController (new project, renew), so it's shown once that exists.
+            var showStartDialog = (!startedFromVSNET) && string.IsNullOrWhiteSpace(fileToLoad);
+            if(showStartDialog)
+            {
+                // wait for gettingCodeGenData to be finished, as we'll otherwise show the start dialog too early.
+                ApplicationUtils.WaitTasksAndReportExceptions(gettingCodeGenData);
+                StartDialogController.Show(uiState);
             }
 
             // make sure tasks are finished now.

@@ -672,7 +672,7 @@ namespace SD.GalbeRa.Gui.Controls
 
 		private void _mainBarManager_ShortcutItemClick(object sender, ShortcutItemClickEventArgs e)
 		{
-			HandleBarItemClick(e.Item);
+			// the bar manager raises ItemClick for the item after this event: that runs the command.
 		}
 
 

@@ -105,6 +105,10 @@ namespace SD.GalbeRa.Gui.Controls
 			BuildActionPerBarItemCache();
 			BuildAvailableActionMenuItemCache();
 			BuildPluginMenuItemCache();
+			foreach(var actionCommand in _actionCommandPerActionId.Values)
+			{
+				_setAllowedActionsMenu.AddItem(actionCommand);
+			}
 		}
 
 
@@ -987,7 +991,7 @@ namespace SD.GalbeRa.Gui.Controls
 
 		private void _mainBarManager_ShortcutItemClick(object sender, ShortcutItemClickEventArgs e)
 		{
-			HandleBarItemClick(e.Item);
+			// the bar manager raises ItemClick for the item after this event: that runs the command.
 		}
 
 
@@ -1083,6 +1087,12 @@ namespace SD.GalbeRa.Gui.Controls
 			if(selectedTag == null || !_contextMenuItemsPerNodeType.TryGetValue(selectedTag.NodeTypeSpecification, out menuItems))
 			{
 				return;
+			}
+			// the plug-ins are loaded after the explorer is made, so the menu is filled with the loaded ones when it's shown.
+			BuildPluginMenuItemCache();
+			foreach(var plugin in CoreStateSingleton.GetInstance().LoadedPluginStore.Keys)
+			{
+				_runPluginMenu.AddItem(_pluginCommandPerPluginId[plugin.Id]);
 			}
 			_nodePopupMenu.ItemLinks.Clear();
 			bool beginGroup = false;
