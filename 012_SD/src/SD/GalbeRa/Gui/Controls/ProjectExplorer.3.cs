@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
@@ -19,6 +21,7 @@ using SD.GalbeRa.ApplicationCore.StoredProcedureCalls;
 using SD.GalbeRa.ApplicationCore.TvfCalls;
 using SD.GalbeRa.ApplicationCore.TypedViews;
 using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.Gui.Classes;
 
 namespace SD.GalbeRa.Gui.Controls
@@ -63,6 +66,7 @@ namespace SD.GalbeRa.Gui.Controls
 		private ProjectController _controller;
 		private bool _projectVisualizationInProgress;
 		private bool _visualizeProjectRanAfterLoad;
+		private bool _rebuildRequested;
 		private TreeListNode _projectNode;
 		private TreeListNode _entityModelNode;
 		private TreeListNode _derivedModelsRootNode;
@@ -119,7 +123,13 @@ namespace SD.GalbeRa.Gui.Controls
 		/// <param name="afterLoad">if set to true, the project has just been loaded; otherwise the tree is rebuilt for a project already shown.</param>
 		internal void VisualizeProject(bool afterLoad)
 		{
-			_controller = GuiStateSingleton.GetInstance().ProjectController;
+			var controller = GuiStateSingleton.GetInstance().ProjectController;
+			if((controller != null) && (controller != _controller))
+			{
+				// a controller is made per project, so its events are bound once.
+				BindProjectControllerEvents(controller);
+			}
+			_controller = controller;
 			_visualizeProjectRanAfterLoad = afterLoad;
 			_projectVisualizationInProgress = true;
 			_mainTreeView.BeginUpdate();
@@ -133,6 +143,8 @@ namespace SD.GalbeRa.Gui.Controls
 				}
 				_projectNode = _mainTreeView.CreateAndAddNewTreeListNode(null, project.Properties.ProjectName, ProjectExplorerNodeType.Project, project, 
 																		 (int)(project.IsChanged ? IconIndex.ProjectChanged : IconIndex.Project));
+				_mainTreeView.CreateAndAddNewTreeListNode(_projectNode, "Target framework: " + project.TargetFrameworkName, ProjectExplorerNodeType.Framework, 
+														  project.TargetFrameworkInstance, (int)IconIndex.Framework);
 				// the entity model node represents the empty group name: elements outside a group are created under it.
 				_entityModelNode = _mainTreeView.CreateAndAddNewTreeListNode(_projectNode, "Entity Model", ProjectExplorerNodeType.EntityModel, string.Empty, 
 																			 (int)IconIndex.EntityModel);
@@ -179,16 +191,19 @@ namespace SD.GalbeRa.Gui.Controls
 																					 (int)IconIndex.DerivedModel);
 					foreach(var rootDocument in derivedModel.OrderBy(r => r.Name))
 					{
-						_mainTreeView.CreateAndAddNewTreeListNode(derivedModelNode, rootDocument.Name, ProjectExplorerNodeType.RootDocument, rootDocument, (int)IconIndex.RootDocument);
+						AddDocumentContentNodes(_mainTreeView.CreateAndAddNewTreeListNode(derivedModelNode, rootDocument.Name, ProjectExplorerNodeType.RootDocument, rootDocument, 
+																						  (int)IconIndex.RootDocument), rootDocument);
 					}
 				}
-				var catalogsRoot = _mainTreeView.CreateAndAddNewTreeListNode(_projectNode, "Relational Model Data", ProjectExplorerNodeType.CatalogsRoot, null, 
+				var metaDataRoot = _mainTreeView.CreateAndAddNewTreeListNode(_projectNode, "Relational Model Data", ProjectExplorerNodeType.MetaDataRoot, null, 
 																			 (int)IconIndex.CatalogsRoot);
+				// per database its catalogs.
 				foreach(var driverId in project.GetAllDriverIDsOfDatabasesWithMetaDataInProject())
 				{
 					var driverConfiguration = CoreStateSingleton.GetInstance().GetDriverConfigurationFromCache(driverId);
-					_mainTreeView.CreateAndAddNewTreeListNode(catalogsRoot, driverConfiguration == null ? driverId : driverConfiguration.DatabaseName, 
-															  ProjectExplorerNodeType.Catalog, driverId, (int)IconIndex.Catalogs);
+					AddRootWithElementNodes(metaDataRoot, driverConfiguration == null ? driverId : driverConfiguration.DatabaseName, ProjectExplorerNodeType.CatalogsRoot, driverId, 
+											IconIndex.Catalogs, ProjectExplorerNodeType.Catalog, 
+											project.MetaData.GetMetaDataForDriverID(driverId).PopulatedCatalogs.Select(c => Tuple.Create(c.CatalogName, (object)c, IconIndex.Catalog)));
 				}
 				ApplyCachedStatesToNode(_projectNode);
 				ExpandTreeToDefaultView();
@@ -284,6 +299,64 @@ namespace SD.GalbeRa.Gui.Controls
 				_mainTreeView.CreateAndAddNewTreeListNode(relationshipsRoot, relationship.ToString(), ProjectExplorerNodeType.Relationship, relationship, 
 														  (int)(relationship.ModelOnly ? IconIndex.RelationshipModelOnly : IconIndex.Relationship));
 			}
+			AddRootWithElementNodes(entityNode, "Fields mapped onto related fields", ProjectExplorerNodeType.ForfsRoot, entity, IconIndex.Forfs, ProjectExplorerNodeType.Forf, 
+									entity.FieldsMappedOntoRelatedFields.Select(f => Tuple.Create(f.Name, (object)f, IconIndex.Forf)));
+			// a navigator is represented by its relationship and whether it's the navigator of the start entity.
+			var relationships = project.EntityModel.GetAllRelationshipsForEntity(entity, false).ToList();
+			AddRootWithElementNodes(entityNode, "Navigators", ProjectExplorerNodeType.NavigatorsRoot, entity, IconIndex.Navigators, ProjectExplorerNodeType.Navigator, 
+									relationships.Where(r => (r.StartVertex == entity) && !r.StartNavigatorIsHidden)
+												 .Select(r => Tuple.Create(r.StartEntityNavigator, (object)new Pair<RelationshipEdge, bool>(r, true), IconIndex.Navigator))
+												 .Concat(relationships.Where(r => (r.EndVertex == entity) && !r.EndNavigatorIsHidden)
+																	  .Select(r => Tuple.Create(r.EndEntityNavigator, (object)new Pair<RelationshipEdge, bool>(r, false), IconIndex.Navigator))));
+			AddRootWithElementNodes(entityNode, "Sub-types", ProjectExplorerNodeType.SubtypesRoot, entity, IconIndex.Subtypes, ProjectExplorerNodeType.Subtype, 
+									project.GetAllDirectSubtypesForEntity(entity).OrderBy(e => e.Name)
+										   .Select(e => Tuple.Create(e.Name, (object)e, e.IsAbstract ? IconIndex.AbstractSubtype : IconIndex.Subtype)));
+		}
+
+
+		/// <summary>
+		/// Adds a root node of the type specified below the parent node specified, with a node of the element type specified per element (its
+		/// text, represented object and icon). Without elements no root is added.
+		/// </summary>
+		private void AddRootWithElementNodes(TreeListNode parentNode, string rootText, ProjectExplorerNodeType rootType, object rootElement, IconIndex rootIcon, 
+											 ProjectExplorerNodeType elementType, IEnumerable<Tuple<string, object, IconIndex>> elements)
+		{
+			var elementsToAdd = elements.ToList();
+			if(!elementsToAdd.Any())
+			{
+				return;
+			}
+			var rootNode = _mainTreeView.CreateAndAddNewTreeListNode(parentNode, rootText, rootType, rootElement, (int)rootIcon);
+			foreach(var element in elementsToAdd)
+			{
+				_mainTreeView.CreateAndAddNewTreeListNode(rootNode, element.Item1, elementType, element.Item2, (int)element.Item3);
+			}
+		}
+
+
+		/// <summary>
+		/// Adds the nodes of the fields of the document specified below its node: an embedded document is shown with its own fields and, for an
+		/// embedded document, its sub-types.
+		/// </summary>
+		private void AddDocumentContentNodes(TreeListNode documentNode, DocumentDefinitionBase document)
+		{
+			foreach(var field in document.Fields)
+			{
+				var embeddedDocument = field.Source as EmbeddedDocumentDefinition;
+				if(embeddedDocument == null)
+				{
+					_mainTreeView.CreateAndAddNewTreeListNode(documentNode, field.Name, ProjectExplorerNodeType.DocumentField, field, 
+															  (int)(field.IsIDField ? IconIndex.IdDocumentField : IconIndex.DocumentField));
+					continue;
+				}
+				AddDocumentContentNodes(_mainTreeView.CreateAndAddNewTreeListNode(documentNode, embeddedDocument.Name, ProjectExplorerNodeType.EmbeddedDocument, embeddedDocument, 
+																				  (int)IconIndex.DocumentFieldEmbDoc), embeddedDocument);
+			}
+			foreach(var subtype in (document as EmbeddedDocumentDefinition)?.SetOfSubtypes ?? Enumerable.Empty<EmbeddedDocumentDefinition>())
+			{
+				AddDocumentContentNodes(_mainTreeView.CreateAndAddNewTreeListNode(documentNode, subtype.Name, ProjectExplorerNodeType.EmbeddedDocumentSubtype, subtype, 
+																				  (int)IconIndex.DocumentFieldEmbDoc), subtype);
+			}
 		}
 
 
@@ -297,16 +370,14 @@ namespace SD.GalbeRa.Gui.Controls
 																		element, (int)elementIcon);
 			// typed lists have their own field type; the other elements have field elements.
 			var typedList = element as TypedListDefinition;
-			var fields = (typedList == null) ? ((GroupableModelElement)element).Fields.Select(f => Tuple.Create(f.Name, (object)f)).ToList()
-											 : typedList.Fields.Select(f => Tuple.Create(f.FieldAlias, (object)f)).ToList();
-			if(!fields.Any())
+			var fields = (typedList == null) ? ((GroupableModelElement)element).Fields.Select(f => Tuple.Create(f.Name, (object)f, IconIndex.EntityField))
+											 : typedList.Fields.Select(f => Tuple.Create(f.FieldAlias, (object)f, IconIndex.EntityField));
+			AddRootWithElementNodes(elementNode, "Fields", fieldsRootType, element, IconIndex.EntityFields, fieldType, fields);
+			var returnElement = (element as TvfCallDefinition)?.ReturnElement;
+			if(returnElement != null)
 			{
-				return;
-			}
-			var fieldsRoot = _mainTreeView.CreateAndAddNewTreeListNode(elementNode, "Fields", fieldsRootType, element, (int)IconIndex.EntityFields);
-			foreach(var field in fields)
-			{
-				_mainTreeView.CreateAndAddNewTreeListNode(fieldsRoot, field.Item1, fieldType, field.Item2, (int)IconIndex.EntityField);
+				AddRootWithElementNodes(elementNode, "Return Element", ProjectExplorerNodeType.TvfCallReturnElementRoot, element, IconIndex.ReturnElement, 
+										ProjectExplorerNodeType.TvfCallReturnElement, new[] { Tuple.Create(returnElement.FullName, (object)element, IconIndex.ReturnElement) });
 			}
 		}
 
@@ -335,6 +406,121 @@ namespace SD.GalbeRa.Gui.Controls
 				roots.RootPerNodeType.Add(rootType, rootNode);
 			}
 			return rootNode;
+		}
+		#endregion
+
+
+		#region Following the project
+		/// <summary>
+		/// Binds the handlers of the events of the project controller specified with which the elements shown in the tree are added, removed or
+		/// changed, so the tree follows the project.
+		/// </summary>
+		private void BindProjectControllerEvents(ProjectController controller)
+		{
+			controller.EntityDefinitionAdded += OnProjectElementsChanged;
+			controller.EntityDefinitionRemoved += OnProjectElementsChanged;
+			controller.EntityDefinitionChanged += OnGroupableModelElementChanged;
+			controller.ValueTypeDefinitionAdded += OnProjectElementsChanged;
+			controller.ValueTypeDefinitionRemoved += OnProjectElementsChanged;
+			controller.ValueTypeDefinitionChanged += OnGroupableModelElementChanged;
+			controller.TypedListDefinitionAdded += OnProjectElementsChanged;
+			controller.TypedListDefinitionRemoved += OnProjectElementsChanged;
+			controller.TypedListDefinitionChanged += OnProjectElementsChanged;
+			controller.TypedViewDefinitionAdded += OnProjectElementsChanged;
+			controller.TypedViewDefinitionRemoved += OnProjectElementsChanged;
+			controller.TypedViewDefinitionChanged += OnGroupableModelElementChanged;
+			controller.SPCallDefinitionAdded += OnProjectElementsChanged;
+			controller.SPCallDefinitionRemoved += OnProjectElementsChanged;
+			controller.SPCallDefinitionChanged += OnGroupableModelElementChanged;
+			controller.TvfCallDefinitionAdded += OnProjectElementsChanged;
+			controller.TvfCallDefinitionRemoved += OnProjectElementsChanged;
+			controller.TvfCallDefinitionChanged += OnGroupableModelElementChanged;
+			controller.RelationshipAdded += OnProjectElementsChanged;
+			controller.RelationshipRemoved += OnProjectElementsChanged;
+			controller.RelationshipChanged += OnProjectElementsChanged;
+			controller.InheritanceEdgeAdded += OnProjectElementsChanged;
+			controller.InheritanceEdgeRemoved += OnProjectElementsChanged;
+			controller.ModelViewAdded += OnProjectElementsChanged;
+			controller.ModelViewRemoved += OnProjectElementsChanged;
+			controller.ModelViewChanged += OnModelViewChanged;
+			controller.DerivedModelDefinitionAdded += OnProjectElementsChanged;
+			controller.DerivedModelDefinitionRemoved += OnProjectElementsChanged;
+			controller.DerivedModelDefinitionChanged += OnProjectElementsChanged;
+			controller.RootDocumentInModelChanged += OnProjectElementsChanged;
+			controller.GroupNamesInvalidated += OnProjectElementsChanged;
+			controller.MetaDataChanged += OnProjectElementsChanged;
+			controller.TargetFrameworkChanged += OnProjectElementsChanged;
+			controller.ProjectChanged += OnProjectElementsChanged;
+		}
+
+
+		/// <summary>
+		/// Handles a change of the elements the tree shows: the tree is rebuilt once all changes made in one go are done (the rebuild is posted 
+		/// to the message queue once).
+		/// </summary>
+		private void OnProjectElementsChanged(object sender, EventArgs e)
+		{
+			if(_rebuildRequested)
+			{
+				return;
+			}
+			_rebuildRequested = true;
+			if(IsHandleCreated)
+			{
+				BeginInvoke((MethodInvoker)RebuildTree);
+			}
+			else
+			{
+				RebuildTree();
+			}
+		}
+
+
+		/// <summary>
+		/// Handles a change of an entity, value type, typed view or call: changes of what the tree doesn't show are ignored.
+		/// </summary>
+		private void OnGroupableModelElementChanged(object sender, ElementChangedEventArgs<GroupableModelElementChangeType, GroupableModelElement> e)
+		{
+			switch(e.TypeOfChange)
+			{
+				case GroupableModelElementChangeType.DiscriminatorValue:
+				case GroupableModelElementChangeType.UniqueConstraints:
+				case GroupableModelElementChangeType.DefaultValueChanged:
+				case GroupableModelElementChangeType.FieldMappingChange:
+				case GroupableModelElementChangeType.OutputSettingValueContainerChanged:
+					return;
+			}
+			OnProjectElementsChanged(sender, e);
+		}
+
+
+		/// <summary>
+		/// Handles a change of a model view: only its name is shown.
+		/// </summary>
+		private void OnModelViewChanged(object sender, ElementChangedEventArgs<ModelViewChangeType, ModelView> e)
+		{
+			if(e.TypeOfChange == ModelViewChangeType.Name)
+			{
+				OnProjectElementsChanged(sender, e);
+			}
+		}
+
+
+		/// <summary>
+		/// Rebuilds the tree of the project shown, keeping the expanded and selected nodes. A tree which has been reset is left alone: whoever 
+		/// reset it visualizes the project again.
+		/// </summary>
+		private void RebuildTree()
+		{
+			_rebuildRequested = false;
+			if((_projectNode == null) || (GuiStateSingleton.GetInstance().CurrentProject == null))
+			{
+				return;
+			}
+			Reset(true);
+			VisualizeProject(false);
+			HighlightNodesRelativeElementsOfSelectedNodes();
+			_mainTreeView.MakeNodeVisible(_mainTreeView.Selection.FirstOrDefault());
 		}
 		#endregion
 
@@ -811,7 +997,8 @@ namespace SD.GalbeRa.Gui.Controls
 			{
 				return;
 			}
-			var selectedDriverIds = GetSelectedElementsOfType<string>().Where(d => !string.IsNullOrEmpty(d)).ToList();
+			var selectedDriverIds = GetSelectedElementsOfType<string>().Concat(GetSelectedElementsOfType<DBCatalog>().Select(c => c.UsedDriverID))
+																	  .Where(d => !string.IsNullOrEmpty(d)).Distinct().ToList();
 			var driverIds = selectedDriverIds.Any() ? selectedDriverIds : project.GetAllDriverIDsOfDatabasesWithMetaDataInProject().ToList();
 			GuiStateSingleton.GetInstance().GuiController.PerformMetaDataExportToDDLSQLAction(driverIds, updateScript, true, null);
 		}
@@ -838,8 +1025,8 @@ namespace SD.GalbeRa.Gui.Controls
 			{
 				return;
 			}
-			var toGoTo = goToSuperType ? (object)project.GetAllSuperTypesForEntities(new List<EntityDefinition> { entity }).FirstOrDefault() 
-									   : project.GetAllSubtypesForEntity(entity)?.FirstOrDefault();
+			// a sub-type node represents the sub-type itself.
+			var toGoTo = goToSuperType ? (object)project.GetAllSuperTypesForEntities(new List<EntityDefinition> { entity }).FirstOrDefault() : entity;
 			LookupElement(toGoTo, true, null, ProjectExplorerNodeType.EntityDefinition);
 		}
 
@@ -856,8 +1043,10 @@ namespace SD.GalbeRa.Gui.Controls
 
 		private void HandleGoToSourceElementMenuItem()
 		{
-			var documentFieldNode = _mainTreeView.Selection.FirstOrDefault();
-			var source = (GetTag(documentFieldNode)?.RepresentedObject as DocumentFieldDefinition)?.Source;
+			// a field's source is an entity field; a document's source is the element it's built on.
+			var selected = GetTag(_mainTreeView.Selection.FirstOrDefault())?.RepresentedObject;
+			var source = ((selected as DocumentFieldDefinition)?.Source as EntityFieldSource)?.SourceField ?? 
+						 (object)(selected as DocumentDefinitionBase)?.RootElement?.ReferencedEntity?.Entity;
 			if(source != null)
 			{
 				LookupElement(source, true, null, ProjectExplorerNodeType.Dummy);
