@@ -39,13 +39,14 @@ namespace BRINENOR.Tools.Algorithmia.Commands
 				try
 				{
 					this.PerformDo();
+					_hasBeenDone = true;
 				}
 				finally
 				{
 					manager.PopCommandQueue(_ownCommandQueue);
+					// the after action ends what the before action began (e.g. a batch update of the ui), also when the action fails.
+					this.AfterDoAction?.Invoke();
 				}
-				_hasBeenDone = true;
-				this.AfterDoAction?.Invoke();
 				return;
 			}
 			manager.BeginReplay();

@@ -187,6 +187,23 @@ namespace Algorithmia.Tests
 
 
 		[Fact]
+		public void FailingCommandRunsItsAfterActionAndIsNotQueued()
+		{
+			var actions = new List<string>();
+			var command = new Command<string>(() => throw new InvalidOperationException("refused"), () => { }, "fails")
+						  {
+							  BeforeDoAction = () => actions.Add("before"), AfterDoAction = () => actions.Add("after")
+						  };
+
+			Assert.Throws<InvalidOperationException>(() => _manager.EnqueueAndRunCommand(command));
+
+			// the after action ends what the before action began (e.g. a batch update of the ui).
+			Assert.Equal(new[] { "before", "after" }, actions);
+			Assert.False(_manager.CanUndo(_stackId));
+		}
+
+
+		[Fact]
 		public void RedoReplaysTheRecordedCommandsSoLaterCommandsStillFit()
 		{
 			var list = new CommandifiedList<object>();

@@ -33,6 +33,7 @@ using SD.GalbeRa.Gui.Forms;
 using EntitySelector = SD.GalbeRa.Gui.Forms.EntitySelector;
 using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.Algorithmia.Commands;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 namespace SD.GalbeRa.Gui.Classes
@@ -292,63 +293,86 @@ namespace SD.GalbeRa.Gui.Classes
 
 		#region Element commands
 		/// <summary>
-		/// Removes the elements represented by the tags specified from the project, undoably, after the user confirmed it.
+		/// Removes the elements represented by the tags specified from the project, undoably, after the user confirmed it. Nodes of other types
+		/// than elements (e.g. the roots of the fields) are skipped.
 		/// </summary>
 		/// <param name="elementsToRemove">The tags of the elements to remove.</param>
 		/// <param name="containingModelView">The model view the removal was requested from. Can be null.</param>
 		internal void PerformRemoveElementsFromProject(List<TagEntry<ProjectExplorerNodeType>> elementsToRemove, ModelView containingModelView)
 		{
 			var project = GuiStateSingleton.GetInstance().CurrentProject;
-			if((project == null) || (elementsToRemove == null) || (elementsToRemove.Count <= 0))
+			var removals = ((project == null) || (elementsToRemove == null)) ? new List<Action>() 
+																		  : elementsToRemove.Select(t => GetRemovalAction(project, t)).Where(a => a != null).ToList();
+			if(removals.Count <= 0)
 			{
 				return;
 			}
-			if(GeneralGuiUtils.ShowMessage(_mainWindow, "Are you sure you want to remove the {0} selected element(s) from the project?".AsFormatted(elementsToRemove.Count), 
+			if(GeneralGuiUtils.ShowMessage(_mainWindow, "Are you sure you want to remove the {0} selected element(s) from the project?".AsFormatted(removals.Count), 
 										   "Please confirm removal", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 			{
 				return;
 			}
-			var removalPeriod = new UndoablePeriodCommand("Remove {0} element(s) from the project".AsFormatted(elementsToRemove.Count));
+			var removalPeriod = new UndoablePeriodCommand("Remove {0} element(s) from the project".AsFormatted(removals.Count));
 			this.WrapEventHeavyCommand(removalPeriod, BatchUIUpdateNotificationElementType.ProjectExplorer | BatchUIUpdateNotificationElementType.CatalogExplorer);
-			CommandQueueManagerSingleton.GetInstance().PerformUndoablePeriod(removalPeriod, () =>
-				{
-					foreach(var element in elementsToRemove.Select(t => t.RepresentedObject))
+			CommandQueueManagerSingleton.GetInstance().PerformUndoablePeriod(removalPeriod, () => removals.ForEach(r => r()));
+		}
+
+
+		/// <summary>
+		/// Gets the action which removes the element of the tag specified, through the call of the core which removes an element of the tag's 
+		/// node type, or null if the node type isn't of an element which can be removed.
+		/// </summary>
+		private static Action GetRemovalAction(Project project, TagEntry<ProjectExplorerNodeType> tag)
+		{
+			var element = tag.RepresentedObject;
+			switch(tag.NodeTypeSpecification)
+			{
+				case ProjectExplorerNodeType.EntityDefinition:
+				case ProjectExplorerNodeType.Subtype:
+					return () => project.RemoveEntityDefinition((EntityDefinition)element);
+				case ProjectExplorerNodeType.Relationship:
+					return () => project.RemoveRelationship((RelationshipEdge)element);
+				case ProjectExplorerNodeType.ValueTypeDefinition:
+					return () => project.RemoveValueTypeDefinition((ValueTypeDefinition)element);
+				case ProjectExplorerNodeType.TypedListDefinition:
+					return () => project.RemoveTypedListDefinition((TypedListDefinition)element);
+				case ProjectExplorerNodeType.TypedViewDefinition:
+					return () => project.RemoveTypedViewDefinition((TypedViewDefinition)element);
+				case ProjectExplorerNodeType.SPCallDefinition:
+					return () => project.RemoveSPCallDefinition((SPCallDefinition)element);
+				case ProjectExplorerNodeType.TvfCallDefinition:
+					return () => project.RemoveTvfCallDefinition((TvfCallDefinition)element);
+				case ProjectExplorerNodeType.ModelView:
+					return () => project.RemoveModelView((ModelView)element);
+				case ProjectExplorerNodeType.DerivedModel:
+					return () => project.RemoveDerivedModel((DerivedModelDefinition)element);
+				case ProjectExplorerNodeType.RootDocument:
+					return () => project.RemoveRootDocument((RootDocumentDefinition)element);
+				case ProjectExplorerNodeType.EntityFieldDefinition:
+				case ProjectExplorerNodeType.ValueTypeFieldDefinition:
+					return () => ((FieldElement)element).ContainingElement.RemoveFieldElement((FieldElement)element);
+				case ProjectExplorerNodeType.Forf:
+					return () => ((FieldMappedOntoRelatedField)element).ContainingElement.FieldsMappedOntoRelatedFields.Remove((FieldMappedOntoRelatedField)element);
+				case ProjectExplorerNodeType.Navigator:
+					// a navigator is removed by hiding it: it gets no name. The bool tells whether it's the navigator of the start entity.
+					var navigator = (Pair<RelationshipEdge, bool>)element;
+					return navigator.Value2 ? (Action)(() => navigator.Value1.StartEntityNavigator = string.Empty) : () => navigator.Value1.EndEntityNavigator = string.Empty;
+				case ProjectExplorerNodeType.TypedListFieldDefinition:
+					return () => ((TypedListFieldDefinition)element).ContainingTypedList.RemoveField((TypedListFieldDefinition)element);
+				case ProjectExplorerNodeType.DocumentField:
+					return () => ((DocumentFieldDefinition)element).ContainingDocument.RemoveField((DocumentFieldDefinition)element);
+				case ProjectExplorerNodeType.EmbeddedDocument:
+				case ProjectExplorerNodeType.EmbeddedDocumentSubtype:
+					// a sub-type is removed from its super-type document, another embedded document with the field it's in.
+					var document = (EmbeddedDocumentDefinition)element;
+					if(document.ContainingSuperTypeDocument != null)
 					{
-						switch(element)
-						{
-							case EntityDefinition entity:
-								project.RemoveEntityDefinition(entity);
-								break;
-							case RelationshipEdge relationship:
-								project.RemoveRelationship(relationship);
-								break;
-							case ValueTypeDefinition valueType:
-								project.RemoveValueTypeDefinition(valueType);
-								break;
-							case TypedListDefinition typedList:
-								project.RemoveTypedListDefinition(typedList);
-								break;
-							case TypedViewDefinition typedView:
-								project.RemoveTypedViewDefinition(typedView);
-								break;
-							case SPCallDefinition spCall:
-								project.RemoveSPCallDefinition(spCall);
-								break;
-							case TvfCallDefinition tvfCall:
-								project.RemoveTvfCallDefinition(tvfCall);
-								break;
-							case ModelView modelView:
-								project.RemoveModelView(modelView);
-								break;
-							case DerivedModelDefinition derivedModel:
-								project.RemoveDerivedModel(derivedModel);
-								break;
-							case RootDocumentDefinition rootDocument:
-								project.RemoveRootDocument(rootDocument);
-								break;
-						}
+						return () => document.ContainingSuperTypeDocument.RemoveAdditionalType(document);
 					}
-				});
+					return () => document.ContainingField.ContainingDocument.RemoveField(document.ContainingField);
+				default:
+					return null;
+			}
 		}
 
 
@@ -363,15 +387,10 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				return;
 			}
-			string groupName;
-			using(var input = new StringInput("Move to group", "Please specify the name of the group to move the element(s) to. Leave it empty to move them out of any group.") 
-							  { Input = toMove[0].GroupName })
+			string groupName = this.ObtainGroupName();
+			if(groupName == null)
 			{
-				if(input.ShowDialog(_mainWindow) != DialogResult.OK)
-				{
-					return;
-				}
-				groupName = input.Input?.Trim() ?? string.Empty;
+				return;
 			}
 			var oldGroupNames = toMove.ToDictionary(e => e, e => e.GroupName);
 			var moveCommand = new Command<string>(() => toMove.ForEach(e => e.GroupName = groupName), () => toMove.ForEach(e => e.GroupName = oldGroupNames[e]),
