@@ -1008,66 +1008,79 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Shows the general entity editor: one tab in which any entity can be edited.
+		/// Shows the general entity editor: one tab in which any entity can be edited, the entity selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralEntityEditor()
 		{
-			this.OpenFormInMdiHost("978A0677-77EE-41A9-8E40-CC213CE11BF4", () => new EntityEditor(GuiStateSingleton.GetInstance().CurrentProject?.EntityModel.Vertices.FirstOrDefault()));
+			this.ShowGeneralEditor("978A0677-77EE-41A9-8E40-CC213CE11BF4", () => new EntityEditor("General Entity Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general value type editor: one tab in which any value type can be edited.
+		/// Shows the general value type editor: one tab in which any value type can be edited, the value type selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralValueTypeEditor()
 		{
-			this.OpenFormInMdiHost("113cc24b-5580-48dc-a405-527c3548525a", () => new ValueTypeEditor(GuiStateSingleton.GetInstance().CurrentProject?.ValueTypes.FirstOrDefault()));
+			this.ShowGeneralEditor("113cc24b-5580-48dc-a405-527c3548525a", () => new ValueTypeEditor("General Value Type Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general typed list editor: one tab in which any typed list can be edited.
+		/// Shows the general typed list editor: one tab in which any typed list can be edited, the typed list selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralTypedListEditor()
 		{
-			this.OpenFormInMdiHost("43734928-c865-43d2-8e03-ae6ff39bfa31", () => new TypedListEditor(GuiStateSingleton.GetInstance().CurrentProject?.TypedLists.FirstOrDefault()));
+			this.ShowGeneralEditor("43734928-c865-43d2-8e03-ae6ff39bfa31", () => new TypedListEditor("General Typed List Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general typed view editor: one tab in which any typed view can be edited.
+		/// Shows the general typed view editor: one tab in which any typed view can be edited, the typed view selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralTypedViewEditor()
 		{
-			this.OpenFormInMdiHost("E235B03F-1084-4492-B2A3-5A65E492DCF6", () => new TypedViewEditor(GuiStateSingleton.GetInstance().CurrentProject?.TypedViews.FirstOrDefault()));
+			this.ShowGeneralEditor("E235B03F-1084-4492-B2A3-5A65E492DCF6", () => new TypedViewEditor("General Typed View Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general stored procedure call editor: one tab in which any stored procedure call can be edited.
+		/// Shows the general stored procedure call editor: one tab in which any stored procedure call can be edited, the call selected in the 
+		/// project explorer.
 		/// </summary>
 		internal void ShowGeneralSPCallEditor()
 		{
-			this.OpenFormInMdiHost("3007e692-fcbc-4dc9-9944-b20705b04424", () => new SPCallEditor(GuiStateSingleton.GetInstance().CurrentProject?.SPCalls.FirstOrDefault()));
+			this.ShowGeneralEditor("3007e692-fcbc-4dc9-9944-b20705b04424", () => new SPCallEditor("General Stored Procedure Call Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general table valued function call editor: one tab in which any table valued function call can be edited.
+		/// Shows the general table valued function call editor: one tab in which any table valued function call can be edited, the call selected
+		/// in the project explorer.
 		/// </summary>
 		internal void ShowGeneralTvfCallEditor()
 		{
-			this.OpenFormInMdiHost("485914df-fe9b-4ded-b2d8-5f2da973ef4c", () => new TvfCallEditor(GuiStateSingleton.GetInstance().CurrentProject?.TvfCalls.FirstOrDefault()));
+			this.ShowGeneralEditor("485914df-fe9b-4ded-b2d8-5f2da973ef4c", () => new TvfCallEditor("General Table Valued Function Call Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general derived element editor: one tab in which any root document of a derived model can be edited.
+		/// Shows the general derived element editor: one tab in which any root document of a derived model can be edited, the root document 
+		/// selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralDerivedElementEditor()
 		{
-			this.OpenFormInMdiHost("DDF51986-1712-46FC-A8A9-E3B0F144B653", 
-								   () => new RootDocumentEditor(GuiStateSingleton.GetInstance().CurrentProject?.DerivedModels.SelectMany(d => d).FirstOrDefault()));
+			this.ShowGeneralEditor("DDF51986-1712-46FC-A8A9-E3B0F144B653", () => new RootDocumentEditor("General Derived Element Editor"));
+		}
+
+
+		/// <summary>
+		/// Opens the general editor with the key specified, made by the creator specified, and shows the element selected in the project explorer
+		/// in it (the OpenXInGeneric*Editor methods, which the explorer calls when its selection changes).
+		/// </summary>
+		private void ShowGeneralEditor(string tabKey, Func<Control> editorCreator)
+		{
+			this.OpenFormInMdiHost(tabKey, editorCreator);
+			_mainWindow.ProjectExplorerControl.OpenSelectedElementsInGenericEditors();
 		}
 		#endregion
 

@@ -929,6 +929,42 @@ namespace SD.GalbeRa.Gui.Controls
 		}
 
 
+		/// <summary>
+		/// Shows the elements of the selected nodes in the general editors which are open.
+		/// </summary>
+		internal void OpenSelectedElementsInGenericEditors()
+		{
+			var guiController = GuiStateSingleton.GetInstance().GuiController;
+			foreach(var element in GetSelectedElements().Select(t => t.RepresentedObject))
+			{
+				switch(element)
+				{
+					case EntityDefinition entity:
+						guiController.OpenEntityInGenericEntityEditor(entity);
+						break;
+					case ValueTypeDefinition valueType:
+						guiController.OpenValueTypeInGenericValueTypeEditor(valueType);
+						break;
+					case TypedListDefinition typedList:
+						guiController.OpenTypedListInGenericTypedListEditor(typedList);
+						break;
+					case TypedViewDefinition typedView:
+						guiController.OpenTypedViewInGenericTypedViewEditor(typedView);
+						break;
+					case SPCallDefinition spCall:
+						guiController.OpenSPCallInGenericSPCallEditor(spCall);
+						break;
+					case TvfCallDefinition tvfCall:
+						guiController.OpenTvfCallInGenericTvfCallEditor(tvfCall);
+						break;
+					case RootDocumentDefinition rootDocument:
+						guiController.OpenRootDocumentInGenericDerivedElementEditor(rootDocument);
+						break;
+				}
+			}
+		}
+
+
 		private void HandleEditProjectElementMappingsCommand()
 		{
 			OpenSelectedElementWithHint(SourceLocationEditorHintType.Mappings);
@@ -1242,6 +1278,7 @@ namespace SD.GalbeRa.Gui.Controls
 				return;
 			}
 			HighlightNodesRelativeElementsOfSelectedNodes();
+			OpenSelectedElementsInGenericEditors();
 		}
 
 
