@@ -154,6 +154,37 @@ namespace ApplicationCore.Tests
 
 
 		[Fact]
+		public void CopiedEntitiesArePastedAsNewEntitiesWithTheirFieldsAndRelationshipOrMatchedWithThemselves()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = CreateCustomerOrderProject();
+			var rawElementsToCopy = new List<RawImportableElementDefinition>();
+			var entitiesForCache = new Dictionary<Guid, object>();
+			foreach(var entity in project.EntityModel.Vertices.ToList())
+			{
+				var raw = new RawImportableEntityModelElementDefinition(ImportableElementType.Entity, entity.Name, entity.GroupName) { IsIncludedDirectly = true };
+				rawElementsToCopy.Add(raw);
+				entitiesForCache.Add(raw.ObjectID, entity);
+			}
+
+			var copied = new SD.GalbeRa.Importers.ProjectImporter.Importer().GetDataForClipboard(project, rawElementsToCopy, 
+																								  new Dictionary<ImportableElementType, Dictionary<Guid, object>> { { ImportableElementType.Entity, entitiesForCache } });
+			project.PasteData(copied, new UserConfiguration(), false);
+			int entityCountAfterNormalPaste = project.EntityModel.Vertices.Count();
+			project.PasteData(copied, new UserConfiguration(), true);
+
+			// a normal paste matches the elements with the ones of the same name; a full paste makes copies.
+			Assert.Equal(2, entityCountAfterNormalPaste);
+			var customerCopy = project.EntityModel.Vertices.Single(e => e.Name == "Customer1");
+			var orderCopy = project.EntityModel.Vertices.Single(e => e.Name == "Order1");
+			Assert.Equal(new[] { "CompanyName", "CustomerId" }, customerCopy.Fields.Select(f => f.Name).OrderBy(n => n).ToArray());
+			var relationshipCopy = project.GetAllNormalRelationships().Single(r => r.StartVertex == customerCopy);
+			Assert.Same(orderCopy, relationshipCopy.EndVertex);
+			Assert.Same(orderCopy.Fields.Single(f => f.Name == "CustomerCustomerId"), relationshipCopy.GetFkFieldsFromFkSide().Single());
+		}
+
+
+		[Fact]
 		public void EntitiesSortedOnNormalRelationshipsPutReferencedEntitiesBeforeTheEntitiesWithTheForeignKey()
 		{
 			SetLicenceStateAsAfterPassedCheck();

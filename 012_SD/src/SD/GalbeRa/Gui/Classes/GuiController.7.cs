@@ -432,6 +432,47 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
+		/// Copies the elements of the project explorer nodes specified onto the clipboard, through the copy/paste controller of the project 
+		/// importer.
+		/// </summary>
+		/// <param name="nodesToCopy">The tags of the nodes to copy. Nodes of other types than the elements which can be copied are skipped.</param>
+		internal void PerformCopyToClipboardAction(List<TagEntry<ProjectExplorerNodeType>> nodesToCopy)
+		{
+			var copyPasteController = CoreStateSingleton.GetInstance().LoadedImporterStore.GetCopyPasteProducerController();
+			if(copyPasteController == null)
+			{
+				throw new InvalidOperationException("No copy/paste controller plugin found. Did you remove the GalbeRa project importer?");
+			}
+			var typePerNodeType = new Dictionary<ProjectExplorerNodeType, ImportableElementType>
+								  {
+									  { ProjectExplorerNodeType.EntityDefinition, ImportableElementType.Entity }, { ProjectExplorerNodeType.Subtype, ImportableElementType.Entity },
+									  { ProjectExplorerNodeType.ValueTypeDefinition, ImportableElementType.ValueType }, 
+									  { ProjectExplorerNodeType.TypedListDefinition, ImportableElementType.TypedList },
+									  { ProjectExplorerNodeType.TypedViewDefinition, ImportableElementType.TypedView }, 
+									  { ProjectExplorerNodeType.SPCallDefinition, ImportableElementType.StoredProcedureCall },
+									  { ProjectExplorerNodeType.TvfCallDefinition, ImportableElementType.TvfCall }, 
+									  { ProjectExplorerNodeType.RootDocument, ImportableElementType.RootDocumentDefinition }
+								  };
+			var rawElementsToCopy = new List<RawImportableElementDefinition>();
+			var elementsForCaches = new Dictionary<ImportableElementType, Dictionary<Guid, object>>();
+			foreach(var nodesOfType in nodesToCopy.Where(t => typePerNodeType.ContainsKey(t.NodeTypeSpecification)).GroupBy(t => typePerNodeType[t.NodeTypeSpecification]))
+			{
+				var elementsForCache = new Dictionary<Guid, object>();
+				elementsForCaches.Add(nodesOfType.Key, elementsForCache);
+				if(nodesOfType.Key == ImportableElementType.RootDocumentDefinition)
+				{
+					CollectImportableDerivedModelData(rawElementsToCopy, elementsForCache, nodesOfType);
+				}
+				else
+				{
+					CollectImportableEntityModelData<IGroupableElement>(nodesOfType.Key, rawElementsToCopy, elementsForCache, nodesOfType);
+				}
+			}
+			this.PerformCopyToClipboardAction(copyPasteController, rawElementsToCopy, elementsForCaches);
+		}
+
+
+		/// <summary>
 		/// Copies the elements specified onto the clipboard, in the importable format the copy/paste controller produces from the project.
 		/// </summary>
 		internal void PerformCopyToClipboardAction(ICopyPasteProducerController copyPasteController, List<RawImportableElementDefinition> elementsToCopy, 
@@ -451,38 +492,34 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Pastes the elements on the clipboard, copied with PerformCopyToClipboardAction, into the project.
+		/// Pastes the elements on the clipboard, copied with PerformCopyToClipboardAction, into the project, undoably.
 		/// </summary>
-		/// <param name="fullPaste">if set to true, all elements on the clipboard are pasted, otherwise only the elements copied directly (not the ones
-		/// copied along with them).</param>
+		/// <param name="fullPaste">if set to true, the elements are pasted as new elements, otherwise the elements already in the project (same
+		/// group and name) are matched with their counterparts.</param>
 		/// <param name="pasteInSpecificGroup">if set to true, the user picks the group the elements are pasted in.</param>
 		internal void PerformPasteFromClipboardAction(bool fullPaste, bool pasteInSpecificGroup)
 		{
+			var project = GuiStateSingleton.GetInstance().CurrentProject;
 			var dataToImport = Clipboard.GetData(typeof(ImportableData).FullName) as ImportableData;
-			if(dataToImport == null)
+			if((project == null) || (dataToImport == null))
 			{
 				return;
 			}
 			if(pasteInSpecificGroup)
 			{
-				using(var input = new StringInput("Paste in group", "Please specify the group to paste the elements in"))
+				string groupName = this.ObtainGroupName();
+				if(groupName == null)
 				{
-					if(input.ShowDialog(_mainWindow) != DialogResult.OK)
-					{
-						return;
-					}
-					foreach(var element in dataToImport.Entities.Cast<ImportableGroupableModelElement>().Concat(dataToImport.ValueTypes))
-					{
-						element.Group = input.Input;
-					}
+					return;
+				}
+				foreach(var element in dataToImport.Entities.Cast<ImportableGroupableModelElement>().Concat(dataToImport.ValueTypes))
+				{
+					element.Group = groupName;
 				}
 			}
-			if(!fullPaste)
-			{
-				dataToImport.Entities.RemoveAll(e => !e.IsIncludedDirectly);
-				dataToImport.ValueTypes.RemoveAll(v => !v.IsIncludedDirectly);
-			}
-			this.PerformDataImportIntoProject(dataToImport);
+			var period = new UndoablePeriodCommand("Paste elements into the project");
+			this.WrapEventHeavyCommand(period, BatchUIUpdateNotificationElementType.ProjectExplorer);
+			CommandQueueManagerSingleton.GetInstance().PerformUndoablePeriod(period, () => project.PasteData(dataToImport, GuiStateSingleton.GetInstance().Preferences, fullPaste));
 		}
 
 

@@ -850,12 +850,10 @@ namespace SD.GalbeRa.Gui.Controls
 
 		private void HandleCopyNodesCommand()
 		{
-			var selectedElements = GetSelectedElements().Where(t => t.RepresentedObject is GroupableModelElement).Select(t => t.RepresentedObject).ToList();
-			if(!selectedElements.Any())
-			{
-				return;
-			}
-			Clipboard.SetText(string.Join(Environment.NewLine, selectedElements.Cast<GroupableModelElement>().Select(e => e.FullName)));
+			// a root, group or derived model node stands for the elements below it; the sub-types of an entity are copied when selected.
+			var nodesToCopy = _mainTreeView.Selection.SelectMany(n => GetAllNodes(n).Where(c => (c == n) || (GetTag(c)?.NodeTypeSpecification != ProjectExplorerNodeType.Subtype)))
+										   .Select(GetTag).Where(t => t != null).ToList();
+			GuiStateSingleton.GetInstance().GuiController.PerformCopyToClipboardAction(nodesToCopy);
 		}
 
 
