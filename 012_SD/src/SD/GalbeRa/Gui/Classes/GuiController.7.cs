@@ -33,6 +33,7 @@ using SD.GalbeRa.Gui.Forms;
 using EntitySelector = SD.GalbeRa.Gui.Forms.EntitySelector;
 using SD.GalbeRa.Gui.Properties;
 using BRINENOR.Tools.Algorithmia.Commands;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using BRINENOR.Tools.BCLExtensions.SystemRelated;
 
 namespace SD.GalbeRa.Gui.Classes
@@ -292,63 +293,86 @@ namespace SD.GalbeRa.Gui.Classes
 
 		#region Element commands
 		/// <summary>
-		/// Removes the elements represented by the tags specified from the project, undoably, after the user confirmed it.
+		/// Removes the elements represented by the tags specified from the project, undoably, after the user confirmed it. Nodes of other types
+		/// than elements (e.g. the roots of the fields) are skipped.
 		/// </summary>
 		/// <param name="elementsToRemove">The tags of the elements to remove.</param>
 		/// <param name="containingModelView">The model view the removal was requested from. Can be null.</param>
 		internal void PerformRemoveElementsFromProject(List<TagEntry<ProjectExplorerNodeType>> elementsToRemove, ModelView containingModelView)
 		{
 			var project = GuiStateSingleton.GetInstance().CurrentProject;
-			if((project == null) || (elementsToRemove == null) || (elementsToRemove.Count <= 0))
+			var removals = ((project == null) || (elementsToRemove == null)) ? new List<Action>() 
+																		  : elementsToRemove.Select(t => GetRemovalAction(project, t)).Where(a => a != null).ToList();
+			if(removals.Count <= 0)
 			{
 				return;
 			}
-			if(GeneralGuiUtils.ShowMessage(_mainWindow, "Are you sure you want to remove the {0} selected element(s) from the project?".AsFormatted(elementsToRemove.Count), 
+			if(GeneralGuiUtils.ShowMessage(_mainWindow, "Are you sure you want to remove the {0} selected element(s) from the project?".AsFormatted(removals.Count), 
 										   "Please confirm removal", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 			{
 				return;
 			}
-			var removalPeriod = new UndoablePeriodCommand("Remove {0} element(s) from the project".AsFormatted(elementsToRemove.Count));
+			var removalPeriod = new UndoablePeriodCommand("Remove {0} element(s) from the project".AsFormatted(removals.Count));
 			this.WrapEventHeavyCommand(removalPeriod, BatchUIUpdateNotificationElementType.ProjectExplorer | BatchUIUpdateNotificationElementType.CatalogExplorer);
-			CommandQueueManagerSingleton.GetInstance().PerformUndoablePeriod(removalPeriod, () =>
-				{
-					foreach(var element in elementsToRemove.Select(t => t.RepresentedObject))
+			CommandQueueManagerSingleton.GetInstance().PerformUndoablePeriod(removalPeriod, () => removals.ForEach(r => r()));
+		}
+
+
+		/// <summary>
+		/// Gets the action which removes the element of the tag specified, through the call of the core which removes an element of the tag's 
+		/// node type, or null if the node type isn't of an element which can be removed.
+		/// </summary>
+		private static Action GetRemovalAction(Project project, TagEntry<ProjectExplorerNodeType> tag)
+		{
+			var element = tag.RepresentedObject;
+			switch(tag.NodeTypeSpecification)
+			{
+				case ProjectExplorerNodeType.EntityDefinition:
+				case ProjectExplorerNodeType.Subtype:
+					return () => project.RemoveEntityDefinition((EntityDefinition)element);
+				case ProjectExplorerNodeType.Relationship:
+					return () => project.RemoveRelationship((RelationshipEdge)element);
+				case ProjectExplorerNodeType.ValueTypeDefinition:
+					return () => project.RemoveValueTypeDefinition((ValueTypeDefinition)element);
+				case ProjectExplorerNodeType.TypedListDefinition:
+					return () => project.RemoveTypedListDefinition((TypedListDefinition)element);
+				case ProjectExplorerNodeType.TypedViewDefinition:
+					return () => project.RemoveTypedViewDefinition((TypedViewDefinition)element);
+				case ProjectExplorerNodeType.SPCallDefinition:
+					return () => project.RemoveSPCallDefinition((SPCallDefinition)element);
+				case ProjectExplorerNodeType.TvfCallDefinition:
+					return () => project.RemoveTvfCallDefinition((TvfCallDefinition)element);
+				case ProjectExplorerNodeType.ModelView:
+					return () => project.RemoveModelView((ModelView)element);
+				case ProjectExplorerNodeType.DerivedModel:
+					return () => project.RemoveDerivedModel((DerivedModelDefinition)element);
+				case ProjectExplorerNodeType.RootDocument:
+					return () => project.RemoveRootDocument((RootDocumentDefinition)element);
+				case ProjectExplorerNodeType.EntityFieldDefinition:
+				case ProjectExplorerNodeType.ValueTypeFieldDefinition:
+					return () => ((FieldElement)element).ContainingElement.RemoveFieldElement((FieldElement)element);
+				case ProjectExplorerNodeType.Forf:
+					return () => ((FieldMappedOntoRelatedField)element).ContainingElement.FieldsMappedOntoRelatedFields.Remove((FieldMappedOntoRelatedField)element);
+				case ProjectExplorerNodeType.Navigator:
+					// a navigator is removed by hiding it: it gets no name. The bool tells whether it's the navigator of the start entity.
+					var navigator = (Pair<RelationshipEdge, bool>)element;
+					return navigator.Value2 ? (Action)(() => navigator.Value1.StartEntityNavigator = string.Empty) : () => navigator.Value1.EndEntityNavigator = string.Empty;
+				case ProjectExplorerNodeType.TypedListFieldDefinition:
+					return () => ((TypedListFieldDefinition)element).ContainingTypedList.RemoveField((TypedListFieldDefinition)element);
+				case ProjectExplorerNodeType.DocumentField:
+					return () => ((DocumentFieldDefinition)element).ContainingDocument.RemoveField((DocumentFieldDefinition)element);
+				case ProjectExplorerNodeType.EmbeddedDocument:
+				case ProjectExplorerNodeType.EmbeddedDocumentSubtype:
+					// a sub-type is removed from its super-type document, another embedded document with the field it's in.
+					var document = (EmbeddedDocumentDefinition)element;
+					if(document.ContainingSuperTypeDocument != null)
 					{
-						switch(element)
-						{
-							case EntityDefinition entity:
-								project.RemoveEntityDefinition(entity);
-								break;
-							case RelationshipEdge relationship:
-								project.RemoveRelationship(relationship);
-								break;
-							case ValueTypeDefinition valueType:
-								project.RemoveValueTypeDefinition(valueType);
-								break;
-							case TypedListDefinition typedList:
-								project.RemoveTypedListDefinition(typedList);
-								break;
-							case TypedViewDefinition typedView:
-								project.RemoveTypedViewDefinition(typedView);
-								break;
-							case SPCallDefinition spCall:
-								project.RemoveSPCallDefinition(spCall);
-								break;
-							case TvfCallDefinition tvfCall:
-								project.RemoveTvfCallDefinition(tvfCall);
-								break;
-							case ModelView modelView:
-								project.RemoveModelView(modelView);
-								break;
-							case DerivedModelDefinition derivedModel:
-								project.RemoveDerivedModel(derivedModel);
-								break;
-							case RootDocumentDefinition rootDocument:
-								project.RemoveRootDocument(rootDocument);
-								break;
-						}
+						return () => document.ContainingSuperTypeDocument.RemoveAdditionalType(document);
 					}
-				});
+					return () => document.ContainingField.ContainingDocument.RemoveField(document.ContainingField);
+				default:
+					return null;
+			}
 		}
 
 
@@ -363,15 +387,10 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				return;
 			}
-			string groupName;
-			using(var input = new StringInput("Move to group", "Please specify the name of the group to move the element(s) to. Leave it empty to move them out of any group.") 
-							  { Input = toMove[0].GroupName })
+			string groupName = this.ObtainGroupName();
+			if(groupName == null)
 			{
-				if(input.ShowDialog(_mainWindow) != DialogResult.OK)
-				{
-					return;
-				}
-				groupName = input.Input?.Trim() ?? string.Empty;
+				return;
 			}
 			var oldGroupNames = toMove.ToDictionary(e => e, e => e.GroupName);
 			var moveCommand = new Command<string>(() => toMove.ForEach(e => e.GroupName = groupName), () => toMove.ForEach(e => e.GroupName = oldGroupNames[e]),
@@ -413,6 +432,47 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
+		/// Copies the elements of the project explorer nodes specified onto the clipboard, through the copy/paste controller of the project 
+		/// importer.
+		/// </summary>
+		/// <param name="nodesToCopy">The tags of the nodes to copy. Nodes of other types than the elements which can be copied are skipped.</param>
+		internal void PerformCopyToClipboardAction(List<TagEntry<ProjectExplorerNodeType>> nodesToCopy)
+		{
+			var copyPasteController = CoreStateSingleton.GetInstance().LoadedImporterStore.GetCopyPasteProducerController();
+			if(copyPasteController == null)
+			{
+				throw new InvalidOperationException("No copy/paste controller plugin found. Did you remove the GalbeRa project importer?");
+			}
+			var typePerNodeType = new Dictionary<ProjectExplorerNodeType, ImportableElementType>
+								  {
+									  { ProjectExplorerNodeType.EntityDefinition, ImportableElementType.Entity }, { ProjectExplorerNodeType.Subtype, ImportableElementType.Entity },
+									  { ProjectExplorerNodeType.ValueTypeDefinition, ImportableElementType.ValueType }, 
+									  { ProjectExplorerNodeType.TypedListDefinition, ImportableElementType.TypedList },
+									  { ProjectExplorerNodeType.TypedViewDefinition, ImportableElementType.TypedView }, 
+									  { ProjectExplorerNodeType.SPCallDefinition, ImportableElementType.StoredProcedureCall },
+									  { ProjectExplorerNodeType.TvfCallDefinition, ImportableElementType.TvfCall }, 
+									  { ProjectExplorerNodeType.RootDocument, ImportableElementType.RootDocumentDefinition }
+								  };
+			var rawElementsToCopy = new List<RawImportableElementDefinition>();
+			var elementsForCaches = new Dictionary<ImportableElementType, Dictionary<Guid, object>>();
+			foreach(var nodesOfType in nodesToCopy.Where(t => typePerNodeType.ContainsKey(t.NodeTypeSpecification)).GroupBy(t => typePerNodeType[t.NodeTypeSpecification]))
+			{
+				var elementsForCache = new Dictionary<Guid, object>();
+				elementsForCaches.Add(nodesOfType.Key, elementsForCache);
+				if(nodesOfType.Key == ImportableElementType.RootDocumentDefinition)
+				{
+					CollectImportableDerivedModelData(rawElementsToCopy, elementsForCache, nodesOfType);
+				}
+				else
+				{
+					CollectImportableEntityModelData<IGroupableElement>(nodesOfType.Key, rawElementsToCopy, elementsForCache, nodesOfType);
+				}
+			}
+			this.PerformCopyToClipboardAction(copyPasteController, rawElementsToCopy, elementsForCaches);
+		}
+
+
+		/// <summary>
 		/// Copies the elements specified onto the clipboard, in the importable format the copy/paste controller produces from the project.
 		/// </summary>
 		internal void PerformCopyToClipboardAction(ICopyPasteProducerController copyPasteController, List<RawImportableElementDefinition> elementsToCopy, 
@@ -432,38 +492,34 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Pastes the elements on the clipboard, copied with PerformCopyToClipboardAction, into the project.
+		/// Pastes the elements on the clipboard, copied with PerformCopyToClipboardAction, into the project, undoably.
 		/// </summary>
-		/// <param name="fullPaste">if set to true, all elements on the clipboard are pasted, otherwise only the elements copied directly (not the ones
-		/// copied along with them).</param>
+		/// <param name="fullPaste">if set to true, the elements are pasted as new elements, otherwise the elements already in the project (same
+		/// group and name) are matched with their counterparts.</param>
 		/// <param name="pasteInSpecificGroup">if set to true, the user picks the group the elements are pasted in.</param>
 		internal void PerformPasteFromClipboardAction(bool fullPaste, bool pasteInSpecificGroup)
 		{
+			var project = GuiStateSingleton.GetInstance().CurrentProject;
 			var dataToImport = Clipboard.GetData(typeof(ImportableData).FullName) as ImportableData;
-			if(dataToImport == null)
+			if((project == null) || (dataToImport == null))
 			{
 				return;
 			}
 			if(pasteInSpecificGroup)
 			{
-				using(var input = new StringInput("Paste in group", "Please specify the group to paste the elements in"))
+				string groupName = this.ObtainGroupName();
+				if(groupName == null)
 				{
-					if(input.ShowDialog(_mainWindow) != DialogResult.OK)
-					{
-						return;
-					}
-					foreach(var element in dataToImport.Entities.Cast<ImportableGroupableModelElement>().Concat(dataToImport.ValueTypes))
-					{
-						element.Group = input.Input;
-					}
+					return;
+				}
+				foreach(var element in dataToImport.Entities.Cast<ImportableGroupableModelElement>().Concat(dataToImport.ValueTypes))
+				{
+					element.Group = groupName;
 				}
 			}
-			if(!fullPaste)
-			{
-				dataToImport.Entities.RemoveAll(e => !e.IsIncludedDirectly);
-				dataToImport.ValueTypes.RemoveAll(v => !v.IsIncludedDirectly);
-			}
-			this.PerformDataImportIntoProject(dataToImport);
+			var period = new UndoablePeriodCommand("Paste elements into the project");
+			this.WrapEventHeavyCommand(period, BatchUIUpdateNotificationElementType.ProjectExplorer);
+			CommandQueueManagerSingleton.GetInstance().PerformUndoablePeriod(period, () => project.PasteData(dataToImport, GuiStateSingleton.GetInstance().Preferences, fullPaste));
 		}
 
 
@@ -989,66 +1045,79 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Shows the general entity editor: one tab in which any entity can be edited.
+		/// Shows the general entity editor: one tab in which any entity can be edited, the entity selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralEntityEditor()
 		{
-			this.OpenFormInMdiHost("978A0677-77EE-41A9-8E40-CC213CE11BF4", () => new EntityEditor(GuiStateSingleton.GetInstance().CurrentProject?.EntityModel.Vertices.FirstOrDefault()));
+			this.ShowGeneralEditor("978A0677-77EE-41A9-8E40-CC213CE11BF4", () => new EntityEditor("General Entity Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general value type editor: one tab in which any value type can be edited.
+		/// Shows the general value type editor: one tab in which any value type can be edited, the value type selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralValueTypeEditor()
 		{
-			this.OpenFormInMdiHost("113cc24b-5580-48dc-a405-527c3548525a", () => new ValueTypeEditor(GuiStateSingleton.GetInstance().CurrentProject?.ValueTypes.FirstOrDefault()));
+			this.ShowGeneralEditor("113cc24b-5580-48dc-a405-527c3548525a", () => new ValueTypeEditor("General Value Type Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general typed list editor: one tab in which any typed list can be edited.
+		/// Shows the general typed list editor: one tab in which any typed list can be edited, the typed list selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralTypedListEditor()
 		{
-			this.OpenFormInMdiHost("43734928-c865-43d2-8e03-ae6ff39bfa31", () => new TypedListEditor(GuiStateSingleton.GetInstance().CurrentProject?.TypedLists.FirstOrDefault()));
+			this.ShowGeneralEditor("43734928-c865-43d2-8e03-ae6ff39bfa31", () => new TypedListEditor("General Typed List Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general typed view editor: one tab in which any typed view can be edited.
+		/// Shows the general typed view editor: one tab in which any typed view can be edited, the typed view selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralTypedViewEditor()
 		{
-			this.OpenFormInMdiHost("E235B03F-1084-4492-B2A3-5A65E492DCF6", () => new TypedViewEditor(GuiStateSingleton.GetInstance().CurrentProject?.TypedViews.FirstOrDefault()));
+			this.ShowGeneralEditor("E235B03F-1084-4492-B2A3-5A65E492DCF6", () => new TypedViewEditor("General Typed View Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general stored procedure call editor: one tab in which any stored procedure call can be edited.
+		/// Shows the general stored procedure call editor: one tab in which any stored procedure call can be edited, the call selected in the 
+		/// project explorer.
 		/// </summary>
 		internal void ShowGeneralSPCallEditor()
 		{
-			this.OpenFormInMdiHost("3007e692-fcbc-4dc9-9944-b20705b04424", () => new SPCallEditor(GuiStateSingleton.GetInstance().CurrentProject?.SPCalls.FirstOrDefault()));
+			this.ShowGeneralEditor("3007e692-fcbc-4dc9-9944-b20705b04424", () => new SPCallEditor("General Stored Procedure Call Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general table valued function call editor: one tab in which any table valued function call can be edited.
+		/// Shows the general table valued function call editor: one tab in which any table valued function call can be edited, the call selected
+		/// in the project explorer.
 		/// </summary>
 		internal void ShowGeneralTvfCallEditor()
 		{
-			this.OpenFormInMdiHost("485914df-fe9b-4ded-b2d8-5f2da973ef4c", () => new TvfCallEditor(GuiStateSingleton.GetInstance().CurrentProject?.TvfCalls.FirstOrDefault()));
+			this.ShowGeneralEditor("485914df-fe9b-4ded-b2d8-5f2da973ef4c", () => new TvfCallEditor("General Table Valued Function Call Editor"));
 		}
 
 
 		/// <summary>
-		/// Shows the general derived element editor: one tab in which any root document of a derived model can be edited.
+		/// Shows the general derived element editor: one tab in which any root document of a derived model can be edited, the root document 
+		/// selected in the project explorer.
 		/// </summary>
 		internal void ShowGeneralDerivedElementEditor()
 		{
-			this.OpenFormInMdiHost("DDF51986-1712-46FC-A8A9-E3B0F144B653", 
-								   () => new RootDocumentEditor(GuiStateSingleton.GetInstance().CurrentProject?.DerivedModels.SelectMany(d => d).FirstOrDefault()));
+			this.ShowGeneralEditor("DDF51986-1712-46FC-A8A9-E3B0F144B653", () => new RootDocumentEditor("General Derived Element Editor"));
+		}
+
+
+		/// <summary>
+		/// Opens the general editor with the key specified, made by the creator specified, and shows the element selected in the project explorer
+		/// in it (the OpenXInGeneric*Editor methods, which the explorer calls when its selection changes).
+		/// </summary>
+		private void ShowGeneralEditor(string tabKey, Func<Control> editorCreator)
+		{
+			this.OpenFormInMdiHost(tabKey, editorCreator);
+			_mainWindow.ProjectExplorerControl.OpenSelectedElementsInGenericEditors();
 		}
 		#endregion
 
