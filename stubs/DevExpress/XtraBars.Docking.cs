@@ -237,6 +237,11 @@ namespace DevExpress.XtraBars.Docking
 			{
 				this.ArrangeChildPanels();
 			}
+			else if(!(e.Control is ControlContainer) && (e.Control != _header) && (e.Control != _tabs))
+			{
+				// the panel's content goes into its control container, which would otherwise cover it.
+				this.Controls.OfType<ControlContainer>().FirstOrDefault()?.Controls.Add(e.Control);
+			}
 			_header.SendToBack();
 		}
 
