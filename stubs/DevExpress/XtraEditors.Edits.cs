@@ -184,12 +184,44 @@ namespace DevExpress.XtraEditors
 	}
 
 	/// <summary>A check box editor; its caption is Properties.Caption.</summary>
+	/// <summary>Converts a bool to a CheckState and back; the other conversions are those of the enum.</summary>
+	internal class CheckStateConverter : EnumConverter
+	{
+		public CheckStateConverter() : base(typeof(CheckState)) { }
+
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+		{
+			return (sourceType == typeof(bool)) || base.CanConvertFrom(context, sourceType);
+		}
+
+		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+		{
+			return (destinationType == typeof(bool)) || base.CanConvertTo(context, destinationType);
+		}
+
+		public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+		{
+			return value is bool ? ((bool)value ? CheckState.Checked : CheckState.Unchecked) : base.ConvertFrom(context, culture, value);
+		}
+
+		public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
+		{
+			return (destinationType == typeof(bool)) && (value is CheckState) ? (CheckState)value != CheckState.Unchecked : base.ConvertTo(context, culture, value, destinationType);
+		}
+	}
+
 	public class CheckEdit : CheckBox
 	{
 		private readonly RepositoryItemCheckEdit _properties;
 
 		public event EventHandler EditValueChanged;
 		public event ChangingEventHandler EditValueChanging;
+
+		static CheckEdit()
+		{
+			// a CheckState bound to a bool member is converted as the framework's binding formatter does (Mono's binding doesn't).
+			TypeDescriptor.AddAttributes(typeof(CheckState), new TypeConverterAttribute(typeof(CheckStateConverter)));
+		}
 
 		public CheckEdit()
 		{

@@ -510,9 +510,44 @@ namespace DevExpress.XtraEditors.Repository
 
 		internal override DataGridViewColumn CreateGridColumn()
 		{
-			var toReturn = new DataGridViewComboBoxColumn() { DisplayStyle = DataGridViewComboBoxDisplayStyle.DropDownButton };
+			var toReturn = new DataGridViewComboBoxColumn() { DisplayStyle = DataGridViewComboBoxDisplayStyle.DropDownButton, CellTemplate = new LookUpCell() };
 			this.ApplyToGridColumn(toReturn);
 			return toReturn;
+		}
+
+		/// <summary>
+		/// A cell of a lookup column: the value of the text picked is the item shown with it (or its ValueMember), converted by the ParseEditValue 
+		/// handlers. Mono's combo box cell gives the text itself.
+		/// </summary>
+		private class LookUpCell : DataGridViewComboBoxCell
+		{
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, 
+													   TypeConverter valueTypeConverter)
+			{
+				var lookUp = (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit;
+				IEnumerable items = ListBindingHelper.GetList(lookUp.DataSource) as IEnumerable;
+				if(items == null)
+				{
+					return lookUp.DoParseEditValue(this.DataGridView, base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter));
+				}
+				object picked = items.Cast<object>().FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.DisplayMember)?.ToString(), formattedValue));
+				return lookUp.DoParseEditValue(this.DataGridView, GetMemberValue(picked, lookUp.ValueMember));
+			}
+
+			/// <summary>The text shown for a value: the DisplayMember of the item with that value (Mono's cell shows nothing for a value that isn't a string).</summary>
+			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, 
+														TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+			{
+				var lookUp = (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit;
+				IEnumerable items = ListBindingHelper.GetList(lookUp.DataSource) as IEnumerable;
+				object item = items?.Cast<object>().FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.ValueMember), value));
+				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
+			}
+
+			private static object GetMemberValue(object item, string member)
+			{
+				return (item == null) || (member.Length == 0) ? item : TypeDescriptor.GetProperties(item).Find(member, true)?.GetValue(item);
+			}
 		}
 
 		internal override void ApplyToGridColumn(DataGridViewColumn column)

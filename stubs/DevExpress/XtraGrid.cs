@@ -87,13 +87,19 @@ namespace DevExpress.XtraGrid
 		private object _dataSource;
 		private int _updateCounter;
 		private ToolTipController _toolTipController;
+		private readonly Label _newItemRow;
+		private bool _allowUserToAddRows;
 
 		public event KeyEventHandler ProcessGridKey;
 
 		public GridControl()
 		{
 			this.AutoGenerateColumns = false;
-			this.AllowUserToAddRows = false;
+			base.AllowUserToAddRows = false;
+			_newItemRow = new Label() { Text = "Click here to add a new row", Height = 20, TextAlign = ContentAlignment.MiddleLeft, 
+										BackColor = SystemColors.Info, ForeColor = SystemColors.GrayText, Cursor = Cursors.Hand, Visible = false };
+			_newItemRow.Click += (s, e) => this.AddNewItem();
+			this.Controls.Add(_newItemRow);
 			this.AllowUserToDeleteRows = false;
 			this.AllowUserToResizeRows = false;
 			this.RowHeadersVisible = false;
@@ -170,6 +176,71 @@ namespace DevExpress.XtraGrid
 				{
 					base.DataSource = dataSource;
 				}
+			}
+		}
+
+		/// <summary>
+		/// Whether the user can add rows: through the row for new items below the rows. The DataGridView's own row for new items stays off,
+		/// as Mono's adds an item to a bound list whenever a cell of it is left and then removes the row under the current cell.
+		/// </summary>
+		public new bool AllowUserToAddRows
+		{
+			get { return _allowUserToAddRows; }
+			set
+			{
+				_allowUserToAddRows = value;
+				_newItemRow.Visible = value;
+			}
+		}
+
+		/// <summary>The row added through the row for new items, until it's left; its row handle is the one of the row for new items.</summary>
+		internal DataGridViewRow AddedRow { get; private set; }
+
+		/// <summary>Adds a new item to the data source (or a row to an unbound grid) and starts editing its first cell.</summary>
+		internal void AddNewItem()
+		{
+			if(!_allowUserToAddRows || this.ReadOnly || !this.EndEdit())
+			{
+				return;
+			}
+			CurrencyManager manager = (_dataSource == null) || (this.BindingContext == null) ? null : this.BindingContext[_dataSource, this.DataMember] as CurrencyManager;
+			if(manager != null)
+			{
+				manager.AddNew();
+			}
+			else
+			{
+				this.Rows.Add();
+			}
+			int index = manager == null ? this.Rows.Count - 1 : manager.Position;
+			DataGridViewColumn firstColumn = this.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).FirstOrDefault();
+			if((index < 0) || (index >= this.Rows.Count) || (firstColumn == null))
+			{
+				return;
+			}
+			this.AddedRow = this.Rows[index];
+			this.CurrentCell = this.AddedRow.Cells[firstColumn.Index];
+			this.BeginEdit(true);
+		}
+
+		/// <summary>Puts the row for new items at the bottom, above a horizontal scroll bar (the DataGridView lays out no docked controls).</summary>
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			if(_newItemRow == null)
+			{
+				return;
+			}
+			int bottom = this.ClientSize.Height - (this.HorizontalScrollBar.Visible ? this.HorizontalScrollBar.Height : 0);
+			_newItemRow.SetBounds(0, bottom - _newItemRow.Height, this.ClientSize.Width, _newItemRow.Height);
+		}
+
+		protected override void OnRowValidated(DataGridViewCellEventArgs e)
+		{
+			base.OnRowValidated(e);
+			if((this.AddedRow != null) && (this.AddedRow.Index == e.RowIndex))
+			{
+				this.AddedRow = null;
 			}
 		}
 
@@ -631,9 +702,9 @@ namespace DevExpress.XtraGrid.Views.Base
 			grid.SelectionChanged += Grid_SelectionChanged;
 			grid.CellValueChanged += Grid_CellValueChanged;
 			grid.CurrentCellDirtyStateChanged += Grid_CurrentCellDirtyStateChanged;
+			grid.CellContentClick += Grid_CellContentClick;
 			grid.RowValidating += Grid_RowValidating;
 			grid.CellFormatting += Grid_CellFormatting;
-			grid.CellParsing += Grid_CellParsing;
 			grid.DataBindingComplete += Grid_DataBindingComplete;
 			this.ApplyViewSettings();
 			this.RebuildColumns();
@@ -648,9 +719,9 @@ namespace DevExpress.XtraGrid.Views.Base
 				grid.SelectionChanged -= Grid_SelectionChanged;
 				grid.CellValueChanged -= Grid_CellValueChanged;
 				grid.CurrentCellDirtyStateChanged -= Grid_CurrentCellDirtyStateChanged;
+				grid.CellContentClick -= Grid_CellContentClick;
 				grid.RowValidating -= Grid_RowValidating;
 				grid.CellFormatting -= Grid_CellFormatting;
-				grid.CellParsing -= Grid_CellParsing;
 				grid.DataBindingComplete -= Grid_DataBindingComplete;
 			}
 			base.Detach();
@@ -1058,14 +1129,10 @@ namespace DevExpress.XtraGrid.Views.Base
 			}
 		}
 
-		/// <summary>Focuses the row for new items.</summary>
+		/// <summary>Adds a row through the row for new items and focuses it.</summary>
 		public void AddNewRow()
 		{
-			DataGridView grid = this.Grid;
-			if((grid != null) && grid.AllowUserToAddRows)
-			{
-				this.FocusedRowHandle = GridControl.NewItemRowHandle;
-			}
+			this.GridControl?.AddNewItem();
 		}
 
 		public bool IsNewItemRow(int rowHandle)
@@ -1245,11 +1312,26 @@ namespace DevExpress.XtraGrid.Views.Base
 			DataGridView grid = this.Grid;
 			if(grid.IsCurrentCellDirty && ((grid.CurrentCell is DataGridViewCheckBoxCell) || (grid.CurrentCell is DataGridViewComboBoxCell)))
 			{
-				grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
-				GridColumn column = grid.CurrentCell.OwningColumn.Tag as GridColumn;
-				(column?.ColumnEdit as RepositoryItemCheckEdit)?.RaiseCheckedChanged(grid.EditingControl ?? (object)grid);
-				column?.ColumnEdit?.RaiseEditValueChanged(grid.EditingControl ?? (object)grid);
+				this.CommitCurrentCell();
 			}
+		}
+
+		/// <summary>A check box cell clicked stores its value at once too: Mono's cell doesn't report itself dirty.</summary>
+		private void Grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+		{
+			if((this.Grid.CurrentCell is DataGridViewCheckBoxCell) && this.Grid.IsCurrentCellInEditMode)
+			{
+				this.CommitCurrentCell();
+			}
+		}
+
+		private void CommitCurrentCell()
+		{
+			DataGridView grid = this.Grid;
+			grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+			GridColumn column = grid.CurrentCell.OwningColumn.Tag as GridColumn;
+			(column?.ColumnEdit as RepositoryItemCheckEdit)?.RaiseCheckedChanged(grid.EditingControl ?? (object)grid);
+			column?.ColumnEdit?.RaiseEditValueChanged(grid.EditingControl ?? (object)grid);
 		}
 
 		private void Grid_RowValidating(object sender, DataGridViewCellCancelEventArgs e)
@@ -1260,7 +1342,7 @@ namespace DevExpress.XtraGrid.Views.Base
 			{
 				return;
 			}
-			var args = new ValidateRowEventArgs(this.GetRowHandleOf(row), row.DataBoundItem);
+			var args = new ValidateRowEventArgs(row == this.GridControl.AddedRow ? GridControl.NewItemRowHandle : this.GetRowHandleOf(row), row.DataBoundItem);
 			handler(this, args);
 			row.ErrorText = args.Valid ? string.Empty : (args.ErrorText ?? string.Empty);
 			e.Cancel = !args.Valid;
@@ -1298,24 +1380,6 @@ namespace DevExpress.XtraGrid.Views.Base
 		{
 			object item = row.DataBoundItem;
 			return item == null ? null : TypeDescriptor.GetProperties(item).Find(column.FieldName, true)?.GetValue(item);
-		}
-
-		private void Grid_CellParsing(object sender, DataGridViewCellParsingEventArgs e)
-		{
-			if((e.RowIndex < 0) || (e.ColumnIndex < 0))
-			{
-				return;
-			}
-			GridColumn column = this.Grid.Columns[e.ColumnIndex].Tag as GridColumn;
-			if(column?.ColumnEdit is RepositoryItemLookUpEditBase lookUp)
-			{
-				object parsed = lookUp.DoParseEditValue(this.Grid.EditingControl ?? (object)this.Grid, e.Value);
-				if(!Equals(parsed, e.Value))
-				{
-					e.Value = parsed;
-					e.ParsingApplied = true;
-				}
-			}
 		}
 		#endregion
 
@@ -1605,7 +1669,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			grid.ReadOnly = !this.IsEditable;
 			grid.MultiSelect = this.OptionsSelection.MultiSelect;
 			grid.RowHeadersVisible = this.OptionsView.ShowIndicator;
-			grid.AllowUserToAddRows = this.IsEditable && (this.OptionsBehavior.AllowAddRows == DefaultBoolean.True ||
+			this.GridControl.AllowUserToAddRows = this.IsEditable && (this.OptionsBehavior.AllowAddRows == DefaultBoolean.True ||
 										(this.OptionsBehavior.AllowAddRows == DefaultBoolean.Default && this.OptionsView.NewItemRowPosition != NewItemRowPosition.None));
 			grid.AllowUserToDeleteRows = this.IsEditable && this.OptionsBehavior.AllowDeleteRows != DefaultBoolean.False;
 			grid.AutoSizeColumnsMode = this.OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;

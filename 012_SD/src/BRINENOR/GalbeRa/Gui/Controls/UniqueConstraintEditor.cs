@@ -52,6 +52,8 @@ namespace SD.GalbeRa.Gui.Controls
 			// The binding source's DataMember is "UniqueConstraints", so setting the element here
 			// makes the grid list that element's constraints, not the element itself.
 			_ucBindingSource.DataSource = _parentElement;
+			// set again with the element: Mono's binding source drops the member when its data source is the type placeholder set at design time.
+			_ucBindingSource.DataMember = "UniqueConstraints";
 		}
 
 

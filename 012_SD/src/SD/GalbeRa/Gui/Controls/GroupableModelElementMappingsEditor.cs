@@ -1,10 +1,11 @@
-using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.Gui.Classes;
 
 namespace SD.GalbeRa.Gui.Controls
@@ -43,7 +44,7 @@ namespace SD.GalbeRa.Gui.Controls
 		internal void BindData(GroupableModelElement element)
 		{
 			var project = GuiStateSingleton.GetInstance().CurrentProject;
-			_mappingsBindingSource.DataSource = (element == null || project == null) ? (IList)new ArrayList() : project.GetAllMappingsForGroupableModelElement(element, false);
+			_mappingsBindingSource.DataSource = (element == null || project == null) ? new List<GroupableModelElementMapping>() : project.GetAllMappingsForGroupableModelElement(element, false);
 		}
 
 
@@ -70,7 +71,8 @@ namespace SD.GalbeRa.Gui.Controls
 			_mappingsView = new GridView();
 			_fieldMappingsGrid = new GridControl();
 			_fieldMappingsView = new GridView();
-			_mappingsBindingSource = new BindingSource();
+			// a typed list, so the field mappings bound below are found on its rows also when there are none yet.
+			_mappingsBindingSource = new BindingSource { DataSource = new List<GroupableModelElementMapping>() };
 			_fieldMappingsBindingSource = new BindingSource { DataSource = _mappingsBindingSource, DataMember = "FieldMappings" };
 			this.SuspendLayout();
 			_mappingsGrid.Dock = DockStyle.Fill;

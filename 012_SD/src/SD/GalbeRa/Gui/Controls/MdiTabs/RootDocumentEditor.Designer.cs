@@ -123,7 +123,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			// 
 			this._rootEntityTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
 			| System.Windows.Forms.AnchorStyles.Right)));
-			this._rootEntityTextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", this._rootDocumentBindingSource, "RootElement.ReferencedEntity.Entity", true));
+			this._rootEntityTextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", this._rootDocumentBindingSource, "RootElement", true));
 			this._rootEntityTextBox.Location = new System.Drawing.Point(125, 33);
 			this._rootEntityTextBox.Name = "_rootEntityTextBox";
 			this._rootEntityTextBox.Properties.ReadOnly = true;

@@ -1,0 +1,172 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
+using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Controls.MdiTabs;
+using Tests.Shared;
+using Xunit;
+
+namespace Designer.Tests
+{
+	/// <summary>
+	/// Tests of the editors of the model elements, opened on an element of the current project as the designer opens them: the entity editor
+	/// (its fields grid and its mappings), the value type editor (its unique constraints) and the root document editor of a derived model.
+	/// </summary>
+	[Collection("Designer state")]
+	public class ModelElementEditorTests
+	{
+		private const BindingFlags NonPublicInstance = BindingFlags.Instance | BindingFlags.NonPublic;
+
+		[Fact]
+		public void EntityEditorShowsFieldsInItsGridAndKeepsARowTypedIntoIt()
+		{
+			RunInEditorHost(project =>
+			{
+				var customer = project.AddNewEntity(string.Empty, "Customer");
+				var id = (FieldElement)customer.Fields.AddNew();
+				id.Name = "Id";
+				id.FieldType = project.TypeShortcuts.Single(t => t.Shortcut == "int");
+				id.IsPartOfIdentifyingFields = true;
+				return new EntityEditor(customer);
+			}, (project, editor) =>
+			{
+				var customer = project.EntityModel.Vertices.Single();
+				var grid = FindFieldsGrid(editor, "_fieldsEditor");
+				Assert.Equal(new[] { "Name", "FieldType", "MaxLength", "IsOptional", "IsPartOfIdentifyingFields" },
+							 new[] { "Name", "FieldType", "MaxLength", "IsOptional", "IsPartOfIdentifyingFields" }.Intersect(grid.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName)));
+				Assert.Equal("Id", grid.Rows[0].Cells["Name"].FormattedValue);
+				Assert.Equal("int (System.Int32)", grid.Rows[0].Cells["FieldType"].FormattedValue);
+				Assert.Equal(true, grid.Rows[0].Cells["IsPartOfIdentifyingFields"].FormattedValue);
+
+				// a new row, typed into as a user does: a name, a type picked from the list, a length and the optional flag.
+				((GridView)grid.MainView).AddNewRow();
+				TypeIntoCell(grid, "Name", "Name");
+				TypeIntoCell(grid, "FieldType", "string (System.String)");
+				TypeIntoCell(grid, "MaxLength", "50");
+				TypeIntoCell(grid, "IsOptional", true);
+
+				var name = customer.Fields.Single(f => f.Name == "Name");
+				Assert.Equal(project.TypeShortcuts.Single(t => t.Shortcut == "string"), name.FieldType);
+				Assert.Equal(50, name.MaxLength);
+				Assert.True(name.IsOptional);
+				Assert.False(name.IsPartOfIdentifyingFields);
+			});
+		}
+
+
+		[Fact]
+		public void ValueTypeEditorShowsTheUniqueConstraintsOfTheValueType()
+		{
+			RunInEditorHost(project =>
+			{
+				var address = project.AddNewValueType(string.Empty, "Address");
+				var editorType = typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.MdiTabs.ValueTypeEditor");
+				return (Control)Activator.CreateInstance(editorType, NonPublicInstance, null, new object[] { address }, null);
+			}, (project, editor) =>
+			{
+				var ucGrid = editor.Controls.Find("_ucGrid", true).Cast<DataGridView>().Single();
+				Assert.Equal(0, ucGrid.Rows.Count);
+			});
+		}
+
+
+		[Fact]
+		public void RootDocumentEditorOpensOnTheRootEntityOfTheDocument()
+		{
+			RunInEditorHost(project =>
+			{
+				var customer = project.AddNewEntity(string.Empty, "Customer");
+				var document = new DerivedModelDefinition("Docs").CreateNewRootDocument("CustomerDoc", customer);
+				return new RootDocumentEditor(document);
+			}, (project, editor) =>
+			{
+				Assert.Equal("Customer", editor.Controls.Find("_rootEntityTextBox", true).Single().Text);
+				Assert.Equal("Docs.CustomerDoc", editor.Text);
+			});
+		}
+
+
+		/// <summary>
+		/// Runs on an STA thread, behind the licence check, with a new project as the current project: creates the editor, hosts it in a form,
+		/// performs its load logic as the designer's MDI host does, and runs the checks.
+		/// </summary>
+		private static void RunInEditorHost(Func<Project, Control> createEditor, Action<Project, Control> check)
+		{
+			Exception failure = null;
+			var thread = new Thread(() =>
+			{
+				var galbeRa = typeof(EntityEditor).Assembly;
+				var guiState = galbeRa.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				var currentProjectProperty = guiState.GetType().GetProperty("CurrentProject", NonPublicInstance);
+				try
+				{
+					LicenceState.SetAsAfterPassedCheck(CoreStateSingleton.GetInstance(), AppDomain.CurrentDomain.BaseDirectory, "Designer.Tests", LicenseType.Trial);
+					var preferences = new UserConfiguration();
+					CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = () => preferences;
+					var project = new Project();
+					currentProjectProperty.SetValue(guiState, project);
+					CoreStateSingleton.GetInstance().CurrentProjectRetrievalFunc = () => project;
+					using(var host = new Form())
+					{
+						var editor = createEditor(project);
+						editor.Dock = DockStyle.Fill;
+						host.Controls.Add(editor);
+						host.Show();
+						((IEditorForm)editor).PerformOnLoad();
+						Application.DoEvents();
+						check(project, editor);
+					}
+				}
+				catch(Exception ex)
+				{
+					failure = ex;
+				}
+				finally
+				{
+					currentProjectProperty.SetValue(guiState, null);
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			thread.Join();
+			Assert.Null(failure);
+		}
+
+
+		private static GridControl FindFieldsGrid(Control editor, string fieldsEditorName)
+		{
+			return editor.Controls.Find(fieldsEditorName, true).Single().Controls.Find("_fieldsGrid", true).Cast<GridControl>().Single();
+		}
+
+
+		/// <summary>
+		/// Makes the cell of the column specified in the current row the current cell and gives it the value specified as the user does: through
+		/// the cell's editor, as text, or by a click on a check box.
+		/// </summary>
+		private static void TypeIntoCell(DataGridView grid, string columnName, object value)
+		{
+			grid.CurrentCell = grid.CurrentRow.Cells[columnName];
+			grid.BeginEdit(true);
+			if(value is bool)
+			{
+				var checkBoxCell = (DataGridViewCheckBoxCell)grid.CurrentCell;
+				checkBoxCell.EditingCellFormattedValue = value;
+				grid.NotifyCurrentCellDirty(true);
+			}
+			else
+			{
+				grid.EditingControl.Text = (string)value;
+			}
+			Assert.True(grid.EndEdit());
+		}
+	}
+}
