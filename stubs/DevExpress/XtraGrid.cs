@@ -362,7 +362,7 @@ namespace DevExpress.XtraGrid.Columns
 		public DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum ShowButtonMode { get; set; }
 		public ColumnSortOrder SortOrder { get; set; }
 		public string Caption { get { return _caption; } set { _caption = value ?? string.Empty; OnChanged(); } }
-		public string FieldName { get { return _fieldName; } set { _fieldName = value ?? string.Empty; OnChanged(); } }
+		public string FieldName { get { return _fieldName; } set { _fieldName = value ?? string.Empty; this.View?.RebuildColumns(); } }
 		public int Width { get { return _width; } set { _width = value; OnChanged(); } }
 		public RepositoryItem ColumnEdit { get { return _columnEdit; } set { _columnEdit = value; this.View?.RebuildColumns(); } }
 

@@ -172,7 +172,8 @@ namespace DevExpress.XtraVerticalGrid
 			private readonly object _instance;
 			private readonly HashSet<string> _disabledProperties;
 
-			public RowStateDescriptor(object instance, HashSet<string> disabledProperties) : base(TypeDescriptor.GetProvider(instance).GetTypeDescriptor(instance))
+			public RowStateDescriptor(object instance, HashSet<string> disabledProperties) : 
+				base(instance as ICustomTypeDescriptor ?? TypeDescriptor.GetProvider(instance).GetTypeDescriptor(instance))
 			{
 				_instance = instance;
 				_disabledProperties = disabledProperties;
