@@ -395,7 +395,7 @@ namespace SD.GalbeRa.Gui.Classes
 			EntityDefinition superType;
 			using(var selector = new EntitySelector("Select the entity to make the selected entities a subtype of"))
 			{
-				selector.BindData(project.EntityModel.Vertices.Except(subtypes).ToDictionary(e => e, e => e.FullName));
+				selector.BindData(project.EntityModel.Vertices.Except(subtypes).ToDictionary(e => e, e => string.Empty));
 				if(selector.ShowDialog(_mainWindow) != DialogResult.OK)
 				{
 					return;

@@ -134,6 +134,10 @@ namespace SD.GalbeRa.Gui.Forms
 		{
 			if(!this.ValidateChildren())
 			{
+				// the validator's message is shown, not only marked next to the navigator.
+				GeneralGuiUtils.ShowMessage(this, string.Join(Environment.NewLine, new Control[] { _startEntityNavigatorTextBox, _endEntityNavigatorTextBox }
+																			.Select(c => _mainErrorProvider.GetError(c)).Where(t => t.Length > 0)),
+											"Invalid navigator", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			this.DialogResult = DialogResult.OK;
