@@ -457,12 +457,12 @@ namespace DevExpress.XtraEditors
 	}
 
 	/// <summary>A drop-down list bound to Properties.DataSource, showing DisplayMember; EditValue is the ValueMember value
-	/// (or the item itself without ValueMember).</summary>
+	/// (or the item itself without ValueMember). EditValue changes through the user's pick, EditValue and ItemIndex only, not when the
+	/// list selects a row of a (re)filled data source.</summary>
 	public class LookUpEditBase : ComboBox
 	{
 		private readonly RepositoryItemLookUpEditBase _properties;
 		private object _lastValue;
-		private bool _applying;
 
 		public event EventHandler EditValueChanged;
 		public event ChangingEventHandler EditValueChanging;
@@ -478,27 +478,18 @@ namespace DevExpress.XtraEditors
 
 		private void ApplyProperties()
 		{
-			object current = _lastValue;
-			_applying = true;
-			try
+			this.MaxDropDownItems = Math.Max(1, _properties.DropDownRows);
+			if(!ReferenceEquals(this.DataSource, _properties.DataSource) || (this.DisplayMember != _properties.DisplayMember) || (this.ValueMember != _properties.ValueMember))
 			{
-				this.MaxDropDownItems = Math.Max(1, _properties.DropDownRows);
-				if(!ReferenceEquals(this.DataSource, _properties.DataSource) || (this.DisplayMember != _properties.DisplayMember) || (this.ValueMember != _properties.ValueMember))
+				this.DataSource = null;
+				if(_properties.DataSource != null)
 				{
-					this.DataSource = null;
-					if(_properties.DataSource != null)
-					{
-						this.DisplayMember = _properties.DisplayMember;
-						this.ValueMember = _properties.ValueMember;
-						this.DataSource = _properties.DataSource;
-					}
+					this.DisplayMember = _properties.DisplayMember;
+					this.ValueMember = _properties.ValueMember;
+					this.DataSource = _properties.DataSource;
 				}
-				this.SetValue(current);
 			}
-			finally
-			{
-				_applying = false;
-			}
+			this.SetValue(_lastValue);
 		}
 
 		[Bindable(true)]
@@ -516,13 +507,15 @@ namespace DevExpress.XtraEditors
 		public int ItemIndex
 		{
 			get { return this.SelectedIndex; }
-			set { this.SelectedIndex = value; }
+			set
+			{
+				this.SelectedIndex = value;
+				this.HandleValueChange(this.GetSelectedValue());
+			}
 		}
 
 		private void SetValue(object value)
 		{
-			bool wasApplying = _applying;
-			_applying = true;
 			try
 			{
 				if(value == null)
@@ -541,10 +534,6 @@ namespace DevExpress.XtraEditors
 			catch(Exception)
 			{
 				this.SelectedIndex = -1;
-			}
-			finally
-			{
-				_applying = wasApplying;
 			}
 		}
 
@@ -588,15 +577,6 @@ namespace DevExpress.XtraEditors
 		{
 			base.OnSelectionChangeCommitted(e);
 			this.HandleValueChange(_properties.DoParseEditValue(this, this.GetSelectedValue()));
-		}
-
-		protected override void OnSelectedIndexChanged(EventArgs e)
-		{
-			base.OnSelectedIndexChanged(e);
-			if(!_applying && !this.DroppedDown)
-			{
-				this.HandleValueChange(this.GetSelectedValue());
-			}
 		}
 	}
 

@@ -101,7 +101,8 @@ namespace SD.GalbeRa.Gui.Forms
 			// removed show up in the grid. The binding source is then pointed at the refreshed
 			// list.
 			this._changeTracker.UpdateDataToBind();
-			this._codeGenerationTasksBindingSource.DataSource = this._changeTracker.BoundTasks;
+			// an array, so the grid shows the properties of the task base class: Mono reads those of a list's first task, which other tasks lack.
+			this._codeGenerationTasksBindingSource.DataSource = this._changeTracker.BoundTasks.ToArray();
 			// The perform button state depends on the freshly bound list. It has to be recomputed
 			// after every rebind, or it keeps the state of the previous list.
 			this.EnableDisablePerformButton();

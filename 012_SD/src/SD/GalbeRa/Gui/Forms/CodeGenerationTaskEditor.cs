@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData;
@@ -58,7 +59,8 @@ namespace SD.GalbeRa.Gui.Forms
 			// shows added or removed tasks; calling only UpdateDataToBind would leave the grid on
 			// stale rows.
 			_changeTracker.UpdateDataToBind();
-			_codeGenerationTasksBindingSource.DataSource = _changeTracker.BoundTasks;
+			// an array, so the grid shows the properties of the task base class: Mono reads those of a list's first task, which other tasks lack.
+			_codeGenerationTasksBindingSource.DataSource = _changeTracker.BoundTasks.ToArray();
 		}
 
 
