@@ -756,6 +756,7 @@ namespace DevExpress.XtraBars
 				if(_toolStrip != null)
 				{
 					_toolStrip.Visible = value && (_toolStrip.Tag == null);
+					(_toolStrip.Parent as BarDockControl)?.ShowIfBarsShown();
 				}
 			}
 		}
@@ -802,7 +803,13 @@ namespace DevExpress.XtraBars
 			{
 				_toolStrip.Tag = mergedAway ? this : null;
 				_toolStrip.Visible = _visible && !mergedAway;
+				(_toolStrip.Parent as BarDockControl)?.ShowIfBarsShown();
 			}
+		}
+
+		internal bool IsShownIn(BarDockControl dockControl)
+		{
+			return _visible && (_toolStrip != null) && (_toolStrip.Tag == null) && (_toolStrip.Parent == dockControl);
 		}
 
 		internal bool IsMainMenu { get { return (this.Manager != null) && (this.Manager.MainMenu == this); } }
@@ -880,10 +887,16 @@ namespace DevExpress.XtraBars
 		public Bar this[string barName] { get { return this.FirstOrDefault(b => b.BarName == barName); } }
 	}
 
-	/// <summary>The area at an edge of the manager's form where its bars are docked: a ToolStripPanel.</summary>
+	/// <summary>The area at an edge of the manager's form where its bars are docked: a ToolStripPanel. It's shown only while one of its bars
+	/// is, so an empty one takes no room (empty ones, sized to their hidden bars, laid each other out round the document area without end).</summary>
 	public class BarDockControl : ToolStripPanel
 	{
 		public BarManager Manager { get; set; }
+
+		internal void ShowIfBarsShown()
+		{
+			this.Visible = (this.Manager == null) || this.Manager.Bars.Any(b => b.IsShownIn(this));
+		}
 	}
 
 	public class BarDockControls : List<BarDockControl>
@@ -1029,6 +1042,10 @@ namespace DevExpress.XtraBars
 					strip.Dock = wanted;
 					_form.Controls.Add(strip);
 				}
+			}
+			foreach(BarDockControl dockControl in this.DockControls)
+			{
+				dockControl.ShowIfBarsShown();
 			}
 		}
 

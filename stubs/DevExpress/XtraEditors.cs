@@ -240,10 +240,11 @@ namespace DevExpress.XtraEditors
 			}
 		}
 
-		/// <summary>The text, with its markup. The shown text has the markup taken out.</summary>
+		/// <summary>The text, set with its markup; the text read is the one shown, with the markup taken out, as Mono's label paints and
+		/// measures the text it reads.</summary>
 		public override string Text
 		{
-			get { return _rawText; }
+			get { return base.Text; }
 			set
 			{
 				_rawText = value ?? string.Empty;
