@@ -206,6 +206,10 @@ namespace DevExpress.XtraGrid
 			CurrencyManager manager = (_dataSource == null) || (this.BindingContext == null) ? null : this.BindingContext[_dataSource, this.DataMember] as CurrencyManager;
 			if(manager != null)
 			{
+				if(!((manager.List as IBindingList)?.AllowNew ?? false))
+				{
+					return;
+				}
 				manager.AddNew();
 			}
 			else
