@@ -184,12 +184,44 @@ namespace DevExpress.XtraEditors
 	}
 
 	/// <summary>A check box editor; its caption is Properties.Caption.</summary>
+	/// <summary>Converts a bool to a CheckState and back; the other conversions are those of the enum.</summary>
+	internal class CheckStateConverter : EnumConverter
+	{
+		public CheckStateConverter() : base(typeof(CheckState)) { }
+
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+		{
+			return (sourceType == typeof(bool)) || base.CanConvertFrom(context, sourceType);
+		}
+
+		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+		{
+			return (destinationType == typeof(bool)) || base.CanConvertTo(context, destinationType);
+		}
+
+		public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+		{
+			return value is bool ? ((bool)value ? CheckState.Checked : CheckState.Unchecked) : base.ConvertFrom(context, culture, value);
+		}
+
+		public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
+		{
+			return (destinationType == typeof(bool)) && (value is CheckState) ? (CheckState)value != CheckState.Unchecked : base.ConvertTo(context, culture, value, destinationType);
+		}
+	}
+
 	public class CheckEdit : CheckBox
 	{
 		private readonly RepositoryItemCheckEdit _properties;
 
 		public event EventHandler EditValueChanged;
 		public event ChangingEventHandler EditValueChanging;
+
+		static CheckEdit()
+		{
+			// a CheckState bound to a bool member is converted as the framework's binding formatter does (Mono's binding doesn't).
+			TypeDescriptor.AddAttributes(typeof(CheckState), new TypeConverterAttribute(typeof(CheckStateConverter)));
+		}
 
 		public CheckEdit()
 		{
@@ -425,12 +457,12 @@ namespace DevExpress.XtraEditors
 	}
 
 	/// <summary>A drop-down list bound to Properties.DataSource, showing DisplayMember; EditValue is the ValueMember value
-	/// (or the item itself without ValueMember).</summary>
+	/// (or the item itself without ValueMember). EditValue changes through the user's pick, EditValue and ItemIndex only, not when the
+	/// list selects a row of a (re)filled data source.</summary>
 	public class LookUpEditBase : ComboBox
 	{
 		private readonly RepositoryItemLookUpEditBase _properties;
 		private object _lastValue;
-		private bool _applying;
 
 		public event EventHandler EditValueChanged;
 		public event ChangingEventHandler EditValueChanging;
@@ -446,27 +478,18 @@ namespace DevExpress.XtraEditors
 
 		private void ApplyProperties()
 		{
-			object current = _lastValue;
-			_applying = true;
-			try
+			this.MaxDropDownItems = Math.Max(1, _properties.DropDownRows);
+			if(!ReferenceEquals(this.DataSource, _properties.DataSource) || (this.DisplayMember != _properties.DisplayMember) || (this.ValueMember != _properties.ValueMember))
 			{
-				this.MaxDropDownItems = Math.Max(1, _properties.DropDownRows);
-				if(!ReferenceEquals(this.DataSource, _properties.DataSource) || (this.DisplayMember != _properties.DisplayMember) || (this.ValueMember != _properties.ValueMember))
+				this.DataSource = null;
+				if(_properties.DataSource != null)
 				{
-					this.DataSource = null;
-					if(_properties.DataSource != null)
-					{
-						this.DisplayMember = _properties.DisplayMember;
-						this.ValueMember = _properties.ValueMember;
-						this.DataSource = _properties.DataSource;
-					}
+					this.DisplayMember = _properties.DisplayMember;
+					this.ValueMember = _properties.ValueMember;
+					this.DataSource = _properties.DataSource;
 				}
-				this.SetValue(current);
 			}
-			finally
-			{
-				_applying = false;
-			}
+			this.SetValue(_lastValue);
 		}
 
 		[Bindable(true)]
@@ -484,13 +507,15 @@ namespace DevExpress.XtraEditors
 		public int ItemIndex
 		{
 			get { return this.SelectedIndex; }
-			set { this.SelectedIndex = value; }
+			set
+			{
+				this.SelectedIndex = value;
+				this.HandleValueChange(this.GetSelectedValue());
+			}
 		}
 
 		private void SetValue(object value)
 		{
-			bool wasApplying = _applying;
-			_applying = true;
 			try
 			{
 				if(value == null)
@@ -509,10 +534,6 @@ namespace DevExpress.XtraEditors
 			catch(Exception)
 			{
 				this.SelectedIndex = -1;
-			}
-			finally
-			{
-				_applying = wasApplying;
 			}
 		}
 
@@ -556,15 +577,6 @@ namespace DevExpress.XtraEditors
 		{
 			base.OnSelectionChangeCommitted(e);
 			this.HandleValueChange(_properties.DoParseEditValue(this, this.GetSelectedValue()));
-		}
-
-		protected override void OnSelectedIndexChanged(EventArgs e)
-		{
-			base.OnSelectedIndexChanged(e);
-			if(!_applying && !this.DroppedDown)
-			{
-				this.HandleValueChange(this.GetSelectedValue());
-			}
 		}
 	}
 
