@@ -201,34 +201,9 @@ namespace CodeGeneration.Tests
 			LicenceState.SetAsAfterPassedCheck(coreState, _startupPath, "CodeGeneration.Tests", LicenseType.Professional);
 
 			// the task performers folder of the application folder holds the .lpt task performer, the drivers folder the test driver.
-			CopyAssemblyToFolder(typeof(LptTemplateConsumer).Assembly, "TaskPerformers");
-			string driverFolder = CopyAssemblyToFolder(typeof(CodeGenerationTestDriver).Assembly, Path.Combine("Drivers", "CodeGenerationTest"));
-			string driverConfigFile = Path.Combine(driverFolder, "driver.config");
-			if(!File.Exists(driverConfigFile))
-			{
-				File.WriteAllText(driverConfigFile,
-								  "<databaseDriver><shortName>CodeGenerationTest</shortName><name>Code generation test driver</name><databaseName>Test database</databaseName>" +
-								  "<databaseShortName>Test</databaseShortName><assemblyFilename>CodeGeneration.Tests.dll</assemblyFilename><namespace>CodeGeneration.Tests</namespace>" +
-								  "<className>CodeGenerationTestDriver</className><driverID>" + CodeGenerationTestDriver.TestDriverID + "</driverID>" +
-								  "<dynamicQueryEngineNamespace>CodeGeneration.Tests</dynamicQueryEngineNamespace><caseSensitiveElementNames>false</caseSensitiveElementNames></databaseDriver>");
-			}
+			TestProjects.InstallTaskPerformerAndTestDriver(_startupPath);
 			Directory.CreateDirectory(Path.Combine(_startupPath, "Plugins"));
 			Directory.CreateDirectory(Path.Combine(_startupPath, "TypeConverters"));
-		}
-
-
-		private string CopyAssemblyToFolder(Assembly toCopy, string folder)
-		{
-			string destinationFolder = Path.Combine(_startupPath, folder);
-			Directory.CreateDirectory(destinationFolder);
-			string assemblyFile = new Uri(toCopy.CodeBase).LocalPath;
-			string destinationFile = Path.Combine(destinationFolder, Path.GetFileName(assemblyFile));
-			// a copy put there by an earlier test may be loaded already.
-			if(!File.Exists(destinationFile))
-			{
-				File.Copy(assemblyFile, destinationFile);
-			}
-			return destinationFolder;
 		}
 
 
@@ -259,50 +234,15 @@ namespace CodeGeneration.Tests
 			var project = new Project();
 			project.Properties.ProjectName = "CodeGenerationTest";
 			project.SetTargetFramework(CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.Frameworks.FindFirstByKey("Plain Classes"));
-			AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
-			AddEntity(project, "Order", "OrderId", "int", "OrderDate", "datetime");
+			TestProjects.AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
+			TestProjects.AddEntity(project, "Order", "OrderId", "int", "OrderDate", "datetime");
 			if(withRelationalModelData)
 			{
-				AddRelationalModelDataMadeFromTheEntityModel(project);
+				TestProjects.AddRelationalModelDataMadeFromTheEntityModel(project);
 			}
 			string projectFile = Path.Combine(_workFolder, "CodeGenerationTest.galberaj");
 			Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
 			return projectFile;
-		}
-
-
-		/// <summary>
-		/// Adds relational model data for the test driver's database, made from the entity model (model first), with the entities mapped onto it,
-		/// as the designer does with a new relational model data store and a sync.
-		/// </summary>
-		private static void AddRelationalModelDataMadeFromTheEntityModel(Project project)
-		{
-			project.AddEmptyMetaAndMappingDataStore(CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(CodeGenerationTestDriver.TestDriverID, false));
-			project.MetaData.GetMetaDataForDriverID(CodeGenerationTestDriver.TestDriverID).SyncSource = SyncSourceType.Model;
-			foreach(var syncTask in project.GetAllSyncTasksForSyncProcess())
-			{
-				syncTask.Preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
-				syncTask.PerformSync();
-			}
-		}
-
-
-		/// <summary>
-		/// Adds an entity with the fields specified as name, type shortcut pairs; the first field is the identifying field.
-		/// </summary>
-		private static void AddEntity(Project project, string entityName, params string[] fieldNamesAndTypes)
-		{
-			var entity = project.AddNewEntity(string.Empty, entityName);
-			for(int i = 0; i < fieldNamesAndTypes.Length; i += 2)
-			{
-				var field = new FieldElement(entity, FrameworkSettingTargetElementType.NormalField)
-							{
-								Name = fieldNamesAndTypes[i],
-								FieldType = project.TypeShortcuts.First(t => t.Shortcut == fieldNamesAndTypes[i + 1])
-							};
-				entity.Fields.Add(field);
-				field.IsPartOfIdentifyingFields = (i == 0);
-			}
 		}
 
 

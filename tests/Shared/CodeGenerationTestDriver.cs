@@ -1,8 +1,7 @@
 using System;
 using SD.GalbeRa.DBDriverCore;
-using Tests.Shared;
 
-namespace CodeGeneration.Tests
+namespace Tests.Shared
 {
 	/// <summary>
 	/// Driver of a database with three db types (0: int, 1: nvarchar, 2: datetime), used for the test projects' relational model data, which
