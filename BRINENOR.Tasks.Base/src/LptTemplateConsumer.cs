@@ -128,6 +128,7 @@ namespace BRINENOR.Tasks.Base
 			compilerParams.GenerateInMemory = false;
 			compilerParams.OutputAssembly = Path.Combine(Path.GetTempPath(), string.Format("LptTA{0}.dll", Guid.NewGuid().ToString("N")));
 			compilerParams.CompilerOptions = "/t:library";
+			compilerParams.IncludeDebugInformation = _executingGenerator.AlwaysBuildTemplatesUsingDebugBuild;
 			foreach(string location in GetAssembliesToReference())
 			{
 				compilerParams.ReferencedAssemblies.Add(location);

@@ -18,6 +18,7 @@ namespace Designer.Tests
 	/// Tests of the designer's start: the licence check stops a start without a licence file; behind the check the main window is built. And
 	/// of the quick model's statements.
 	/// </summary>
+	[Collection(DesignerCollection.Name)]
 	public class DesignerStartTests
 	{
 		private static readonly string[] _configuredFolders = { "Drivers", "TaskPerformers", "Plugins", "TypeConverters", "Frameworks", "SharedTemplates/Tasks", "SharedTemplates/Templates", "Xsd" };

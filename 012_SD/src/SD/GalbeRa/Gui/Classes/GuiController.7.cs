@@ -582,7 +582,7 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				_mainWindow.Cursor = Cursors.WaitCursor;
 				MessageManagerSingleton.GetInstance().ClearCorrectableMessages();
-				isValid = project.ValidateAndOptionallyAdjustMetaData(true);
+				isValid = project.ValidateAndOptionallyAdjustMetaData(false);
 			}
 			finally
 			{
@@ -613,6 +613,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			List<CodeGenerationTaskBase> tasksToPerform;
+			bool useDebugBuild;
 			using(var viewer = new CodeGenerationTaskViewer(CodeGenerationCycleOutputType.SourceCode, () => project.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.SourceCode)))
 			{
 				if(viewer.ShowDialog(_mainWindow) != DialogResult.OK)
@@ -620,8 +621,13 @@ namespace SD.GalbeRa.Gui.Classes
 					return;
 				}
 				tasksToPerform = viewer.BoundTasks.ToList();
+				useDebugBuild = viewer.UseDebugBuild;
 			}
-			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated);
+			this.StoreCyclePreferencesOfTasks(project, tasksToPerform);
+			if(this.PerformProjectValidationAction(true))
+			{
+				this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, null, useDebugBuild);
+			}
 		}
 
 
@@ -637,7 +643,22 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			using(var editor = new CodeGenerationTaskEditor(() => project.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.SourceCode)))
 			{
-				editor.ShowDialog(_mainWindow);
+				if(editor.ShowDialog(_mainWindow) == DialogResult.OK)
+				{
+					this.StoreCyclePreferencesOfTasks(project, editor.BoundTasks);
+				}
+			}
+		}
+
+
+		/// <summary>
+		/// Stores the cycle preferences of the tasks specified in the project, which is marked as changed if one of them differs from the stored one.
+		/// </summary>
+		private void StoreCyclePreferencesOfTasks(Project project, List<CodeGenerationTaskBase> tasks)
+		{
+			if(tasks.Aggregate(false, (changed, task) => task.UpdateCyclePreferences() | changed))
+			{
+				project.IsChanged = true;
 			}
 		}
 
@@ -666,6 +687,7 @@ namespace SD.GalbeRa.Gui.Classes
 					return (CodeGenerationTaskBase)task;
 				}).ToList();
 			List<CodeGenerationTaskBase> tasksToPerform;
+			bool useDebugBuild = false;
 			if(showTaskViewer)
 			{
 				using(var viewer = new CodeGenerationTaskViewer(outputType, taskProducer))
@@ -675,22 +697,24 @@ namespace SD.GalbeRa.Gui.Classes
 						return;
 					}
 					tasksToPerform = viewer.BoundTasks.ToList();
+					useDebugBuild = viewer.UseDebugBuild;
 				}
 			}
 			else
 			{
 				tasksToPerform = taskProducer();
 			}
-			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction);
+			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction, useDebugBuild);
 		}
 
 
 		/// <summary>
-		/// Performs the code generation tasks specified with the generator, in the background. The progress is shown in the status bar, the log 
-		/// in the application output.
+		/// Performs the enabled code generation tasks of the tasks specified with the generator, in the background. The progress is shown in the 
+		/// status bar, the log in the application output.
 		/// </summary>
-		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasksToPerform, ContextSensitiveState stateAfterSuccess, Action postAction = null)
+		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasks, ContextSensitiveState stateAfterSuccess, Action postAction, bool useDebugBuild)
 		{
+			var tasksToPerform = tasks?.Where(t => t.IsEnabled).ToList();
 			if((tasksToPerform == null) || (tasksToPerform.Count <= 0))
 			{
 				return;
@@ -704,7 +728,8 @@ namespace SD.GalbeRa.Gui.Classes
 					{
 						var generator = new Generator
 										{
-											LogLineHandler = (line, source, isVerbose, appendNewLine) => _mainWindow.LogLineToApplicationOutputWindow(line, source, isVerbose, appendNewLine)
+											LogLineHandler = (line, source, isVerbose, appendNewLine) => _mainWindow.LogLineToApplicationOutputWindow(line, source, isVerbose, appendNewLine),
+											AlwaysBuildTemplatesUsingDebugBuild = useDebugBuild
 										};
 						allSucceeded &= generator.Start(task, configuration, false);
 						_mainWindow.MoveStatusBarProgressBar();

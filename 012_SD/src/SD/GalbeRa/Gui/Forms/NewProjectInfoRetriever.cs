@@ -33,8 +33,10 @@ namespace SD.GalbeRa.Gui.Forms
 		private ComboBoxEdit _initialContentsComboBox;
 		private CheckEdit _autoCodeGenCheckBox;
 		private CheckEdit _verifyProjectSettingsCheckBox;
+		private SimpleButton _codeGenerationSettingsButton;
 		private SimpleButton _okButton;
 		private SimpleButton _cancelButton;
+		private CodeGenerationCyclePreferences _entityModelCodeGenPreferences;
 		#endregion
 
 
@@ -102,6 +104,49 @@ namespace SD.GalbeRa.Gui.Forms
 		}
 
 
+		private void _codeGenerationSettingsButton_Click(object sender, EventArgs e)
+		{
+			var codeGenPreferences = GetEntityModelCodeGenPreferences();
+			if(codeGenPreferences == null)
+			{
+				GeneralGuiUtils.ShowMessage(this, "Please select the target framework for the project first.", "Error in input", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
+			using(var editor = new CodeGenerationTaskSpecificsEditor(codeGenPreferences))
+			{
+				if(editor.ShowDialog(this) == DialogResult.OK)
+				{
+					_rootNamespaceTextBox.Text = codeGenPreferences.RootNamespace;
+				}
+			}
+		}
+
+
+		/// <summary>
+		/// Gets the code generation preferences of the entity model with the root namespace specified. They're initialized from the data of the 
+		/// selected framework when it's first asked for or another framework was selected.
+		/// </summary>
+		/// <returns>the preferences, or null if no framework was selected</returns>
+		private CodeGenerationCyclePreferences GetEntityModelCodeGenPreferences()
+		{
+			if(this.SelectedFramework == null)
+			{
+				return null;
+			}
+			if((_entityModelCodeGenPreferences == null) || (_entityModelCodeGenPreferences.FrameworkName != this.SelectedFramework.Name))
+			{
+				_entityModelCodeGenPreferences = new CodeGenerationCyclePreferences()
+												 {
+													 DestinationRootFolder = GuiStateSingleton.GetInstance().Preferences.DefaultSourceCodeDestinationFolder
+												 };
+				CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.UpdateCodeGenerationCyclePreferencesForOutput(_entityModelCodeGenPreferences, string.Empty, 
+																																this.ProjectName, this.SelectedFramework.Name);
+			}
+			_entityModelCodeGenPreferences.RootNamespace = _rootNamespaceTextBox.Text.Trim();
+			return _entityModelCodeGenPreferences;
+		}
+
+
 		private void _cancelButton_Click(object sender, EventArgs e)
 		{
 			this.DialogResult = DialogResult.Cancel;
@@ -126,6 +171,7 @@ namespace SD.GalbeRa.Gui.Forms
 			_initialContentsComboBox = new ComboBoxEdit();
 			_autoCodeGenCheckBox = new CheckEdit();
 			_verifyProjectSettingsCheckBox = new CheckEdit();
+			_codeGenerationSettingsButton = new SimpleButton();
 			_okButton = new SimpleButton();
 			_cancelButton = new SimpleButton();
 			this.SuspendLayout();
@@ -177,6 +223,15 @@ namespace SD.GalbeRa.Gui.Forms
 			_verifyProjectSettingsCheckBox.Size = new System.Drawing.Size(384, 20);
 			_verifyProjectSettingsCheckBox.Text = "Open the project settings after the project has been created";
 			// 
+			// _codeGenerationSettingsButton
+			// 
+			_codeGenerationSettingsButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+			_codeGenerationSettingsButton.Location = new System.Drawing.Point(12, top + 60);
+			_codeGenerationSettingsButton.Name = "_codeGenerationSettingsButton";
+			_codeGenerationSettingsButton.Size = new System.Drawing.Size(180, 23);
+			_codeGenerationSettingsButton.Text = "Code generation settings...";
+			_codeGenerationSettingsButton.Click += new EventHandler(_codeGenerationSettingsButton_Click);
+			// 
 			// _okButton
 			// 
 			_okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
@@ -203,6 +258,7 @@ namespace SD.GalbeRa.Gui.Forms
 			this.Controls.Add(_browseButton);
 			this.Controls.Add(_autoCodeGenCheckBox);
 			this.Controls.Add(_verifyProjectSettingsCheckBox);
+			this.Controls.Add(_codeGenerationSettingsButton);
 			this.Controls.Add(_okButton);
 			this.Controls.Add(_cancelButton);
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -257,24 +313,12 @@ namespace SD.GalbeRa.Gui.Forms
 		}
 
 		/// <summary>
-		/// Gets the code generation preferences for the entity model specified, or null if none were specified.
+		/// Gets the code generation preferences for the entity model specified: the defaults of the selected framework's data, as changed in the
+		/// code generation settings, with the root namespace specified. Null if no root namespace or framework was specified.
 		/// </summary>
 		internal CodeGenerationCyclePreferences EntityModelCodeGenPreferences
 		{
-			get
-			{
-				string rootNamespace = _rootNamespaceTextBox.Text.Trim();
-				if((rootNamespace.Length <= 0) || (this.SelectedFramework == null))
-				{
-					return null;
-				}
-				return new CodeGenerationCyclePreferences()
-						{
-							RootNamespace = rootNamespace,
-							FrameworkName = this.SelectedFramework.Name,
-							OutputType = CodeGenerationCycleOutputType.SourceCode
-						};
-			}
+			get { return (_rootNamespaceTextBox.Text.Trim().Length <= 0) ? null : GetEntityModelCodeGenPreferences(); }
 		}
 
 		/// <summary>
