@@ -42,6 +42,9 @@ namespace SD.GalbeRa.Gui {
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
             Application.DoEvents();
+			// The ui thread's synchronization context, which DoEvents doesn't install on every runtime, is installed before the splash and the
+			// start dialog make their windows on their own threads, so what is posted to it (a BackgroundWorker's completion) reaches this thread.
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			// Initialization gets the license and error reporters. If it fails, nothing further
 			// starts and Main returns, ending the process.
 			CoreStateSingleton.GetInstance().Initialize(Application.StartupPath, _messageReporterFunc, _errorReporterFunc, _noLicenseFoundReporterFunc);

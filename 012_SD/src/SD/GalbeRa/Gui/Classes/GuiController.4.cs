@@ -579,7 +579,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewEntities, ()=>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewEntityDefinitionsFromRawDefinitions(rawEntitiesToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsReverseEngineered, true);
 				});
 		}
 
@@ -602,7 +602,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewTypedViews, () =>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewTypedViewDefinitionsFromRawDefinitions(rawTypedViewsToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsReverseEngineered, true);
 				});
 		}
 
@@ -625,7 +625,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewSPCalls, () =>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewSPCallDefinitionsFromRawDefinitions(rawSPCallsToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsReverseEngineered, true);
 				});
 		}
 
@@ -647,7 +647,7 @@ namespace SD.GalbeRa.Gui.Classes
 			this.WrapAndExecuteCommandForSlowProjectManipulation(createNewTvfCalls, () =>
 				{
 					GuiStateSingleton.GetInstance().CurrentProject.CreateNewTvfCallDefinitionsFromRawDefinitions(rawTvfCallsToReverseEngineer);
-					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.EntityCreated, true);
+					FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(ContextSensitiveState.ProjectElementsReverseEngineered, true);
 				});
 		}
 		#endregion

@@ -16,6 +16,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel.ModelViews;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
 using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
 using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
+using SD.GalbeRa.ApplicationCore.Interfaces;
 using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.Parallelization;
@@ -43,12 +44,6 @@ namespace SD.GalbeRa.Gui.Classes
 	/// </summary>
 	internal partial class GuiController
 	{
-		#region Fixed keys of the singleton tabs
-		private const string QuickModelEditorTabKey = "0AE0F7B0-6A56-4A35-A1A8-0D3C5C1D6C2B";
-		private const string PresetsViewerTabKey = "6D4110CC-09E5-41e7-8C00-86A2CE45C83B";
-		private const string HomeTabKey = "1D50D977-57DD-45AE-BEFE-20B6CF9073C1";
-		#endregion
-
 		#region Batch updates and command wrapping
 		private void BeginUIBatchUpdate(BatchUIUpdateNotificationElementType elementsToNotify)
 		{
@@ -185,7 +180,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		private void SignalHomeTabOfProjectLoad()
 		{
-			(GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(HomeTabKey) as HomeTab)?.PerformPostProjectLoadActions();
+			(GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.HomeTabInstanceID) as HomeTab)?.PerformPostProjectLoadActions();
 		}
 
 
@@ -477,16 +472,49 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Lets the user edit the discriminator info of the entity specified, which is in a target-per-entity-hierarchy hierarchy.
+		/// Lets the user edit the discriminator info of the entity specified, which is in a target-per-entity-hierarchy hierarchy, in the 
+		/// discriminator info edit pane. The edits are validated when the dialog closes.
 		/// </summary>
 		/// <param name="entity">The entity.</param>
 		internal void PerformEditDiscriminatorInfoAction(EntityDefinition entity)
 		{
-			if(entity == null)
+			var subHierarchy = (entity == null) ? null : GuiStateSingleton.GetInstance().CurrentProject?.GetSubHierarchyForEntity(entity);
+			if(subHierarchy == null)
 			{
 				return;
 			}
-			this.OpenEntityInEditor(entity, SourceLocationEditorHintType.InheritanceInfo);
+			var editPane = new DiscriminatorInfoEditPane { Dock = DockStyle.Top };
+			editPane.BindData(entity, subHierarchy);
+			using(var host = new DevExpress.XtraEditors.XtraForm { Text = "Edit discriminator info", ClientSize = new System.Drawing.Size(editPane.Width, editPane.Height + 40),
+																	StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, Icon = Resources.AppIcon_v5 })
+			{
+				var closeButton = new DevExpress.XtraEditors.SimpleButton { Text = "Close", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(editPane.Width - 87, editPane.Height + 8),
+																			Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+				host.Controls.AddRange(new Control[] { editPane, closeButton });
+				host.AcceptButton = closeButton;
+				host.FormClosing += (sender, e) => e.Cancel = !host.ValidateChildren();
+				host.ShowDialog(_mainWindow);
+			}
+		}
+
+
+		/// <summary>
+		/// Lets the user pick another target framework for the holder specified (the project or a derived model), which is then set on it.
+		/// </summary>
+		/// <param name="holder">The holder of the target framework to switch.</param>
+		internal void PerformSwitchTargetFrameworkAction(ITargetFrameworkHolder holder)
+		{
+			if(holder == null)
+			{
+				return;
+			}
+			using(var selector = new FrameworkSelectorForm(holder.ModelType, "Select the new target framework of " + holder.HolderDescription))
+			{
+				if((selector.ShowDialog(_mainWindow) == DialogResult.OK) && (selector.SelectedFramework != null))
+				{
+					holder.SetTargetFramework(selector.SelectedFramework);
+				}
+			}
 		}
 
 
@@ -896,8 +924,8 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Opens the files dropped on the designer: a project file is opened as the project, other files in the text editor, which runs the
-		/// post save action after a save.
+		/// Opens the files dropped on the designer: a project file is opened as the project, other files in the text editor, in the languages known
+		/// for their extension (else as plain text), which runs the post save action after a save.
 		/// </summary>
 		/// <param name="droppedFilenames">The filenames dropped.</param>
 		/// <param name="postSaveAction">The action to run after a file has been saved. Can be null.</param>
@@ -913,8 +941,10 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				this.PerformOpenProjectAction(projectFile);
 			}
+			var codeGenerationMetaData = CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore;
 			var filesToEdit = filenames.Where(f => f != projectFile)
-									   .Select(f => new EditableFileInfo(null, string.Equals(Path.GetExtension(f), ".vb", StringComparison.OrdinalIgnoreCase) ? "VB.NET" : "C#", f, string.Empty))
+									   .Select(f => new { Filename = f, Languages = codeGenerationMetaData.GetLanguagesForFileExtension(Path.GetExtension(f).ToLowerInvariant()) })
+									   .Select(f => new EditableFileInfo(null, f.Languages?.Value1 ?? "Plain Text", f.Filename, f.Languages?.Value2 ?? string.Empty))
 									   .ToList();
 			if(filesToEdit.Count > 0)
 			{
@@ -953,22 +983,15 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Adds the feature hints per context sensitive state: what the user can do next in the state the designer is in.
+		/// Adds the feature hints per context sensitive state: after the model has been changed the project is to be validated (a successful
+		/// validation leaves those states), and a successfully validated project can be used for code generation.
 		/// </summary>
 		internal void InitializeContextSensitiveStates()
 		{
 			var manager = FeatureHintManagerSingleton.GetInstance();
-			manager.AddFeatureHint(new FeatureHint("Create a new project", "Creates a new, empty project.", () => this.PerformCreateNewProjectAction()),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EmptyDesigner });
-			manager.AddFeatureHint(new FeatureHint("Open a project", "Opens an existing project file.", () => this.PerformOpenProjectAction()),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EmptyDesigner });
-			manager.AddFeatureHint(new FeatureHint("Add relational model data from a database", "Retrieves tables, views, stored procedures and other elements from a database.", 
-												   this.PerformAddMetaDataFromDatabaseAction),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated });
-			manager.AddFeatureHint(new FeatureHint("Add an entity", "Adds a new entity definition to the entity model.", () => this.PerformCreateNewEntityAction(string.Empty, null, true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated, ContextSensitiveState.RelationalModelDataRetrieved });
 			manager.AddFeatureHint(new FeatureHint("Validate the project", "Validates the project and shows the errors and warnings found.", () => this.PerformProjectValidationAction(true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EntityCreated, ContextSensitiveState.EntityCreated });
+								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectElementsReverseEngineered, ContextSensitiveState.EntityCreated, 
+																	 ContextSensitiveState.DerivedElementCreated, ContextSensitiveState.DerivedModelCreated });
 			manager.AddFeatureHint(new FeatureHint("Generate source code", "Generates source code from the project.", this.PerformGenerateSourceCodeAction),
 								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectSuccessfullyValidated });
 		}
@@ -983,7 +1006,7 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				return;
 			}
-			this.OpenFormInMdiHost(QuickModelEditorTabKey, () => new QuickModelEditor());
+			this.OpenFormInMdiHost(GuiConstants.QuickModelInstanceID, () => new QuickModelEditor());
 		}
 
 
@@ -992,24 +1015,16 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowPresetsViewer()
 		{
-			this.OpenFormInMdiHost(PresetsViewerTabKey, () => new PresetsViewer());
+			this.OpenFormInMdiHost(GuiConstants.PresetsViewerInstanceID, () => new PresetsViewer());
 		}
 
 
 		/// <summary>
-		/// Shows the template bindings of the code generation meta-data: the template bindings files are opened in the text editor.
+		/// Shows the template bindings viewer.
 		/// </summary>
 		internal void ShowTemplateBindingsViewer()
 		{
-			var filesToEdit = CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.LoadedTemplateBindingsManager.KnownTemplateBindings.Values
-												.Select(b => new EditableFileInfo(null, "XML", Path.Combine(b.RootFolder ?? string.Empty, b.FileName), string.Empty))
-												.ToList();
-			if(filesToEdit.Count <= 0)
-			{
-				MessageManagerSingleton.GetInstance().DispatchNormalMessage(MessageSourceConstants.GeneralOperations, "No template bindings files are loaded.");
-				return;
-			}
-			this.OpenEditableFilesInTextEditor(filesToEdit);
+			this.OpenFormInMdiHost(GuiConstants.TemplateBindingsViewerInstanceID, () => new TemplateBindingsViewer());
 		}
 
 

@@ -973,7 +973,8 @@ namespace SD.GalbeRa.Gui.Controls
 
 		private void HandleSwitchTargetFrameworkCommand()
 		{
-			GuiStateSingleton.GetInstance().GuiController.OpenProjectSettingsInEditor();
+			GuiStateSingleton.GetInstance().GuiController.PerformSwitchTargetFrameworkAction(GetTag(_mainTreeView.FocusedNode)?.RepresentedObject as SD.GalbeRa.ApplicationCore.Interfaces.ITargetFrameworkHolder ??
+																							 GuiStateSingleton.GetInstance().CurrentProject);
 		}
 		#endregion
 

@@ -136,8 +136,11 @@ namespace SD.GalbeRa.Gui.Controls
 			// dictionary instance from the cache.
 			if(toReturn == null)
 			{
-				// not in cache yet, get them and store them
-				toReturn = Classes.GuiStateSingleton.GetInstance().CurrentProject.GetConnectionElements(driverId);
+				// not in cache yet, get them and store them. A database the project has no relational model data of starts without connection
+				// elements, which the user then specifies.
+				var currentProject = Classes.GuiStateSingleton.GetInstance().CurrentProject;
+				toReturn = (currentProject.MetaData.GetMetaDataForDriverID(driverId) == null) ? new Dictionary<DBDriverCore.ConnectionElement, string>()
+																								: currentProject.GetConnectionElements(driverId);
 				_sharedConnectionElements[driverId] = toReturn;
 			}
 			return toReturn;

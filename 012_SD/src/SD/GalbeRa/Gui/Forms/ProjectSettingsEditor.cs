@@ -10,8 +10,8 @@ using SD.GalbeRa.Gui.Classes.Conventions;
 namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
-	/// Editor of the settings of the current project and its derived models. The settings are edited on copies; when OK is clicked the
-	/// changed values are set on the project, which records the work their change requires in the work collector to use.
+	/// Editor of the settings of the current project and its derived models. The settings (and the custom type shortcuts) are edited on copies;
+	/// when OK is clicked the changed values are set on the project, which records the work their change requires in the work collector to use.
 	/// </summary>
 	internal class ProjectSettingsEditor : SettingGroupsEditorBase
 	{
@@ -19,6 +19,7 @@ namespace SD.GalbeRa.Gui.Forms
 		private readonly Project _project;
 		private readonly ProjectProperties _propertiesCopy;
 		private readonly Dictionary<DerivedModelDefinition, DerivedModelSettings> _derivedModelSettingsCopies;
+		private readonly TypeShortcutsConvention _typeShortcutsConvention;
 		#endregion
 
 
@@ -31,10 +32,14 @@ namespace SD.GalbeRa.Gui.Forms
 			_project = GuiStateSingleton.GetInstance().CurrentProject;
 			_propertiesCopy = new ProjectProperties(_project);
 			CopyChangedPropertyValues(_project.Properties, _propertiesCopy);
+			AddSettingGroup(new GeneralProjectSettingsConvention("General", _project, _propertiesCopy));
 			AddSettingGroup(new EntityModelGeneralProjectSettingsConvention("Entity model: general settings", _project, _propertiesCopy));
 			AddSettingGroup(new EntityModelElementNameConstructionConvention("Entity model: element name construction", _project, _propertiesCopy));
 			AddSettingGroup(new EntityModelCodeGenerationConvention("Entity model: code generation", _project, _propertiesCopy));
 			AddSettingGroup(new TypeConversionsConvention("Entity model: type conversions", _project, _propertiesCopy));
+			_typeShortcutsConvention = new TypeShortcutsConvention("Entity model: type shortcuts", _project, _propertiesCopy);
+			AddSettingGroup(_typeShortcutsConvention);
+			AddSettingGroup(new AbbreviationsConvention("Entity model: abbreviations", _project, _propertiesCopy));
 			_derivedModelSettingsCopies = new Dictionary<DerivedModelDefinition, DerivedModelSettings>();
 			foreach(var derivedModel in _project.DerivedModels)
 			{
@@ -55,6 +60,7 @@ namespace SD.GalbeRa.Gui.Forms
 			try
 			{
 				CopyChangedPropertyValues(_propertiesCopy, _project.Properties);
+				_typeShortcutsConvention.ApplyEditedTypeShortcuts();
 			}
 			finally
 			{
