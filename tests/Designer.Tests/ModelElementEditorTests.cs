@@ -21,7 +21,7 @@ namespace Designer.Tests
 	/// Tests of the editors of the model elements, opened on an element of the current project as the designer opens them: the entity editor
 	/// (its fields grid and its mappings), the value type editor (its unique constraints) and the root document editor of a derived model.
 	/// </summary>
-	[Collection("Designer state")]
+	[Collection(DesignerCollection.Name)]
 	public class ModelElementEditorTests
 	{
 		private const BindingFlags NonPublicInstance = BindingFlags.Instance | BindingFlags.NonPublic;

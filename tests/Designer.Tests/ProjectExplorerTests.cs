@@ -18,6 +18,7 @@ namespace Designer.Tests
 	/// <summary>
 	/// Tests of the project explorer: the tree follows the changes of the project.
 	/// </summary>
+	[Collection(DesignerCollection.Name)]
 	public class ProjectExplorerTests
 	{
 		private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic;

@@ -16,6 +16,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel.ModelViews;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
 using SD.GalbeRa.ApplicationCore.EntityModel.Validation;
 using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
+using SD.GalbeRa.ApplicationCore.Interfaces;
 using SD.GalbeRa.ApplicationCore.Mapping;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.Parallelization;
@@ -44,12 +45,6 @@ namespace SD.GalbeRa.Gui.Classes
 	/// </summary>
 	internal partial class GuiController
 	{
-		#region Fixed keys of the singleton tabs
-		private const string QuickModelEditorTabKey = "0AE0F7B0-6A56-4A35-A1A8-0D3C5C1D6C2B";
-		private const string PresetsViewerTabKey = "6D4110CC-09E5-41e7-8C00-86A2CE45C83B";
-		private const string HomeTabKey = "1D50D977-57DD-45AE-BEFE-20B6CF9073C1";
-		#endregion
-
 		#region Batch updates and command wrapping
 		private void BeginUIBatchUpdate(BatchUIUpdateNotificationElementType elementsToNotify)
 		{
@@ -186,7 +181,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		private void SignalHomeTabOfProjectLoad()
 		{
-			(GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(HomeTabKey) as HomeTab)?.PerformPostProjectLoadActions();
+			(GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.HomeTabInstanceID) as HomeTab)?.PerformPostProjectLoadActions();
 		}
 
 
@@ -533,16 +528,49 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Lets the user edit the discriminator info of the entity specified, which is in a target-per-entity-hierarchy hierarchy.
+		/// Lets the user edit the discriminator info of the entity specified, which is in a target-per-entity-hierarchy hierarchy, in the 
+		/// discriminator info edit pane. The edits are validated when the dialog closes.
 		/// </summary>
 		/// <param name="entity">The entity.</param>
 		internal void PerformEditDiscriminatorInfoAction(EntityDefinition entity)
 		{
-			if(entity == null)
+			var subHierarchy = (entity == null) ? null : GuiStateSingleton.GetInstance().CurrentProject?.GetSubHierarchyForEntity(entity);
+			if(subHierarchy == null)
 			{
 				return;
 			}
-			this.OpenEntityInEditor(entity, SourceLocationEditorHintType.InheritanceInfo);
+			var editPane = new DiscriminatorInfoEditPane { Dock = DockStyle.Top };
+			editPane.BindData(entity, subHierarchy);
+			using(var host = new DevExpress.XtraEditors.XtraForm { Text = "Edit discriminator info", ClientSize = new System.Drawing.Size(editPane.Width, editPane.Height + 40),
+																	StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, Icon = Resources.AppIcon_v5 })
+			{
+				var closeButton = new DevExpress.XtraEditors.SimpleButton { Text = "Close", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(editPane.Width - 87, editPane.Height + 8),
+																			Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+				host.Controls.AddRange(new Control[] { editPane, closeButton });
+				host.AcceptButton = closeButton;
+				host.FormClosing += (sender, e) => e.Cancel = !host.ValidateChildren();
+				host.ShowDialog(_mainWindow);
+			}
+		}
+
+
+		/// <summary>
+		/// Lets the user pick another target framework for the holder specified (the project or a derived model), which is then set on it.
+		/// </summary>
+		/// <param name="holder">The holder of the target framework to switch.</param>
+		internal void PerformSwitchTargetFrameworkAction(ITargetFrameworkHolder holder)
+		{
+			if(holder == null)
+			{
+				return;
+			}
+			using(var selector = new FrameworkSelectorForm(holder.ModelType, "Select the new target framework of " + holder.HolderDescription))
+			{
+				if((selector.ShowDialog(_mainWindow) == DialogResult.OK) && (selector.SelectedFramework != null))
+				{
+					holder.SetTargetFramework(selector.SelectedFramework);
+				}
+			}
 		}
 
 
@@ -638,7 +666,7 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				_mainWindow.Cursor = Cursors.WaitCursor;
 				MessageManagerSingleton.GetInstance().ClearCorrectableMessages();
-				isValid = project.ValidateAndOptionallyAdjustMetaData(true);
+				isValid = project.ValidateAndOptionallyAdjustMetaData(false);
 			}
 			finally
 			{
@@ -669,6 +697,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			List<CodeGenerationTaskBase> tasksToPerform;
+			bool useDebugBuild;
 			using(var viewer = new CodeGenerationTaskViewer(CodeGenerationCycleOutputType.SourceCode, () => project.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.SourceCode)))
 			{
 				if(viewer.ShowDialog(_mainWindow) != DialogResult.OK)
@@ -676,8 +705,13 @@ namespace SD.GalbeRa.Gui.Classes
 					return;
 				}
 				tasksToPerform = viewer.BoundTasks.ToList();
+				useDebugBuild = viewer.UseDebugBuild;
 			}
-			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated);
+			this.StoreCyclePreferencesOfTasks(project, tasksToPerform);
+			if(this.PerformProjectValidationAction(true))
+			{
+				this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, null, useDebugBuild);
+			}
 		}
 
 
@@ -693,7 +727,22 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			using(var editor = new CodeGenerationTaskEditor(() => project.GetAllCodeGenerationTasksForOutputType(CodeGenerationCycleOutputType.SourceCode)))
 			{
-				editor.ShowDialog(_mainWindow);
+				if(editor.ShowDialog(_mainWindow) == DialogResult.OK)
+				{
+					this.StoreCyclePreferencesOfTasks(project, editor.BoundTasks);
+				}
+			}
+		}
+
+
+		/// <summary>
+		/// Stores the cycle preferences of the tasks specified in the project, which is marked as changed if one of them differs from the stored one.
+		/// </summary>
+		private void StoreCyclePreferencesOfTasks(Project project, List<CodeGenerationTaskBase> tasks)
+		{
+			if(tasks.Aggregate(false, (changed, task) => task.UpdateCyclePreferences() | changed))
+			{
+				project.IsChanged = true;
 			}
 		}
 
@@ -722,6 +771,7 @@ namespace SD.GalbeRa.Gui.Classes
 					return (CodeGenerationTaskBase)task;
 				}).ToList();
 			List<CodeGenerationTaskBase> tasksToPerform;
+			bool useDebugBuild = false;
 			if(showTaskViewer)
 			{
 				using(var viewer = new CodeGenerationTaskViewer(outputType, taskProducer))
@@ -731,22 +781,24 @@ namespace SD.GalbeRa.Gui.Classes
 						return;
 					}
 					tasksToPerform = viewer.BoundTasks.ToList();
+					useDebugBuild = viewer.UseDebugBuild;
 				}
 			}
 			else
 			{
 				tasksToPerform = taskProducer();
 			}
-			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction);
+			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction, useDebugBuild);
 		}
 
 
 		/// <summary>
-		/// Performs the code generation tasks specified with the generator, in the background. The progress is shown in the status bar, the log 
-		/// in the application output.
+		/// Performs the enabled code generation tasks of the tasks specified with the generator, in the background. The progress is shown in the 
+		/// status bar, the log in the application output.
 		/// </summary>
-		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasksToPerform, ContextSensitiveState stateAfterSuccess, Action postAction = null)
+		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasks, ContextSensitiveState stateAfterSuccess, Action postAction, bool useDebugBuild)
 		{
+			var tasksToPerform = tasks?.Where(t => t.IsEnabled).ToList();
 			if((tasksToPerform == null) || (tasksToPerform.Count <= 0))
 			{
 				return;
@@ -760,7 +812,8 @@ namespace SD.GalbeRa.Gui.Classes
 					{
 						var generator = new Generator
 										{
-											LogLineHandler = (line, source, isVerbose, appendNewLine) => _mainWindow.LogLineToApplicationOutputWindow(line, source, isVerbose, appendNewLine)
+											LogLineHandler = (line, source, isVerbose, appendNewLine) => _mainWindow.LogLineToApplicationOutputWindow(line, source, isVerbose, appendNewLine),
+											AlwaysBuildTemplatesUsingDebugBuild = useDebugBuild
 										};
 						allSucceeded &= generator.Start(task, configuration, false);
 						_mainWindow.MoveStatusBarProgressBar();
@@ -927,8 +980,8 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Opens the files dropped on the designer: a project file is opened as the project, other files in the text editor, which runs the
-		/// post save action after a save.
+		/// Opens the files dropped on the designer: a project file is opened as the project, other files in the text editor, in the languages known
+		/// for their extension (else as plain text), which runs the post save action after a save.
 		/// </summary>
 		/// <param name="droppedFilenames">The filenames dropped.</param>
 		/// <param name="postSaveAction">The action to run after a file has been saved. Can be null.</param>
@@ -944,8 +997,10 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				this.PerformOpenProjectAction(projectFile);
 			}
+			var codeGenerationMetaData = CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore;
 			var filesToEdit = filenames.Where(f => f != projectFile)
-									   .Select(f => new EditableFileInfo(null, string.Equals(Path.GetExtension(f), ".vb", StringComparison.OrdinalIgnoreCase) ? "VB.NET" : "C#", f, string.Empty))
+									   .Select(f => new { Filename = f, Languages = codeGenerationMetaData.GetLanguagesForFileExtension(Path.GetExtension(f).ToLowerInvariant()) })
+									   .Select(f => new EditableFileInfo(null, f.Languages?.Value1 ?? "Plain Text", f.Filename, f.Languages?.Value2 ?? string.Empty))
 									   .ToList();
 			if(filesToEdit.Count > 0)
 			{
@@ -984,22 +1039,15 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Adds the feature hints per context sensitive state: what the user can do next in the state the designer is in.
+		/// Adds the feature hints per context sensitive state: after the model has been changed the project is to be validated (a successful
+		/// validation leaves those states), and a successfully validated project can be used for code generation.
 		/// </summary>
 		internal void InitializeContextSensitiveStates()
 		{
 			var manager = FeatureHintManagerSingleton.GetInstance();
-			manager.AddFeatureHint(new FeatureHint("Create a new project", "Creates a new, empty project.", () => this.PerformCreateNewProjectAction()),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EmptyDesigner });
-			manager.AddFeatureHint(new FeatureHint("Open a project", "Opens an existing project file.", () => this.PerformOpenProjectAction()),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EmptyDesigner });
-			manager.AddFeatureHint(new FeatureHint("Add relational model data from a database", "Retrieves tables, views, stored procedures and other elements from a database.", 
-												   this.PerformAddMetaDataFromDatabaseAction),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated });
-			manager.AddFeatureHint(new FeatureHint("Add an entity", "Adds a new entity definition to the entity model.", () => this.PerformCreateNewEntityAction(string.Empty, null, true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectLoaded, ContextSensitiveState.ProjectCreated, ContextSensitiveState.RelationalModelDataRetrieved });
 			manager.AddFeatureHint(new FeatureHint("Validate the project", "Validates the project and shows the errors and warnings found.", () => this.PerformProjectValidationAction(true)),
-								   new List<ContextSensitiveState> { ContextSensitiveState.EntityCreated, ContextSensitiveState.ProjectElementsReverseEngineered });
+								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectElementsReverseEngineered, ContextSensitiveState.EntityCreated, 
+																	 ContextSensitiveState.DerivedElementCreated, ContextSensitiveState.DerivedModelCreated });
 			manager.AddFeatureHint(new FeatureHint("Generate source code", "Generates source code from the project.", this.PerformGenerateSourceCodeAction),
 								   new List<ContextSensitiveState> { ContextSensitiveState.ProjectSuccessfullyValidated });
 		}
@@ -1014,7 +1062,7 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				return;
 			}
-			this.OpenFormInMdiHost(QuickModelEditorTabKey, () => new QuickModelEditor());
+			this.OpenFormInMdiHost(GuiConstants.QuickModelInstanceID, () => new QuickModelEditor());
 		}
 
 
@@ -1023,24 +1071,16 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowPresetsViewer()
 		{
-			this.OpenFormInMdiHost(PresetsViewerTabKey, () => new PresetsViewer());
+			this.OpenFormInMdiHost(GuiConstants.PresetsViewerInstanceID, () => new PresetsViewer());
 		}
 
 
 		/// <summary>
-		/// Shows the template bindings of the code generation meta-data: the template bindings files are opened in the text editor.
+		/// Shows the template bindings viewer.
 		/// </summary>
 		internal void ShowTemplateBindingsViewer()
 		{
-			var filesToEdit = CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.LoadedTemplateBindingsManager.KnownTemplateBindings.Values
-												.Select(b => new EditableFileInfo(null, "XML", Path.Combine(b.RootFolder ?? string.Empty, b.FileName), string.Empty))
-												.ToList();
-			if(filesToEdit.Count <= 0)
-			{
-				MessageManagerSingleton.GetInstance().DispatchNormalMessage(MessageSourceConstants.GeneralOperations, "No template bindings files are loaded.");
-				return;
-			}
-			this.OpenEditableFilesInTextEditor(filesToEdit);
+			this.OpenFormInMdiHost(GuiConstants.TemplateBindingsViewerInstanceID, () => new TemplateBindingsViewer());
 		}
 
 
