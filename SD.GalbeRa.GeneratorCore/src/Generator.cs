@@ -117,6 +117,8 @@ namespace SD.GalbeRa.GeneratorCore
 			var metaData = CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore;
 			_projectDefinition = codeGenTask.CurrentProject;
 			_tasksToExecute = runQueue;
+			// a task for a specific database (the DDL SQL task) runs with that database's driver, and with the template bindings for it.
+			this.DriverID = runQueue.ForSpecificDatabase ?? string.Empty;
 			_languageToUse = metaData.Languages.FindFirstByKey(preferences.LanguageName);
 			_platformToUse = metaData.Platforms.FindFirstByKey(preferences.PlatformName);
 			_frameworkToUse = metaData.Frameworks.FindFirstByKey(preferences.FrameworkName);
@@ -683,11 +685,13 @@ namespace SD.GalbeRa.GeneratorCore
 
 
 		/// <summary>
-		/// Gets the bindings to search for a template: the bindings in use, or only the one with the name specified if a name is specified.
+		/// Gets the bindings to search for a template: the bindings in use, or only the one with the name specified if a name is specified. With a
+		/// driver in use, bindings for other drivers are left out.
 		/// </summary>
 		private IEnumerable<TemplateBindings> GetBindingsToSearch(string templateBindingsName)
 		{
-			return string.IsNullOrEmpty(templateBindingsName) ? _templateBindingsToUse : _templateBindingsToUse.Where(b => b.Name == templateBindingsName);
+			var bindings = _templateBindingsToUse.Where(b => string.IsNullOrEmpty(this.DriverID) || (b.SupportedDrivers.Count == 0) || b.SupportedDrivers.Contains(this.DriverID));
+			return string.IsNullOrEmpty(templateBindingsName) ? bindings : bindings.Where(b => b.Name == templateBindingsName);
 		}
 
 
