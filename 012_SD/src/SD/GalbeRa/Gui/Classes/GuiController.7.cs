@@ -681,15 +681,24 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				tasksToPerform = taskProducer();
 			}
-			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction);
+			// after the export the changes exported are no longer pending: the post-export steps run for each database, and the export is signalled.
+			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction, () =>
+				{
+					foreach(var task in tasksToPerform.OfType<DDLSQLCodeGenerationTask>())
+					{
+						project.PerformPostDDLSQLExportActions(task.ForSpecificDatabase, task.CatalogsToProcess);
+					}
+					GuiStateSingleton.GetInstance().ProjectController.RaiseDDLSQLExported();
+				});
 		}
 
 
 		/// <summary>
 		/// Performs the code generation tasks specified with the generator, in the background. The progress is shown in the status bar, the log 
-		/// in the application output.
+		/// in the application output. Afterwards, on the ui thread, postSuccessAction runs if all tasks succeeded, then postAction.
 		/// </summary>
-		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasksToPerform, ContextSensitiveState stateAfterSuccess, Action postAction = null)
+		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasksToPerform, ContextSensitiveState stateAfterSuccess, Action postAction = null, 
+												Action postSuccessAction = null)
 		{
 			if((tasksToPerform == null) || (tasksToPerform.Count <= 0))
 			{
@@ -717,6 +726,7 @@ namespace SD.GalbeRa.Gui.Classes
 							if(allSucceeded)
 							{
 								FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(stateAfterSuccess, true);
+								postSuccessAction?.Invoke();
 							}
 							postAction?.Invoke();
 						}));
