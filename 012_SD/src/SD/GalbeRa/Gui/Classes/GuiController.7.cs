@@ -788,15 +788,24 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				tasksToPerform = taskProducer();
 			}
-			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction, useDebugBuild);
+			// after the export the changes exported are no longer pending: the post-export steps run for each database, and the export is signalled.
+			this.PerformCodeGenerationTasks(tasksToPerform, ContextSensitiveState.CodeGenerated, postExportAction, useDebugBuild, () =>
+				{
+					foreach(var task in tasksToPerform.OfType<DDLSQLCodeGenerationTask>().Where(t => t.IsEnabled))
+					{
+						project.PerformPostDDLSQLExportActions(task.ForSpecificDatabase, task.CatalogsToProcess);
+					}
+					GuiStateSingleton.GetInstance().ProjectController.RaiseDDLSQLExported();
+				});
 		}
 
 
 		/// <summary>
 		/// Performs the enabled code generation tasks of the tasks specified with the generator, in the background. The progress is shown in the 
-		/// status bar, the log in the application output.
+		/// status bar, the log in the application output. Afterwards, on the ui thread, postSuccessAction runs if all tasks succeeded, then postAction.
 		/// </summary>
-		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasks, ContextSensitiveState stateAfterSuccess, Action postAction, bool useDebugBuild)
+		private void PerformCodeGenerationTasks(List<CodeGenerationTaskBase> tasks, ContextSensitiveState stateAfterSuccess, Action postAction, bool useDebugBuild, 
+												Action postSuccessAction = null)
 		{
 			var tasksToPerform = tasks?.Where(t => t.IsEnabled).ToList();
 			if((tasksToPerform == null) || (tasksToPerform.Count <= 0))
@@ -826,6 +835,7 @@ namespace SD.GalbeRa.Gui.Classes
 							if(allSucceeded)
 							{
 								FeatureHintManagerSingleton.GetInstance().SetCurrentContextSensitiveState(stateAfterSuccess, true);
+								postSuccessAction?.Invoke();
 							}
 							postAction?.Invoke();
 						}));
