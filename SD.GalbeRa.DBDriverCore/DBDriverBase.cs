@@ -158,6 +158,15 @@ namespace SD.GalbeRa.DBDriverCore
 		protected virtual void PopulateCatalogAfterSchemas(DBCatalog catalogToPopulate, List<DBSchemaElementNameContainer> elementsRetrieved)
 		{
 		}
+
+
+		/// <summary>
+		/// Reads the names of the elements the database holds, with the connection elements of this driver: per catalog, per schema the names
+		/// of the tables, views, stored procedures, table valued functions and sequences, e.g. for the user to pick the elements to populate
+		/// the catalogs with from.
+		/// </summary>
+		/// <returns>the names of the elements, per schema, per catalog name, in the form PopulateCatalogs takes them</returns>
+		public abstract Dictionary<string, List<DBSchemaElementNameContainer>> RetrieveAllElementNames();
 		#endregion
 
 

@@ -737,6 +737,69 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 
 		/// <summary>
+		/// Reads the names of the elements the database holds. In oracle, the catalog is the database connected to, named after the 
+		/// InitialCatalog connection element or, if that's not set, after the server (data source). Its schemas are the owners of the objects 
+		/// visible to the connected user, each with the names of its tables, views, stored procedures and sequences.
+		/// </summary>
+		/// <returns>the names of the elements, per schema, of the one catalog</returns>
+		public override Dictionary<string, List<DBSchemaElementNameContainer>> RetrieveAllElementNames()
+		{
+			string catalogName;
+			if(!this.ConnectionElements.TryGetValue(ConnectionElement.InitialCatalog, out catalogName) || string.IsNullOrEmpty(catalogName))
+			{
+				catalogName = this.ConnectionElements[ConnectionElement.ServerName];
+			}
+			string connectionString = this.GetConnectionStringToUse();
+			DataTable dataTable = new DataTable();
+			using(OracleConnection testConnection = new OracleConnection(connectionString))
+			{
+				try
+				{	
+					// Every owner with at least one object visible to the connected user becomes a schema, and owners with no visible 
+					// objects do not appear.
+					OracleCommand command = new OracleCommand("SELECT DISTINCT OWNER FROM ALL_OBJECTS", testConnection);
+					command.CommandTimeout = OracleDBDriver.CommandTimeOut;
+					OracleDataAdapter schemasAdapter = new OracleDataAdapter(command);
+					schemasAdapter.Fill(dataTable); 
+				}
+				catch(OracleException ExcSql)
+				{
+					// Each provider error adds three lines: the message, the Oracle error number and the source. The Oracle exception 
+					// is kept as the inner exception.
+					StringBuilder exceptionMessageBuilder = new StringBuilder();
+					for (int j=0; j<ExcSql.Errors.Count; j++)
+						{
+							exceptionMessageBuilder.AppendFormat("Error message: {0}{2}Oracle error: {1}{2}Provider used: {3}{2}",
+								ExcSql.Errors[j].Message,
+								ExcSql.Errors[j].Number.ToString(),
+								Environment.NewLine,
+								ExcSql.Errors[j].Source);
+						}
+					throw new ApplicationException(exceptionMessageBuilder.ToString(),ExcSql);
+				}
+			}
+			// the elements read only carry the names: they're no change to the relational model of a project.
+			BRINENOR.Tools.Algorithmia.Commands.CommandQueueManagerSingleton.GetInstance().BeginNonUndoablePeriod();
+			try
+			{
+				DBCatalog catalog = new DBCatalog(this.DBDriverID, catalogName);
+				OracleSchemaRetriever sr = new OracleSchemaRetriever();
+				foreach(DataRow row in dataTable.Rows)
+				{
+					DBSchema schema = new DBSchema(row["OWNER"].ToString());
+					catalog.Schemas.Add(schema);
+					sr.RetrieveSchemaElementNames(connectionString, schema);
+				}
+				return new Dictionary<string, List<DBSchemaElementNameContainer>> { { catalogName, catalog.GetAllElementNames() } };
+			}
+			finally
+			{
+				BRINENOR.Tools.Algorithmia.Commands.CommandQueueManagerSingleton.GetInstance().EndNonUndoablePeriod();
+			}
+		}
+
+
+		/// <summary>
 		/// Gets the ADO.NET provider factory to connect to the database with: ODP.NET's.
 		/// </summary>
 		protected override DbProviderFactory GetDbProviderFactory()

@@ -116,6 +116,26 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		}
 
 
+		/// <summary>
+		/// Retrieves the names of the elements of the schema specified into it: its sequences, tables, views and stored procedures, without 
+		/// their fields and parameters.
+		/// </summary>
+		/// <param name="connectionString">Connectionstring to use</param>
+		/// <param name="schemaToRetrieve">the schema to fill with the elements, whose owner is the schema's name</param>
+		public void RetrieveSchemaElementNames( string connectionString, DBSchema schemaToRetrieve)
+		{
+			this._currentSchema = schemaToRetrieve;
+			this._fetchFlags = SchemaFetchFlags.Tables | SchemaFetchFlags.Views | SchemaFetchFlags.Procedures;
+			using(OracleConnection openOracleConnection = new OracleConnection( connectionString))
+			{
+				openOracleConnection.Open();
+				this.RetrieveAllSequences( openOracleConnection);
+				this.RetrieveAllTablesViews( openOracleConnection);
+				this.RetrieveAllStoredProcedures( openOracleConnection);
+			}
+		}
+
+
 		#region Class Private Methods
 		/// <summary>
 		/// Retrieves all sequences in this database into the schema's Sequences list

@@ -23,5 +23,6 @@ namespace Tests.Shared
 		public override string ConstructConnectionString(Dictionary<ConnectionElement, string> connectionElements) { return string.Empty; }
 		protected override DbProviderFactory GetDbProviderFactory() { return null; }
 		public override string GetDefaultSchemaName() { return "dbo"; }
+		public override Dictionary<string, List<DBSchemaElementNameContainer>> RetrieveAllElementNames() { return new Dictionary<string, List<DBSchemaElementNameContainer>>(); }
 	}
 }
