@@ -516,8 +516,9 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
                             if (catalogToRetrieve.FindSchemaByName(pkTableSchema) == null)
                             {
                                 // A reference into an owner that was not retrieved drops the whole
-                                // relation.
+                                // relation, also the part added with its FK rows.
                                 thisFKIsOk = false;
+                                fkTable.ForeignKeyConstraints.Remove(relationToFill);
                                 continue;
                             }
                             // Looked up by the owner reported for the PK side.
@@ -528,6 +529,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
                             {
                                 // The PK table was not retrieved.
                                 thisFKIsOk = false;
+                                fkTable.ForeignKeyConstraints.Remove(relationToFill);
                                 continue;
                             }
                             // Used only by the PK branch below.
