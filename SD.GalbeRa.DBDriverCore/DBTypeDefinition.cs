@@ -122,7 +122,7 @@ namespace SD.GalbeRa.DBDriverCore
 				if(this.DBType >= 0)
 				{
 					this.DBTypeAsString = driverToUse.ConvertDBTypeToString(this.DBType);
-					this.DBTypeAsNETType = driverToUse.ConvertDBTypeToNETType(this.DBType) ?? this.DBTypeAsNETType;
+					this.DBTypeAsNETType = driverToUse.ConvertDBTypeToNETType(this.DBType, this.Precision, this.Scale) ?? this.DBTypeAsNETType;
 				}
 			}
 		}

@@ -114,6 +114,8 @@ namespace Refresher.Tests
 				var product = Project.Load(projectFile).MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).FindCatalogByName(catalogName).FindSchemaByName(owner)
 										.FindTableByName("PRODUCT");
 				Assert.Equal(new[] { "PRODUCT_ID", "NAME", "PRICE" }, product.Fields.Select(f => f.FieldName));
+				// read from the project file as the driver reads it: a NUMBER(10,0) is an Int64.
+				Assert.Equal(typeof(long), product.Fields[0].TypeDefinition.DBTypeAsNETType);
 				Assert.Equal("NUMBER(8,2) null", string.Format("{0}({1},{2}) {3}", product.Fields[2].DbTypeAsString, product.Fields[2].Precision, product.Fields[2].Scale,
 																 product.Fields[2].IsNullable ? "null" : "not null"));
 			}
