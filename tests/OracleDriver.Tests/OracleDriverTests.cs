@@ -114,6 +114,75 @@ namespace OracleDriver.Tests
 		}
 
 
+		[Fact]
+		public void NamesReadThroughTheDriverAreRetrievedAsCheckedAndComePrecheckedAndRefreshedWhenReadAgain()
+		{
+			string catalogName;
+			var connectionElements = OracleTestDatabase.GetConnectionElements(out catalogName);
+			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			driver.SetConnectionElements(connectionElements);
+			// a schema (owner) of its own, so the database the other tests read stays as it is.
+			string owner = "WIZARD" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+			ExecuteOnDatabase(driver, string.Format("CREATE SCHEMA {0}; CREATE TABLE {0}.product (product_id integer NOT NULL PRIMARY KEY, name varchar(40) NOT NULL, " +
+													"created_by integer NULL REFERENCES hr.employee (employee_id)); " +
+													"CREATE TABLE {0}.supplier (supplier_id integer NOT NULL PRIMARY KEY); CREATE VIEW {0}.product_names AS SELECT name FROM {0}.product; " +
+													"CREATE FUNCTION {0}.count_products() RETURNS integer LANGUAGE sql AS 'SELECT count(*)::integer FROM {0}.product'", owner));
+			try
+			{
+				// the names the wizard lists: the owners of the catalog with the names of their elements.
+				var namesInDatabase = driver.RetrieveAllElementNames();
+				var ownerNames = namesInDatabase[catalogName].Single(c => c.SchemaName == owner);
+				Assert.Equal(new[] { "PRODUCT", "SUPPLIER" }, ownerNames.TableNames.Select(n => n.Name).OrderBy(n => n));
+				Assert.Equal(new[] { "PRODUCT_NAMES" }, ownerNames.ViewNames.Select(n => n.Name));
+				Assert.Equal(new[] { "COUNT_PRODUCTS" }, ownerNames.StoredProcedureNames.Select(n => n.Name));
+				Assert.Equal(new[] { "ORDER_SEQ" }, namesInDatabase[catalogName].Single(c => c.SchemaName == "SALES").SequenceNames.Select(n => n.Name));
+
+				// the names checked are retrieved and added to the project.
+				var checkedNames = new DBSchemaElementNameContainer(owner);
+				checkedNames.TableNames.Add(ownerNames.TableNames.Single(n => n.Name == "PRODUCT"));
+				checkedNames.ViewNames.AddRange(ownerNames.ViewNames);
+				checkedNames.StoredProcedureNames.AddRange(ownerNames.StoredProcedureNames);
+				var project = new Project();
+				project.AddMetaData(driver, driver.PopulateCatalogs(new Dictionary<ProgressCallBack, object>(), 
+																	new Dictionary<string, List<DBSchemaElementNameContainer>> { { catalogName, new List<DBSchemaElementNameContainer> { checkedNames } } }));
+
+				// a column added in the database: read again, the names of the project's elements come prechecked, and a retrieval of them refreshes the project.
+				ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL", owner));
+				var namesInProject = project.GetAllElementNamesFromMetaData(OracleTestDatabase.OracleDriverID);
+				var projectOwnerNames = namesInProject[catalogName].Single(c => c.SchemaName == owner);
+				var ownerNamesNow = driver.RetrieveAllElementNames()[catalogName].Single(c => c.SchemaName == owner);
+				Assert.Equal(new[] { "COUNT_PRODUCTS", "PRODUCT", "PRODUCT_NAMES" }, 
+							 ownerNamesNow.TableNames.Where(n => projectOwnerNames.TableNames.Any(e => e.Name == n.Name))
+											.Concat(ownerNamesNow.ViewNames.Where(n => projectOwnerNames.ViewNames.Any(e => e.Name == n.Name)))
+											.Concat(ownerNamesNow.StoredProcedureNames.Where(n => projectOwnerNames.StoredProcedureNames.Any(e => e.Name == n.Name)))
+											.Select(n => n.Name).OrderBy(n => n));
+				var callBacks = Enum.GetValues(typeof(ProgressCallBack)).Cast<ProgressCallBack>().ToDictionary(c => c, c => (object)null);
+				project.RefreshMetaData(OracleTestDatabase.OracleDriverID, driver.PopulateCatalogs(callBacks, namesInProject), CoreStateSingleton.GetInstance().CurrentPreferences, callBacks);
+				var schema = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).FindCatalogByName(catalogName).FindSchemaByName(owner);
+				var product = schema.FindTableByName("PRODUCT");
+				Assert.Equal(new[] { "PRODUCT_ID", "NAME", "CREATED_BY", "PRICE" }, product.Fields.Select(f => f.FieldName));
+				// the foreign key to the table of a schema not retrieved is left out.
+				Assert.Empty(product.ForeignKeyConstraints);
+				Assert.Equal(new[] { "PRODUCT" }, schema.Tables.Select(t => t.Name));
+			}
+			finally
+			{
+				ExecuteOnDatabase(driver, string.Format("DROP SCHEMA {0} CASCADE", owner));
+			}
+		}
+
+
+		/// <summary>
+		/// Executes the SQL specified on the database of the driver specified, through the driver.
+		/// </summary>
+		private static void ExecuteOnDatabase(DBDriverBase driver, string sql)
+		{
+			var result = driver.ExecuteSqlString(null, sql, string.Empty, false, false);
+			Assert.Null(result.ExceptionCaughtDuringExecution);
+			Assert.All(result.QueryResults, r => Assert.Null(r.ExceptionCaughtDuringExecution));
+		}
+
+
 		private static string DescribeForeignKey(DBForeignKeyConstraint fk)
 		{
 			return string.Format("{0}: {1} -> {2}.{3}", fk.ConstraintName, string.Join(",", fk.ForeignKeyFields.Select(f => f.FieldName)), fk.PKSide.FullName,

@@ -811,7 +811,8 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Retrieves relational model data from a database into the project through the meta-data retrieval wizard.
+		/// Retrieves relational model data from a database into the project through the meta-data retrieval wizard. If the project has 
+		/// relational model data of that database already, it's refreshed with the data retrieved, and the log of the refresh is shown.
 		/// </summary>
 		internal void PerformAddMetaDataFromDatabaseAction()
 		{
@@ -829,7 +830,17 @@ namespace SD.GalbeRa.Gui.Classes
 				this.BeginUIBatchUpdate(BatchUIUpdateNotificationElementType.ProjectExplorer | BatchUIUpdateNotificationElementType.CatalogExplorer);
 				try
 				{
-					project.AddMetaData(wizard.DriverUsed, wizard.PopulatedCatalogs);
+					string driverID = wizard.DriverUsed.DBDriverID;
+					if(project.GetAllDriverIDsOfDatabasesWithMetaDataInProject().Contains(driverID))
+					{
+						var refreshLog = project.RefreshMetaData(driverID, wizard.PopulatedCatalogs, GuiStateSingleton.GetInstance().Preferences, 
+																 Enum.GetValues(typeof(ProgressCallBack)).Cast<ProgressCallBack>().ToDictionary(c => c, c => (object)null));
+						new LogNodeViewer(refreshLog, "Relational model data refresh results", LogViewerContext.SyncRelationalModelDataLog).ShowDialog(_mainWindow);
+					}
+					else
+					{
+						project.AddMetaData(wizard.DriverUsed, wizard.PopulatedCatalogs);
+					}
 					_mainWindow.ShowErrorsInApplicationOutputWindow(wizard.PopulatedCatalogs.ToList());
 				}
 				finally

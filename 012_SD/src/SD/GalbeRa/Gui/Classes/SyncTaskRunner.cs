@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using SD.GalbeRa.ApplicationCore.Synchronization;
 using SD.GalbeRa.Core.GeneralDataStructures;
@@ -42,6 +43,9 @@ namespace SD.GalbeRa.Gui.Classes
 		/// <param name="parentLogNode">The log node to add the log of each task to.</param>
 		internal void PerformTasks(LogNode parentLogNode)
 		{
+			// the user checks the elements to retrieve of each database task first; a task whose selection is cancelled is skipped.
+			var tasksNotSelected = new HashSet<BindableSyncTask>(_tasksToPerform.Where(t => t.IsEnabled && (t.WrappedTask is SyncWithDatabaseTask) && 
+																							  !SelectElementsToRetrieve((SyncWithDatabaseTask)t.WrappedTask)));
 			var progressViewer = new ProgressViewerStarter();
 			Cursor oldCursor = _mainWindow.Cursor;
 			try
@@ -50,7 +54,7 @@ namespace SD.GalbeRa.Gui.Classes
 				progressViewer.Show(_mainWindow);
 				foreach(var task in _tasksToPerform)
 				{
-					if(!task.IsEnabled)
+					if(!task.IsEnabled || tasksNotSelected.Contains(task))
 					{
 						task.PerformResult = SyncTaskPerformResultType.Skipped;
 						continue;
@@ -59,12 +63,6 @@ namespace SD.GalbeRa.Gui.Classes
 					toPerform.CurrentProject = GuiStateSingleton.GetInstance().CurrentProject;
 					toPerform.Preferences = GuiStateSingleton.GetInstance().Preferences;
 					toPerform.SetCallbacks(progressViewer.GetAllCallBacks());
-					var databaseSyncTask = toPerform as SyncWithDatabaseTask;
-					if(databaseSyncTask != null)
-					{
-						// the elements the project has relational model data of are the ones retrieved again.
-						databaseSyncTask.SelectedElementsToRetrieveByUser = databaseSyncTask.SelectedElementsToRetrieveFromProject;
-					}
 					try
 					{
 						var taskLog = toPerform.PerformSync();
@@ -86,6 +84,27 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				progressViewer.Close();
 				_mainWindow.Cursor = oldCursor;
+			}
+		}
+
+
+		/// <summary>
+		/// Lets the user check the elements to retrieve for the database task specified in the meta-data retrieval wizard, among the names of
+		/// the elements the database holds, with the ones the project has relational model data of prechecked. The selection and the driver 
+		/// connected with are set on the task.
+		/// </summary>
+		/// <returns>true if the user made a selection, false if it was cancelled</returns>
+		private bool SelectElementsToRetrieve(SyncWithDatabaseTask databaseSyncTask)
+		{
+			using(var wizard = new MetaDataRetrievalWizard(databaseSyncTask.DriverID, databaseSyncTask.SelectedElementsToRetrieveFromProject))
+			{
+				if(wizard.ShowDialog(_mainWindow) != DialogResult.OK)
+				{
+					return false;
+				}
+				databaseSyncTask.SelectedElementsToRetrieveByUser = wizard.ElementsToRetrieve;
+				databaseSyncTask.DriverToUse = wizard.DriverUsed;
+				return true;
 			}
 		}
 	}

@@ -4,7 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
+using DevExpress.XtraTreeList.Nodes;
+using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.Core.GeneralDataStructures;
 using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.Gui.Controls;
@@ -15,8 +18,10 @@ namespace SD.GalbeRa.Gui.Forms
 {
 	/// <summary>
 	/// Wizard which retrieves relational model data from a database: the user picks the type of database, sets the connection elements,
-	/// specifies the catalog, schema and names of the elements to retrieve and the stored procedures whose resultsets have to be
-	/// retrieved, after which the driver populates the catalog with the meta-data of these elements.
+	/// checks the elements to retrieve among the names of the elements the database holds, read through the driver, and the stored 
+	/// procedures whose resultsets have to be retrieved, after which the driver populates the catalogs with the meta-data of these elements.
+	/// If the project has relational model data of the database already, the elements in it come prechecked and the connection elements
+	/// are the project's. For a sync with a database, the wizard only collects the elements to retrieve.
 	/// </summary>
 	internal class MetaDataRetrievalWizard : XtraForm
 	{
@@ -28,38 +33,66 @@ namespace SD.GalbeRa.Gui.Forms
 		private LabelControl _databaseTypeLabel;
 		private DatabaseTypeSelector _databaseTypeSelector;
 		private SimpleButton _connectionButton;
-		private LabelControl _catalogLabel;
-		private TextEdit _catalogTextBox;
-		private LabelControl _schemaLabel;
-		private TextEdit _schemaTextBox;
-		private Dictionary<Func<DBSchemaElementNameContainer, List<DBElementName>>, MemoEdit> _elementNameEditors;
+		private BetterTreeList _elementsTreeView;
 		private MetaDataRetrievalWizard_Step_StoredProcResultsetSelection _storedProcResultsetSelection;
 		private SimpleButton _retrieveButton;
 		private SimpleButton _cancelButton;
 		private DBDriverBase _driver;
-		private Dictionary<string, List<DBSchemaElementNameContainer>> _elementsToRetrieve;
+		private DatabaseDriverConfiguration _driverConfiguration;
+		private Dictionary<string, List<DBSchemaElementNameContainer>> _existingElementNames;
+		private bool _elementNamesRead, _storedProcedurePageFilled;
+		private readonly string _driverIDOfDatabaseToSync;
+		private readonly Dictionary<string, List<DBSchemaElementNameContainer>> _elementNamesInProjectToSync;
+		private static readonly Tuple<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>[] _elementTypes = {
+							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.TableNames, "Tables"),
+							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.ViewNames, "Views"),
+							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.StoredProcedureNames, "Stored procedures"),
+							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.TableValuedFunctionNames, "Table valued functions"),
+							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.SequenceNames, "Sequences")};
 		#endregion
 
 
 		/// <summary>
 		/// CTor
 		/// </summary>
-		internal MetaDataRetrievalWizard()
+		internal MetaDataRetrievalWizard() : this(string.Empty, null)
+		{
+		}
+
+
+		/// <summary>
+		/// CTor for a sync with the database of the driver specified: the wizard collects the elements to retrieve (ElementsToRetrieve), which
+		/// the sync retrieves.
+		/// </summary>
+		/// <param name="driverIDOfDatabaseToSync">The driver ID of the database to sync with. Empty to retrieve the relational model data in the 
+		/// wizard.</param>
+		/// <param name="elementNamesInProject">The names of the elements of the database in the project, to precheck.</param>
+		internal MetaDataRetrievalWizard(string driverIDOfDatabaseToSync, Dictionary<string, List<DBSchemaElementNameContainer>> elementNamesInProject)
 		{
 			InitializeComponent();
 			this.Icon = Resources.AppIcon_v5;
 			this.PopulatedCatalogs = new List<DBCatalog>();
+			_driverIDOfDatabaseToSync = driverIDOfDatabaseToSync;
+			_elementNamesInProjectToSync = elementNamesInProject;
 			GuiStateSingleton.GetInstance().SetDialogSizeToSavedSize(this, SizePersistableUIDialogType.MetaDataRetrievalWizard);
 		}
 
 
 		/// <summary>
-		/// Fills the list of database types.
+		/// Fills the list of database types. For a sync, the database to sync with is selected and stays so.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
 			_databaseTypeSelector.FillItems();
+			SelectDriver();
+			if(!string.IsNullOrEmpty(_driverIDOfDatabaseToSync))
+			{
+				_databaseTypeSelector.Visible = false;
+				_databaseTypeLabel.Size = new System.Drawing.Size(500, 16);
+				_databaseTypeLabel.Text = "Database type: " + (_driverConfiguration == null ? _driverIDOfDatabaseToSync : _driverConfiguration.Name);
+				_retrieveButton.Text = "OK";
+			}
 		}
 
 
@@ -74,93 +107,226 @@ namespace SD.GalbeRa.Gui.Forms
 
 
 		/// <summary>
-		/// Gets the driver instance of the database type selected, or null if none is selected.
+		/// Makes the driver of the database type selected the driver to use, if any is selected. If the project has relational model data of
+		/// the database, its connection elements become the driver's and the names of its elements are the ones to precheck (with the 
+		/// catalog names in lower case if the database's names aren't case sensitive, as the stored procedure page expects them).
 		/// </summary>
-		private DBDriverBase GetSelectedDriver()
+		private void SelectDriver()
 		{
-			string driverID = _databaseTypeSelector.GetDriverIDOfSelectedTargetDatabase();
-			if(string.IsNullOrEmpty(driverID))
+			string driverID = string.IsNullOrEmpty(_driverIDOfDatabaseToSync) ? _databaseTypeSelector.GetDriverIDOfSelectedTargetDatabase() : _driverIDOfDatabaseToSync;
+			_driver = string.IsNullOrEmpty(driverID) ? null : CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(driverID, false);
+			_driverConfiguration = string.IsNullOrEmpty(driverID) ? null : CoreStateSingleton.GetInstance().GetDriverConfigurationFromCache(driverID);
+			_elementNamesRead = false;
+			_storedProcedurePageFilled = false;
+			var project = GuiStateSingleton.GetInstance().CurrentProject;
+			_existingElementNames = null;
+			if((_driver == null) || (project == null) || !project.GetAllDriverIDsOfDatabasesWithMetaDataInProject().Contains(driverID))
 			{
-				return null;
+				return;
 			}
-			if((_driver == null) || (_driver.DBDriverID != driverID))
-			{
-				_driver = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(driverID, false);
-			}
-			return _driver;
+			_driver.SetConnectionElements(project.GetConnectionElements(driverID));
+			_existingElementNames = (_elementNamesInProjectToSync ?? project.GetAllElementNamesFromMetaData(driverID))
+										.ToDictionary(kvp => _driverConfiguration.CaseSensitiveElementNames ? kvp.Key : kvp.Key.ToLower(System.Globalization.CultureInfo.CurrentCulture), kvp => kvp.Value);
 		}
 
 
 		/// <summary>
-		/// Creates the names of the elements to retrieve from the input: one catalog with one schema, one element name per line.
+		/// Reads the names of the elements the database holds through the driver, if they haven't been read with the current connection 
+		/// elements, and shows them in the tree: catalogs, schemas, per type of element the names, to check. The names of the elements in the
+		/// project are prechecked.
+		/// </summary>
+		private void ShowElementNames()
+		{
+			if((_driver == null) || _elementNamesRead)
+			{
+				return;
+			}
+			Dictionary<string, List<DBSchemaElementNameContainer>> elementNames;
+			try
+			{
+				this.Cursor = Cursors.WaitCursor;
+				elementNames = _driver.RetrieveAllElementNames();
+			}
+			catch(Exception ex)
+			{
+				SimpleExceptionViewer.Show(this, ex, "Reading the names of the elements in the database failed", false);
+				return;
+			}
+			finally
+			{
+				this.Cursor = Cursors.Default;
+			}
+			var nameComparer = ((_driverConfiguration == null) || _driverConfiguration.CaseSensitiveElementNames) ? StringComparer.Ordinal : StringComparer.OrdinalIgnoreCase;
+			var existingNames = new HashSet<string>(from c in _existingElementNames ?? new Dictionary<string, List<DBSchemaElementNameContainer>>()
+													from s in c.Value
+													from t in _elementTypes
+													from n in t.Item1(s)
+													select string.Join("/", c.Key, s.SchemaName, t.Item2, n.Name), nameComparer);
+			_elementsTreeView.BeginUnboundLoad();
+			_elementsTreeView.Nodes.Clear();
+			var rootNode = _elementsTreeView.CreateAndAddNewTreeListNode(null, _driver.GetTargetDescription(), null, -1);
+			foreach(var catalogElements in elementNames.OrderBy(kvp => kvp.Key, ApplicationUtils.GetNameOrderingComparer()))
+			{
+				var catalogNode = _elementsTreeView.CreateAndAddNewTreeListNode(rootNode, catalogElements.Key, catalogElements.Key, -1);
+				catalogNode.Expanded = true;
+				foreach(var schemaElements in catalogElements.Value.OrderBy(c => c.SchemaName, ApplicationUtils.GetNameOrderingComparer()))
+				{
+					var schemaNode = _elementsTreeView.CreateAndAddNewTreeListNode(catalogNode, schemaElements.SchemaName, schemaElements, -1);
+					foreach(var elementType in _elementTypes.Where(t => t.Item1(schemaElements).Count > 0))
+					{
+						var elementTypeNode = _elementsTreeView.CreateAndAddNewTreeListNode(schemaNode, elementType.Item2, elementType.Item1, -1);
+						foreach(var name in elementType.Item1(schemaElements).OrderBy(n => n.Name, ApplicationUtils.GetNameOrderingComparer()))
+						{
+							var nameNode = _elementsTreeView.CreateAndAddNewTreeListNode(elementTypeNode, name.Name, name, -1);
+							if(existingNames.Contains(string.Join("/", catalogElements.Key, schemaElements.SchemaName, elementType.Item2, name.Name)))
+							{
+								_elementsTreeView.SetNodeCheckState(nameNode, CheckState.Checked, false);
+								_elementsTreeView.MakeNodeVisible(nameNode);
+							}
+						}
+					}
+				}
+			}
+			rootNode.Expanded = true;
+			_elementsTreeView.EndUnboundLoad();
+			_elementNamesRead = true;
+		}
+
+
+		/// <summary>
+		/// Creates the names of the elements to retrieve from the names checked in the tree, per schema, per catalog. The names are the 
+		/// instances read, so a flag set by the stored procedure page stays with them.
 		/// </summary>
 		private Dictionary<string, List<DBSchemaElementNameContainer>> CreateElementsToRetrieve()
 		{
-			var schemaElements = new DBSchemaElementNameContainer(_schemaTextBox.Text.Trim());
-			foreach(var namesAndEditor in _elementNameEditors)
+			var toReturn = new Dictionary<string, List<DBSchemaElementNameContainer>>();
+			foreach(TreeListNode catalogNode in _elementsTreeView.Nodes.SelectMany(n => n.Nodes))
 			{
-				namesAndEditor.Key(schemaElements).AddRange(namesAndEditor.Value.Lines.Select(l => l.Trim()).Where(l => l.Length > 0).Distinct()
-																		 .Select(l => new DBElementName(l)));
-			}
-			return new Dictionary<string, List<DBSchemaElementNameContainer>>
+				var schemasToRetrieve = new List<DBSchemaElementNameContainer>();
+				foreach(TreeListNode schemaNode in catalogNode.Nodes)
+				{
+					var schemaElements = new DBSchemaElementNameContainer(((DBSchemaElementNameContainer)GetRepresentedObject(schemaNode)).SchemaName);
+					foreach(TreeListNode elementTypeNode in schemaNode.Nodes)
 					{
-						{ _catalogTextBox.Text.Trim(), new List<DBSchemaElementNameContainer> { schemaElements } }
-					};
+						((Func<DBSchemaElementNameContainer, List<DBElementName>>)GetRepresentedObject(elementTypeNode))(schemaElements)
+										.AddRange(elementTypeNode.Nodes.Where(n => n.Checked).Select(n => (DBElementName)GetRepresentedObject(n)));
+					}
+					if(_elementTypes.Any(t => t.Item1(schemaElements).Count > 0))
+					{
+						schemasToRetrieve.Add(schemaElements);
+					}
+				}
+				if(schemasToRetrieve.Count > 0)
+				{
+					toReturn.Add((string)GetRepresentedObject(catalogNode), schemasToRetrieve);
+				}
+			}
+			return toReturn;
+		}
+
+
+		/// <summary>
+		/// Gets the object the node specified represents.
+		/// </summary>
+		private static object GetRepresentedObject(TreeListNode node)
+		{
+			return ((TagEntry<object>)node.Tag).RepresentedObject;
+		}
+
+
+		/// <summary>
+		/// Fills the stored procedure page with the stored procedures of the elements to retrieve specified, the ones whose resultsets are 
+		/// in the project prechecked.
+		/// </summary>
+		private void FillStoredProcedurePage(Dictionary<string, List<DBSchemaElementNameContainer>> elementsToRetrieve)
+		{
+			_storedProcResultsetSelection.SetDriverToUse(_driver);
+			_storedProcResultsetSelection.SetElementsToRetrieve(elementsToRetrieve, _existingElementNames);
+			_storedProcedurePageFilled = true;
+		}
+
+
+		private void _databaseTypeSelector_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			SelectDriver();
 		}
 
 
 		private void _connectionButton_Click(object sender, EventArgs e)
 		{
-			var driver = GetSelectedDriver();
-			if(driver == null)
+			if(_driver == null)
 			{
 				GeneralGuiUtils.ShowMessage(this, "Please select the type of the database first.", "No database type selected", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return;
 			}
 			using(var connectionEditor = new ConnectionElementsEditor())
 			{
-				connectionEditor.BindData(driver);
-				connectionEditor.ShowDialog(this);
+				connectionEditor.BindData(_driver);
+				if(connectionEditor.ShowDialog(this) == DialogResult.OK)
+				{
+					// the names are read again, with the new connection elements.
+					_elementNamesRead = false;
+					_storedProcedurePageFilled = false;
+				}
 			}
 		}
 
 
 		private void _pagesTabControl_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if(_pagesTabControl.SelectedTab != _storedProceduresPage)
+			if(_pagesTabControl.SelectedTab == _elementsPage)
+			{
+				ShowElementNames();
+			}
+			if((_pagesTabControl.SelectedTab != _storedProceduresPage) || (_driver == null))
 			{
 				return;
 			}
-			// the stored procedures to retrieve the resultsets of are picked from the names specified.
-			_elementsToRetrieve = CreateElementsToRetrieve();
-			_storedProcResultsetSelection.SetDriverToUse(GetSelectedDriver());
-			_storedProcResultsetSelection.SetElementsToRetrieve(_elementsToRetrieve, null);
+			// the stored procedures to retrieve the resultsets of are picked from the names checked.
+			FillStoredProcedurePage(CreateElementsToRetrieve());
 		}
 
 
 		private void _retrieveButton_Click(object sender, EventArgs e)
 		{
-			var driver = GetSelectedDriver();
+			var driver = _driver;
 			if(driver == null)
 			{
 				GeneralGuiUtils.ShowMessage(this, "Please select the type of the database.", "No database type selected", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
-			if(_elementsToRetrieve == null)
+			var elementsToRetrieve = CreateElementsToRetrieve();
+			if(elementsToRetrieve.Count <= 0)
 			{
-				_elementsToRetrieve = CreateElementsToRetrieve();
+				GeneralGuiUtils.ShowMessage(this, "Please check the elements to retrieve.", "No elements checked", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				_pagesTabControl.SelectedTab = _elementsPage;
+				return;
 			}
-			else
+			// the resultsets are retrieved of the stored procedures checked on the stored procedure page, also if the names were checked 
+			// after it was visited; if it wasn't, of the ones whose resultsets are in the project.
+			if(!_storedProcedurePageFilled)
 			{
-				_storedProcResultsetSelection.SetPostProcessingFlagBasedOnCheckState();
+				FillStoredProcedurePage(elementsToRetrieve);
+			}
+			foreach(var storedProcedureName in elementsToRetrieve.Values.SelectMany(c => c).SelectMany(c => c.StoredProcedureNames))
+			{
+				storedProcedureName.PerformPostProcessing = false;
+			}
+			_storedProcResultsetSelection.SetPostProcessingFlagBasedOnCheckState();
+			this.ElementsToRetrieve = elementsToRetrieve;
+			this.DriverUsed = driver;
+			if(!string.IsNullOrEmpty(_driverIDOfDatabaseToSync))
+			{
+				this.DialogResult = DialogResult.OK;
+				this.Close();
+				return;
 			}
 			var progressViewer = new ProgressViewerStarter();
 			try
 			{
 				this.Cursor = Cursors.WaitCursor;
 				progressViewer.Show(this);
-				this.PopulatedCatalogs = driver.PopulateCatalogs(progressViewer.GetAllCallBacks(), _elementsToRetrieve);
-				this.DriverUsed = driver;
+				this.PopulatedCatalogs = driver.PopulateCatalogs(progressViewer.GetAllCallBacks(), elementsToRetrieve);
 			}
 			catch(Exception ex)
 			{
@@ -194,10 +360,7 @@ namespace SD.GalbeRa.Gui.Forms
 			_databaseTypeLabel = new LabelControl();
 			_databaseTypeSelector = new DatabaseTypeSelector();
 			_connectionButton = new SimpleButton();
-			_catalogLabel = new LabelControl();
-			_catalogTextBox = new TextEdit();
-			_schemaLabel = new LabelControl();
-			_schemaTextBox = new TextEdit();
+			_elementsTreeView = new BetterTreeList();
 			_storedProcResultsetSelection = new MetaDataRetrievalWizard_Step_StoredProcResultsetSelection();
 			_retrieveButton = new SimpleButton();
 			_cancelButton = new SimpleButton();
@@ -211,6 +374,7 @@ namespace SD.GalbeRa.Gui.Forms
 			_databaseTypeSelector.Location = new System.Drawing.Point(118, 12);
 			_databaseTypeSelector.Name = "_databaseTypeSelector";
 			_databaseTypeSelector.Size = new System.Drawing.Size(400, 20);
+			_databaseTypeSelector.SelectedIndexChanged += new EventHandler(_databaseTypeSelector_SelectedIndexChanged);
 			_connectionButton.Location = new System.Drawing.Point(118, 44);
 			_connectionButton.Name = "_connectionButton";
 			_connectionButton.Size = new System.Drawing.Size(160, 23);
@@ -224,41 +388,15 @@ namespace SD.GalbeRa.Gui.Forms
 			// 
 			// _elementsPage
 			// 
-			_catalogLabel.Location = new System.Drawing.Point(12, 15);
-			_catalogLabel.Size = new System.Drawing.Size(100, 16);
-			_catalogLabel.Text = "Catalog";
-			_catalogTextBox.Location = new System.Drawing.Point(118, 12);
-			_catalogTextBox.Name = "_catalogTextBox";
-			_catalogTextBox.Size = new System.Drawing.Size(200, 20);
-			_schemaLabel.Location = new System.Drawing.Point(12, 41);
-			_schemaLabel.Size = new System.Drawing.Size(100, 16);
-			_schemaLabel.Text = "Schema";
-			_schemaTextBox.Location = new System.Drawing.Point(118, 38);
-			_schemaTextBox.Name = "_schemaTextBox";
-			_schemaTextBox.Size = new System.Drawing.Size(200, 20);
+			_elementsTreeView.Dock = DockStyle.Fill;
+			_elementsTreeView.Name = "_elementsTreeView";
+			_elementsTreeView.OptionsBehavior.AllowRecursiveNodeChecking = true;
+			_elementsTreeView.OptionsBehavior.Editable = false;
+			_elementsTreeView.OptionsView.ShowCheckBoxes = true;
+			_elementsTreeView.OptionsView.ShowColumns = false;
 			_elementsPage.Name = "_elementsPage";
 			_elementsPage.Text = "Elements to retrieve";
-			_elementsPage.Controls.Add(_catalogLabel);
-			_elementsPage.Controls.Add(_catalogTextBox);
-			_elementsPage.Controls.Add(_schemaLabel);
-			_elementsPage.Controls.Add(_schemaTextBox);
-			_elementNameEditors = new Dictionary<Func<DBSchemaElementNameContainer, List<DBElementName>>, MemoEdit>();
-			int left = 12;
-			foreach(var nameListAndCaption in new[] {
-							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.TableNames, "Tables"),
-							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.ViewNames, "Views"),
-							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.StoredProcedureNames, "Stored procedures"),
-							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.TableValuedFunctionNames, "Table valued functions"),
-							Tuple.Create<Func<DBSchemaElementNameContainer, List<DBElementName>>, string>(c => c.SequenceNames, "Sequences")})
-			{
-				var label = new LabelControl() { Location = new System.Drawing.Point(left, 70), Size = new System.Drawing.Size(110, 16), Text = nameListAndCaption.Item2 };
-				var editor = new MemoEdit() { Location = new System.Drawing.Point(left, 90), Size = new System.Drawing.Size(110, 270), 
-											  Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left };
-				_elementsPage.Controls.Add(label);
-				_elementsPage.Controls.Add(editor);
-				_elementNameEditors.Add(nameListAndCaption.Item1, editor);
-				left += 116;
-			}
+			_elementsPage.Controls.Add(_elementsTreeView);
 			// 
 			// _storedProceduresPage
 			// 
@@ -315,9 +453,14 @@ namespace SD.GalbeRa.Gui.Forms
 
 		#region Class Property Declarations
 		/// <summary>
-		/// Gets the driver used to retrieve the relational model data, after a successful retrieval.
+		/// Gets the driver used to retrieve the relational model data, after a successful retrieval or selection.
 		/// </summary>
 		internal DBDriverBase DriverUsed { get; private set; }
+
+		/// <summary>
+		/// Gets the names of the elements to retrieve, per schema, per catalog, which the user checked.
+		/// </summary>
+		internal Dictionary<string, List<DBSchemaElementNameContainer>> ElementsToRetrieve { get; private set; }
 
 		/// <summary>
 		/// Gets the catalogs populated with the relational model data retrieved.
