@@ -16,9 +16,10 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 	{
 		#region Methods
 		/// <summary>
-		/// Starts the refresh of the relational model data of the database with the driver specified. The elements of the catalogs the project 
-		/// holds for that driver are retrieved from the database, connecting with the connection elements stored in the project, and the project
-		/// is migrated to the retrieved catalogs, as a sync with the database in the designer does.
+		/// Starts the refresh of the relational model data of the database with the driver specified. Of the schemas of the catalogs the project 
+		/// holds for that driver, all elements of each type the schema has elements of in the project are retrieved from the database, connecting
+		/// with the connection elements stored in the project, and the project is migrated to the retrieved catalogs, as a sync with the 
+		/// database in the designer does.
 		/// </summary>
 		/// <param name="projectToRefresh">The project to refresh.</param>
 		/// <param name="preferences">The user preferences.</param>
@@ -47,6 +48,24 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 			var elementsToRetrieve = projectToRefresh.GetAllElementNamesFromMetaData(driverId)
 									.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.Where(c => (c.SchemaSyncSourceType == SyncSourceType.Database) || 
 																							  (c.SchemaSyncSourceType == SyncSourceType.Mixed)).ToList());
+			// of each type of element a schema has in the project, all elements of that type the database holds in the schema are retrieved.
+			var elementNamesInDatabase = driverToUse.RetrieveAllElementNames();
+			foreach(var catalogElements in elementsToRetrieve.Where(kvp => elementNamesInDatabase.ContainsKey(kvp.Key)))
+			{
+				foreach(var schemaElements in catalogElements.Value)
+				{
+					var schemaElementsInDatabase = elementNamesInDatabase[catalogElements.Key].FirstOrDefault(c => c.SchemaName == schemaElements.SchemaName);
+					foreach(var namesOfType in new Func<DBSchemaElementNameContainer, List<DBElementName>>[] { c => c.TableNames, c => c.ViewNames, c => c.StoredProcedureNames,
+																											   c => c.TableValuedFunctionNames, c => c.SequenceNames })
+					{
+						var names = namesOfType(schemaElements);
+						if((schemaElementsInDatabase != null) && (names.Count > 0))
+						{
+							names.AddRange(namesOfType(schemaElementsInDatabase).Where(n => names.All(e => e.Name != n.Name)).ToList());
+						}
+					}
+				}
+			}
 			var callBacks = CreateCallBacks();
 			Console.WriteLine("Retrieving relational model data of {0} catalog(s)...", elementsToRetrieve.Count);
 			List<DBCatalog> populatedCatalogs = driverToUse.PopulateCatalogs(callBacks, elementsToRetrieve);

@@ -81,7 +81,7 @@ namespace Refresher.Tests
 
 
 		[Fact]
-		public void OracleRelationalModelDataRefreshedWithDatabaseType6GetsTheColumnAddedInTheDatabaseAndIsSaved()
+		public void OracleRelationalModelDataRefreshedWithDatabaseType6GetsTheColumnAndTheTableAddedInTheDatabaseAndIsSaved()
 		{
 			string catalogName;
 			var connectionElements = OracleTestDatabase.GetConnectionElements(out catalogName);
@@ -104,15 +104,17 @@ namespace Refresher.Tests
 				string projectFile = Path.Combine(_workFolder, "OracleRefresherTest.galberaj");
 				Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
 				CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = null;
-				ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL", owner));
+				ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL; CREATE TABLE {0}.supplier (supplier_id integer NOT NULL PRIMARY KEY)", owner));
 
 				string output;
 				int exitCode = ConsoleOutput.RunCapturingOutput(() => RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.OracleODPNet, true, _startupPath), out output);
 
 				Assert.True(exitCode == 0, output);
 				Assert.Contains("Project refreshed and saved successfully.", output);
-				var product = Project.Load(projectFile).MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).FindCatalogByName(catalogName).FindSchemaByName(owner)
-										.FindTableByName("PRODUCT");
+				var schema = Project.Load(projectFile).MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).FindCatalogByName(catalogName).FindSchemaByName(owner);
+				// all tables of the schema are read, as the usage text says: also the one that's new in the database.
+				Assert.Equal(new[] { "PRODUCT", "SUPPLIER" }, schema.Tables.Select(t => t.Name).OrderBy(n => n));
+				var product = schema.FindTableByName("PRODUCT");
 				Assert.Equal(new[] { "PRODUCT_ID", "NAME", "PRICE" }, product.Fields.Select(f => f.FieldName));
 				// read from the project file as the driver reads it: a NUMBER(10,0) is an Int64.
 				Assert.Equal(typeof(long), product.Fields[0].TypeDefinition.DBTypeAsNETType);
