@@ -207,10 +207,10 @@ namespace Refresher.Tests
 			Directory.CreateDirectory(driverFolder);
 			string assemblyFile = new Uri(typeof(RefresherTestDriver).Assembly.CodeBase).LocalPath;
 			string destinationFile = Path.Combine(driverFolder, Path.GetFileName(assemblyFile));
-			// a copy put there by an earlier test may be loaded already.
-			if(!File.Exists(destinationFile))
+			// a copy put there by an earlier build is replaced; one put there by an earlier test of this run may be loaded already.
+			if(!File.Exists(destinationFile) || (File.GetLastWriteTimeUtc(destinationFile) < File.GetLastWriteTimeUtc(assemblyFile)))
 			{
-				File.Copy(assemblyFile, destinationFile);
+				File.Copy(assemblyFile, destinationFile, true);
 				File.WriteAllText(Path.Combine(driverFolder, "driver.config"),
 								  "<databaseDriver><shortName>RefresherTest</shortName><name>Refresher test driver</name><databaseName>Test database</databaseName>" +
 								  "<databaseShortName>Test</databaseShortName><assemblyFilename>Refresher.Tests.dll</assemblyFilename><namespace>Refresher.Tests</namespace>" +
@@ -219,13 +219,10 @@ namespace Refresher.Tests
 			}
 			// and the Oracle driver of the build, with its client.
 			string oracleDriverFolder = Path.Combine(_startupPath, "Drivers", "OracleODPNET");
-			if(!Directory.Exists(oracleDriverFolder))
+			Directory.CreateDirectory(oracleDriverFolder);
+			foreach(var file in Directory.GetFiles(Path.Combine(OracleTestDatabase.GetBuildApplicationFolder(), "Drivers", "OracleODPNET")))
 			{
-				Directory.CreateDirectory(oracleDriverFolder);
-				foreach(var file in Directory.GetFiles(Path.Combine(OracleTestDatabase.GetBuildApplicationFolder(), "Drivers", "OracleODPNET")))
-				{
-					File.Copy(file, Path.Combine(oracleDriverFolder, Path.GetFileName(file)));
-				}
+				File.Copy(file, Path.Combine(oracleDriverFolder, Path.GetFileName(file)), true);
 			}
 			// the other folders the application folder has.
 			foreach(var folder in new[] { "Plugins", "TypeConverters", "Frameworks", Path.Combine("SharedTemplates", "Tasks"), Path.Combine("SharedTemplates", "Templates") })

@@ -79,10 +79,10 @@ namespace Tests.Shared
 			Directory.CreateDirectory(destinationFolder);
 			string assemblyFile = new Uri(toCopy.CodeBase).LocalPath;
 			string destinationFile = Path.Combine(destinationFolder, Path.GetFileName(assemblyFile));
-			// a copy put there by an earlier test may be loaded already.
-			if(!File.Exists(destinationFile))
+			// a copy put there by an earlier build is replaced; one put there by an earlier test of this run may be loaded already.
+			if(!File.Exists(destinationFile) || (File.GetLastWriteTimeUtc(destinationFile) < File.GetLastWriteTimeUtc(assemblyFile)))
 			{
-				File.Copy(assemblyFile, destinationFile);
+				File.Copy(assemblyFile, destinationFile, true);
 			}
 			return destinationFolder;
 		}
