@@ -196,7 +196,8 @@ namespace SD.GalbeRa.DBDriverCore
 		/// </summary>
 		/// <param name="cancellationToken">The token to cancel the execution with. Can be null.</param>
 		/// <param name="sqlQueriesToExecute">The SQL to execute.</param>
-		/// <param name="activeCatalog">The catalog to execute the SQL in. If empty, the catalog of the connection is used.</param>
+		/// <param name="activeCatalog">The catalog to execute the SQL in. If empty, or if the database doesn't support multiple catalogs (its catalog
+		/// is the database connected to), the catalog of the connection is used.</param>
 		/// <param name="useTransaction">if set to true, the queries are executed in a transaction, which is committed if all succeed.</param>
 		/// <param name="isBatch">if set to true, the SQL is executed as a batch of queries, otherwise as a single query.</param>
 		/// <returns>the results of the execution</returns>
@@ -211,7 +212,7 @@ namespace SD.GalbeRa.DBDriverCore
 				{
 					connection.ConnectionString = this.GetConnectionStringToUse();
 					connection.Open();
-					if(!string.IsNullOrEmpty(activeCatalog))
+					if(!string.IsNullOrEmpty(activeCatalog) && this.RdbmsFunctionalityAspects.Contains(RdbmsFunctionalityAspect.SupportsMultipleCatalogs))
 					{
 						connection.ChangeDatabase(activeCatalog);
 					}

@@ -366,6 +366,13 @@ namespace DevExpress.XtraGrid.Columns
 		public DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum ShowButtonMode { get; set; }
 		public ColumnSortOrder SortOrder { get; set; }
 		public string Caption { get { return _caption; } set { _caption = value ?? string.Empty; OnChanged(); } }
+
+		/// <summary>The caption shown in the column's header: the Caption, or if that's empty, the FieldName with its words split ("SourceFullName":
+		/// "Source Full Name").</summary>
+		public string GetCaption()
+		{
+			return string.IsNullOrEmpty(_caption) ? Regex.Replace(_fieldName, "(?<=[a-z0-9])(?=[A-Z])", " ") : _caption;
+		}
 		public string FieldName { get { return _fieldName; } set { _fieldName = value ?? string.Empty; this.View?.RebuildColumns(); } }
 		public int Width { get { return _width; } set { _width = value; OnChanged(); } }
 		public RepositoryItem ColumnEdit { get { return _columnEdit; } set { _columnEdit = value; this.View?.RebuildColumns(); } }
@@ -894,7 +901,7 @@ namespace DevExpress.XtraGrid.Views.Base
 			{
 				return;
 			}
-			gridColumn.HeaderText = column.OptionsColumn.ShowCaption ? column.Caption : string.Empty;
+			gridColumn.HeaderText = column.OptionsColumn.ShowCaption ? column.GetCaption() : string.Empty;
 			gridColumn.Width = Math.Max(gridColumn.MinimumWidth, column.Width);
 			gridColumn.Visible = column.Visible;
 			gridColumn.ReadOnly = !this.IsEditable || !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly || (column.ColumnEdit?.ReadOnly ?? false);

@@ -417,20 +417,37 @@ namespace DevExpress.XtraTreeList
 			get { return _dataSource; }
 			set
 			{
-				if(_boundList != null)
-				{
-					_boundList.ListChanged -= BoundList_ListChanged;
-				}
 				_dataSource = value;
-				_boundList = value == null ? null : (CurrencyManager)this.BindingContext[value];
-				if(_boundList != null)
-				{
-					_boundList.ListChanged += BoundList_ListChanged;
-				}
-				this.BuildBoundNodes();
+				this.BindDataSource();
 			}
 		}
 		#endregion
+
+
+		/// <summary>Binds the data source through the tree's binding context, which a tree gets once it's placed in a form: till then it has no nodes.</summary>
+		private void BindDataSource()
+		{
+			if(_boundList != null)
+			{
+				_boundList.ListChanged -= BoundList_ListChanged;
+			}
+			_boundList = (_dataSource == null) || (this.BindingContext == null) ? null : (CurrencyManager)this.BindingContext[_dataSource];
+			if(_boundList != null)
+			{
+				_boundList.ListChanged += BoundList_ListChanged;
+			}
+			this.BuildBoundNodes();
+		}
+
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			if(_dataSource != null)
+			{
+				this.BindDataSource();
+			}
+		}
 
 		#region Node management
 		/// <summary>Creates a node with the values specified (an object[] of column values, or one value) under the parent (null: a root node).</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -134,7 +135,7 @@ namespace Designer.Tests
 			}
 			TestProjects.InstallTaskPerformerAndTestDriver(appFolder);
 			Exception failure = null;
-			var thread = new Thread(() =>
+			DesignerThread.Run(() =>
 			{
 				try
 				{
@@ -170,9 +171,6 @@ namespace Designer.Tests
 					failure = ex;
 				}
 			});
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.Start();
-			thread.Join();
 			if(failure != null)
 			{
 				throw new Exception("Failed in the designer", failure);
@@ -258,5 +256,71 @@ namespace Designer.Tests
 	public class DesignerCollection
 	{
 		public const string Name = "Designer";
+	}
+
+
+	/// <summary>
+	/// The one ui thread (STA) of the tests which make windows, as the designer has one. The designer dispatches its messages through the 
+	/// synchronization context of the thread it's started on, which its Main installs first. A test thread of its own had none when the 
+	/// designer started on it, so the worker threads which load the drivers and plug-ins wrote their messages into the output panes themselves,
+	/// at the same time (also into the pane of the main window an earlier test class left), and the text box failed now and then. On Mono a
+	/// WindowsFormsSynchronizationContext posts to the thread which made the first one in the process, so the tests share this thread.
+	/// </summary>
+	internal static class DesignerThread
+	{
+		private static readonly BlockingCollection<Action> _toRun = StartThread();
+
+		/// <summary>
+		/// Runs the action specified on the ui thread, after the ui thread's synchronization context has been installed, and returns when it 
+		/// and the messages it posted have been handled; an exception they throw is thrown again.
+		/// </summary>
+		internal static void Run(Action action)
+		{
+			Exception failure = null;
+			using(var ended = new ManualResetEventSlim())
+			{
+				_toRun.Add(() =>
+				{
+					try
+					{
+						if(!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
+						{
+							SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+						}
+						action();
+						Application.DoEvents();
+					}
+					catch(Exception ex)
+					{
+						failure = ex;
+					}
+					finally
+					{
+						ended.Set();
+					}
+				});
+				ended.Wait();
+			}
+			if(failure != null)
+			{
+				throw new Exception("Failed on the designer's thread", failure);
+			}
+		}
+
+
+		private static BlockingCollection<Action> StartThread()
+		{
+			var toRun = new BlockingCollection<Action>();
+			var thread = new Thread(() =>
+			{
+				foreach(var action in toRun.GetConsumingEnumerable())
+				{
+					action();
+				}
+			}) { IsBackground = true };
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			return toRun;
+		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Designer.Tests
 			object catalogExplorer = null;
 			object applicationOutput = null;
 			// windows are made on an STA thread, as the designer's own start does.
-			var thread = new Thread(() =>
+			DesignerThread.Run(() =>
 			{
 				try
 				{
@@ -69,9 +69,6 @@ namespace Designer.Tests
 					failure = ex;
 				}
 			});
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.Start();
-			thread.Join();
 
 			Assert.Null(failure);
 			Assert.NotNull(mainWindow);

@@ -95,6 +95,24 @@ namespace Designer.Tests
 		}
 
 
+		[Fact]
+		public void SyncSourceEditorShowsTheDatabaseAndCatalogOfTheRelationalModelDataInItsTree()
+		{
+			RunInEditorHost(project =>
+			{
+				project.AddEmptyMetaAndMappingDataStore(new CodeGenerationTestDriver());
+				return new SD.GalbeRa.Gui.Controls.SyncSourceEditor();
+			}, (project, editor) =>
+			{
+				typeof(SD.GalbeRa.Gui.Controls.SyncSourceEditor).GetMethod("RefreshTree", NonPublicInstance).Invoke(editor, null);
+				var tree = (DevExpress.XtraTreeList.TreeList)editor.Controls.Find("_mainTreeList", true).Single();
+				var database = Assert.Single(tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>());
+				var catalog = Assert.Single(database.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>());
+				Assert.Equal("Default", catalog.GetValue(0));
+			});
+		}
+
+
 		/// <summary>
 		/// Runs on an STA thread, behind the licence check, with a new project as the current project: creates the editor, hosts it in a form,
 		/// performs its load logic as the designer's MDI host does, and runs the checks.
@@ -102,7 +120,7 @@ namespace Designer.Tests
 		private static void RunInEditorHost(Func<Project, Control> createEditor, Action<Project, Control> check)
 		{
 			Exception failure = null;
-			var thread = new Thread(() =>
+			DesignerThread.Run(() =>
 			{
 				var galbeRa = typeof(EntityEditor).Assembly;
 				var guiState = galbeRa.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
@@ -121,7 +139,7 @@ namespace Designer.Tests
 						editor.Dock = DockStyle.Fill;
 						host.Controls.Add(editor);
 						host.Show();
-						((IEditorForm)editor).PerformOnLoad();
+						(editor as IEditorForm)?.PerformOnLoad();
 						Application.DoEvents();
 						check(project, editor);
 					}
@@ -135,9 +153,6 @@ namespace Designer.Tests
 					currentProjectProperty.SetValue(guiState, null);
 				}
 			});
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.Start();
-			thread.Join();
 			Assert.Null(failure);
 		}
 

@@ -28,7 +28,7 @@ namespace Designer.Tests
 		{
 			Exception failure = null;
 			var seen = new Dictionary<string, List<string>>();
-			var thread = new Thread(() =>
+			DesignerThread.Run(() =>
 			{
 				object guiState = null;
 				try
@@ -72,9 +72,6 @@ namespace Designer.Tests
 					guiState?.GetType().GetProperty("CurrentProject", Flags).SetValue(guiState, null);
 				}
 			});
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.Start();
-			thread.Join();
 
 			Assert.Null(failure);
 			Assert.Contains("Customer", seen["start"]);

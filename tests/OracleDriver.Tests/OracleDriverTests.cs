@@ -8,6 +8,7 @@ using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
+using SD.GalbeRa.ApplicationCore.MetaData;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.DBDriverCore;
@@ -111,6 +112,26 @@ namespace OracleDriver.Tests
 			var orderTable = tables.Single(t => t.Name == "Order");
 			Assert.Equal(new[] { "CustomerCustomerId -> Customer.CustomerId" },
 						 orderTable.ForeignKeyConstraints.Select(fk => fk.ForeignKeyFields.Single().FieldName + " -> " + fk.PKSide.Name + "." + fk.PrimaryKeyFields.Single().FieldName));
+		}
+
+
+		[Fact]
+		public void SqlEditorQueryOnACatalogOfTheProjectRunsOnTheDatabaseConnectedTo()
+		{
+			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			driver.SetConnectionElements(OracleTestDatabase.GetConnectionElements(out _));
+			// the SQL editor runs its SQL through the query execution controller, in the catalog picked: a catalog made by the designer.
+			var controller = new QueryExecutionController
+							{
+								DriverToUse = driver, ActiveCatalog = "Default", IsBatch = false,
+								SqlQueriesToExecute = "SELECT TABLE_NAME FROM ALL_TABLES WHERE OWNER = 'SALES' ORDER BY TABLE_NAME"
+							};
+
+			controller.Execute();
+
+			Assert.Null(controller.ExecutionResults.ExceptionCaughtDuringExecution);
+			var rows = Assert.Single(Assert.Single(controller.ExecutionResults.QueryResults).ResultsetTables).Rows.Cast<DataRow>();
+			Assert.Equal(new[] { "CUSTOMER", "SALES_ORDER" }, rows.Select(r => (string)r[0]));
 		}
 
 

@@ -81,6 +81,8 @@ namespace SD.GalbeRa.Gui.Classes
 				// caller for the whole import.
 				LogNode toShow = GuiStateSingleton.GetInstance().CurrentProject.ImportData(dataToImport, GuiStateSingleton.GetInstance().Preferences);
 				_mainWindow.Cursor = System.Windows.Forms.Cursors.Default;
+				// the explorers, reset before the import, show the project again, as after a sync.
+				_mainWindow.PerformPostMetaDataRefreshActions();
 
 				// show the log data
 				LogNodeViewer viewer = new LogNodeViewer(toShow, "Import model data results", "Import model data results", "Import model data results", LogViewerContext.ImportLog);

@@ -15,6 +15,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 		#region Class Member Declarations
 		[NonSerialized]
 		private Dictionary<string, string> _propertyErrors;
+		private bool _importElement;
 		#endregion
 
 		/// <summary>
@@ -135,7 +136,15 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <summary>Gets the id of this definition.</summary>
 		public Guid ObjectID { get; private set; }
 		/// <summary>Gets or sets a value indicating whether the user marked this element to be imported.</summary>
-		public bool ImportElement { get; set; }
+		public bool ImportElement
+		{
+			get { return _importElement; }
+			set
+			{
+				_importElement = value;
+				OnPropertyChanged("ImportElement");
+			}
+		}
 		/// <summary>Gets or sets a value indicating whether this element is imported because it was selected, and not because another element
 		/// needs it.</summary>
 		public bool IsIncludedDirectly { get; set; }
