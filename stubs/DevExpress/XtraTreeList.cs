@@ -417,17 +417,8 @@ namespace DevExpress.XtraTreeList
 			get { return _dataSource; }
 			set
 			{
-				if(_boundList != null)
-				{
-					_boundList.ListChanged -= BoundList_ListChanged;
-				}
 				_dataSource = value;
-				_boundList = value == null ? null : (CurrencyManager)this.BindingContext[value];
-				if(_boundList != null)
-				{
-					_boundList.ListChanged += BoundList_ListChanged;
-				}
-				this.BuildBoundNodes();
+				this.BindDataSource();
 			}
 		}
 		#endregion
@@ -930,6 +921,30 @@ namespace DevExpress.XtraTreeList
 		#endregion
 
 		#region Data binding
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			if(_dataSource != null)
+			{
+				this.BindDataSource();
+			}
+		}
+
+		/// <summary>Binds the data source through the tree's binding context; a tree without one yet (not on a form) is bound when it gets one.</summary>
+		private void BindDataSource()
+		{
+			if(_boundList != null)
+			{
+				_boundList.ListChanged -= BoundList_ListChanged;
+			}
+			_boundList = (_dataSource == null) || (this.BindingContext == null) ? null : (CurrencyManager)this.BindingContext[_dataSource];
+			if(_boundList != null)
+			{
+				_boundList.ListChanged += BoundList_ListChanged;
+			}
+			this.BuildBoundNodes();
+		}
+
 		private void BoundList_ListChanged(object sender, ListChangedEventArgs e)
 		{
 			if(e.ListChangedType == ListChangedType.ItemChanged)
