@@ -63,7 +63,9 @@ namespace SD.GalbeRa.Gui.Forms
 		{
 			lock(_semaphore)
 			{
-				InvokeOnSplashForm(f => f.Close());
+				// a dialog shown modally on another thread (the start dialog) can leave the splash form disabled (Mono disables the forms of all
+				// threads), and a disabled form ignores Close: its thread's message loop then went on behind the main window.
+				InvokeOnSplashForm(f => { f.Enabled = true; f.Close(); });
 				_splashForm = null;
 				_splashThread = null;
 			}
