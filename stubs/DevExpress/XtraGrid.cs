@@ -151,10 +151,31 @@ namespace DevExpress.XtraGrid
 			{
 				_mainView?.OnDataSourceChanging();
 				base.DataSource = null;
+				if(_dataSource is IBindingList oldList)
+				{
+					oldList.ListChanged -= DataSource_ListChanged;
+				}
 				_dataSource = value;
+				if(value is IBindingList newList)
+				{
+					newList.ListChanged += DataSource_ListChanged;
+				}
 				_mainView?.OnDataSourceChanging(value);
 				base.DataSource = value;
 				_mainView?.OnDataSourceChanged();
+			}
+		}
+
+		/// <summary>
+		/// Binds the columns again when the rows got other properties (a BindingSource typed by an interface, given a list of a class): Mono's
+		/// DataGridView goes on reading a cell by the position its property had among the properties it was bound to.
+		/// </summary>
+		private void DataSource_ListChanged(object sender, ListChangedEventArgs e)
+		{
+			if((e.ListChangedType == ListChangedType.PropertyDescriptorChanged) && this.IsHandleCreated)
+			{
+				// once the data source has told all its listeners of the change
+				this.BeginInvoke((MethodInvoker)(() => (_mainView as ColumnView)?.RebuildColumns()));
 			}
 		}
 
