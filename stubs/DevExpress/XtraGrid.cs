@@ -89,6 +89,7 @@ namespace DevExpress.XtraGrid
 		private ToolTipController _toolTipController;
 		private readonly Label _newItemRow;
 		private bool _allowUserToAddRows;
+		private bool _rowPropertiesChanged;
 
 		public event KeyEventHandler ProcessGridKey;
 
@@ -167,15 +168,38 @@ namespace DevExpress.XtraGrid
 		}
 
 		/// <summary>
-		/// Binds the columns again when the rows got other properties (a BindingSource typed by an interface, given a list of a class): Mono's
-		/// DataGridView goes on reading a cell by the position its property had among the properties it was bound to.
+		/// Binds the columns again (a view without columns gets a column per property) when the rows got other properties (a BindingSource
+		/// typed by an interface, given a list of a class): Mono's DataGridView goes on reading a cell by the position its property had among
+		/// the properties it was bound to.
 		/// </summary>
 		private void DataSource_ListChanged(object sender, ListChangedEventArgs e)
 		{
-			if((e.ListChangedType == ListChangedType.PropertyDescriptorChanged) && this.IsHandleCreated)
+			if(e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
 			{
-				// once the data source has told all its listeners of the change
-				this.BeginInvoke((MethodInvoker)(() => (_mainView as ColumnView)?.RebuildColumns()));
+				_rowPropertiesChanged = true;
+				if(this.IsHandleCreated)
+				{
+					// once the data source has told all its listeners of the change
+					this.BeginInvoke((MethodInvoker)this.BindColumnsToChangedRowProperties);
+				}
+			}
+		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if(_rowPropertiesChanged)
+			{
+				this.BeginInvoke((MethodInvoker)this.BindColumnsToChangedRowProperties);
+			}
+		}
+
+		private void BindColumnsToChangedRowProperties()
+		{
+			if(_rowPropertiesChanged)
+			{
+				_rowPropertiesChanged = false;
+				_mainView?.OnDataSourceChanging(_dataSource);
 			}
 		}
 

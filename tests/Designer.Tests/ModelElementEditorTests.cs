@@ -9,6 +9,7 @@ using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.DerivedModel;
 using SD.GalbeRa.ApplicationCore.EntityModel;
+using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
@@ -59,6 +60,39 @@ namespace Designer.Tests
 				Assert.Equal(50, name.MaxLength);
 				Assert.True(name.IsOptional);
 				Assert.False(name.IsPartOfIdentifyingFields);
+			});
+		}
+
+
+		[Fact]
+		public void TypedListEditorShowsTheRelationshipAndFieldsOfTheEntitiesAddedAndAddsACheckedField()
+		{
+			TypedListDefinition typedList = null;
+			RunInEditorHost(project =>
+			{
+				typedList = (TypedListDefinition)project.AddNewTypedList(string.Empty, "CustomerOrders");
+				var editorType = typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.MdiTabs.TypedListEditor");
+				return (Control)Activator.CreateInstance(editorType, new object[] { typedList });
+			}, (project, editor) =>
+			{
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
+				TestProjects.AddEntity(project, "Order", "OrderId", "int");
+				var customer = project.EntityModel.Vertices.Single(e => e.Name == "Customer");
+				var order = project.EntityModel.Vertices.Single(e => e.Name == "Order");
+				project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
+				typedList.AddEntity(customer, string.Empty);
+				typedList.AddEntity(order, string.Empty);
+				((IEditorForm)editor).ActivateEditorPart(SourceLocationEditorHintType.Relationships);
+				Application.DoEvents();
+				Assert.Equal(1, FindFieldsGrid(editor, "_relationshipsEditor", "_mainGrid").Rows.Count);
+
+				((IEditorForm)editor).ActivateEditorPart(SourceLocationEditorHintType.Fields);
+				Application.DoEvents();
+				var fieldsGrid = FindFieldsGrid(editor, "_fieldsEditor", "_mainGrid");
+				Assert.Equal(new object[] { "CompanyName", "CustomerId", "CustomerCustomerId", "OrderId" }, fieldsGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMappedFieldAsString"].FormattedValue));
+				fieldsGrid.CurrentCell = fieldsGrid.Rows[0].Cells["colInTypedList"];
+				TypeIntoCell(fieldsGrid, "colInTypedList", true);
+				Assert.Equal("CompanyName", typedList.Fields.Single().FieldAlias);
 			});
 		}
 
@@ -142,9 +176,9 @@ namespace Designer.Tests
 		}
 
 
-		private static GridControl FindFieldsGrid(Control editor, string fieldsEditorName)
+		private static GridControl FindFieldsGrid(Control editor, string fieldsEditorName, string gridName = "_fieldsGrid")
 		{
-			return editor.Controls.Find(fieldsEditorName, true).Single().Controls.Find("_fieldsGrid", true).Cast<GridControl>().Single();
+			return editor.Controls.Find(fieldsEditorName, true).Single().Controls.Find(gridName, true).Cast<GridControl>().Single();
 		}
 
 

@@ -233,6 +233,14 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				case TypedListChangeType.FieldRenamed:
 					RefreshCodeGenerationInfoEditor();
 					break;
+				case TypedListChangeType.EntityAliasesSet:
+				case TypedListChangeType.Relationships:
+					if(e.InvolvedElement == _editedTypedList)
+					{
+						_relationshipsEditor.VisualizeTypedList();
+						_fieldsEditor.VisualizeData();
+					}
+					break;
 			}
 		}
 		#endregion
