@@ -1071,7 +1071,7 @@ namespace DevExpress.XtraBars
 		/// <summary>Runs the enabled, visible item with the shortcut specified, if any; returns true if one was run.</summary>
 		internal bool ProcessShortcut(Keys keys)
 		{
-			BarItem item = this.Items.FirstOrDefault(i => (i.ItemShortcut != null) && (i.ItemShortcut.Key == keys) && i.Enabled && (i.Visibility == BarItemVisibility.Always));
+			BarItem item = this.FindShortcutItem(keys);
 			if(item == null)
 			{
 				return false;
@@ -1084,6 +1084,11 @@ namespace DevExpress.XtraBars
 			}
 			item.PerformClick();
 			return true;
+		}
+
+		private BarItem FindShortcutItem(Keys keys)
+		{
+			return this.Items.FirstOrDefault(i => (i.ItemShortcut != null) && (i.ItemShortcut.Key == keys) && i.Enabled && (i.Visibility == BarItemVisibility.Always));
 		}
 
 		/// <summary>Sends key presses made while the manager's form has the focus to the manager's item shortcuts.</summary>
@@ -1109,16 +1114,16 @@ namespace DevExpress.XtraBars
 				{
 					return false;
 				}
-				// the innermost bar manager containing the focus gets the keys first.
+				Keys keys = (Keys)(int)m.WParam & Keys.KeyCode | Control.ModifierKeys;
+				// the innermost bar manager containing the focus gets the keys first, if it has an item for them.
 				for(Control current = target; current != null && current != form; current = current.Parent)
 				{
 					BarManager inner = FindFor(current);
-					if((inner != null) && (inner != _owner) && (inner._shortcutFilter != null))
+					if((inner != null) && (inner != _owner) && (inner._shortcutFilter != null) && (inner.FindShortcutItem(keys) != null))
 					{
 						return false;
 					}
 				}
-				Keys keys = (Keys)(int)m.WParam & Keys.KeyCode | Control.ModifierKeys;
 				return _owner.ProcessShortcut(keys);
 			}
 		}
