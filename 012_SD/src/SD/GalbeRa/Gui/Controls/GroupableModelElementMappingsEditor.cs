@@ -45,6 +45,18 @@ namespace SD.GalbeRa.Gui.Controls
 		{
 			var project = GuiStateSingleton.GetInstance().CurrentProject;
 			_mappingsBindingSource.DataSource = (element == null || project == null) ? new List<GroupableModelElementMapping>() : project.GetAllMappingsForGroupableModelElement(element, false);
+			ShowFieldMappingsOfCurrentMapping();
+		}
+
+
+		/// <summary>
+		/// Shows the field mappings of the current mapping. They're set, not chained onto the mappings' binding source: Mono's binding source
+		/// chained onto another doesn't follow its current row, and read a row of a new list at the position in the old list (none) and threw.
+		/// </summary>
+		private void ShowFieldMappingsOfCurrentMapping()
+		{
+			var currentMapping = _mappingsBindingSource.Current as GroupableModelElementMapping;
+			_fieldMappingsBindingSource.DataSource = currentMapping == null ? new List<FieldMapping>() : currentMapping.FieldMappings.ToList();
 		}
 
 
@@ -54,7 +66,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// <param name="fieldToSelect">The field which mapping to select.</param>
 		internal void SelectFieldMapping(object fieldToSelect)
 		{
-			var fieldMappings = _fieldMappingsBindingSource.List.Cast<ApplicationCore.Mapping.FieldMapping>().ToList();
+			var fieldMappings = _fieldMappingsBindingSource.List.Cast<FieldMapping>().ToList();
 			int index = fieldMappings.FindIndex(m => Equals(m.MappedFieldInstance, fieldToSelect));
 			if(index >= 0)
 			{
@@ -71,18 +83,19 @@ namespace SD.GalbeRa.Gui.Controls
 			_mappingsView = new GridView();
 			_fieldMappingsGrid = new GridControl();
 			_fieldMappingsView = new GridView();
-			// a typed list, so the field mappings bound below are found on its rows also when there are none yet.
+			// typed lists, so the grids' columns are made from the properties of the mappings also when there are none yet.
 			_mappingsBindingSource = new BindingSource { DataSource = new List<GroupableModelElementMapping>() };
-			_fieldMappingsBindingSource = new BindingSource { DataSource = _mappingsBindingSource, DataMember = "FieldMappings" };
+			_fieldMappingsBindingSource = new BindingSource { DataSource = new List<FieldMapping>() };
+			_mappingsBindingSource.CurrentChanged += (s, e) => ShowFieldMappingsOfCurrentMapping();
 			this.SuspendLayout();
 			_mappingsGrid.Dock = DockStyle.Fill;
-			_mappingsGrid.DataSource = _mappingsBindingSource;
 			_mappingsGrid.MainView = _mappingsView;
+			_mappingsGrid.DataSource = _mappingsBindingSource;
 			_mappingsGrid.ReadOnly = true;
 			_mappingsView.GridControl = _mappingsGrid;
 			_fieldMappingsGrid.Dock = DockStyle.Fill;
-			_fieldMappingsGrid.DataSource = _fieldMappingsBindingSource;
 			_fieldMappingsGrid.MainView = _fieldMappingsView;
+			_fieldMappingsGrid.DataSource = _fieldMappingsBindingSource;
 			_fieldMappingsGrid.ReadOnly = true;
 			_fieldMappingsView.GridControl = _fieldMappingsGrid;
 			_splitter.Dock = DockStyle.Fill;

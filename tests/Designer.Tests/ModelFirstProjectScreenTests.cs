@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Controls.MdiTabs;
+using Tests.Shared;
+using Xunit;
+
+namespace Designer.Tests
+{
+	/// <summary>
+	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
+	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab and the mappings of an 
+	/// editor.
+	/// </summary>
+	[Collection(DesignerCollection.Name)]
+	public class ModelFirstProjectScreenTests
+	{
+		[Fact]
+		public void SyncTabOpensWithTheDatabasesCatalogsAndSchemasOfTheProjectAndItsSyncTask()
+		{
+			string[] nodePaths = null;
+			int taskCount = 0;
+			RunOnModelFirstProject(project => new SyncRelationalModelDataTab(), (project, tab) =>
+			{
+				var tree = (TreeList)tab.Controls.Find("_syncSourceEditor", true).Single().Controls.Cast<Control>().Single(c => c is TreeList);
+				Func<TreeListNode, string, string[]> paths = null;
+				paths = (n, prefix) => new[] { prefix + n.GetValue(0) }.Concat(n.Nodes.Cast<TreeListNode>().SelectMany(c => paths(c, prefix + n.GetValue(0) + "/"))).ToArray();
+				nodePaths = tree.Nodes.Cast<TreeListNode>().SelectMany(n => paths(n, string.Empty)).ToArray();
+				taskCount = ((GridControl)tab.Controls.Find("_taskGrid", true).Single()).Rows.Count;
+			});
+
+			Assert.Equal(new[] { "CodeGenerationTest", "CodeGenerationTest/Default", "CodeGenerationTest/Default/dbo" }, nodePaths);
+			Assert.Equal(1, taskCount);
+		}
+
+
+		[Fact]
+		public void MappingsTabOfAnEditorShowsTheMappingOfItsElementWithTheFieldMappings()
+		{
+			int[] rowCounts = null;
+			RunOnModelFirstProject(project => new EntityEditor(project.EntityModel.Vertices.Single()), (project, editor) =>
+			{
+				((IEditorForm)editor).PerformOnLoad();
+				((IEditorForm)editor).ActivateEditorPart(SourceLocationEditorHintType.Mappings);
+				Application.DoEvents();
+				Func<Control, Control[]> withChildren = null;
+				withChildren = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(withChildren)).ToArray();
+				rowCounts = withChildren(editor.Controls.Find("_entityMappingsEditor", true).Single()).OfType<GridControl>().Select(g => g.Rows.Count).ToArray();
+			});
+
+			Assert.Equal(new[] { 1, 2 }, rowCounts.OrderBy(c => c));
+		}
+
+
+		/// <summary>
+		/// Starts the designer behind the licence check on an STA thread and makes a project with an entity Customer (CustomerId, CompanyName) 
+		/// synced to the test driver's database its current project; then shows the screen made by the function specified in a form, runs its
+		/// load and runs the check on it.
+		/// </summary>
+		private static void RunOnModelFirstProject(Func<Project, Control> createScreen, Action<Project, Control> check)
+		{
+			string appFolder = AppDomain.CurrentDomain.BaseDirectory;
+			foreach(var folder in new[] { "Plugins", "TypeConverters", "Xsd" })
+			{
+				Directory.CreateDirectory(Path.Combine(appFolder, folder));
+			}
+			TestProjects.InstallTaskPerformerAndTestDriver(appFolder);
+			Exception failure = null;
+			var thread = new Thread(() =>
+			{
+				var galbeRa = typeof(SyncRelationalModelDataTab).Assembly;
+				var guiState = galbeRa.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				var currentProjectProperty = guiState.GetType().GetProperty("CurrentProject", BindingFlags.Instance | BindingFlags.NonPublic);
+				try
+				{
+					LicenceState.SetAsAfterPassedCheck(CoreStateSingleton.GetInstance(), appFolder, "Designer.Tests", LicenseType.Trial);
+					galbeRa.GetType("SD.GalbeRa.Gui.Classes.GeneralGuiUtils").GetField("DisplayMessagesAsMessageBox", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+					typeof(SD.GalbeRa.Gui.Program).GetMethod("DoApplicationStart", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { appFolder, string.Empty, true });
+					var project = new Project();
+					project.Properties.ProjectName = "ModelFirst";
+					TestProjects.AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
+					TestProjects.AddRelationalModelDataMadeFromTheEntityModel(project);
+					currentProjectProperty.SetValue(guiState, project);
+					// a screen's load may be posted to the message loop: what it throws there is the test's failure.
+					Application.ThreadException += (s, e) => failure = e.Exception;
+					using(var host = new Form())
+					{
+						var screen = createScreen(project);
+						screen.Dock = DockStyle.Fill;
+						host.Controls.Add(screen);
+						host.Show();
+						Application.DoEvents();
+						check(project, screen);
+					}
+				}
+				catch(Exception ex)
+				{
+					failure = ex;
+				}
+				finally
+				{
+					currentProjectProperty.SetValue(guiState, null);
+				}
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			thread.Join();
+			Assert.Null(failure);
+		}
+	}
+}
