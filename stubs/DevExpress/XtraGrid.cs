@@ -89,6 +89,7 @@ namespace DevExpress.XtraGrid
 		private ToolTipController _toolTipController;
 		private readonly Label _newItemRow;
 		private bool _allowUserToAddRows;
+		private bool _rowPropertiesChanged;
 
 		public event KeyEventHandler ProcessGridKey;
 
@@ -151,10 +152,54 @@ namespace DevExpress.XtraGrid
 			{
 				_mainView?.OnDataSourceChanging();
 				base.DataSource = null;
+				if(_dataSource is IBindingList oldList)
+				{
+					oldList.ListChanged -= DataSource_ListChanged;
+				}
 				_dataSource = value;
+				if(value is IBindingList newList)
+				{
+					newList.ListChanged += DataSource_ListChanged;
+				}
 				_mainView?.OnDataSourceChanging(value);
 				base.DataSource = value;
 				_mainView?.OnDataSourceChanged();
+			}
+		}
+
+		/// <summary>
+		/// Binds the columns again (a view without columns gets a column per property) when the rows got other properties (a BindingSource
+		/// typed by an interface, given a list of a class): Mono's DataGridView goes on reading a cell by the position its property had among
+		/// the properties it was bound to.
+		/// </summary>
+		private void DataSource_ListChanged(object sender, ListChangedEventArgs e)
+		{
+			if(e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+			{
+				_rowPropertiesChanged = true;
+				if(this.IsHandleCreated)
+				{
+					// once the data source has told all its listeners of the change
+					this.BeginInvoke((MethodInvoker)this.BindColumnsToChangedRowProperties);
+				}
+			}
+		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if(_rowPropertiesChanged)
+			{
+				this.BeginInvoke((MethodInvoker)this.BindColumnsToChangedRowProperties);
+			}
+		}
+
+		private void BindColumnsToChangedRowProperties()
+		{
+			if(_rowPropertiesChanged)
+			{
+				_rowPropertiesChanged = false;
+				_mainView?.OnDataSourceChanging(_dataSource);
 			}
 		}
 
