@@ -19,8 +19,8 @@ namespace Designer.Tests
 {
 	/// <summary>
 	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
-	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab and the mappings of an 
-	/// editor.
+	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab, the mappings of an 
+	/// editor and the project settings editor.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelFirstProjectScreenTests
@@ -59,6 +59,35 @@ namespace Designer.Tests
 			});
 
 			Assert.Equal(new[] { 1, 2 }, rowCounts.OrderBy(c => c));
+		}
+
+
+		[Fact]
+		public void OkInTheProjectSettingsEditorMarksTheProjectChangedOnlyWhenASettingChanged()
+		{
+			var changed = new bool[2];
+			string destinationFolder = null;
+			RunOnModelFirstProject(project => new Panel(), (project, panel) =>
+			{
+				var editorType = typeof(SyncRelationalModelDataTab).Assembly.GetType("SD.GalbeRa.Gui.Forms.ProjectSettingsEditor");
+				for(int i = 0; i < 2; i++)
+				{
+					project.IsChanged = false;
+					using(var editor = (Form)Activator.CreateInstance(editorType, true))
+					{
+						if(i == 1)
+						{
+							((ProjectProperties)editorType.GetField("_propertiesCopy", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor)).DefaultSourceCodeDestinationFolder = @".\Generated";
+						}
+						editorType.BaseType.GetMethod("_okButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { null, EventArgs.Empty });
+					}
+					changed[i] = project.IsChanged;
+				}
+				destinationFolder = project.Properties.DefaultSourceCodeDestinationFolder;
+			});
+
+			Assert.Equal(new[] { false, true }, changed);
+			Assert.Equal(@".\Generated", destinationFolder);
 		}
 
 

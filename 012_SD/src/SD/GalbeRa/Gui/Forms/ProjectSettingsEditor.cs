@@ -59,7 +59,11 @@ namespace SD.GalbeRa.Gui.Forms
 			_project.WorkCollectorToUse = this.WorkCollectorToUse;
 			try
 			{
-				CopyChangedPropertyValues(_propertiesCopy, _project.Properties);
+				// a changed setting changes the project, so it's saved and a close asks to save it.
+				if(CopyChangedPropertyValues(_propertiesCopy, _project.Properties))
+				{
+					_project.IsChanged = true;
+				}
 				_typeShortcutsConvention.ApplyEditedTypeShortcuts();
 			}
 			finally
@@ -74,19 +78,24 @@ namespace SD.GalbeRa.Gui.Forms
 
 
 		/// <summary>
-		/// Sets the value of every public read/write property of source on destination, where the values differ.
+		/// Sets the value of every public read/write property of source on destination, where the values differ. The change flag (IsChanged) isn't
+		/// a setting and isn't copied.
 		/// </summary>
-		private static void CopyChangedPropertyValues(ProjectProperties source, ProjectProperties destination)
+		/// <returns>true if a value was set</returns>
+		private static bool CopyChangedPropertyValues(ProjectProperties source, ProjectProperties destination)
 		{
+			bool valueSet = false;
 			foreach(PropertyInfo property in typeof(ProjectProperties).GetProperties(BindingFlags.Public | BindingFlags.Instance)
-																	  .Where(p => p.CanRead && p.CanWrite && (p.GetSetMethod() != null) && (p.GetIndexParameters().Length == 0)))
+																	  .Where(p => p.CanRead && p.CanWrite && (p.GetSetMethod() != null) && (p.GetIndexParameters().Length == 0) && (p.Name != nameof(ProjectProperties.IsChanged))))
 			{
 				object sourceValue = property.GetValue(source, null);
 				if(!Equals(sourceValue, property.GetValue(destination, null)))
 				{
 					property.SetValue(destination, sourceValue, null);
+					valueSet = true;
 				}
 			}
+			return valueSet;
 		}
 
 
