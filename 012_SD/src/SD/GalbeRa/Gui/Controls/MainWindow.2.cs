@@ -710,6 +710,7 @@ namespace SD.GalbeRa.Gui.Controls
 			_errorListerControl = new ErrorLister();
 			_catalogExplorerControl = new CatalogExplorer();
 			_featureHintListerControl = new FeatureHintLister();
+			_commandQueueContentsViewerControl = new CommandQueueContentsViewer();
 
 			if(!CoreStateSingleton.GetInstance().StartedFromVSNet)
 			{

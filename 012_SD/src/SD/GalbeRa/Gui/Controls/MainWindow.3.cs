@@ -665,6 +665,11 @@ namespace SD.GalbeRa.Gui.Controls
 				_featureHintsViewerPanel.Controls.Add(_featureHintListerControl);
 				_featureHintListerControl.Dock = DockStyle.Fill;
 			}
+			if(_commandQueueContentsViewerControl.Parent == null)
+			{
+				_commandQueueContentsPanel.Controls.Add(_commandQueueContentsViewerControl);
+				_commandQueueContentsViewerControl.Dock = DockStyle.Fill;
+			}
 		}
 		
 
