@@ -503,7 +503,8 @@ namespace SD.GalbeRa.Gui.Controls
 				_defaultsGroupBox.Size = new System.Drawing.Size(502, 120);
 				_defaultsGroupBox.Text = "Defaults for this element type (uncheck to leave one out for the element)";
 				_defaultsGroupBox.Controls.Add(_defaultsListBox);
-				var valuesPanel = new Panel() { Dock = DockStyle.Fill };
+				// sized as it is when docked, so the anchored controls keep their distances to its right and bottom edges.
+				var valuesPanel = new Panel() { Size = new System.Drawing.Size(502, 235), Dock = DockStyle.Fill };
 				valuesPanel.Controls.Add(_valuesListBox);
 				valuesPanel.Controls.Add(_removeButton);
 				valuesPanel.Controls.Add(_editRuleButton);
