@@ -141,8 +141,11 @@ namespace DevExpress.XtraGrid
 			}
 		}
 
-		/// <summary>The view that has the focus: the main view.</summary>
-		public BaseView FocusedView { get { return _mainView; } }
+		/// <summary>The view that has the focus: the view of an expanded detail grid that holds the focus, else the main view.</summary>
+		public BaseView FocusedView
+		{
+			get { return this.Controls.OfType<GridControl>().FirstOrDefault(g => g.ContainsFocus)?.FocusedView ?? _mainView; }
+		}
 
 		/// <summary>The rows to show: a list, a BindingSource or a DataTable.</summary>
 		public new object DataSource
@@ -1773,11 +1776,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 		}
 
 		#region master / detail
-		/// <summary>A detail DataGridView shown in the divider space of a master row.</summary>
+		/// <summary>A detail DataGridView shown in the lower part of a master row, which is made taller by its height (Mono's DataGridView
+		/// leaves a row's divider height out of its layout). The row's own cells keep its former height, at its top.</summary>
 		private class DetailHost
 		{
 			public GridControl Grid;
 			public GridView View;
+			public int RowHeight;
 		}
 
 		public bool GetMasterRowExpanded(int rowHandle)
@@ -1817,8 +1822,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 			detailGrid.MainView = detailView;
 			detailGrid.DataSource = details;
 			grid.Controls.Add(detailGrid);
-			_expandedDetails[row] = new DetailHost() { Grid = detailGrid, View = detailView };
-			row.DividerHeight = detailGrid.Height + 4;
+			_expandedDetails[row] = new DetailHost() { Grid = detailGrid, View = detailView, RowHeight = row.Height };
+			row.DefaultCellStyle.Alignment = DataGridViewContentAlignment.TopLeft;
+			row.Height += detailGrid.Height + 4;
 			this.PositionDetails();
 			this.MasterRowExpanded?.Invoke(this, new CustomMasterRowEventArgs(rowHandle));
 		}
@@ -1843,7 +1849,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 			host.Grid.Dispose();
 			if(row.DataGridView != null)
 			{
-				row.DividerHeight = 0;
+				row.Height = host.RowHeight;
+				row.DefaultCellStyle.Alignment = DataGridViewContentAlignment.NotSet;
 			}
 		}
 
@@ -1870,7 +1877,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				if(pair.Value.Grid.Visible)
 				{
 					int left = grid.RowHeadersVisible ? grid.RowHeadersWidth : 0;
-					pair.Value.Grid.SetBounds(left + 16, rowBounds.Bottom - pair.Key.DividerHeight + 2, Math.Max(50, grid.DisplayRectangle.Width - left - 20), pair.Value.Grid.Height);
+					pair.Value.Grid.SetBounds(left + 16, rowBounds.Top + pair.Value.RowHeight + 2, Math.Max(50, grid.DisplayRectangle.Width - left - 20), pair.Value.Grid.Height);
 				}
 			}
 		}

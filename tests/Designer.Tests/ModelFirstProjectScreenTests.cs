@@ -1,16 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Classes;
+using SD.GalbeRa.Gui.Controls;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
 using Tests.Shared;
 using Xunit;
@@ -20,7 +25,7 @@ namespace Designer.Tests
 	/// <summary>
 	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
 	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab, the mappings of an 
-	/// editor and the project settings editor.
+	/// editor, the corrections of a message in the errors and warnings pane and the project settings editor.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelFirstProjectScreenTests
@@ -59,6 +64,36 @@ namespace Designer.Tests
 			});
 
 			Assert.Equal(new[] { 1, 2 }, rowCounts.OrderBy(c => c));
+		}
+
+
+		[Fact]
+		public void ClickedActionOfACorrectionInAnExpandedErrorMessagePerformsThatCorrection()
+		{
+			var performed = new List<string>();
+			var message = new ErrorMessage("Test", true, "An error with two corrections");
+			RunOnModelFirstProject(project =>
+			{
+				MessageManagerSingleton.GetInstance().ClearCorrectableMessages();
+				message.AddCorrection("First", 1, () => { performed.Add("First"); return true; }).AddCorrection("Second", 2, () => { performed.Add("Second"); return true; });
+				MessageManagerSingleton.GetInstance().DispatchMessage(message);
+				Application.DoEvents();
+				return (Control)Activator.CreateInstance(typeof(ErrorLister), true);
+			}, (project, lister) =>
+			{
+				Application.DoEvents();
+				var view = (GridView)typeof(ErrorLister).GetField("_errorsGridView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lister);
+				int rowHandle = Enumerable.Range(0, view.DataRowCount).Single(r => view.GetRow(r) == message);
+				view.SetMasterRowExpanded(rowHandle, true);
+				var detailGrid = (GridControl)view.GetVisibleDetailView(rowHandle).GridControl;
+				detailGrid.Focus();
+				int actionColumn = detailGrid.Columns.Cast<DataGridViewColumn>().Single(c => ((GridColumn)c.Tag).FieldName == "ActionTypeAsString").Index;
+				detailGrid.CurrentCell = detailGrid.Rows[1].Cells[actionColumn];
+				typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(detailGrid, new object[] { new DataGridViewCellEventArgs(actionColumn, 1) });
+				MessageManagerSingleton.GetInstance().ClearCorrectableMessages();
+			});
+
+			Assert.Equal(new[] { "Second" }, performed);
 		}
 
 
