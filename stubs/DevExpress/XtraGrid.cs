@@ -275,6 +275,13 @@ namespace DevExpress.XtraGrid
 			this.BeginEdit(true);
 		}
 
+		/// <summary>The row being edited or added is stored in the data source when the grid loses the focus (clicking a dialog's OK button).</summary>
+		protected override void OnLeave(EventArgs e)
+		{
+			base.OnLeave(e);
+			(_mainView as ColumnView)?.UpdateCurrentRow();
+		}
+
 		/// <summary>Puts the row for new items at the bottom, above a horizontal scroll bar (the DataGridView lays out no docked controls).</summary>
 		protected override void OnLayout(LayoutEventArgs e)
 		{

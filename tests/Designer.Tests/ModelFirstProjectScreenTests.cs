@@ -25,7 +25,7 @@ namespace Designer.Tests
 	/// <summary>
 	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
 	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab, the mappings of an 
-	/// editor, the corrections of a message in the errors and warnings pane and the project settings editor.
+	/// editor, the corrections of a message in the errors and warnings pane and the project settings editor (settings, abbreviations).
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelFirstProjectScreenTests
@@ -123,6 +123,38 @@ namespace Designer.Tests
 
 			Assert.Equal(new[] { false, true }, changed);
 			Assert.Equal(@".\Generated", destinationFolder);
+		}
+
+
+		[Fact]
+		public void AbbreviationAddedInTheProjectSettingsEditorIsSetOnTheProjectWhenOkIsClicked()
+		{
+			string abbreviations = null;
+			RunOnModelFirstProject(project => new Panel(), (project, panel) =>
+			{
+				var editorType = typeof(SyncRelationalModelDataTab).Assembly.GetType("SD.GalbeRa.Gui.Forms.ProjectSettingsEditor");
+				var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+				using(var editor = (Form)Activator.CreateInstance(editorType, true))
+				{
+					editor.Show();
+					var groups = (ListBox)editorType.BaseType.GetField("_groupsListBox", flags).GetValue(editor);
+					groups.SelectedIndex = groups.Items.IndexOf("Entity model: abbreviations");
+					Application.DoEvents();
+					var grid = editor.Controls.Find("_abbreviationsGridControl", true).OfType<GridControl>().Single();
+					grid.Focus();
+					((GridView)grid.MainView).AddNewRow();
+					grid.EndEdit();
+					grid.CurrentRow.Cells[0].Value = "Cust";
+					grid.CurrentRow.Cells[1].Value = "Customer";
+					// the focus leaves the grid, as when OK is clicked.
+					groups.Focus();
+					Application.DoEvents();
+					editorType.BaseType.GetMethod("_okButton_Click", flags).Invoke(editor, new object[] { null, EventArgs.Empty });
+				}
+				abbreviations = string.Join(",", project.Properties.Abbreviations.Select(p => p.Key + "=" + p.Value));
+			});
+
+			Assert.Equal("Cust=Customer", abbreviations);
 		}
 
 
