@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BRINENOR.Tasks.Base;
+using BRINENOR.Tools.Algorithmia.GeneralDataStructures;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
@@ -104,6 +105,35 @@ namespace CodeGeneration.Tests
 			Assert.Contains("public partial class Order", orderCode);
 			Assert.Contains("public System.DateTime OrderDate { get; set; }", orderCode);
 			Assert.DoesNotContain("CompanyName", orderCode);
+		}
+
+
+		[Fact]
+		public void RelationshipsGiveNavigatorsAndASubTypeDerivesFromItsSuperType()
+		{
+			string projectFile = CreateProjectWithTwoEntities(true, project =>
+			{
+				var customer = project.EntityModel.Vertices.First(e => e.Name == "Customer");
+				var order = project.EntityModel.Vertices.First(e => e.Name == "Order");
+				var relationship = new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false);
+				relationship.UpdateFieldRelationships(customer.IdentifyingFields.OfType<FieldElement>()
+																.Select(pk => new Pair<string, FieldElement>(pk.Name, order.CreateAndAddFkFieldFromPkField(pk, "Customer", project.Properties))).ToList());
+				project.AddRelationship(relationship);
+				TestProjects.AddEntity(project, "Manager", "Title", "string");
+				var manager = project.EntityModel.Vertices.First(e => e.Name == "Manager");
+				manager.IdentifyingFields.OfType<FieldElement>().ToList().ForEach(f => f.IsPartOfIdentifyingFields = false);
+				project.SetSuperTypeForEntity(manager, customer, InheritanceHierarchyType.TargetPerEntity);
+			});
+			string destinationFolder = Path.Combine(_workFolder, "out");
+
+			string output;
+			int exitCode = ConsoleOutput.RunCapturingOutput(() => Startup.GenerateCode(Parse("-p", projectFile, "-m", "modelname=;rootnamespace=Demo;destinationfolder=" + destinationFolder), 
+																		 _startupPath), out output);
+
+			Assert.True(exitCode == 0, output);
+			Assert.Contains("public System.Collections.Generic.List<Order> Orders { get; set; }", File.ReadAllText(Path.Combine(destinationFolder, "EntityClasses", "Customer.cs")));
+			Assert.Contains("public Customer Customer { get; set; }", File.ReadAllText(Path.Combine(destinationFolder, "EntityClasses", "Order.cs")));
+			Assert.Contains("public partial class Manager : Customer", File.ReadAllText(Path.Combine(destinationFolder, "EntityClasses", "Manager.cs")));
 		}
 
 
@@ -222,10 +252,10 @@ namespace CodeGeneration.Tests
 
 		/// <summary>
 		/// Creates and saves a project for the Plain Classes framework with the entities Customer (CustomerId, CompanyName) and Order (OrderId,
-		/// OrderDate), with relational model data made from them for the test driver's database if withRelationalModelData is true.
+		/// OrderDate) and what addToModel adds, with relational model data made from them for the test driver's database if withRelationalModelData is true.
 		/// </summary>
 		/// <returns>the project file</returns>
-		private string CreateProjectWithTwoEntities(bool withRelationalModelData = true)
+		private string CreateProjectWithTwoEntities(bool withRelationalModelData = true, Action<Project> addToModel = null)
 		{
 			InitializeBehindLicenceCheck();
 			LoadConfiguration();
@@ -236,6 +266,7 @@ namespace CodeGeneration.Tests
 			project.SetTargetFramework(CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.Frameworks.FindFirstByKey("Plain Classes"));
 			TestProjects.AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
 			TestProjects.AddEntity(project, "Order", "OrderId", "int", "OrderDate", "datetime");
+			addToModel?.Invoke(project);
 			if(withRelationalModelData)
 			{
 				TestProjects.AddRelationalModelDataMadeFromTheEntityModel(project);
