@@ -471,7 +471,7 @@ namespace SD.GalbeRa.DBDriverCore
 													{
 														DBType = c.DBType,
 														DBTypeAsString = this.ConvertDBTypeToString(c.DBType),
-														DBTypeAsNETType = this.ConvertDBTypeToNETType(c.DBType) ?? netType,
+														DBTypeAsNETType = this.ConvertDBTypeToNETType(c.DBType, c.PrecisionOverride >= 0 ? c.PrecisionOverride : precision, c.ScaleOverride >= 0 ? c.ScaleOverride : scale) ?? netType,
 														Length = c.LengthOverride >= 0 ? c.LengthOverride : length,
 														Precision = c.PrecisionOverride >= 0 ? c.PrecisionOverride : precision,
 														Scale = c.ScaleOverride >= 0 ? c.ScaleOverride : scale,

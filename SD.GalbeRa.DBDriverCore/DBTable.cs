@@ -111,7 +111,7 @@ namespace SD.GalbeRa.DBDriverCore
 			if(driverToUse != null)
 			{
 				typeDefinition.DBTypeAsString = driverToUse.ConvertDBTypeToString(dbType);
-				typeDefinition.DBTypeAsNETType = driverToUse.ConvertDBTypeToNETType(dbType);
+				typeDefinition.DBTypeAsNETType = driverToUse.ConvertDBTypeToNETType(dbType, precision, scale);
 				typeDefinition.RequiresInsertValue = driverToUse.DBTypeRequiresInsertValue(dbType);
 			}
 			var toReturn = new DBTableField(fieldName, typeDefinition) { CreatedByDesigner = true };

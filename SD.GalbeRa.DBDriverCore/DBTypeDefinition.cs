@@ -50,7 +50,7 @@ namespace SD.GalbeRa.DBDriverCore
 			if(driverToUse != null)
 			{
 				newState.DBTypeAsString = driverToUse.ConvertDBTypeToString(dbType);
-				newState.DBTypeAsNETType = driverToUse.ConvertDBTypeToNETType(dbType);
+				newState.DBTypeAsNETType = driverToUse.ConvertDBTypeToNETType(dbType, precision, scale);
 				newState.RequiresInsertValue = driverToUse.DBTypeRequiresInsertValue(dbType);
 			}
 			var originalState = this.Clone();

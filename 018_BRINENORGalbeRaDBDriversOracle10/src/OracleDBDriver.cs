@@ -213,7 +213,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		/// <summary>
 		/// Fills the conversions from .NET types to DBTypes, with which the fields of entities get a type in relational model data created
 		/// from the entity model. Per .NET type the DBTypes a column of it can have, in the order of preference: where one exists, a type
-		/// whose .NET type in the tables above is that .NET type, otherwise a NUMBER with the precision of the .NET type.
+		/// the driver reads as that .NET type at any precision and scale (DBType2NETType), otherwise a NUMBER with the precision of the .NET type.
 		/// </summary>
 		private void FillNETToDBTypeConversions()
 		{
@@ -225,7 +225,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Int64), (int)OracleDbTypes.Number) { PrecisionOverride = 18, ScaleOverride = 0 });
 			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Byte), (int)OracleDbTypes.Number) { PrecisionOverride = 3, ScaleOverride = 0 });
 			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Boolean), (int)OracleDbTypes.Number) { PrecisionOverride = 1, ScaleOverride = 0 });
-			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Decimal), (int)OracleDbTypes.Number));
+			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Decimal), (int)OracleDbTypes.Decimal));
 			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Double), (int)OracleDbTypes.Float4));
 			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.Single), (int)OracleDbTypes.Real));
 			NETToDBTypeConversions.Add(new NETToDBTypeConversion(typeof(System.DateTime), (int)OracleDbTypes.Date));

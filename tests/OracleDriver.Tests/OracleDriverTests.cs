@@ -92,6 +92,8 @@ namespace OracleDriver.Tests
 			var customer = project.AddNewEntity(string.Empty, "Customer");
 			AddField(project, customer, "CustomerId", "int", true, 0);
 			AddField(project, customer, "CompanyName", "string", false, 50);
+			AddField(project, customer, "CreditLimit", "decimal", false, 0);
+			customer.Fields.Single(f => f.Name == "CreditLimit").Precision = 18;
 			var order = project.AddNewEntity(string.Empty, "Order");
 			AddField(project, order, "OrderId", "int", true, 0);
 			AddField(project, order, "OrderDate", "datetime", false, 0);
@@ -106,9 +108,12 @@ namespace OracleDriver.Tests
 			}
 
 			var tables = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).PopulatedCatalogs.Single().Schemas.SelectMany(s => s.Tables).ToList();
-			Assert.Equal(new[] { "Customer: CompanyName VARCHAR2(50), CustomerId INTEGER", "Order: CustomerCustomerId INTEGER, OrderDate DATE, OrderId INTEGER" },
+			Assert.Equal(new[] { "Customer: CompanyName VARCHAR2(50), CreditLimit DECIMAL, CustomerId INTEGER", "Order: CustomerCustomerId INTEGER, OrderDate DATE, OrderId INTEGER" },
 						 tables.OrderBy(t => t.Name).Select(t => t.Name + ": " + string.Join(", ", t.Fields.OrderBy(f => f.FieldName)
 																										.Select(f => f.FieldName + " " + f.DbTypeAsString + (f.Length > 0 ? "(" + f.Length + ")" : string.Empty)))));
+			// the column of the decimal field is read back (from the project file or the database) as a decimal.
+			var creditLimit = tables.Single(t => t.Name == "Customer").Fields.Single(f => f.FieldName == "CreditLimit");
+			Assert.Equal(typeof(decimal), driver.ConvertDBTypeToNETType(creditLimit.TypeDefinition.DBType, creditLimit.Precision, creditLimit.Scale));
 			var orderTable = tables.Single(t => t.Name == "Order");
 			Assert.Equal(new[] { "CustomerCustomerId -> Customer.CustomerId" },
 						 orderTable.ForeignKeyConstraints.Select(fk => fk.ForeignKeyFields.Single().FieldName + " -> " + fk.PKSide.Name + "." + fk.PrimaryKeyFields.Single().FieldName));
