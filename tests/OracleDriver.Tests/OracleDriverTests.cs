@@ -121,6 +121,34 @@ namespace OracleDriver.Tests
 
 
 		[Fact]
+		public void FieldOfASubTypeInATargetPerEntityHierarchyGetsANullableColumnOfItsOwnInTheTableOfTheRoot()
+		{
+			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			var project = new Project();
+			project.Properties.ProjectName = "ModelFirstHierarchy";
+			var person = project.AddNewEntity(string.Empty, "Person");
+			AddField(project, person, "PersonId", "int", true, 0);
+			AddField(project, person, "PersonName", "string", false, 20);
+			var student = project.AddNewEntity(string.Empty, "Student");
+			AddField(project, student, "School", "string", false, 20);
+			person.InheritanceType = InheritanceHierarchyType.TargetPerEntityHierarchy;
+			project.SetSuperTypeForEntity(student, person, InheritanceHierarchyType.TargetPerEntityHierarchy);
+
+			project.AddEmptyMetaAndMappingDataStore(driver);
+			project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).SyncSource = SyncSourceType.Model;
+			foreach(var syncTask in project.GetAllSyncTasksForSyncProcess())
+			{
+				syncTask.Preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
+				syncTask.PerformSync();
+			}
+
+			var personTable = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).PopulatedCatalogs.Single().Schemas.SelectMany(s => s.Tables).Single();
+			Assert.Equal("Person", personTable.Name);
+			Assert.Equal(new[] { "PersonId", "PersonName", "School null" }, personTable.Fields.Select(f => f.FieldName + (f.IsNullable ? " null" : string.Empty)).OrderBy(n => n));
+		}
+
+
+		[Fact]
 		public void SqlEditorQueryOnACatalogOfTheProjectRunsOnTheDatabaseConnectedTo()
 		{
 			var driver = StartCoreAsTheDesignerAndGetOracleDriver();

@@ -232,15 +232,20 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 		/// </summary>
 		/// <param name="entity">The entity.</param>
 		/// <param name="driverID">The driver ID.</param>
-		/// <param name="siblingMappingsAreAllowed">passed on to the lookup of the entities in the same hierarchy.</param>
+		/// <param name="siblingMappingsAreAllowed">if true, the target fields mapped by the entities which aren't super or sub types of the entity
+		/// are returned as well.</param>
 		public IEnumerable<IProjectElementFieldMapTargetElement> GetAllTargetFieldsMappedBySuperTypesSubTypes(EntityDefinition entity, string driverID, bool siblingMappingsAreAllowed)
 		{
 			// A null result means the entity isn't in a target-per-entity hierarchy; an empty list
 			// is returned then.
-			var entitiesInHierarchy = EntityModel.GetAllEntitiesInSameTPEHInheritanceGraph(entity, siblingMappingsAreAllowed);
+			var entitiesInHierarchy = EntityModel.GetAllEntitiesInSameTPEHInheritanceGraph(entity, false);
 			if(entitiesInHierarchy == null)
 			{
 				return new List<IProjectElementFieldMapTargetElement>();
+			}
+			if(!siblingMappingsAreAllowed)
+			{
+				entitiesInHierarchy = entitiesInHierarchy.Except(EntityModel.GetAllEntitiesInSameTPEHInheritanceGraph(entity, true)).ToList();
 			}
 			// A set, so a target field mapped by several hierarchy members is returned once.
 			var mappedTargetFields = new HashSet<IProjectElementFieldMapTargetElement>();
