@@ -578,6 +578,13 @@ namespace DevExpress.XtraEditors
 			base.OnSelectionChangeCommitted(e);
 			this.HandleValueChange(_properties.DoParseEditValue(this, this.GetSelectedValue()));
 		}
+
+		/// <summary>A bound list selects the current row of its data source once it gets a binding context; the edit value is shown again.</summary>
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			this.SetValue(_lastValue);
+		}
 	}
 
 	public class LookUpEdit : LookUpEditBase
