@@ -52,6 +52,7 @@ namespace DevExpress.XtraTreeList
 	{
 		internal event EventHandler Changed;
 		private bool _showCheckBoxes;
+		private DefaultNodeCheckBoxStyle _checkBoxStyle;
 
 		public bool ShowColumns { get; set; } = true;
 		public bool ShowHorzLines { get; set; } = true;
@@ -59,7 +60,8 @@ namespace DevExpress.XtraTreeList
 		public bool ShowIndicator { get; set; } = true;
 		public bool AutoWidth { get; set; } = true;
 		public TreeListBestFitNodes BestFitNodes { get; set; }
-		public DefaultNodeCheckBoxStyle CheckBoxStyle { get; set; }
+		/// <summary>Check: every node shows a check box, as with ShowCheckBoxes.</summary>
+		public DefaultNodeCheckBoxStyle CheckBoxStyle { get { return _checkBoxStyle; } set { _checkBoxStyle = value; this.Changed?.Invoke(this, EventArgs.Empty); } }
 		public DrawFocusRectStyle FocusRectStyle { get; set; }
 		public bool ShowCheckBoxes { get { return _showCheckBoxes; } set { _showCheckBoxes = value; this.Changed?.Invoke(this, EventArgs.Empty); } }
 	}
@@ -348,7 +350,7 @@ namespace DevExpress.XtraTreeList
 			this.OptionsBehavior = new TreeListOptionsBehavior();
 			this.OptionsSelection = new TreeListOptionsSelection();
 			this.OptionsView = new TreeListOptionsView();
-			this.OptionsView.Changed += (s, e) => base.CheckBoxes = this.OptionsView.ShowCheckBoxes;
+			this.OptionsView.Changed += (s, e) => base.CheckBoxes = this.OptionsView.ShowCheckBoxes || (this.OptionsView.CheckBoxStyle == DefaultNodeCheckBoxStyle.Check);
 			this.OptionsFilter = new TreeListOptionsFilter();
 			this.OptionsFind = new TreeListOptionsFind();
 			this.OptionsNavigation = new TreeListOptionsNavigation();
