@@ -141,8 +141,8 @@ namespace DevExpress.XtraGrid
 			}
 		}
 
-		/// <summary>The view that has the focus: the main view.</summary>
-		public BaseView FocusedView { get { return _mainView; } }
+		/// <summary>The view that has the focus: the detail view of an expanded master row that holds the focus, else the main view.</summary>
+		public BaseView FocusedView { get { return (_mainView as GridView)?.GetFocusedDetailView() ?? _mainView; } }
 
 		/// <summary>The rows to show: a list, a BindingSource or a DataTable.</summary>
 		public new object DataSource
@@ -1829,6 +1829,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 			DataGridViewRow row = this.GetGridRow(rowHandle);
 			DetailHost host;
 			return (row != null) && _expandedDetails.TryGetValue(row, out host) ? host.View : null;
+		}
+
+		/// <summary>Gets the detail view whose grid holds the focus, or null.</summary>
+		internal BaseView GetFocusedDetailView()
+		{
+			return _expandedDetails.Values.FirstOrDefault(h => h.Grid.ContainsFocus)?.View;
 		}
 
 		private void CollapseDetail(DataGridViewRow row)
