@@ -75,6 +75,48 @@ namespace DevExpress.XtraGrid
 	{
 	}
 
+	/// <summary>
+	/// Stands for a typed list that isn't a binding list as the DataGridView's data source: its rows' properties are those of the list's
+	/// item type. Mono's DataGridView takes them from the first row's type, so reading a row of another subtype with a property the first
+	/// row's type overrides threw (the error list with a warning before an error).
+	/// </summary>
+	internal class TypedListView : IList, ITypedList
+	{
+		private readonly IList _list;
+		private readonly Type _itemType;
+
+		private TypedListView(IList list, Type itemType)
+		{
+			_list = list;
+			_itemType = itemType;
+		}
+
+		/// <summary>Gets the data source to hand to the DataGridView for the one specified.</summary>
+		internal static object For(object dataSource)
+		{
+			Type itemType = (dataSource is IList) && !(dataSource is IBindingList) && !(dataSource is ITypedList) ? dataSource.GetType().GetProperty("Item", new[] { typeof(int) })?.PropertyType : null;
+			return (itemType == null) || (itemType == typeof(object)) ? dataSource : new TypedListView((IList)dataSource, itemType);
+		}
+
+		public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) { return TypeDescriptor.GetProperties(_itemType); }
+		public string GetListName(PropertyDescriptor[] listAccessors) { return _itemType.Name; }
+		public object this[int index] { get { return _list[index]; } set { _list[index] = value; } }
+		public bool IsReadOnly { get { return _list.IsReadOnly; } }
+		public bool IsFixedSize { get { return _list.IsFixedSize; } }
+		public int Count { get { return _list.Count; } }
+		public object SyncRoot { get { return _list.SyncRoot; } }
+		public bool IsSynchronized { get { return _list.IsSynchronized; } }
+		public int Add(object value) { return _list.Add(value); }
+		public void Clear() { _list.Clear(); }
+		public bool Contains(object value) { return _list.Contains(value); }
+		public int IndexOf(object value) { return _list.IndexOf(value); }
+		public void Insert(int index, object value) { _list.Insert(index, value); }
+		public void Remove(object value) { _list.Remove(value); }
+		public void RemoveAt(int index) { _list.RemoveAt(index); }
+		public void CopyTo(Array array, int index) { _list.CopyTo(array, index); }
+		public IEnumerator GetEnumerator() { return _list.GetEnumerator(); }
+	}
+
 	/// <summary>A grid of rows on a DataGridView; what it shows and how is set by its MainView.</summary>
 	public class GridControl : DataGridView, ISupportInitialize
 	{
@@ -162,7 +204,7 @@ namespace DevExpress.XtraGrid
 					newList.ListChanged += DataSource_ListChanged;
 				}
 				_mainView?.OnDataSourceChanging(value);
-				base.DataSource = value;
+				base.DataSource = TypedListView.For(value);
 				_mainView?.OnDataSourceChanged();
 			}
 		}
