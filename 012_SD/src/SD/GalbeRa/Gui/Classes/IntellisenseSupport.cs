@@ -79,12 +79,14 @@ namespace SD.GalbeRa.Gui.Classes
 
 		/// <summary>
 		/// Initializes the resolver data for .NET code: the assemblies to reference (the assemblies loaded in the application which have a
-		/// location) and the namespaces of the public types in them.
+		/// location, but for those repeating public types of the core library) and the namespaces of the public types in them.
 		/// </summary>
 		internal void InitializeProjectResolver()
 		{
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && !string.IsNullOrEmpty(a.Location)).ToList();
 			var namespaces = new HashSet<string>();
+			var coreLibrary = typeof(object).Assembly;
+			var toReference = new List<Assembly>(assemblies);
 			foreach(var assembly in assemblies)
 			{
 				Type[] types;
@@ -97,6 +99,12 @@ namespace SD.GalbeRa.Gui.Classes
 					// assembly which can't be reflected, skip its types
 					continue;
 				}
+				// an assembly repeating a type of the core library (System.Memory's Span where the core library has it) isn't referenced:
+				// the compiler warns of the repeat and a query compiled with a warning isn't run.
+				if((assembly != coreLibrary) && types.Any(t => coreLibrary.GetType(t.FullName, false) != null))
+				{
+					toReference.Remove(assembly);
+				}
 				foreach(var type in types.Where(t => !string.IsNullOrEmpty(t.Namespace)))
 				{
 					namespaces.Add(type.Namespace);
@@ -104,7 +112,7 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			lock(_semaphore)
 			{
-				this.AssembliesToReference = assemblies.Select(a => a.Location).ToList();
+				this.AssembliesToReference = toReference.Select(a => a.Location).ToList();
 				this.DiscoveredUsableNamespaces = namespaces;
 				this.DotNetProjectResolver = assemblies;
 			}
