@@ -10,6 +10,7 @@ using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.DerivedModel;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
@@ -20,7 +21,7 @@ namespace Designer.Tests
 {
 	/// <summary>
 	/// Tests of the editors of the model elements, opened on an element of the current project as the designer opens them: the entity editor
-	/// (its fields grid and its mappings), the value type editor (its unique constraints) and the root document editor of a derived model.
+	/// (its fields grid and its mappings), the value type editor (its unique constraints) and the root document editor of a derived model (the fields checked in its selection tree), and the error list.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelElementEditorTests
@@ -125,6 +126,53 @@ namespace Designer.Tests
 			{
 				Assert.Equal("Customer", editor.Controls.Find("_rootEntityTextBox", true).Single().Text);
 				Assert.Equal("Docs.CustomerDoc", editor.Text);
+			});
+		}
+
+
+		[Fact]
+		public void RootDocumentEditorAddsAFieldCheckedInItsSelectionTreeToTheDocument()
+		{
+			RootDocumentDefinition document = null;
+			RunInEditorHost(project =>
+			{
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
+				document = new DerivedModelDefinition("Docs").CreateNewRootDocument("CustomerDoc", project.EntityModel.Vertices.Single());
+				return new RootDocumentEditor(document);
+			}, (project, editor) =>
+			{
+				var selectionTree = editor.Controls.Find("_elementSelector", true).Single().Controls.Find("_mainTreeView", true).Cast<TreeView>()
+										  .Single(t => t.Parent.Name != "_relationshipViewer");
+				Assert.True(selectionTree.CheckBoxes);
+				selectionTree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.StartsWith("CompanyName")).Checked = true;
+				Application.DoEvents();
+				Assert.Equal(new[] { "CompanyName" }, document.Fields.Select(f => f.Name));
+			});
+		}
+
+
+		[Fact]
+		public void ErrorListShowsTheMessagesOfAValidationWithAWarningBeforeAnError()
+		{
+			var messageManager = MessageManagerSingleton.GetInstance();
+			RunInEditorHost(project =>
+			{
+				messageManager.ClearCorrectableMessages();
+				messageManager.DispatchMessage(new ErrorMessage("MappingDataStore", true, "No relational model data store"));
+				return (Control)Activator.CreateInstance(typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.ErrorLister"), true);
+			}, (project, errorList) =>
+			{
+				Application.DoEvents();
+				// a validation: the messages are cleared and dispatched again and the list refreshed.
+				messageManager.ClearCorrectableMessages();
+				messageManager.DispatchMessage(new WarningMessage("Docs.Customer", "DD0001", true, "No ID field"));
+				messageManager.DispatchMessage(new ErrorMessage("MappingDataStore", true, "No relational model data store"));
+				Application.DoEvents();
+				errorList.GetType().GetMethod("HandleErrorMessagesListChanged", NonPublicInstance).Invoke(errorList, null);
+				var grid = errorList.Controls.Find("_errorsGrid", true).Cast<DataGridView>().Single();
+				Assert.Equal(new object[] { "DD0001: No ID field", "No relational model data store" },
+							 grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMessageText"].FormattedValue));
+				messageManager.ClearCorrectableMessages();
 			});
 		}
 
