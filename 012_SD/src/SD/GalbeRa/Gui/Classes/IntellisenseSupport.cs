@@ -101,7 +101,7 @@ namespace SD.GalbeRa.Gui.Classes
 				}
 				// an assembly repeating a type of the core library (System.Memory's Span where the core library has it) isn't referenced:
 				// the compiler warns of the repeat and a query compiled with a warning isn't run.
-				if((assembly != coreLibrary) && types.Any(t => coreLibrary.GetType(t.FullName, false) != null))
+				if((assembly != coreLibrary) && types.Any(t => coreLibrary.GetType(t.FullName, false)?.IsVisible == true))
 				{
 					toReference.Remove(assembly);
 				}
