@@ -1815,11 +1815,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 		}
 
 		#region master / detail
-		/// <summary>A detail DataGridView shown in the divider space of a master row.</summary>
+		/// <summary>A detail DataGridView shown in the space added below the cells of a master row (Mono's DataGridView leaves out a row's DividerHeight).</summary>
 		private class DetailHost
 		{
 			public GridControl Grid;
 			public GridView View;
+			public int RowHeight;
 		}
 
 		public bool GetMasterRowExpanded(int rowHandle)
@@ -1859,8 +1860,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 			detailGrid.MainView = detailView;
 			detailGrid.DataSource = details;
 			grid.Controls.Add(detailGrid);
-			_expandedDetails[row] = new DetailHost() { Grid = detailGrid, View = detailView };
-			row.DividerHeight = detailGrid.Height + 4;
+			_expandedDetails[row] = new DetailHost() { Grid = detailGrid, View = detailView, RowHeight = row.Height };
+			row.DefaultCellStyle.Alignment = DataGridViewContentAlignment.TopLeft;
+			row.Height += detailGrid.Height + 4;
 			this.PositionDetails();
 			this.MasterRowExpanded?.Invoke(this, new CustomMasterRowEventArgs(rowHandle));
 		}
@@ -1891,7 +1893,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 			host.Grid.Dispose();
 			if(row.DataGridView != null)
 			{
-				row.DividerHeight = 0;
+				row.Height = host.RowHeight;
+				row.DefaultCellStyle.Alignment = DataGridViewContentAlignment.NotSet;
 			}
 		}
 
@@ -1918,7 +1921,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				if(pair.Value.Grid.Visible)
 				{
 					int left = grid.RowHeadersVisible ? grid.RowHeadersWidth : 0;
-					pair.Value.Grid.SetBounds(left + 16, rowBounds.Bottom - pair.Key.DividerHeight + 2, Math.Max(50, grid.DisplayRectangle.Width - left - 20), pair.Value.Grid.Height);
+					pair.Value.Grid.SetBounds(left + 16, rowBounds.Top + pair.Value.RowHeight + 2, Math.Max(50, grid.DisplayRectangle.Width - left - 20), pair.Value.Grid.Height);
 				}
 			}
 		}
