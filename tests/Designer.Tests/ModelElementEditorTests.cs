@@ -158,20 +158,50 @@ namespace Designer.Tests
 			RunInEditorHost(project =>
 			{
 				messageManager.ClearCorrectableMessages();
-				messageManager.DispatchMessage(new ErrorMessage("MappingDataStore", true, "No relational model data store"));
 				return (Control)Activator.CreateInstance(typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.ErrorLister"), true);
 			}, (project, errorList) =>
 			{
-				Application.DoEvents();
-				// a validation: the messages are cleared and dispatched again and the list refreshed.
-				messageManager.ClearCorrectableMessages();
+				// a validation: the messages are dispatched and the list refreshed.
 				messageManager.DispatchMessage(new WarningMessage("Docs.Customer", "DD0001", true, "No ID field"));
+				WaitForMessages(1);
 				messageManager.DispatchMessage(new ErrorMessage("MappingDataStore", true, "No relational model data store"));
-				Application.DoEvents();
+				WaitForMessages(2);
 				errorList.GetType().GetMethod("HandleErrorMessagesListChanged", NonPublicInstance).Invoke(errorList, null);
 				var grid = errorList.Controls.Find("_errorsGrid", true).Cast<DataGridView>().Single();
 				Assert.Equal(new object[] { "DD0001: No ID field", "No relational model data store" },
 							 grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMessageText"].FormattedValue));
+				messageManager.ClearCorrectableMessages();
+			});
+		}
+
+
+		[Fact]
+		public void ErrorListPerformsTheCorrectionClickedBelowAnExpandedMessage()
+		{
+			var messageManager = MessageManagerSingleton.GetInstance();
+			bool performed = false;
+			RunInEditorHost(project =>
+			{
+				messageManager.ClearCorrectableMessages();
+				messageManager.DispatchMessage(new WarningMessage("Docs.Customer", "DD0001", true, "No ID field").AddCorrection("Open 'Docs.Customer'", 1, () => performed = true));
+				return (Control)Activator.CreateInstance(typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.ErrorLister"), true);
+			}, (project, errorList) =>
+			{
+				WaitForMessages(1);
+				errorList.GetType().GetMethod("HandleErrorMessagesListChanged", NonPublicInstance).Invoke(errorList, null);
+				var grid = errorList.Controls.Find("_errorsGrid", true).Cast<GridControl>().Single();
+				grid.Refresh();
+				((GridView)grid.MainView).SetMasterRowExpanded(0, true);
+				Application.DoEvents();
+				var corrections = grid.Controls.OfType<GridControl>().Single();
+				Assert.InRange(corrections.Top, grid.GetRowDisplayRectangle(0, false).Top + grid.RowTemplate.Height, grid.Height);
+
+				// a click on the link in the correction's row, in the grid of corrections that has the focus.
+				Assert.True(corrections.Focus());
+				int linkColumn = corrections.Columns["colActionType"].Index;
+				corrections.CurrentCell = corrections.Rows[0].Cells[linkColumn];
+				typeof(DataGridView).GetMethod("OnCellContentClick", NonPublicInstance).Invoke(corrections, new object[] { new DataGridViewCellEventArgs(linkColumn, 0) });
+				Assert.True(performed);
 				messageManager.ClearCorrectableMessages();
 			});
 		}
@@ -218,6 +248,16 @@ namespace Designer.Tests
 				}
 			});
 			Assert.Null(failure);
+		}
+
+
+		/// <summary>Lets the ui thread run till the message manager has the number of messages specified (dispatched messages are posted to it).</summary>
+		private static void WaitForMessages(int count)
+		{
+			for(var end = DateTime.Now.AddSeconds(5); (MessageManagerSingleton.GetInstance().CorrectableMessages.Count != count) && (DateTime.Now < end); Thread.Sleep(10))
+			{
+				Application.DoEvents();
+			}
 		}
 
 
