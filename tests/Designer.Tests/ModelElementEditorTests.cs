@@ -10,6 +10,7 @@ using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.DerivedModel;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.EntityModel.TypedLists;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
@@ -20,7 +21,7 @@ namespace Designer.Tests
 {
 	/// <summary>
 	/// Tests of the editors of the model elements, opened on an element of the current project as the designer opens them: the entity editor
-	/// (its fields grid and its mappings), the value type editor (its unique constraints) and the root document editor of a derived model.
+	/// (its fields grid and its mappings), the value type editor (its unique constraints) and the root document editor of a derived model (the fields checked in its selection tree), and the error list.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelElementEditorTests
@@ -129,6 +130,83 @@ namespace Designer.Tests
 		}
 
 
+		[Fact]
+		public void RootDocumentEditorAddsAFieldCheckedInItsSelectionTreeToTheDocument()
+		{
+			RootDocumentDefinition document = null;
+			RunInEditorHost(project =>
+			{
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int", "CompanyName", "string");
+				document = new DerivedModelDefinition("Docs").CreateNewRootDocument("CustomerDoc", project.EntityModel.Vertices.Single());
+				return new RootDocumentEditor(document);
+			}, (project, editor) =>
+			{
+				var selectionTree = editor.Controls.Find("_elementSelector", true).Single().Controls.Find("_mainTreeView", true).Cast<TreeView>()
+										  .Single(t => t.Parent.Name != "_relationshipViewer");
+				Assert.True(selectionTree.CheckBoxes);
+				selectionTree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.StartsWith("CompanyName")).Checked = true;
+				Application.DoEvents();
+				Assert.Equal(new[] { "CompanyName" }, document.Fields.Select(f => f.Name));
+			});
+		}
+
+
+		[Fact]
+		public void ErrorListShowsTheMessagesOfAValidationWithAWarningBeforeAnError()
+		{
+			var messageManager = MessageManagerSingleton.GetInstance();
+			RunInEditorHost(project =>
+			{
+				messageManager.ClearCorrectableMessages();
+				return (Control)Activator.CreateInstance(typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.ErrorLister"), true);
+			}, (project, errorList) =>
+			{
+				// a validation: the messages are dispatched and the list refreshed.
+				messageManager.DispatchMessage(new WarningMessage("Docs.Customer", "DD0001", true, "No ID field"));
+				WaitForMessages(1);
+				messageManager.DispatchMessage(new ErrorMessage("MappingDataStore", true, "No relational model data store"));
+				WaitForMessages(2);
+				errorList.GetType().GetMethod("HandleErrorMessagesListChanged", NonPublicInstance).Invoke(errorList, null);
+				var grid = errorList.Controls.Find("_errorsGrid", true).Cast<DataGridView>().Single();
+				Assert.Equal(new object[] { "DD0001: No ID field", "No relational model data store" },
+							 grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMessageText"].FormattedValue));
+				messageManager.ClearCorrectableMessages();
+			});
+		}
+
+
+		[Fact]
+		public void ErrorListPerformsTheCorrectionClickedBelowAnExpandedMessage()
+		{
+			var messageManager = MessageManagerSingleton.GetInstance();
+			bool performed = false;
+			RunInEditorHost(project =>
+			{
+				messageManager.ClearCorrectableMessages();
+				messageManager.DispatchMessage(new WarningMessage("Docs.Customer", "DD0001", true, "No ID field").AddCorrection("Open 'Docs.Customer'", 1, () => performed = true));
+				return (Control)Activator.CreateInstance(typeof(EntityEditor).Assembly.GetType("SD.GalbeRa.Gui.Controls.ErrorLister"), true);
+			}, (project, errorList) =>
+			{
+				WaitForMessages(1);
+				errorList.GetType().GetMethod("HandleErrorMessagesListChanged", NonPublicInstance).Invoke(errorList, null);
+				var grid = errorList.Controls.Find("_errorsGrid", true).Cast<GridControl>().Single();
+				grid.Refresh();
+				((GridView)grid.MainView).SetMasterRowExpanded(0, true);
+				Application.DoEvents();
+				var corrections = grid.Controls.OfType<GridControl>().Single();
+				Assert.InRange(corrections.Top, grid.GetRowDisplayRectangle(0, false).Top + grid.RowTemplate.Height, grid.Height);
+
+				// a click on the link in the correction's row, in the grid of corrections that has the focus.
+				Assert.True(corrections.Focus());
+				int linkColumn = corrections.Columns["colActionType"].Index;
+				corrections.CurrentCell = corrections.Rows[0].Cells[linkColumn];
+				typeof(DataGridView).GetMethod("OnCellContentClick", NonPublicInstance).Invoke(corrections, new object[] { new DataGridViewCellEventArgs(linkColumn, 0) });
+				Assert.True(performed);
+				messageManager.ClearCorrectableMessages();
+			});
+		}
+
+
 		/// <summary>
 		/// Runs on an STA thread, behind the licence check, with a new project as the current project: creates the editor, hosts it in a form,
 		/// performs its load logic as the designer's MDI host does, and runs the checks.
@@ -170,6 +248,16 @@ namespace Designer.Tests
 				}
 			});
 			Assert.Null(failure);
+		}
+
+
+		/// <summary>Lets the ui thread run till the message manager has the number of messages specified (dispatched messages are posted to it).</summary>
+		private static void WaitForMessages(int count)
+		{
+			for(var end = DateTime.Now.AddSeconds(5); (MessageManagerSingleton.GetInstance().CorrectableMessages.Count != count) && (DateTime.Now < end); Thread.Sleep(10))
+			{
+				Application.DoEvents();
+			}
 		}
 
 

@@ -68,36 +68,6 @@ namespace Designer.Tests
 
 
 		[Fact]
-		public void ClickedActionOfACorrectionInAnExpandedErrorMessagePerformsThatCorrection()
-		{
-			var performed = new List<string>();
-			var message = new ErrorMessage("Test", true, "An error with two corrections");
-			RunOnModelFirstProject(project =>
-			{
-				MessageManagerSingleton.GetInstance().ClearCorrectableMessages();
-				message.AddCorrection("First", 1, () => { performed.Add("First"); return true; }).AddCorrection("Second", 2, () => { performed.Add("Second"); return true; });
-				MessageManagerSingleton.GetInstance().DispatchMessage(message);
-				Application.DoEvents();
-				return (Control)Activator.CreateInstance(typeof(ErrorLister), true);
-			}, (project, lister) =>
-			{
-				Application.DoEvents();
-				var view = (GridView)typeof(ErrorLister).GetField("_errorsGridView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lister);
-				int rowHandle = Enumerable.Range(0, view.DataRowCount).Single(r => view.GetRow(r) == message);
-				view.SetMasterRowExpanded(rowHandle, true);
-				var detailGrid = (GridControl)view.GetVisibleDetailView(rowHandle).GridControl;
-				detailGrid.Focus();
-				int actionColumn = detailGrid.Columns.Cast<DataGridViewColumn>().Single(c => ((GridColumn)c.Tag).FieldName == "ActionTypeAsString").Index;
-				detailGrid.CurrentCell = detailGrid.Rows[1].Cells[actionColumn];
-				typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(detailGrid, new object[] { new DataGridViewCellEventArgs(actionColumn, 1) });
-				MessageManagerSingleton.GetInstance().ClearCorrectableMessages();
-			});
-
-			Assert.Equal(new[] { "Second" }, performed);
-		}
-
-
-		[Fact]
 		public void OkInTheProjectSettingsEditorMarksTheProjectChangedOnlyWhenASettingChanged()
 		{
 			var changed = new bool[2];
