@@ -87,6 +87,7 @@ namespace SD.GalbeRa.DBDriverCore
 																		   subReader.GetOptionalAttribute("Direction", s => (ParameterDirection)XmlConvert.ToInt32(s), ParameterDirection.Input),
 																		   subReader.GetOptionalAttribute("Ordinal", s => XmlConvert.ToInt32(s), 0));
 							typeDefinition.ReadAttributes(subReader, driverInstance);
+							parameter.IsResultsetParameter = subReader.GetOptionalAttribute("IsResultsetParameter", XmlConvert.ToBoolean, false);
 							this.AddParameter(parameter);
 							break;
 						case "Resultset":
@@ -115,6 +116,7 @@ namespace SD.GalbeRa.DBDriverCore
 				writer.WriteAttributeString("Name", parameter.ParameterName);
 				writer.WriteAttributeString("Ordinal", XmlConvert.ToString(parameter.OrdinalPosition));
 				writer.WriteOptionalAttributeString("Direction", parameter.Direction, XmlConvert.ToString((int)parameter.Direction), ParameterDirection.Input);
+				writer.WriteOptionalAttributeString("IsResultsetParameter", parameter.IsResultsetParameter);
 				parameter.TypeDefinition.WriteAttributes(writer);
 				writer.WriteEndElement();
 			}
@@ -142,11 +144,11 @@ namespace SD.GalbeRa.DBDriverCore
 
 
 		/// <summary>
-		/// Gets the parameters of this procedure, ordered by ordinal position.
+		/// Gets the parameters of this procedure a call passes (not those returning a resultset), ordered by ordinal position.
 		/// </summary>
 		internal override IReadOnlyList<IProjectElementFieldMapTargetElement> GetMappableFields()
 		{
-			return this.Parameters.OrderBy(kvp => kvp.Key).Select(kvp => (IProjectElementFieldMapTargetElement)kvp.Value).ToList();
+			return this.Parameters.OrderBy(kvp => kvp.Key).Where(kvp => !kvp.Value.IsResultsetParameter).Select(kvp => (IProjectElementFieldMapTargetElement)kvp.Value).ToList();
 		}
 
 

@@ -84,6 +84,12 @@ namespace SD.GalbeRa.DBDriverCore
 		public int OrdinalPosition { get; private set; }
 
 		/// <summary>
+		/// Gets or sets a value indicating whether the parameter returns a resultset of the procedure (e.g. an Oracle REF CURSOR): a call passes
+		/// no value for it, so it isn't a mappable field of the procedure.
+		/// </summary>
+		public bool IsResultsetParameter { get; set; }
+
+		/// <summary>
 		/// Gets a value indicating whether the parameter is nullable: true, a parameter can be passed a null value.
 		/// </summary>
 		public bool IsNullable

@@ -945,6 +945,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 						if(typeDefinition.DBType == (int)OracleDbTypes.RefCursor)
 						{
 							currentSP.NumberOfResultsets++;
+							newParameter.IsResultsetParameter = true;
 						}
 
 						// fill in length of datatype.

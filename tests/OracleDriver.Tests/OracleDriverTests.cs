@@ -116,6 +116,32 @@ namespace OracleDriver.Tests
 
 
 		[Fact]
+		public void ProcedureReverseEngineeredToAStoredProcedureCallGetsTheParametersACallPassesAndValidates()
+		{
+			string catalogName;
+			var connectionElements = OracleTestDatabase.GetConnectionElements(out catalogName);
+			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			driver.SetConnectionElements(connectionElements);
+			var sales = new DBSchemaElementNameContainer("SALES");
+			sales.StoredProcedureNames.Add(new DBElementName("GET_CUSTOMER_ORDERS"));
+			var project = new Project();
+			project.AddMetaData(driver, driver.PopulateCatalogs(new Dictionary<ProgressCallBack, object>(),
+																new Dictionary<string, List<DBSchemaElementNameContainer>> { { catalogName, new List<DBSchemaElementNameContainer> { sales } } }));
+			var procedure = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).FindCatalogByName(catalogName).FindSchemaByName("SALES")
+								   .FindStoredProcedureByName("GET_CUSTOMER_ORDERS");
+			var rawDefinitions = new List<RawElementDefinition>();
+			rawDefinitions.Add(new RawElementDefinition(procedure, "Sales", "GetCustomerOrders", false, rawDefinitions, project, false, new HashSet<string>(), string.Empty));
+
+			var spCall = project.CreateNewSPCallDefinitionsFromRawDefinitions(rawDefinitions).Single();
+
+			// the REF CURSOR parameter returns the procedure's resultset: the call passes no value for it.
+			Assert.Equal(new[] { "PCustomerId", "POrderCount" }, spCall.Fields.Select(f => f.Name));
+			Assert.True(project.ValidateModelElements());
+			Assert.True(project.ValidateMappings());
+		}
+
+
+		[Fact]
 		public void SqlEditorQueryOnACatalogOfTheProjectRunsOnTheDatabaseConnectedTo()
 		{
 			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
