@@ -1189,6 +1189,12 @@ namespace DevExpress.XtraBars
 					LinkBuilder.Fill(_strip.Items, this.ItemLinks, true);
 					e.Cancel = _strip.Items.Count == 0;
 				};
+				// its size is known once it is open: kept on the screen, as a menu opened near the screen's right or lower edge.
+				_strip.Opened += (s, e) =>
+				{
+					Rectangle area = Screen.FromPoint(_strip.Location).WorkingArea;
+					_strip.Location = new Point(Math.Max(area.Left, Math.Min(_strip.Left, area.Right - _strip.Width)), Math.Max(area.Top, Math.Min(_strip.Top, area.Bottom - _strip.Height)));
+				};
 				// keep an item so Opening is raised.
 				_strip.Items.Add(new ToolStripSeparator());
 			}
