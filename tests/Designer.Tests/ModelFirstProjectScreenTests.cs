@@ -9,6 +9,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
@@ -20,7 +21,7 @@ namespace Designer.Tests
 	/// <summary>
 	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
 	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab and the mappings of an 
-	/// editor.
+	/// editor, and the meta-data analysis the designer runs again after a mapping change.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelFirstProjectScreenTests
@@ -59,6 +60,32 @@ namespace Designer.Tests
 			});
 
 			Assert.Equal(new[] { 1, 2 }, rowCounts.OrderBy(c => c));
+		}
+
+
+		[Fact]
+		public void TableNoElementIsMappedOntoAnyMoreIsReportedAsUnmappedByTheMetaDataAnalysis()
+		{
+			string[] analysisMessages = null;
+			RunOnModelFirstProject(project => new Control(), (project, screen) =>
+			{
+				// the current project's mapping changes start the real-time work of the designer, among which the meta-data analysis; first the
+				// work started for the project made current is done.
+				for(int i = 0; i < 30; i++)
+				{
+					Thread.Sleep(100);
+					Application.DoEvents();
+				}
+				project.MappingData.MappingDataPerDriverID.Single().RemoveEntityMapping(project.EntityModel.Vertices.Single());
+				for(int i = 0; i < 100 && (analysisMessages == null || analysisMessages.Length == 0); i++)
+				{
+					Thread.Sleep(100);
+					Application.DoEvents();
+					analysisMessages = MessageManagerSingleton.GetInstance().CorrectableMessages.ToList().Select(m => m.MessageText).Where(t => t.Contains("unmapped")).ToArray();
+				}
+			});
+
+			Assert.Equal(new[] { "You have 1 unmapped table for database 'CodeGenerationTest'. Expand this message for options." }, analysisMessages);
 		}
 
 

@@ -130,6 +130,8 @@ namespace SD.GalbeRa.Gui.Classes
 			config.SpecifyFollowUpWorkIdForSourceEventTypePair(ParallelWorkID.MappingDataWork, ParallelWorkEventType.Changed, ParallelWorkID.MappingDataValidation);
 			config.SpecifyFollowUpWorkIdForSourceEventTypePair(ParallelWorkID.DerivedModelDataWork, ParallelWorkEventType.Changed, ParallelWorkID.DerivedModelDataValidation);
 			config.SpecifyFollowUpWorkIdForSourceEventTypePair(ParallelWorkID.MetaDataWork, ParallelWorkEventType.Changed, ParallelWorkID.MetaDataAnalysis);
+			// the analysis reports the elements of the meta-data no element is mapped onto: a mapping added or removed changes that.
+			config.SpecifyFollowUpWorkIdForSourceEventTypePair(ParallelWorkID.MappingDataWork, ParallelWorkEventType.Changed, ParallelWorkID.MetaDataAnalysis);
 			config.SpecifyFollowUpWorkIdForSourceEventTypePair(ParallelWorkID.MetaDataWork, ParallelWorkEventType.Changed, ParallelWorkID.MetaDataDDLExportCheck);
 			// after the meta-data analysis, the mappings onto the meta-data have to be validated again.
 			config.SpecifyFollowUpWorkIdForSourceEventTypePair(ParallelWorkID.MetaDataAnalysis, ParallelWorkEventType.Succeeded, ParallelWorkID.MappingDataValidation);
