@@ -24,7 +24,7 @@ namespace Designer.Tests
 		private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic;
 
 		[Fact]
-		public void ExplorerShowsAddedRenamedAndRemovedElementsAtOnce()
+		public void ExplorerShowsAddedRenamedAndRemovedElementsAndRenamedFieldsAtOnce()
 		{
 			Exception failure = null;
 			var seen = new Dictionary<string, List<string>>();
@@ -58,6 +58,16 @@ namespace Designer.Tests
 						Application.DoEvents();
 						seen["renamed"] = NodeTexts(explorer);
 
+						// a field of a typed view renamed, as in the typed view editor's grid.
+						var view = project.CreateNewTypedViewDefinition(string.Empty, "OrderList");
+						var orderDate = new FieldElement(view, FrameworkSettingTargetElementType.TypedViewField) { Name = "OrderDate" };
+						view.Fields.Add(orderDate);
+						project.TypedViews.Add(view);
+						Application.DoEvents();
+						orderDate.Name = "PlacedOn";
+						Application.DoEvents();
+						seen["field renamed"] = NodeTexts(explorer);
+
 						project.RemoveEntityDefinition(order);
 						Application.DoEvents();
 						seen["removed"] = NodeTexts(explorer);
@@ -80,6 +90,8 @@ namespace Designer.Tests
 			Assert.Contains("OrderId", seen["added"]);
 			Assert.Contains("Client", seen["renamed"]);
 			Assert.DoesNotContain("Customer", seen["renamed"]);
+			Assert.Contains("PlacedOn", seen["field renamed"]);
+			Assert.DoesNotContain("OrderDate", seen["field renamed"]);
 			Assert.DoesNotContain("Order", seen["removed"]);
 			Assert.Contains("Client", seen["removed"]);
 		}

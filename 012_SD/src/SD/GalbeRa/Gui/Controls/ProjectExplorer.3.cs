@@ -372,6 +372,12 @@ namespace SD.GalbeRa.Gui.Controls
 			var typedList = element as TypedListDefinition;
 			var fields = (typedList == null) ? ((GroupableModelElement)element).Fields.Select(f => Tuple.Create(f.Name, (object)f, IconIndex.EntityField))
 											 : typedList.Fields.Select(f => Tuple.Create(f.FieldAlias, (object)f, IconIndex.EntityField));
+			if(typedList == null)
+			{
+				// a field renamed is no change of its element for typed views and calls: the tree follows the field's name itself.
+				((GroupableModelElement)element).Fields.FieldInListChanged -= OnFieldOfElementChanged;
+				((GroupableModelElement)element).Fields.FieldInListChanged += OnFieldOfElementChanged;
+			}
 			AddRootWithElementNodes(elementNode, "Fields", fieldsRootType, element, IconIndex.EntityFields, fieldType, fields);
 			var returnElement = (element as TvfCallDefinition)?.ReturnElement;
 			if(returnElement != null)
@@ -491,6 +497,18 @@ namespace SD.GalbeRa.Gui.Controls
 					return;
 			}
 			OnProjectElementsChanged(sender, e);
+		}
+
+
+		/// <summary>
+		/// Handles a change of a field of an entity, value type, typed view or call: only its name is shown.
+		/// </summary>
+		private void OnFieldOfElementChanged(object sender, ElementInListChangedEventArgs<FieldElementChangeType, FieldElement> e)
+		{
+			if(e.TypeOfChange == FieldElementChangeType.Name)
+			{
+				OnProjectElementsChanged(sender, e);
+			}
 		}
 
 
