@@ -37,10 +37,12 @@ namespace Designer.Tests
 				id.Name = "Id";
 				id.FieldType = project.TypeShortcuts.Single(t => t.Shortcut == "int");
 				id.IsPartOfIdentifyingFields = true;
+				customer.UniqueConstraints.Add(new UniqueConstraint("UcId"));
 				return new EntityEditor(customer);
 			}, (project, editor) =>
 			{
 				var customer = project.EntityModel.Vertices.Single();
+				Assert.Equal("UcId", editor.Controls.Find("_ucGrid", true).Cast<DataGridView>().Single().Rows[0].Cells[0].FormattedValue);
 				var grid = FindFieldsGrid(editor, "_fieldsEditor");
 				Assert.Equal(new[] { "Name", "FieldType", "MaxLength", "IsOptional", "IsPartOfIdentifyingFields" },
 							 new[] { "Name", "FieldType", "MaxLength", "IsOptional", "IsPartOfIdentifyingFields" }.Intersect(grid.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName)));

@@ -51,9 +51,13 @@ namespace SD.GalbeRa.Gui.Controls
 			_parentElement = parentElement;
 			// The binding source's DataMember is "UniqueConstraints", so setting the element here
 			// makes the grid list that element's constraints, not the element itself.
+			// the grid is given the binding source once both are set: bound to the element alone in between, Mono's grid left a cell of that
+			// list when the member was set, and threw.
+			_ucGrid.DataSource = null;
 			_ucBindingSource.DataSource = _parentElement;
 			// set again with the element: Mono's binding source drops the member when its data source is the type placeholder set at design time.
 			_ucBindingSource.DataMember = "UniqueConstraints";
+			_ucGrid.DataSource = _ucBindingSource;
 		}
 
 
