@@ -25,7 +25,7 @@ namespace Designer.Tests
 	/// <summary>
 	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
 	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab, the mappings of an 
-	/// editor, the corrections of a message in the errors and warnings pane and the project settings editor (settings, abbreviations).
+	/// editor, the project settings editor (settings, abbreviations) and the meta-data analysis the designer runs again after a mapping change.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelFirstProjectScreenTests
@@ -125,6 +125,32 @@ namespace Designer.Tests
 			});
 
 			Assert.Equal("Cust=Customer", abbreviations);
+		}
+
+
+		[Fact]
+		public void TableNoElementIsMappedOntoAnyMoreIsReportedAsUnmappedByTheMetaDataAnalysis()
+		{
+			string[] analysisMessages = null;
+			RunOnModelFirstProject(project => new Control(), (project, screen) =>
+			{
+				// the current project's mapping changes start the real-time work of the designer, among which the meta-data analysis; first the
+				// work started for the project made current is done.
+				for(int i = 0; i < 30; i++)
+				{
+					Thread.Sleep(100);
+					Application.DoEvents();
+				}
+				project.MappingData.MappingDataPerDriverID.Single().RemoveEntityMapping(project.EntityModel.Vertices.Single());
+				for(int i = 0; i < 100 && (analysisMessages == null || analysisMessages.Length == 0); i++)
+				{
+					Thread.Sleep(100);
+					Application.DoEvents();
+					analysisMessages = MessageManagerSingleton.GetInstance().CorrectableMessages.ToList().Select(m => m.MessageText).Where(t => t.Contains("unmapped")).ToArray();
+				}
+			});
+
+			Assert.Equal(new[] { "You have 1 unmapped table for database 'CodeGenerationTest'. Expand this message for options." }, analysisMessages);
 		}
 
 
