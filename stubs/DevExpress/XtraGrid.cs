@@ -1689,6 +1689,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 	public class GridView : ColumnView
 	{
 		private readonly Dictionary<DataGridViewRow, DetailHost> _expandedDetails;
+		private string _lookUpTypedText = string.Empty;
 
 		public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
 		public event CustomMasterRowEventHandler MasterRowExpanded;
@@ -2072,6 +2073,22 @@ namespace DevExpress.XtraGrid.Views.Grid
 					combo.DropDown -= EditorCombo_DropDown;
 					combo.DropDown += EditorCombo_DropDown;
 				}
+				_lookUpTypedText = string.Empty;
+				combo.KeyPress -= EditorCombo_KeyPress;
+				combo.KeyPress += EditorCombo_KeyPress;
+			}
+		}
+
+		/// <summary>Text typed in a cell's drop-down selects the first item whose text starts with it (Mono's list matches one letter at a time).</summary>
+		private void EditorCombo_KeyPress(object sender, KeyPressEventArgs e)
+		{
+			var combo = (ComboBox)sender;
+			int index = char.IsControl(e.KeyChar) ? -1 : combo.FindString(_lookUpTypedText + e.KeyChar);
+			_lookUpTypedText = (index < 0) ? string.Empty : _lookUpTypedText + e.KeyChar;
+			if(index >= 0)
+			{
+				combo.SelectedIndex = index;
+				e.Handled = true;
 			}
 		}
 

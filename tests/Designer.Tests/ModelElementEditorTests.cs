@@ -63,6 +63,18 @@ namespace Designer.Tests
 				Assert.Equal(50, name.MaxLength);
 				Assert.True(name.IsOptional);
 				Assert.False(name.IsPartOfIdentifyingFields);
+
+				// a type name typed key by key into the type cell picks the type whose name starts with it.
+				((GridView)grid.MainView).AddNewRow();
+				TypeIntoCell(grid, "Name", "Age");
+				grid.CurrentCell = grid.CurrentRow.Cells["FieldType"];
+				grid.BeginEdit(true);
+				foreach(char typed in "int")
+				{
+					typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid.EditingControl, new object[] { new KeyPressEventArgs(typed) });
+				}
+				Assert.True(grid.EndEdit());
+				Assert.Equal(project.TypeShortcuts.Single(t => t.Shortcut == "int"), customer.Fields.Single(f => f.Name == "Age").FieldType);
 			});
 		}
 
