@@ -126,7 +126,7 @@ namespace Designer.Tests
 		/// Starts the designer behind the licence check on an STA thread, with the test's output folder as application folder, and runs the 
 		/// action specified with the gui controller on that thread.
 		/// </summary>
-		private static void RunInDesigner(Action<object> action)
+		internal static void RunInDesigner(Action<object> action)
 		{
 			string appFolder = AppDomain.CurrentDomain.BaseDirectory;
 			foreach(var folder in new[] { "Plugins", "TypeConverters", "Xsd" })

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using BRINENOR.Tools.Algorithmia.Commands;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using SD.GalbeRa.ApplicationCore;
@@ -97,6 +98,33 @@ namespace Designer.Tests
 				TypeIntoCell(fieldsGrid, "colInTypedList", true);
 				Assert.Equal("CompanyName", typedList.Fields.Single().FieldAlias);
 			});
+		}
+
+
+		[Fact]
+		public void OpenEntityEditorShowsTheNameOfARenameMadeElsewhereAndOfItsUndo()
+		{
+			string[] seen = null;
+			DesignerCodeGenerationTests.RunInDesigner(controller =>
+			{
+				var project = new Project();
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
+				var customer = project.EntityModel.Vertices.Single();
+				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
+				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var nameTextBox = editor.Controls.Find("_entityNameTextBox", true).Single();
+
+				// the rename command the project explorer's Rename runs, then its undo.
+				CommandQueueManagerSingleton.GetInstance().EnqueueAndRunCommand(new Command<string>(() => customer.Name = "Client", () => customer.Name = "Customer", "Rename"));
+				Application.DoEvents();
+				var afterRename = new[] { nameTextBox.Text, editor.Text };
+				CommandQueueManagerSingleton.GetInstance().UndoLastCommand();
+				Application.DoEvents();
+				seen = afterRename.Concat(new[] { nameTextBox.Text, editor.Text }).ToArray();
+			});
+			Assert.Equal(new[] { "Client", "Client", "Customer", "Customer" }, seen);
 		}
 
 
