@@ -183,7 +183,7 @@ namespace Designer.Tests
 		/// closes it.
 		/// </summary>
 		/// <returns>the result of the action which shows the dialog</returns>
-		private static object WhileDialogIsShown(string dialogTypeName, Action<Form> actionOnDialog, Func<object> showAction)
+		internal static object WhileDialogIsShown(string dialogTypeName, Action<Form> actionOnDialog, Func<object> showAction)
 		{
 			Exception failure = null;
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };

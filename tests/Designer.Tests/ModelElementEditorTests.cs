@@ -129,6 +129,38 @@ namespace Designer.Tests
 
 
 		[Fact]
+		public void NewRelationshipWithoutANavigatorInTheStartEntityIsCreated()
+		{
+			NormalRelationshipEdge created = null;
+			DesignerCodeGenerationTests.RunInDesigner(controller =>
+			{
+				var project = new Project();
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
+				TestProjects.AddEntity(project, "Order", "OrderId", "int");
+				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+				DesignerCodeGenerationTests.WhileDialogIsShown("NormalRelationshipEditor", dialog =>
+				{
+					// the start navigator is left empty: the relationship has no navigator in Customer.
+					Func<string, object> field = n => dialog.GetType().GetField(n, NonPublicInstance).GetValue(dialog);
+					((DevExpress.XtraEditors.ComboBoxEdit)field("_endEntityComboBox")).EditValue = project.EntityModel.Vertices.Single(e => e.Name == "Order");
+					((Control)field("_endEntityNavigatorTextBox")).Text = "Customer";
+					((Button)field("_okButton")).PerformClick();
+					if(dialog.DialogResult != DialogResult.OK)
+					{
+						// refused: the dialog is closed with a navigator its validation takes, which creates nothing.
+						((Control)field("_startEntityNavigatorTextBox")).Text = "Orders";
+						dialog.Close();
+					}
+				}, () => controller.GetType().GetMethod("PerformCreateNewNormalRelationshipAction", NonPublicInstance).Invoke(controller, new object[] { project.EntityModel.Vertices.Single(e => e.Name == "Customer") }));
+				created = project.EntityModel.Edges.OfType<NormalRelationshipEdge>().SingleOrDefault();
+			});
+			Assert.NotNull(created);
+			Assert.Equal(new[] { string.Empty, "Customer" }, new[] { created.StartEntityNavigator, created.EndEntityNavigator });
+		}
+
+
+		[Fact]
 		public void ValueTypeEditorShowsTheUniqueConstraintsOfTheValueType()
 		{
 			RunInEditorHost(project =>

@@ -165,7 +165,8 @@ namespace SD.GalbeRa.Gui.Classes
 
 		/// <summary>
 		/// Validates the navigator name specified for the entity specified, as a field name in that entity which isn't in use yet. The navigator
-		/// of the edge edited on the same side keeps its own name valid. If the name isn't valid, the event is cancelled.
+		/// of the edge edited on the same side keeps its own name valid. An empty name is no navigator on that side and isn't validated. If the name isn't valid,
+		/// the event is cancelled.
 		/// </summary>
 		/// <param name="e">The event args of the Validating event.</param>
 		/// <param name="entity">The entity the navigator is in. If null, nothing is validated.</param>
@@ -177,7 +178,7 @@ namespace SD.GalbeRa.Gui.Classes
 													   out string errorText)
 		{
 			errorText = string.Empty;
-			if(entity == null)
+			if((entity == null) || string.IsNullOrEmpty(navigatorName))
 			{
 				return;
 			}
