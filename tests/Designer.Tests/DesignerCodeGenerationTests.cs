@@ -126,7 +126,7 @@ namespace Designer.Tests
 		/// Starts the designer behind the licence check on an STA thread, with the test's output folder as application folder, and runs the 
 		/// action specified with the gui controller on that thread.
 		/// </summary>
-		private static void RunInDesigner(Action<object> action)
+		internal static void RunInDesigner(Action<object> action)
 		{
 			string appFolder = AppDomain.CurrentDomain.BaseDirectory;
 			foreach(var folder in new[] { "Plugins", "TypeConverters", "Xsd" })
@@ -183,7 +183,7 @@ namespace Designer.Tests
 		/// closes it.
 		/// </summary>
 		/// <returns>the result of the action which shows the dialog</returns>
-		private static object WhileDialogIsShown(string dialogTypeName, Action<Form> actionOnDialog, Func<object> showAction)
+		internal static object WhileDialogIsShown(string dialogTypeName, Action<Form> actionOnDialog, Func<object> showAction)
 		{
 			Exception failure = null;
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };

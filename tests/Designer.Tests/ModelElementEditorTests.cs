@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using BRINENOR.Tools.Algorithmia.Commands;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using SD.GalbeRa.ApplicationCore;
@@ -109,6 +110,65 @@ namespace Designer.Tests
 				TypeIntoCell(fieldsGrid, "colInTypedList", true);
 				Assert.Equal("CompanyName", typedList.Fields.Single().FieldAlias);
 			});
+		}
+
+
+		[Fact]
+		public void OpenEntityEditorShowsTheNameOfARenameMadeElsewhereAndOfItsUndo()
+		{
+			string[] seen = null;
+			DesignerCodeGenerationTests.RunInDesigner(controller =>
+			{
+				var project = new Project();
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
+				var customer = project.EntityModel.Vertices.Single();
+				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
+				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var nameTextBox = editor.Controls.Find("_entityNameTextBox", true).Single();
+
+				// the rename command the project explorer's Rename runs, then its undo.
+				CommandQueueManagerSingleton.GetInstance().EnqueueAndRunCommand(new Command<string>(() => customer.Name = "Client", () => customer.Name = "Customer", "Rename"));
+				Application.DoEvents();
+				var afterRename = new[] { nameTextBox.Text, editor.Text };
+				CommandQueueManagerSingleton.GetInstance().UndoLastCommand();
+				Application.DoEvents();
+				seen = afterRename.Concat(new[] { nameTextBox.Text, editor.Text }).ToArray();
+			});
+			Assert.Equal(new[] { "Client", "Client", "Customer", "Customer" }, seen);
+		}
+
+
+		[Fact]
+		public void NewRelationshipWithoutANavigatorInTheStartEntityIsCreated()
+		{
+			NormalRelationshipEdge created = null;
+			DesignerCodeGenerationTests.RunInDesigner(controller =>
+			{
+				var project = new Project();
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
+				TestProjects.AddEntity(project, "Order", "OrderId", "int");
+				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+				DesignerCodeGenerationTests.WhileDialogIsShown("NormalRelationshipEditor", dialog =>
+				{
+					// the start navigator is left empty: the relationship has no navigator in Customer.
+					Func<string, object> field = n => dialog.GetType().GetField(n, NonPublicInstance).GetValue(dialog);
+					((DevExpress.XtraEditors.ComboBoxEdit)field("_endEntityComboBox")).EditValue = project.EntityModel.Vertices.Single(e => e.Name == "Order");
+					((Control)field("_endEntityNavigatorTextBox")).Text = "Customer";
+					((Button)field("_okButton")).PerformClick();
+					if(dialog.DialogResult != DialogResult.OK)
+					{
+						// refused: the dialog is closed with a navigator its validation takes, which creates nothing.
+						((Control)field("_startEntityNavigatorTextBox")).Text = "Orders";
+						dialog.Close();
+					}
+				}, () => controller.GetType().GetMethod("PerformCreateNewNormalRelationshipAction", NonPublicInstance).Invoke(controller, new object[] { project.EntityModel.Vertices.Single(e => e.Name == "Customer") }));
+				created = project.EntityModel.Edges.OfType<NormalRelationshipEdge>().SingleOrDefault();
+			});
+			Assert.NotNull(created);
+			Assert.Equal(new[] { string.Empty, "Customer" }, new[] { created.StartEntityNavigator, created.EndEntityNavigator });
 		}
 
 
