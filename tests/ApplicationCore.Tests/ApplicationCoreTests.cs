@@ -193,7 +193,7 @@ namespace ApplicationCore.Tests
 			var customer = project.EntityModel.Vertices.Single(e => e.Name == "Customer");
 			var order = project.EntityModel.Vertices.Single(e => e.Name == "Order");
 			var orderLine = project.AddNewEntity(string.Empty, "OrderLine");
-			AddField(project, orderLine, "OrderLineId", "int", true, 0);
+			TestFields.AddField(project, orderLine, "OrderLineId", "int", true, 0);
 			project.AddRelationship(new NormalRelationshipEdge(order, orderLine, EntityRelationshipType.OneToMany, "OrderLines", "Order", false));
 
 			var sorted = project.EntityModel.GetEntitiesTopologicalSortedBasedOnNormalRelationships().ToList();
@@ -229,30 +229,13 @@ namespace ApplicationCore.Tests
 			var project = new Project();
 			project.Properties.ProjectName = "CustomerOrder";
 			var customer = project.AddNewEntity(string.Empty, "Customer");
-			AddField(project, customer, "CustomerId", "int", true, 0);
-			AddField(project, customer, "CompanyName", "string", false, 50);
+			TestFields.AddField(project, customer, "CustomerId", "int", true, 0);
+			TestFields.AddField(project, customer, "CompanyName", "string", false, 50);
 			var order = project.AddNewEntity(string.Empty, "Order");
-			AddField(project, order, "OrderId", "int", true, 0);
-			AddField(project, order, "OrderDate", "datetime", false, 0);
+			TestFields.AddField(project, order, "OrderId", "int", true, 0);
+			TestFields.AddField(project, order, "OrderDate", "datetime", false, 0);
 			project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
 			return project;
-		}
-
-
-		private static FieldElement AddField(Project project, EntityDefinition entity, string name, string typeShortcut, bool isPk, int maxLength)
-		{
-			var field = new FieldElement(entity, FrameworkSettingTargetElementType.NormalField)
-			{
-				Name = name,
-				FieldType = project.GetFieldTypeInstance(typeShortcut),
-				MaxLength = maxLength,
-			};
-			entity.Fields.Add(field);
-			if(isPk)
-			{
-				field.IsPartOfIdentifyingFields = true;
-			}
-			return field;
 		}
 
 

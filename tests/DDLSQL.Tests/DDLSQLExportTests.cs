@@ -72,7 +72,7 @@ namespace DDLSQL.Tests
 			Assert.False(project.CheckIfDDLSQLExportActionIsRequired(OracleTestDatabase.OracleDriverID));
 			_designer.OnUiThread(() =>
 				{
-					AddField(project, project.EntityModel.Vertices.Single(e => e.Name == "Customer"), "Email", "string", false, 120);
+					TestFields.AddField(project, project.EntityModel.Vertices.Single(e => e.Name == "Customer"), "Email", "string", false, 120);
 					SyncWithModel(project);
 					return 0;
 				});
@@ -120,11 +120,11 @@ namespace DDLSQL.Tests
 			project.Properties.ForeignKeyConstraintPattern = "FK_{$TableName}_{$PkTableName}";
 			_designer.SetCurrentProject(project);
 			var customer = project.AddNewEntity(string.Empty, "Customer");
-			AddField(project, customer, "CustomerId", "int", true, 0);
-			AddField(project, customer, "CompanyName", "string", false, 50);
+			TestFields.AddField(project, customer, "CustomerId", "int", true, 0);
+			TestFields.AddField(project, customer, "CompanyName", "string", false, 50);
 			var order = project.AddNewEntity(string.Empty, "Order");
-			AddField(project, order, "OrderId", "int", true, 0);
-			AddField(project, order, "OrderDate", "datetime", false, 0);
+			TestFields.AddField(project, order, "OrderId", "int", true, 0);
+			TestFields.AddField(project, order, "OrderDate", "datetime", false, 0);
 			project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
 			project.AddEmptyMetaAndMappingDataStore(CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(OracleTestDatabase.OracleDriverID, true));
 			project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).SyncSource = SyncSourceType.Model;
@@ -139,19 +139,6 @@ namespace DDLSQL.Tests
 		private void SyncWithModel(Project project)
 		{
 			_designer.GuiControllerCall("PerformSyncTasks", project.GetAllSyncTasksForSyncProcess().Select(t => new BindableSyncTask(t)).ToList());
-		}
-
-
-		private static void AddField(Project project, EntityDefinition entity, string name, string typeShortcut, bool isPk, int maxLength)
-		{
-			var field = new FieldElement(entity, FrameworkSettingTargetElementType.NormalField)
-			{
-				Name = name,
-				FieldType = project.GetFieldTypeInstance(typeShortcut),
-				MaxLength = maxLength,
-			};
-			entity.Fields.Add(field);
-			field.IsPartOfIdentifyingFields = isPk;
 		}
 	}
 

@@ -123,10 +123,11 @@ namespace Designer.Tests
 
 
 		/// <summary>
-		/// Starts the designer behind the licence check on an STA thread, with the test's output folder as application folder, and runs the 
-		/// action specified with the gui controller on that thread.
+		/// Prepares the test's output folder as the designer's application folder: the folders its configuration names which the build doesn't
+		/// make, the task performer and the test driver.
 		/// </summary>
-		internal static void RunInDesigner(Action<object> action)
+		/// <returns>the application folder</returns>
+		internal static string PrepareApplicationFolder()
 		{
 			string appFolder = AppDomain.CurrentDomain.BaseDirectory;
 			foreach(var folder in new[] { "Plugins", "TypeConverters", "Xsd" })
@@ -134,6 +135,17 @@ namespace Designer.Tests
 				Directory.CreateDirectory(Path.Combine(appFolder, folder));
 			}
 			TestProjects.InstallTaskPerformerAndTestDriver(appFolder);
+			return appFolder;
+		}
+
+
+		/// <summary>
+		/// Starts the designer behind the licence check on an STA thread, with the test's output folder as application folder, and runs the 
+		/// action specified with the gui controller on that thread.
+		/// </summary>
+		internal static void RunInDesigner(Action<object> action)
+		{
+			string appFolder = PrepareApplicationFolder();
 			Exception failure = null;
 			DesignerThread.Run(() =>
 			{

@@ -161,12 +161,7 @@ namespace Designer.Tests
 		/// </summary>
 		private static void RunOnModelFirstProject(Func<Project, Control> createScreen, Action<Project, Control> check)
 		{
-			string appFolder = AppDomain.CurrentDomain.BaseDirectory;
-			foreach(var folder in new[] { "Plugins", "TypeConverters", "Xsd" })
-			{
-				Directory.CreateDirectory(Path.Combine(appFolder, folder));
-			}
-			TestProjects.InstallTaskPerformerAndTestDriver(appFolder);
+			string appFolder = DesignerCodeGenerationTests.PrepareApplicationFolder();
 			Exception failure = null;
 			DesignerThread.Run(() =>
 			{

@@ -90,13 +90,13 @@ namespace OracleDriver.Tests
 			var project = new Project();
 			project.Properties.ProjectName = "ModelFirst";
 			var customer = project.AddNewEntity(string.Empty, "Customer");
-			AddField(project, customer, "CustomerId", "int", true, 0);
-			AddField(project, customer, "CompanyName", "string", false, 50);
-			AddField(project, customer, "CreditLimit", "decimal", false, 0);
+			TestFields.AddField(project, customer, "CustomerId", "int", true, 0);
+			TestFields.AddField(project, customer, "CompanyName", "string", false, 50);
+			TestFields.AddField(project, customer, "CreditLimit", "decimal", false, 0);
 			customer.Fields.Single(f => f.Name == "CreditLimit").Precision = 18;
 			var order = project.AddNewEntity(string.Empty, "Order");
-			AddField(project, order, "OrderId", "int", true, 0);
-			AddField(project, order, "OrderDate", "datetime", false, 0);
+			TestFields.AddField(project, order, "OrderId", "int", true, 0);
+			TestFields.AddField(project, order, "OrderDate", "datetime", false, 0);
 			project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
 
 			project.AddEmptyMetaAndMappingDataStore(driver);
@@ -127,10 +127,10 @@ namespace OracleDriver.Tests
 			var project = new Project();
 			project.Properties.ProjectName = "ModelFirstHierarchy";
 			var person = project.AddNewEntity(string.Empty, "Person");
-			AddField(project, person, "PersonId", "int", true, 0);
-			AddField(project, person, "PersonName", "string", false, 20);
+			TestFields.AddField(project, person, "PersonId", "int", true, 0);
+			TestFields.AddField(project, person, "PersonName", "string", false, 20);
 			var student = project.AddNewEntity(string.Empty, "Student");
-			AddField(project, student, "School", "string", false, 20);
+			TestFields.AddField(project, student, "School", "string", false, 20);
 			person.InheritanceType = InheritanceHierarchyType.TargetPerEntityHierarchy;
 			project.SetSuperTypeForEntity(student, person, InheritanceHierarchyType.TargetPerEntityHierarchy);
 
@@ -203,7 +203,7 @@ namespace OracleDriver.Tests
 			driver.SetConnectionElements(connectionElements);
 			// a schema (owner) of its own, so the database the other tests read stays as it is.
 			string owner = "WIZARD" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
-			ExecuteOnDatabase(driver, string.Format("CREATE SCHEMA {0}; CREATE TABLE {0}.product (product_id integer NOT NULL PRIMARY KEY, name varchar(40) NOT NULL, " +
+			OracleTestDatabase.ExecuteOnDatabase(driver, string.Format("CREATE SCHEMA {0}; CREATE TABLE {0}.product (product_id integer NOT NULL PRIMARY KEY, name varchar(40) NOT NULL, " +
 													"created_by integer NULL REFERENCES hr.employee (employee_id)); " +
 													"CREATE TABLE {0}.supplier (supplier_id integer NOT NULL PRIMARY KEY); CREATE VIEW {0}.product_names AS SELECT name FROM {0}.product; " +
 													"CREATE FUNCTION {0}.count_products() RETURNS integer LANGUAGE sql AS 'SELECT count(*)::integer FROM {0}.product'", owner));
@@ -227,7 +227,7 @@ namespace OracleDriver.Tests
 																	new Dictionary<string, List<DBSchemaElementNameContainer>> { { catalogName, new List<DBSchemaElementNameContainer> { checkedNames } } }));
 
 				// a column added in the database: read again, the names of the project's elements come prechecked, and a retrieval of them refreshes the project.
-				ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL", owner));
+				OracleTestDatabase.ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL", owner));
 				var namesInProject = project.GetAllElementNamesFromMetaData(OracleTestDatabase.OracleDriverID);
 				var projectOwnerNames = namesInProject[catalogName].Single(c => c.SchemaName == owner);
 				var ownerNamesNow = driver.RetrieveAllElementNames()[catalogName].Single(c => c.SchemaName == owner);
@@ -247,19 +247,8 @@ namespace OracleDriver.Tests
 			}
 			finally
 			{
-				ExecuteOnDatabase(driver, string.Format("DROP SCHEMA {0} CASCADE", owner));
+				OracleTestDatabase.ExecuteOnDatabase(driver, string.Format("DROP SCHEMA {0} CASCADE", owner));
 			}
-		}
-
-
-		/// <summary>
-		/// Executes the SQL specified on the database of the driver specified, through the driver.
-		/// </summary>
-		private static void ExecuteOnDatabase(DBDriverBase driver, string sql)
-		{
-			var result = driver.ExecuteSqlString(null, sql, string.Empty, false, false);
-			Assert.Null(result.ExceptionCaughtDuringExecution);
-			Assert.All(result.QueryResults, r => Assert.Null(r.ExceptionCaughtDuringExecution));
 		}
 
 
@@ -267,19 +256,6 @@ namespace OracleDriver.Tests
 		{
 			return string.Format("{0}: {1} -> {2}.{3}", fk.ConstraintName, string.Join(",", fk.ForeignKeyFields.Select(f => f.FieldName)), fk.PKSide.FullName,
 								 string.Join(",", fk.PrimaryKeyFields.Select(f => f.FieldName)));
-		}
-
-
-		private static void AddField(Project project, EntityDefinition entity, string name, string typeShortcut, bool isPk, int maxLength)
-		{
-			var field = new FieldElement(entity, FrameworkSettingTargetElementType.NormalField)
-			{
-				Name = name,
-				FieldType = project.GetFieldTypeInstance(typeShortcut),
-				MaxLength = maxLength,
-			};
-			entity.Fields.Add(field);
-			field.IsPartOfIdentifyingFields = isPk;
 		}
 
 

@@ -91,7 +91,7 @@ namespace Refresher.Tests
 			driver.SetConnectionElements(connectionElements);
 			// a schema (owner) of its own, so the database the other tests read stays as it is.
 			string owner = "REFRESH" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
-			ExecuteOnDatabase(driver, string.Format("CREATE SCHEMA {0}; CREATE TABLE {0}.product (product_id integer NOT NULL PRIMARY KEY, name varchar(40) NOT NULL)", owner));
+			OracleTestDatabase.ExecuteOnDatabase(driver, string.Format("CREATE SCHEMA {0}; CREATE TABLE {0}.product (product_id integer NOT NULL PRIMARY KEY, name varchar(40) NOT NULL)", owner));
 			try
 			{
 				var schemaElements = new DBSchemaElementNameContainer(owner);
@@ -104,7 +104,7 @@ namespace Refresher.Tests
 				string projectFile = Path.Combine(_workFolder, "OracleRefresherTest.galberaj");
 				Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
 				CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = null;
-				ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL; CREATE TABLE {0}.supplier (supplier_id integer NOT NULL PRIMARY KEY)", owner));
+				OracleTestDatabase.ExecuteOnDatabase(driver, string.Format("ALTER TABLE {0}.product ADD COLUMN price numeric(8, 2) NULL; CREATE TABLE {0}.supplier (supplier_id integer NOT NULL PRIMARY KEY)", owner));
 
 				string output;
 				int exitCode = ConsoleOutput.RunCapturingOutput(() => RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.OracleODPNet, true, _startupPath), out output);
@@ -123,19 +123,8 @@ namespace Refresher.Tests
 			}
 			finally
 			{
-				ExecuteOnDatabase(driver, string.Format("DROP SCHEMA {0} CASCADE", owner));
+				OracleTestDatabase.ExecuteOnDatabase(driver, string.Format("DROP SCHEMA {0} CASCADE", owner));
 			}
-		}
-
-
-		/// <summary>
-		/// Executes the SQL specified on the database of the driver specified, through the driver.
-		/// </summary>
-		private static void ExecuteOnDatabase(DBDriverBase driver, string sql)
-		{
-			var result = driver.ExecuteSqlString(null, sql, string.Empty, false, false);
-			Assert.Null(result.ExceptionCaughtDuringExecution);
-			Assert.All(result.QueryResults, r => Assert.Null(r.ExceptionCaughtDuringExecution));
 		}
 
 

@@ -40,6 +40,17 @@ namespace Tests.Shared
 
 
 		/// <summary>
+		/// Executes the SQL specified on the database of the driver specified, through the driver.
+		/// </summary>
+		internal static void ExecuteOnDatabase(DBDriverBase driver, string sql)
+		{
+			var result = driver.ExecuteSqlString(null, sql, string.Empty, false, false);
+			Assert.Null(result.ExceptionCaughtDuringExecution);
+			Assert.All(result.QueryResults, r => Assert.Null(r.ExceptionCaughtDuringExecution));
+		}
+
+
+		/// <summary>
 		/// Gets the application folder of the build: bin/, which holds the programs and the Drivers folder with the Oracle driver. The tests
 		/// run from bin/tests/&lt;project&gt;/.
 		/// </summary>
