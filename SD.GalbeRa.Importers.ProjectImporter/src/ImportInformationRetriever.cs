@@ -34,25 +34,30 @@ namespace SD.GalbeRa.Importers.ProjectImporter
 			SetSourceProject(Project.Load(this.ProjectFilename));
 			base.SubTaskProgressTaskCompletedHandler();
 			var toReturn = new List<RawImportableElementDefinition>();
-			var entities = new Dictionary<Guid, object>();
-			foreach(var entity in _sourceProject.EntityModel.Vertices.OrderBy(e => e.FullName))
-			{
-				var superType = entity.GetSuperType();
-				var raw = new RawImportableEntityModelElementDefinition(ImportableElementType.Entity, entity.Name, entity.GroupName, superType?.Name ?? string.Empty,
-																		superType?.GroupName ?? string.Empty);
-				toReturn.Add(raw);
-				entities.Add(raw.ObjectID, entity);
-			}
-			SetFirstLevelCaches(entities, ImportableElementType.Entity);
-			var valueTypes = new Dictionary<Guid, object>();
-			foreach(var valueType in _sourceProject.ValueTypes.OrderBy(v => v.FullName))
-			{
-				var raw = new RawImportableEntityModelElementDefinition(ImportableElementType.ValueType, valueType.Name, valueType.GroupName);
-				toReturn.Add(raw);
-				valueTypes.Add(raw.ObjectID, valueType);
-			}
-			SetFirstLevelCaches(valueTypes, ImportableElementType.ValueType);
+			AddFirstLevelElements(toReturn, ImportableElementType.Entity, _sourceProject.EntityModel.Vertices.OrderBy(e => e.FullName), 
+								  e => new RawImportableEntityModelElementDefinition(ImportableElementType.Entity, e.Name, e.GroupName, e.GetSuperType()?.Name ?? string.Empty,
+																					 e.GetSuperType()?.GroupName ?? string.Empty));
+			AddFirstLevelElements(toReturn, ImportableElementType.ValueType, _sourceProject.ValueTypes.OrderBy(v => v.FullName), 
+								  v => new RawImportableEntityModelElementDefinition(ImportableElementType.ValueType, v.Name, v.GroupName));
 			return toReturn;
+		}
+
+
+		/// <summary>
+		/// Adds a raw definition made by the creator specified per element specified to the definitions specified, and caches the elements 
+		/// per definition as the first level elements of the type specified.
+		/// </summary>
+		private void AddFirstLevelElements<T>(List<RawImportableElementDefinition> definitions, ImportableElementType elementType, IEnumerable<T> elements,
+											  Func<T, RawImportableElementDefinition> createDefinition)
+		{
+			var elementPerObjectID = new Dictionary<Guid, object>();
+			foreach(var element in elements)
+			{
+				var raw = createDefinition(element);
+				definitions.Add(raw);
+				elementPerObjectID.Add(raw.ObjectID, element);
+			}
+			SetFirstLevelCaches(elementPerObjectID, elementType);
 		}
 
 
@@ -102,9 +107,13 @@ namespace SD.GalbeRa.Importers.ProjectImporter
 			toReturn.TypeShortcuts.AddRange(importablePerElement.Keys.SelectMany(e => e.Fields).Select(f => f.FieldType).OfType<TypeShortcut>()
 																.Where(s => !s.IsSystemTypeShortcut).Distinct().Select(s => new ImportableTypeShortcut(s)));
 			var entities = importablePerElement.Where(kvp => kvp.Key is EntityDefinition).ToDictionary(kvp => (EntityDefinition)kvp.Key, kvp => (ImportableEntity)kvp.Value);
-			foreach(var kvp in entities.Where(kvp => (kvp.Key.GetSuperType() != null) && entities.ContainsKey(kvp.Key.GetSuperType())))
+			foreach(var kvp in entities)
 			{
-				toReturn.InheritanceEdges.Add(new ImportableInheritanceEdge { SubType = kvp.Value, SuperType = entities[kvp.Key.GetSuperType()] });
+				var importableSuperType = entities.GetValue(kvp.Key.GetSuperType());
+				if(importableSuperType != null)
+				{
+					toReturn.InheritanceEdges.Add(new ImportableInheritanceEdge { SubType = kvp.Value, SuperType = importableSuperType });
+				}
 			}
 			AddRelationshipsAndForfs(toReturn, entities, importablePerField);
 			return toReturn;

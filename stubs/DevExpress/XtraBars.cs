@@ -753,11 +753,7 @@ namespace DevExpress.XtraBars
 			set
 			{
 				_visible = value;
-				if(_toolStrip != null)
-				{
-					_toolStrip.Visible = value && (_toolStrip.Tag == null);
-					(_toolStrip.Parent as BarDockControl)?.ShowIfBarsShown();
-				}
+				this.ApplyStripVisibility();
 			}
 		}
 
@@ -802,7 +798,16 @@ namespace DevExpress.XtraBars
 			if(_toolStrip != null)
 			{
 				_toolStrip.Tag = mergedAway ? this : null;
-				_toolStrip.Visible = _visible && !mergedAway;
+			}
+			this.ApplyStripVisibility();
+		}
+
+		/// <summary>Shows the bar's strip if the bar is visible and not merged away (its strip's Tag is set then), and its dock area if it shows a bar.</summary>
+		private void ApplyStripVisibility()
+		{
+			if(_toolStrip != null)
+			{
+				_toolStrip.Visible = _visible && (_toolStrip.Tag == null);
 				(_toolStrip.Parent as BarDockControl)?.ShowIfBarsShown();
 			}
 		}

@@ -183,7 +183,6 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	/// <summary>A check box editor; its caption is Properties.Caption.</summary>
 	/// <summary>Converts a bool to a CheckState and back; the other conversions are those of the enum.</summary>
 	internal class CheckStateConverter : EnumConverter
 	{
@@ -210,6 +209,7 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
+	/// <summary>A check box editor; its caption is Properties.Caption.</summary>
 	public class CheckEdit : CheckBox
 	{
 		private readonly RepositoryItemCheckEdit _properties;

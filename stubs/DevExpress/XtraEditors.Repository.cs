@@ -524,13 +524,13 @@ namespace DevExpress.XtraEditors.Repository
 			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, 
 													   TypeConverter valueTypeConverter)
 			{
-				var lookUp = (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit;
-				IEnumerable items = ListBindingHelper.GetList(lookUp.DataSource) as IEnumerable;
+				var lookUp = this.LookUp;
+				var items = GetItems(lookUp);
 				if(items == null)
 				{
 					return lookUp.DoParseEditValue(this.DataGridView, base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter));
 				}
-				object picked = items.Cast<object>().FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.DisplayMember)?.ToString(), formattedValue));
+				object picked = items.FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.DisplayMember)?.ToString(), formattedValue));
 				return lookUp.DoParseEditValue(this.DataGridView, GetMemberValue(picked, lookUp.ValueMember));
 			}
 
@@ -538,10 +538,22 @@ namespace DevExpress.XtraEditors.Repository
 			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, 
 														TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
 			{
-				var lookUp = (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit;
-				IEnumerable items = ListBindingHelper.GetList(lookUp.DataSource) as IEnumerable;
-				object item = items?.Cast<object>().FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.ValueMember), value));
+				var lookUp = this.LookUp;
+				var items = GetItems(lookUp);
+				object item = items?.FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.ValueMember), value));
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
+			}
+
+			/// <summary>The lookup editor of the cell's column.</summary>
+			private RepositoryItemLookUpEditBase LookUp
+			{
+				get { return (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit; }
+			}
+
+			/// <summary>The items of the lookup editor specified, or null if its data source is no list.</summary>
+			private static IEnumerable<object> GetItems(RepositoryItemLookUpEditBase lookUp)
+			{
+				return (ListBindingHelper.GetList(lookUp.DataSource) as IEnumerable)?.Cast<object>();
 			}
 
 			private static object GetMemberValue(object item, string member)

@@ -208,7 +208,6 @@ namespace DevExpress.XtraEditors
 	public class LabelControl : LinkLabel
 	{
 		private static readonly Regex _tagFinder = new Regex(@"<(/?)([a-zA-Z]+)(=([^>]*))?>", RegexOptions.Compiled);
-		private string _rawText = string.Empty;
 		private LabelAutoSizeMode _autoSizeMode;
 		private SuperToolTip _superTip;
 		private ToolTipController _toolTipController;
@@ -247,21 +246,20 @@ namespace DevExpress.XtraEditors
 			get { return base.Text; }
 			set
 			{
-				_rawText = value ?? string.Empty;
-				SetShownText();
+				SetShownText(value ?? string.Empty);
 			}
 		}
 
-		private void SetShownText()
+		private void SetShownText(string rawText)
 		{
 			StringBuilder shown = new StringBuilder();
 			List<Tuple<int, int, string>> links = new List<Tuple<int, int, string>>();
 			int position = 0;
 			int linkStart = -1;
 			string linkTarget = null;
-			foreach(Match m in _tagFinder.Matches(_rawText))
+			foreach(Match m in _tagFinder.Matches(rawText))
 			{
-				shown.Append(_rawText, position, m.Index - position);
+				shown.Append(rawText, position, m.Index - position);
 				position = m.Index + m.Length;
 				string tag = m.Groups[2].Value.ToLowerInvariant();
 				bool closing = m.Groups[1].Value == "/";
@@ -286,7 +284,7 @@ namespace DevExpress.XtraEditors
 					}
 				}
 			}
-			shown.Append(_rawText, position, _rawText.Length - position);
+			shown.Append(rawText, position, rawText.Length - position);
 			base.Text = shown.ToString();
 			this.Links.Clear();
 			foreach(var link in links)

@@ -283,6 +283,12 @@ namespace DevExpress.XtraGrid
 		/// <summary>The row added through the row for new items, until it's left; its row handle is the one of the row for new items.</summary>
 		internal DataGridViewRow AddedRow { get; private set; }
 
+		/// <summary>Gets the currency manager of the rows the DataGridView shows, or null for an unbound grid.</summary>
+		internal CurrencyManager GetCurrencyManager()
+		{
+			return (base.DataSource == null) || (this.BindingContext == null) ? null : this.BindingContext[base.DataSource, this.DataMember] as CurrencyManager;
+		}
+
 		/// <summary>Adds a new item to the data source (or a row to an unbound grid) and starts editing its first cell.</summary>
 		internal void AddNewItem()
 		{
@@ -290,7 +296,7 @@ namespace DevExpress.XtraGrid
 			{
 				return;
 			}
-			CurrencyManager manager = (_dataSource == null) || (this.BindingContext == null) ? null : this.BindingContext[_dataSource, this.DataMember] as CurrencyManager;
+			CurrencyManager manager = this.GetCurrencyManager();
 			if(manager != null)
 			{
 				if(!((manager.List as IBindingList)?.AllowNew ?? false))
@@ -891,12 +897,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
 		private CurrencyManager GetCurrencyManager()
 		{
-			DataGridView grid = this.Grid;
-			if((grid == null) || (grid.DataSource == null) || (grid.BindingContext == null))
-			{
-				return null;
-			}
-			return grid.BindingContext[grid.DataSource, grid.DataMember] as CurrencyManager;
+			return this.GridControl?.GetCurrencyManager();
 		}
 
 		private PropertyDescriptorCollection GetItemProperties()

@@ -44,8 +44,14 @@ namespace SD.GalbeRa.Gui.Classes
 		internal void PerformTasks(LogNode parentLogNode)
 		{
 			// the user checks the elements to retrieve of each database task first; a task whose selection is cancelled is skipped.
-			var tasksNotSelected = new HashSet<BindableSyncTask>(_tasksToPerform.Where(t => t.IsEnabled && (t.WrappedTask is SyncWithDatabaseTask) && 
-																							  !SelectElementsToRetrieve((SyncWithDatabaseTask)t.WrappedTask)));
+			var tasksNotSelected = new HashSet<BindableSyncTask>();
+			foreach(var task in _tasksToPerform.Where(t => t.IsEnabled))
+			{
+				if((task.WrappedTask is SyncWithDatabaseTask databaseSyncTask) && !SelectElementsToRetrieve(databaseSyncTask))
+				{
+					tasksNotSelected.Add(task);
+				}
+			}
 			var progressViewer = new ProgressViewerStarter();
 			Cursor oldCursor = _mainWindow.Cursor;
 			try

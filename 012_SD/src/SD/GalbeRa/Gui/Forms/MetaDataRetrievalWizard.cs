@@ -84,10 +84,14 @@ namespace SD.GalbeRa.Gui.Forms
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			_databaseTypeSelector.FillItems();
-			SelectDriver();
-			if(!string.IsNullOrEmpty(_driverIDOfDatabaseToSync))
+			if(string.IsNullOrEmpty(_driverIDOfDatabaseToSync))
 			{
+				// the first database type is selected, which selects its driver (SelectedIndexChanged).
+				_databaseTypeSelector.FillItems();
+			}
+			else
+			{
+				SelectDriver();
 				_databaseTypeSelector.Visible = false;
 				_databaseTypeLabel.Size = new System.Drawing.Size(500, 16);
 				_databaseTypeLabel.Text = "Database type: " + (_driverConfiguration == null ? _driverIDOfDatabaseToSync : _driverConfiguration.Name);

@@ -58,9 +58,12 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			string selectedName = (_templateBindingsComboBox.SelectedItem as TemplateBindings)?.Name;
 			var loadedBindings = CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.LoadedTemplateBindingsManager.KnownTemplateBindings.Values
 													.OrderBy(b => b.Name).ToList();
+			// the selection is shown once, also when it stays the same.
+			_templateBindingsComboBox.SelectedIndexChanged -= _templateBindingsComboBox_SelectedIndexChanged;
 			_templateBindingsComboBox.Properties.Items.Clear();
 			_templateBindingsComboBox.Properties.Items.AddRange(loadedBindings);
 			_templateBindingsComboBox.SelectedIndex = Math.Max(0, loadedBindings.FindIndex(b => b.Name == selectedName));
+			_templateBindingsComboBox.SelectedIndexChanged += _templateBindingsComboBox_SelectedIndexChanged;
 			ShowSelectedTemplateBindings();
 		}
 
