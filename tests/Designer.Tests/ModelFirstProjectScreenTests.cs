@@ -100,30 +100,41 @@ namespace Designer.Tests
 		public void AbbreviationAddedInTheProjectSettingsEditorIsSetOnTheProjectWhenOkIsClicked()
 		{
 			string abbreviations = null;
+			bool changedWithoutAnEdit = true;
 			RunOnModelFirstProject(project => new Panel(), (project, panel) =>
 			{
 				var editorType = typeof(SyncRelationalModelDataTab).Assembly.GetType("SD.GalbeRa.Gui.Forms.ProjectSettingsEditor");
 				var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-				using(var editor = (Form)Activator.CreateInstance(editorType, true))
+				// first the abbreviations page is only opened, then an abbreviation is added.
+				for(int i = 0; i < 2; i++)
 				{
-					editor.Show();
-					var groups = (ListBox)editorType.BaseType.GetField("_groupsListBox", flags).GetValue(editor);
-					groups.SelectedIndex = groups.Items.IndexOf("Entity model: abbreviations");
-					Application.DoEvents();
-					var grid = editor.Controls.Find("_abbreviationsGridControl", true).OfType<GridControl>().Single();
-					grid.Focus();
-					((GridView)grid.MainView).AddNewRow();
-					grid.EndEdit();
-					grid.CurrentRow.Cells[0].Value = "Cust";
-					grid.CurrentRow.Cells[1].Value = "Customer";
-					// the focus leaves the grid, as when OK is clicked.
-					groups.Focus();
-					Application.DoEvents();
-					editorType.BaseType.GetMethod("_okButton_Click", flags).Invoke(editor, new object[] { null, EventArgs.Empty });
+					project.IsChanged = false;
+					using(var editor = (Form)Activator.CreateInstance(editorType, true))
+					{
+						editor.Show();
+						var groups = (ListBox)editorType.BaseType.GetField("_groupsListBox", flags).GetValue(editor);
+						groups.SelectedIndex = groups.Items.IndexOf("Entity model: abbreviations");
+						Application.DoEvents();
+						if(i == 1)
+						{
+							var grid = editor.Controls.Find("_abbreviationsGridControl", true).OfType<GridControl>().Single();
+							grid.Focus();
+							((GridView)grid.MainView).AddNewRow();
+							grid.EndEdit();
+							grid.CurrentRow.Cells[0].Value = "Cust";
+							grid.CurrentRow.Cells[1].Value = "Customer";
+						}
+						// the focus leaves the grid, as when OK is clicked.
+						groups.Focus();
+						Application.DoEvents();
+						editorType.BaseType.GetMethod("_okButton_Click", flags).Invoke(editor, new object[] { null, EventArgs.Empty });
+					}
+					changedWithoutAnEdit &= (i > 0) || project.IsChanged;
 				}
 				abbreviations = string.Join(",", project.Properties.Abbreviations.Select(p => p.Key + "=" + p.Value));
 			});
 
+			Assert.False(changedWithoutAnEdit);
 			Assert.Equal("Cust=Customer", abbreviations);
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
@@ -49,7 +50,7 @@ namespace SD.GalbeRa.Gui.Classes.Conventions
 
 
 		/// <summary>
-		/// Sets the edited abbreviations on the properties clone, if the page was opened.
+		/// Sets the edited abbreviations on the properties clone, if the page was opened and they differ from the clone's.
 		/// </summary>
 		public override void FinalizeSettingChanges()
 		{
@@ -63,7 +64,12 @@ namespace SD.GalbeRa.Gui.Classes.Conventions
 			{
 				abbreviations[(string)row["Abbreviation"]] = row["FullWord"] as string ?? string.Empty;
 			}
-			((ProjectProperties)PropertiesClone).Abbreviations = abbreviations;
+			// set only when edited: another dictionary is another value of the setting, which changes the project.
+			var current = ((ProjectProperties)PropertiesClone).Abbreviations;
+			if((current == null) || (current.Count != abbreviations.Count) || abbreviations.Any(p => !current.TryGetValue(p.Key, out string fullWord) || (fullWord != p.Value)))
+			{
+				((ProjectProperties)PropertiesClone).Abbreviations = abbreviations;
+			}
 		}
 		#endregion
 	}
