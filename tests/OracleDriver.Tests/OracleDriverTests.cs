@@ -99,13 +99,7 @@ namespace OracleDriver.Tests
 			TestFields.AddField(project, order, "OrderDate", "datetime", false, 0);
 			project.AddRelationship(new NormalRelationshipEdge(customer, order, EntityRelationshipType.OneToMany, "Orders", "Customer", false));
 
-			project.AddEmptyMetaAndMappingDataStore(driver);
-			project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).SyncSource = SyncSourceType.Model;
-			foreach(var syncTask in project.GetAllSyncTasksForSyncProcess())
-			{
-				syncTask.Preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
-				syncTask.PerformSync();
-			}
+			AddRelationalModelDataMadeFromTheEntityModel(project, driver);
 
 			var tables = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).PopulatedCatalogs.Single().Schemas.SelectMany(s => s.Tables).ToList();
 			Assert.Equal(new[] { "Customer: CompanyName VARCHAR2(50), CreditLimit DECIMAL, CustomerId INTEGER", "Order: CustomerCustomerId INTEGER, OrderDate DATE, OrderId INTEGER" },
@@ -134,13 +128,7 @@ namespace OracleDriver.Tests
 			person.InheritanceType = InheritanceHierarchyType.TargetPerEntityHierarchy;
 			project.SetSuperTypeForEntity(student, person, InheritanceHierarchyType.TargetPerEntityHierarchy);
 
-			project.AddEmptyMetaAndMappingDataStore(driver);
-			project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).SyncSource = SyncSourceType.Model;
-			foreach(var syncTask in project.GetAllSyncTasksForSyncProcess())
-			{
-				syncTask.Preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
-				syncTask.PerformSync();
-			}
+			AddRelationalModelDataMadeFromTheEntityModel(project, driver);
 
 			var personTable = project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).PopulatedCatalogs.Single().Schemas.SelectMany(s => s.Tables).Single();
 			Assert.Equal("Person", personTable.Name);
@@ -256,6 +244,22 @@ namespace OracleDriver.Tests
 		{
 			return string.Format("{0}: {1} -> {2}.{3}", fk.ConstraintName, string.Join(",", fk.ForeignKeyFields.Select(f => f.FieldName)), fk.PKSide.FullName,
 								 string.Join(",", fk.PrimaryKeyFields.Select(f => f.FieldName)));
+		}
+
+
+		/// <summary>
+		/// Adds relational model data for the Oracle driver, made from the entity model (model first), as the designer does with a new
+		/// relational model data store and a sync.
+		/// </summary>
+		private static void AddRelationalModelDataMadeFromTheEntityModel(Project project, DBDriverBase driver)
+		{
+			project.AddEmptyMetaAndMappingDataStore(driver);
+			project.MetaData.GetMetaDataForDriverID(OracleTestDatabase.OracleDriverID).SyncSource = SyncSourceType.Model;
+			foreach(var syncTask in project.GetAllSyncTasksForSyncProcess())
+			{
+				syncTask.Preferences = CoreStateSingleton.GetInstance().CurrentPreferences;
+				syncTask.PerformSync();
+			}
 		}
 
 
