@@ -141,6 +141,30 @@ namespace Designer.Tests
 
 
 		[Fact]
+		public void OpenEntityEditorShowsAFieldMarkedIdentifyingInItsFieldsGridInTheIdentifyingFieldsBox()
+		{
+			string seen = null;
+			DesignerCodeGenerationTests.RunInDesigner(controller =>
+			{
+				var project = new Project();
+				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
+				var customer = project.EntityModel.Vertices.Single();
+				customer.Fields.Single().IsPartOfIdentifyingFields = false;
+				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
+				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var grid = FindFieldsGrid(editor, "_fieldsEditor");
+				grid.CurrentCell = grid.Rows[0].Cells["IsPartOfIdentifyingFields"];
+				TypeIntoCell(grid, "IsPartOfIdentifyingFields", true);
+				Application.DoEvents();
+				seen = editor.Controls.Find("_identifyingFieldsTextBox", true).Single().Text;
+			});
+			Assert.Equal("CustomerId", seen);
+		}
+
+
+		[Fact]
 		public void NewRelationshipWithoutANavigatorInTheStartEntityIsCreated()
 		{
 			NormalRelationshipEdge created = null;

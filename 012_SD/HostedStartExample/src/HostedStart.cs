@@ -24,7 +24,7 @@ namespace SD.GalbeRa.HostedStartExample
 			}
 			designerMainWindow.EmbeddableWindowSurface.Dock = DockStyle.Fill;
 			hostForm.Controls.Add(designerMainWindow.EmbeddableWindowSurface);
-			hostForm.Load += (sender, e) => designerMainWindow.CallOnLoad();
+			// the main window loads when the form shows it (its load, the licence re-check included, runs once); no CallOnLoad here.
 			Application.Run(hostForm);
 		}
 	}

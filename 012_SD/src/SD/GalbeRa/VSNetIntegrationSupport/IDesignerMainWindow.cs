@@ -23,7 +23,8 @@ namespace SD.GalbeRa.VSNetIntegrationSupport
 		event EventHandler MdiChildActivated;
 
 		/// <summary>
-		/// Performs the load actions of the main window. A host calls this once it has embedded the surface.
+		/// Performs the load actions of the main window, for a host in which the surface doesn't load by itself. A surface put into a Windows Forms
+		/// form loads when the form shows it, so a host doing that doesn't call this.
 		/// </summary>
 		void CallOnLoad();
 

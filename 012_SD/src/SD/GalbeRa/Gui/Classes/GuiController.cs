@@ -784,12 +784,12 @@ namespace SD.GalbeRa.Gui.Classes
 						// we need to wait with sending the PerformOnLoad event to the editor instance until the form is already added to controls in mdi host
 						editor.PerformOnLoad();
 					}
-					// An editor's name box and tab caption are bound to its element. Mono's currency manager pushes an element's
-					// property change to those controls only while the element is being edited there, so a rename made elsewhere
-					// (explorer, undo/redo) is pushed to them here.
+					// An editor's boxes and tab caption are bound to its element. Mono's currency manager pushes an element's
+					// property change to those controls only while the element is being edited there, so a change the element
+					// announces (a rename made elsewhere, undo/redo, the identifying fields set in the fields grid) is pushed to them here.
 					if((formKey is System.ComponentModel.INotifyPropertyChanged element) && (form.DataBindings.Count > 0))
 					{
-						System.ComponentModel.PropertyChangedEventHandler handler = (s, e) => { if(e.PropertyName == "FullName") { (form.DataBindings[0].BindingManagerBase as CurrencyManager)?.Refresh(); } };
+						System.ComponentModel.PropertyChangedEventHandler handler = (s, e) => (form.DataBindings[0].BindingManagerBase as CurrencyManager)?.Refresh();
 						element.PropertyChanged += handler;
 						form.Disposed += (s, e) => element.PropertyChanged -= handler;
 					}
