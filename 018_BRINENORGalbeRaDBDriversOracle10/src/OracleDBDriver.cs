@@ -737,18 +737,16 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
 
 		/// <summary>
-		/// Reads the names of the elements the database holds. In oracle, the catalog is the database connected to, named after the 
-		/// InitialCatalog connection element or, if that's not set, after the server (data source). Its schemas are the owners of the objects 
-		/// visible to the connected user, each with the names of its tables, views, stored procedures and sequences.
+		/// Reads the names of the elements the database holds. In oracle, the catalog is the database connected to, named as the catalog 
+		/// made in the designer (GetDefaultEmptyCatalog): after the InitialCatalog connection element or, if that's not set, Default. Not after
+		/// the server (data source): a project refers to an element as catalog:schema:element, and a data source host:port/service has a ':'.
+		/// Its schemas are the owners of the objects visible to the connected user, each with the names of its tables, views, stored procedures
+		/// and sequences.
 		/// </summary>
 		/// <returns>the names of the elements, per schema, of the one catalog</returns>
 		public override Dictionary<string, List<DBSchemaElementNameContainer>> RetrieveAllElementNames()
 		{
-			string catalogName;
-			if(!this.ConnectionElements.TryGetValue(ConnectionElement.InitialCatalog, out catalogName) || string.IsNullOrEmpty(catalogName))
-			{
-				catalogName = this.ConnectionElements[ConnectionElement.ServerName];
-			}
+			string catalogName = this.GetDefaultEmptyCatalog().CatalogName;
 			string connectionString = this.GetConnectionStringToUse();
 			DataTable dataTable = new DataTable();
 			using(OracleConnection testConnection = new OracleConnection(connectionString))

@@ -14,6 +14,7 @@ using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.DBDriverCore;
 using SD.GalbeRa.Gui.Classes;
 using SD.GalbeRa.Gui.Controls;
 using SD.GalbeRa.Gui.Controls.MdiTabs;
@@ -25,7 +26,8 @@ namespace Designer.Tests
 	/// <summary>
 	/// Tests of the screens of a project with relational model data synced from its entity model (model first), opened on the current project 
 	/// of the designer started behind the licence check with the test driver in its application folder: the sync tab, the mappings of an 
-	/// editor, the project settings editor (settings, abbreviations) and the meta-data analysis the designer runs again after a mapping change.
+	/// editor, the project settings editor (settings, abbreviations), the relational model data wizard and the meta-data analysis the designer
+	/// runs again after a mapping change.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class ModelFirstProjectScreenTests
@@ -136,6 +138,28 @@ namespace Designer.Tests
 
 			Assert.False(changedWithoutAnEdit);
 			Assert.Equal("Cust=Customer", abbreviations);
+		}
+
+
+		[Fact]
+		public void RelationalModelDataWizardOnTheDatabaseOfTheModelFirstRelationalModelDataPrechecksItsTables()
+		{
+			string[] namesToPrecheck = null;
+			RunOnModelFirstProject(project => new Panel(), (project, panel) =>
+			{
+				var wizardType = typeof(SyncRelationalModelDataTab).Assembly.GetType("SD.GalbeRa.Gui.Forms.MetaDataRetrievalWizard");
+				using(var wizard = (Form)Activator.CreateInstance(wizardType, true))
+				{
+					// loaded, the wizard selects the first database type: the test driver's, whose relational model data the project has.
+					wizard.Show();
+					Application.DoEvents();
+					var names = (Dictionary<string, List<DBSchemaElementNameContainer>>)wizardType.GetField("_existingElementNames", BindingFlags.Instance | BindingFlags.NonPublic)
+																								 .GetValue(wizard);
+					namesToPrecheck = names.SelectMany(c => c.Value.SelectMany(s => s.TableNames.Select(n => c.Key + "/" + s.SchemaName + "/" + n.Name))).ToArray();
+				}
+			});
+
+			Assert.Equal(new[] { "default/dbo/Customer" }, namesToPrecheck);
 		}
 
 

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
@@ -137,12 +138,14 @@ namespace OracleDriver.Tests
 
 
 		[Fact]
-		public void ProcedureReverseEngineeredToAStoredProcedureCallGetsTheParametersACallPassesAndValidates()
+		public void ProcedureReverseEngineeredToAStoredProcedureCallGetsTheParametersACallPassesAndValidatesAndIsLoadedAgainFromTheSavedProject()
 		{
-			string catalogName;
-			var connectionElements = OracleTestDatabase.GetConnectionElements(out catalogName);
+			// the data source host:port/database without an initial catalog: the catalog is named as the driver reads the names.
+			var connectionElements = OracleTestDatabase.GetConnectionElements(out _);
+			connectionElements.Remove(ConnectionElement.InitialCatalog);
 			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
 			driver.SetConnectionElements(connectionElements);
+			string catalogName = driver.RetrieveAllElementNames().Keys.Single();
 			var sales = new DBSchemaElementNameContainer("SALES");
 			sales.StoredProcedureNames.Add(new DBElementName("GET_CUSTOMER_ORDERS"));
 			var project = new Project();
@@ -159,6 +162,20 @@ namespace OracleDriver.Tests
 			Assert.Equal(new[] { "PCustomerId", "POrderCount" }, spCall.Fields.Select(f => f.Name));
 			Assert.True(project.ValidateModelElements());
 			Assert.True(project.ValidateMappings());
+			// the project file refers to the call's target by catalog:schema:element, which is found again when the project is loaded.
+			string projectFolder = Path.Combine(Path.GetTempPath(), "OracleDriverTests" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(projectFolder);
+			try
+			{
+				string projectFile = Path.Combine(projectFolder, "Procedure.galberaj");
+				Assert.True(project.Save(false, (message, caption) => DialogResult.OK, (message, caption) => { }, project.Properties.EncodingToUse, projectFile));
+				var loadedCall = Project.Load(projectFile).GetAllSPCallsWithTheirMappingsForDatabase(OracleTestDatabase.OracleDriverID).Single();
+				Assert.Equal("SALES.GET_CUSTOMER_ORDERS", loadedCall.Value.MappedTarget.FullName);
+			}
+			finally
+			{
+				Directory.Delete(projectFolder, true);
+			}
 		}
 
 

@@ -129,7 +129,9 @@ namespace SD.GalbeRa.Gui.Forms
 				return;
 			}
 			_driver.SetConnectionElements(project.GetConnectionElements(driverID));
-			_existingElementNames = (_elementNamesInProjectToSync ?? project.GetAllElementNamesFromMetaData(driverID))
+			// the names of all catalogs, also the ones synced from the model, which GetAllElementNamesFromMetaData leaves out, as a sync doesn't
+			// retrieve them: the data retrieved replaces what the project has of the catalogs retrieved.
+			_existingElementNames = (_elementNamesInProjectToSync ?? project.GetAllPopulatedCatalogsFromMetaData(driverID).ToDictionary(c => c.CatalogName, c => c.GetAllElementNames()))
 										.ToDictionary(kvp => _driverConfiguration.CaseSensitiveElementNames ? kvp.Key : kvp.Key.ToLower(System.Globalization.CultureInfo.CurrentCulture), kvp => kvp.Value);
 		}
 
