@@ -544,10 +544,10 @@ namespace DevExpress.XtraEditors.Repository
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
 			}
 
-			/// <summary>The lookup editor of the cell's column.</summary>
+			/// <summary>The lookup editor the cell got for its edit (its tag), else the one of the cell's column.</summary>
 			private RepositoryItemLookUpEditBase LookUp
 			{
-				get { return (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit; }
+				get { return (this.Tag as RepositoryItemLookUpEditBase) ?? (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit; }
 			}
 
 			/// <summary>The items of the lookup editor specified, or null if its data source is no list.</summary>

@@ -1454,7 +1454,7 @@ namespace DevExpress.XtraGrid.Views.Base
 			e.Cancel = !args.Valid;
 		}
 
-		/// <summary>Gives unbound columns their values (through CustomUnboundColumnData) and image combo columns their images.</summary>
+		/// <summary>Gives unbound columns their values (through CustomUnboundColumnData), image combo columns their images and objects their text.</summary>
 		private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
 			if((e.RowIndex < 0) || (e.ColumnIndex < 0))
@@ -1478,6 +1478,12 @@ namespace DevExpress.XtraGrid.Views.Base
 			{
 				object value = column.UnboundType == UnboundColumnType.Bound ? this.GetBoundValue(row, column) : e.Value;
 				e.Value = imageCombo.GetImage(value) ?? new Bitmap(1, 1);
+				e.FormattingApplied = true;
+			}
+			// an object shows its text (Mono's cell converts it with the converter of the property's type, which for an interface gives none).
+			if(!e.FormattingApplied && (e.Value != null) && !(e.Value is IConvertible) && (this.Grid.Columns[e.ColumnIndex] is DataGridViewTextBoxColumn))
+			{
+				e.Value = e.Value.ToString();
 				e.FormattingApplied = true;
 			}
 		}
@@ -1978,7 +1984,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 				return;
 			}
 			GridColumn column = grid.Columns[e.ColumnIndex].Tag as GridColumn;
-			if((column == null) || grid.Columns[e.ColumnIndex].ReadOnly)
+			// a cell with the editor it got (its tag) is made current when it replaces the cell.
+			if((column == null) || grid.Columns[e.ColumnIndex].ReadOnly || (grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag is RepositoryItem))
 			{
 				return;
 			}
@@ -1991,6 +1998,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			DataGridViewColumn editorColumn = args.RepositoryItem.CreateGridColumn();
 			var cell = (DataGridViewCell)editorColumn.CellTemplate.Clone();
 			editorColumn.Dispose();
+			cell.Tag = args.RepositoryItem;
 			int rowIndex = e.RowIndex, columnIndex = e.ColumnIndex;
 			grid.BeginInvoke(new MethodInvoker(() => this.ReplaceCell(rowIndex, columnIndex, cell, true)));
 		}
@@ -2004,14 +2012,18 @@ namespace DevExpress.XtraGrid.Views.Grid
 			}
 			try
 			{
-				grid.Rows[rowIndex].Cells[columnIndex] = cell;
-				if(beginEdit)
+				// Mono's cell collection inserts a cell set at an index (the cell there stays), and the grid's current cell stays the cell taken out: the
+				// current cell's edit (begun on enter) is cancelled, as a text cell can't parse its value back, and the new cell is made current.
+				bool isCurrent = (grid.CurrentCellAddress == new Point(columnIndex, rowIndex)) && grid.CancelEdit();
+				grid.Rows[rowIndex].Cells.RemoveAt(columnIndex);
+				grid.Rows[rowIndex].Cells.Insert(columnIndex, cell);
+				if(isCurrent)
 				{
-					cell.Tag = ReplacedCellMarker;
-					if((grid.CurrentCell == cell) && !grid.IsCurrentCellInEditMode)
-					{
-						grid.BeginEdit(false);
-					}
+					grid.CurrentCell = cell;
+				}
+				if(beginEdit && isCurrent && !grid.IsCurrentCellInEditMode)
+				{
+					grid.BeginEdit(false);
 				}
 			}
 			catch(InvalidOperationException)
@@ -2020,13 +2032,11 @@ namespace DevExpress.XtraGrid.Views.Grid
 			}
 		}
 
-		private static readonly object ReplacedCellMarker = new object();
-
 		/// <summary>A cell that got another editor for its edit gets the column's own cell back.</summary>
 		private void Grid_CellEndEdit(object sender, DataGridViewCellEventArgs e)
 		{
 			DataGridView grid = this.Grid;
-			if((e.RowIndex < 0) || (e.ColumnIndex < 0) || (grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag != ReplacedCellMarker))
+			if((e.RowIndex < 0) || (e.ColumnIndex < 0) || !(grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag is RepositoryItem))
 			{
 				return;
 			}

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -52,20 +53,40 @@ namespace Designer.Tests
 
 
 		[Fact]
-		public void MappingsTabOfAnEditorShowsTheMappingOfItsElementWithTheFieldMappings()
+		public void MappingsTabOfTheEntityEditorRemovesAndCreatesTheMappingOntoTheTableAndMapsAFieldOntoAnotherColumn()
 		{
-			int[] rowCounts = null;
+			string[] seen = null;
 			RunOnModelFirstProject(project => new EntityEditor(project.EntityModel.Vertices.Single()), (project, editor) =>
 			{
+				var customer = project.EntityModel.Vertices.Single();
+				var table = (DBTable)project.GetAllMappingsForGroupableModelElement(customer).Single().MappedTarget;
+				// a column Name in the table, onto which CompanyName is mapped below.
+				table.CreateNewField(CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(table.UsedDriverID, false), 1, "Name", 50, 0, 0, false);
 				((IEditorForm)editor).PerformOnLoad();
 				((IEditorForm)editor).ActivateEditorPart(SourceLocationEditorHintType.Mappings);
 				Application.DoEvents();
-				Func<Control, Control[]> withChildren = null;
-				withChildren = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(withChildren)).ToArray();
-				rowCounts = withChildren(editor.Controls.Find("_entityMappingsEditor", true).Single()).OfType<GridControl>().Select(g => g.Rows.Count).ToArray();
+				var mappingsEditor = editor.Controls.Find("_entityMappingsEditor", true).Single();
+				Func<string> mapping = () => string.Join(",", project.GetAllMappingsForGroupableModelElement(customer)
+																	  .Select(m => (m.MappedTarget?.Name ?? "<none>") + ":" + string.Join("/", m.FieldMappings.Select(f => f.MappedFieldName + "=" + f.MappedTarget?.FieldName))));
+				((SimpleButton)mappingsEditor.Controls.Find("_removeMappingButton", true).Single()).PerformClick();
+				Application.DoEvents();
+				string afterRemove = mapping();
+				((SimpleButton)mappingsEditor.Controls.Find("_createMappingButton", true).Single()).PerformClick();
+				Application.DoEvents();
+				// the table picked in the target selector, then the column Name picked for CompanyName in the field mappings grid.
+				((LookUpEdit)mappingsEditor.Controls.Find("_targetComboBox", true).Single()).EditValue = table;
+				Application.DoEvents();
+				var grid = (GridControl)mappingsEditor.Controls.Find("_fieldMappingsGrid", true).Single();
+				Func<string, DataGridViewCell> targetCell = n => grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["colMappedFieldName"].FormattedValue == n).Cells["colMappedTarget"];
+				grid.CurrentCell = targetCell("CompanyName");
+				Application.DoEvents();
+				var targetFields = (ComboBox)grid.EditingControl;
+				targetFields.SelectedIndex = targetFields.FindStringExact("dbo.Customer.Name");
+				Assert.True(grid.EndEdit());
+				seen = new[] { afterRemove, mapping(), (string)targetCell("CustomerId").FormattedValue };
 			});
 
-			Assert.Equal(new[] { 1, 2 }, rowCounts.OrderBy(c => c));
+			Assert.Equal(new[] { string.Empty, "Customer:CustomerId=CustomerId/CompanyName=Name", "dbo.Customer.CustomerId" }, seen);
 		}
 
 
