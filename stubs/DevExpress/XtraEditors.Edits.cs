@@ -458,7 +458,8 @@ namespace DevExpress.XtraEditors
 
 	/// <summary>A drop-down list bound to Properties.DataSource, showing DisplayMember; EditValue is the ValueMember value
 	/// (or the item itself without ValueMember). EditValue changes through the user's pick, EditValue and ItemIndex only, not when the
-	/// list selects a row of a (re)filled data source.</summary>
+	/// list selects a row of a (re)filled data source. The DisplayMember text is read from each item itself (OnFormat): Mono's list reads
+	/// every item through the property of the first item's class, which fails for items of other classes.</summary>
 	public class LookUpEditBase : ComboBox
 	{
 		private readonly RepositoryItemLookUpEditBase _properties;
@@ -472,6 +473,7 @@ namespace DevExpress.XtraEditors
 			_properties = properties;
 			_properties.PropertiesChanged += (s, e) => this.ApplyProperties();
 			this.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.FormattingEnabled = true;
 		}
 
 		internal RepositoryItemLookUpEditBase BaseProperties { get { return _properties; } }
@@ -479,12 +481,11 @@ namespace DevExpress.XtraEditors
 		private void ApplyProperties()
 		{
 			this.MaxDropDownItems = Math.Max(1, _properties.DropDownRows);
-			if(!ReferenceEquals(this.DataSource, _properties.DataSource) || (this.DisplayMember != _properties.DisplayMember) || (this.ValueMember != _properties.ValueMember))
+			if(!ReferenceEquals(this.DataSource, _properties.DataSource) || (this.ValueMember != _properties.ValueMember))
 			{
 				this.DataSource = null;
 				if(_properties.DataSource != null)
 				{
-					this.DisplayMember = _properties.DisplayMember;
 					this.ValueMember = _properties.ValueMember;
 					this.DataSource = _properties.DataSource;
 				}
@@ -577,6 +578,13 @@ namespace DevExpress.XtraEditors
 		{
 			base.OnSelectionChangeCommitted(e);
 			this.HandleValueChange(_properties.DoParseEditValue(this, this.GetSelectedValue()));
+		}
+
+		/// <summary>The text shown for an item: its DisplayMember, read from the item itself.</summary>
+		protected override void OnFormat(ListControlConvertEventArgs e)
+		{
+			e.Value = _properties.GetDisplayText(e.ListItem);
+			base.OnFormat(e);
 		}
 
 		/// <summary>A bound list selects the current row of its data source once it gets a binding context; the edit value is shown again.</summary>

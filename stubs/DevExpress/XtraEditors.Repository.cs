@@ -495,6 +495,17 @@ namespace DevExpress.XtraEditors.Repository
 		public BestFitMode BestFitMode { get; set; }
 		public SearchMode SearchMode { get; set; }
 
+		/// <summary>The text shown for the item specified: its DisplayMember, read from the item itself (items can be of more than one class).</summary>
+		internal string GetDisplayText(object item)
+		{
+			return Convert.ToString(GetMemberValue(item, _displayMember));
+		}
+
+		private static object GetMemberValue(object item, string member)
+		{
+			return (item == null) || (member.Length == 0) ? item : TypeDescriptor.GetProperties(item).Find(member, true)?.GetValue(item);
+		}
+
 		/// <summary>Lets ParseEditValue handlers convert a value picked in the editor; returns the (converted) value.</summary>
 		internal object DoParseEditValue(object sender, object value)
 		{
@@ -544,6 +555,26 @@ namespace DevExpress.XtraEditors.Repository
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
 			}
 
+			/// <summary>The editing list shows each item's DisplayMember read from the item itself, as the lookup edit does.</summary>
+			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+			{
+				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				var comboBox = (ComboBox)this.DataGridView.EditingControl;
+				comboBox.DisplayMember = null;
+				comboBox.FormattingEnabled = true;
+				comboBox.Format -= FormatEditingItem;
+				comboBox.Format += FormatEditingItem;
+			}
+
+			/// <summary>The text of an item in the editing list of a lookup cell (the editing list is shared with the grid's other combo box cells).</summary>
+			private static void FormatEditingItem(object sender, ListControlConvertEventArgs e)
+			{
+				if(((DataGridViewComboBoxEditingControl)sender).EditingControlDataGridView?.CurrentCell is LookUpCell cell)
+				{
+					e.Value = cell.LookUp.GetDisplayText(e.ListItem);
+				}
+			}
+
 			/// <summary>The lookup editor the cell got for its edit (its tag), else the one of the cell's column.</summary>
 			private RepositoryItemLookUpEditBase LookUp
 			{
@@ -554,11 +585,6 @@ namespace DevExpress.XtraEditors.Repository
 			private static IEnumerable<object> GetItems(RepositoryItemLookUpEditBase lookUp)
 			{
 				return (ListBindingHelper.GetList(lookUp.DataSource) as IEnumerable)?.Cast<object>();
-			}
-
-			private static object GetMemberValue(object item, string member)
-			{
-				return (item == null) || (member.Length == 0) ? item : TypeDescriptor.GetProperties(item).Find(member, true)?.GetValue(item);
 			}
 		}
 

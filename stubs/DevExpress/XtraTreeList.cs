@@ -1294,10 +1294,8 @@ namespace DevExpress.XtraTreeList
 					{
 						return null;
 					}
-					var properties = ListBindingHelper.GetListItemProperties(lookUp.DataSource);
-					var display = properties.Find(lookUp.DisplayMember, true);
-					var valueProperty = properties.Find(lookUp.ValueMember, true);
-					return rows.Cast<object>().Select(r => Tuple.Create(Convert.ToString(display == null ? r : display.GetValue(r)), valueProperty == null ? r : valueProperty.GetValue(r))).ToList();
+					var valueProperty = ListBindingHelper.GetListItemProperties(lookUp.DataSource).Find(lookUp.ValueMember, true);
+					return rows.Cast<object>().Select(r => Tuple.Create(lookUp.GetDisplayText(r), valueProperty == null ? r : valueProperty.GetValue(r))).ToList();
 			}
 			return null;
 		}

@@ -258,8 +258,10 @@ namespace SD.GalbeRa.Gui.Forms
 		/// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
 		private void _step_SourceLocationControl_ImporterSelectedSuccessfully(object sender, System.EventArgs e)
 		{
-			// A newly selected importer makes previously loaded first-level data stale.
+			// A newly selected importer makes previously loaded first-level data stale. Its source locator can already hold valid data
+			// (an importer keeps its locator between imports), so Next follows the locator shown.
 			_refreshFirstLevelData = true;
+			_step_LocationData.AllowNext = _step_SourceLocationControl.IsValid;
 		}
 
 
