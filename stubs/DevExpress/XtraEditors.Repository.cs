@@ -555,7 +555,8 @@ namespace DevExpress.XtraEditors.Repository
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
 			}
 
-			/// <summary>The editing list shows each item's DisplayMember read from the item itself, as the lookup edit does.</summary>
+			/// <summary>The editing list shows each item's DisplayMember read from the item itself, as the lookup edit does, with the item of the cell's value 
+			/// selected (Mono's cell selects it in an unbound list only).</summary>
 			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
 			{
 				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
@@ -564,6 +565,7 @@ namespace DevExpress.XtraEditors.Repository
 				comboBox.FormattingEnabled = true;
 				comboBox.Format -= FormatEditingItem;
 				comboBox.Format += FormatEditingItem;
+				comboBox.SelectedItem = GetItems(this.LookUp)?.FirstOrDefault(i => Equals(GetMemberValue(i, this.LookUp.ValueMember), this.GetValue(rowIndex)));
 			}
 
 			/// <summary>The text of an item in the editing list of a lookup cell (the editing list is shared with the grid's other combo box cells).</summary>

@@ -165,6 +165,31 @@ namespace Designer.Tests
 
 
 		[Fact]
+		public void OpenEntityEditorKeepsTheTypeOfAFieldWhoseTypeCellIsEnteredAndLeftWithoutAPick()
+		{
+			string seen = null;
+			DesignerCodeGenerationTests.RunInDesigner(controller =>
+			{
+				var project = new Project();
+				TestProjects.AddEntity(project, "Customer", "CompanyName", "string");
+				var customer = project.EntityModel.Vertices.Single();
+				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
+				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var grid = FindFieldsGrid(editor, "_fieldsEditor");
+				Application.DoEvents();
+				// the type cell entered (its list opens for an edit) and left for the name cell without a pick.
+				grid.CurrentCell = grid.Rows[0].Cells["FieldType"];
+				Application.DoEvents();
+				grid.CurrentCell = grid.Rows[0].Cells["Name"];
+				seen = customer.Fields.Single().FieldType.ToString();
+			});
+			Assert.Equal("string (System.String)", seen);
+		}
+
+
+		[Fact]
 		public void NewRelationshipWithoutANavigatorInTheStartEntityIsCreated()
 		{
 			NormalRelationshipEdge created = null;
