@@ -579,25 +579,26 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 		public override string ConstructConnectionString(Dictionary<ConnectionElement, string> connectionElements)
 		{
 			StringBuilder connectionString = new StringBuilder();
+			// A connection element which isn't there is empty, e.g. for a database the project has no relational model data of, which starts
+			// without connection elements until the user specifies them.
+			Func<ConnectionElement, string> getElement = e => connectionElements.TryGetValue(e, out string value) ? value : string.Empty;
 
 			// Only the presence of the WindowsSecurity key decides the branch, and its value is
 			// never read. "user id=/" asks the provider for an operating-system-authenticated
-			// login, so no password is sent. ServerName must still be present.
+			// login, so no password is sent.
 			if(connectionElements.ContainsKey(ConnectionElement.WindowsSecurity))                      //  uses windows security
 			{
 				connectionString.AppendFormat("data source={0};user id=/;persist security info=false;", 
-						connectionElements[ConnectionElement.ServerName].ToString()
+						getElement(ConnectionElement.ServerName)
 					);
 			}
 			else                                                       // uses database security
 			{
-				// ServerName, UserName and Password must all be present, because a missing key
-				// throws KeyNotFoundException. "persist security info=false" keeps
-				// the password out of the connection's ConnectionString once it is open.
+				// "persist security info=false" keeps the password out of the connection's ConnectionString once it is open.
 				connectionString.AppendFormat("data source={0};user id={1};password={2};persist security info=false;", 
-						connectionElements[ConnectionElement.ServerName].ToString(),
-						connectionElements[ConnectionElement.UserName].ToString().Replace(";","';'"),
-						connectionElements[ConnectionElement.Password].ToString().Replace(";","';'")
+						getElement(ConnectionElement.ServerName),
+						getElement(ConnectionElement.UserName).Replace(";","';'"),
+						getElement(ConnectionElement.Password).Replace(";","';'")
 					);
 			}
 

@@ -180,9 +180,13 @@ namespace OracleDriver.Tests
 
 
 		[Fact]
-		public void SqlEditorQueryOnACatalogOfTheProjectRunsOnTheDatabaseConnectedTo()
+		public void SqlEditorOpenedWithoutConnectionElementsRunsItsQueryOnACatalogOfTheProjectOnceTheyAreGiven()
 		{
 			var driver = StartCoreAsTheDesignerAndGetOracleDriver();
+			// the SQL editor opens on a database the project has no relational model data of without connection elements and shows the
+			// connection string; the user then specifies them.
+			driver.SetConnectionElements(new Dictionary<ConnectionElement, string>());
+			Assert.Equal("data source=;user id=;password=;persist security info=false;", driver.GetConnectionStringToUse());
 			driver.SetConnectionElements(OracleTestDatabase.GetConnectionElements(out _));
 			// the SQL editor runs its SQL through the query execution controller, in the catalog picked: a catalog made by the designer.
 			var controller = new QueryExecutionController
