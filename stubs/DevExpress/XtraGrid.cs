@@ -1454,7 +1454,8 @@ namespace DevExpress.XtraGrid.Views.Base
 			e.Cancel = !args.Valid;
 		}
 
-		/// <summary>Gives unbound columns their values (through CustomUnboundColumnData), image combo columns their images and objects their text.</summary>
+		/// <summary>Gives unbound columns their values (through CustomUnboundColumnData), image combo columns their images, columns with a custom
+		/// format provider their formatted text and objects their text.</summary>
 		private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
 			if((e.RowIndex < 0) || (e.ColumnIndex < 0))
@@ -1478,6 +1479,13 @@ namespace DevExpress.XtraGrid.Views.Base
 			{
 				object value = column.UnboundType == UnboundColumnType.Bound ? this.GetBoundValue(row, column) : e.Value;
 				e.Value = imageCombo.GetImage(value) ?? new Bitmap(1, 1);
+				e.FormattingApplied = true;
+			}
+			// a custom format provider (DisplayFormat.Format) formats the value as string.Format does (the cell would hand it to the value's
+			// IFormattable.ToString only, which doesn't ask it for a custom formatter).
+			if(!e.FormattingApplied && (column.DisplayFormat.FormatType == FormatType.Custom) && (column.DisplayFormat.Format != null))
+			{
+				e.Value = string.Format(column.DisplayFormat.Format, "{0:" + column.DisplayFormat.FormatString + "}", e.Value);
 				e.FormattingApplied = true;
 			}
 			// an object shows its text (Mono's cell converts it with the converter of the property's type, which for an interface gives none).
