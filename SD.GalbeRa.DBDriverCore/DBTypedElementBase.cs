@@ -31,6 +31,14 @@ namespace SD.GalbeRa.DBDriverCore
 		}
 
 		/// <summary>
+		/// Gets the .NET type of the element as string: the full name of the .NET type of its db type, or empty if that isn't known.
+		/// </summary>
+		public string NETTypeAsString
+		{
+			get { return this.TypeDefinition.DBTypeAsNETType?.FullName ?? string.Empty; }
+		}
+
+		/// <summary>
 		/// Gets the length of the element.
 		/// </summary>
 		public int Length

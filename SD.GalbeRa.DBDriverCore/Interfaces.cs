@@ -102,6 +102,10 @@ namespace SD.GalbeRa.DBDriverCore
 		/// </summary>
 		string DbTypeAsString { get; }
 		/// <summary>
+		/// Gets the .NET type of the field as string.
+		/// </summary>
+		string NETTypeAsString { get; }
+		/// <summary>
 		/// Gets the length of the field.
 		/// </summary>
 		int Length { get; }

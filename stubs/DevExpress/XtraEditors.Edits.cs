@@ -15,6 +15,61 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
+	/// <summary>Makes an editor's binding to a member of the current item's member ("MappedTarget.FieldName") follow the current item of its
+	/// binding source and the item's changes, as the framework's related binding source does. Mono's (made by GetRelatedCurrencyManager) doesn't
+	/// listen to its parent: it keeps the member's value of the item current when it was made, and once it's empty the editor keeps its value.</summary>
+	internal static class RelatedBinding
+	{
+		/// <summary>Follows the editor's bindings as they are added (on CollectionChanging: Mono raises CollectionChanged twice per binding).</summary>
+		internal static void Follow(Control editor)
+		{
+			editor.DataBindings.CollectionChanging += (s, e) =>
+				{
+					var binding = e.Element as Binding;
+					var parent = binding?.DataSource as BindingSource;
+					if((e.Action != CollectionChangeAction.Add) || (parent == null) || (binding.BindingMemberInfo.BindingPath.Length == 0))
+					{
+						return;
+					}
+					// the current item's property changes are followed too: the framework's binding source raises ItemChanged for them.
+					INotifyPropertyChanged currentItem = null;
+					PropertyChangedEventHandler currentItemChanged = (sender, args) => Refresh(binding, parent);
+					parent.CurrentItemChanged += (sender, args) =>
+						{
+							if(currentItem != null)
+							{
+								currentItem.PropertyChanged -= currentItemChanged;
+							}
+							currentItem = Refresh(binding, parent) as INotifyPropertyChanged;
+							if(currentItem != null)
+							{
+								currentItem.PropertyChanged += currentItemChanged;
+							}
+						};
+					parent.CurrencyManager.ListChanged += (sender, args) => Refresh(binding, parent);
+				};
+		}
+
+		/// <summary>Points the related binding source at the member's value of the current item and shows it; without one the editor shows no
+		/// value. Returns the current item.</summary>
+		private static object Refresh(Binding binding, BindingSource parent)
+		{
+			string member = binding.BindingMemberInfo.BindingPath;
+			object current = (parent.Position >= 0) && (parent.Position < parent.Count) ? parent[parent.Position] : null;
+			object value = (current == null) ? null : TypeDescriptor.GetProperties(current)[member]?.GetValue(current);
+			((BindingSource)parent.GetRelatedCurrencyManager(member).List).DataSource = value;
+			if(value == null)
+			{
+				TypeDescriptor.GetProperties(binding.Control)[binding.PropertyName].SetValue(binding.Control, null);
+			}
+			else
+			{
+				binding.ReadValue();
+			}
+			return current;
+		}
+	}
+
 	/// <summary>A one-line text editor.</summary>
 	public class TextEdit : TextBox
 	{
@@ -33,6 +88,7 @@ namespace DevExpress.XtraEditors
 		{
 			_properties = this.CreateProperties();
 			_properties.PropertiesChanged += (s, e) => this.ApplyProperties();
+			RelatedBinding.Follow(this);
 		}
 
 		internal virtual RepositoryItemTextEdit CreateProperties()
@@ -228,6 +284,7 @@ namespace DevExpress.XtraEditors
 			_properties = new RepositoryItemCheckEdit();
 			_properties.PropertiesChanged += (s, e) => this.ApplyProperties();
 			this.AutoCheck = false;
+			RelatedBinding.Follow(this);
 		}
 
 		private void ApplyProperties()

@@ -83,10 +83,13 @@ namespace Designer.Tests
 				var targetFields = (ComboBox)grid.EditingControl;
 				targetFields.SelectedIndex = targetFields.FindStringExact("dbo.Customer.Name");
 				Assert.True(grid.EndEdit());
-				seen = new[] { afterRemove, mapping(), (string)targetCell("CustomerId").FormattedValue };
+				// the target element details of the current row (CompanyName) and its order, which has no index.
+				string details = mappingsEditor.Controls.Find("_targetFieldDetailFieldNameTextBox", true).Single().Text + "/" +
+								 mappingsEditor.Controls.Find("_targetFieldDetailNETTypeTextBox", true).Single().Text + "/" + targetCell("CompanyName").OwningRow.Cells["colMappedFieldFieldIndex"].FormattedValue;
+				seen = new[] { afterRemove, mapping(), (string)targetCell("CustomerId").FormattedValue, details };
 			});
 
-			Assert.Equal(new[] { string.Empty, "Customer:CustomerId=CustomerId/CompanyName=Name", "dbo.Customer.CustomerId" }, seen);
+			Assert.Equal(new[] { string.Empty, "Customer:CustomerId=CustomerId/CompanyName=Name", "dbo.Customer.CustomerId", "Name/System.String/" }, seen);
 		}
 
 
