@@ -550,8 +550,7 @@ namespace DevExpress.XtraEditors.Repository
 														TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
 			{
 				var lookUp = this.LookUp;
-				var items = GetItems(lookUp);
-				object item = items?.FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.ValueMember), value));
+				object item = GetItemOf(lookUp, value);
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
 			}
 
@@ -565,7 +564,7 @@ namespace DevExpress.XtraEditors.Repository
 				comboBox.FormattingEnabled = true;
 				comboBox.Format -= FormatEditingItem;
 				comboBox.Format += FormatEditingItem;
-				comboBox.SelectedItem = GetItems(this.LookUp)?.FirstOrDefault(i => Equals(GetMemberValue(i, this.LookUp.ValueMember), this.GetValue(rowIndex)));
+				comboBox.SelectedItem = GetItemOf(this.LookUp, this.GetValue(rowIndex));
 			}
 
 			/// <summary>The text of an item in the editing list of a lookup cell (the editing list is shared with the grid's other combo box cells).</summary>
@@ -581,6 +580,12 @@ namespace DevExpress.XtraEditors.Repository
 			private RepositoryItemLookUpEditBase LookUp
 			{
 				get { return (this.Tag as RepositoryItemLookUpEditBase) ?? (RepositoryItemLookUpEditBase)((DevExpress.XtraGrid.Columns.GridColumn)this.OwningColumn.Tag).ColumnEdit; }
+			}
+
+			/// <summary>The item of the lookup editor specified whose ValueMember is the value specified, or null if there's none.</summary>
+			private static object GetItemOf(RepositoryItemLookUpEditBase lookUp, object value)
+			{
+				return GetItems(lookUp)?.FirstOrDefault(i => Equals(GetMemberValue(i, lookUp.ValueMember), value));
 			}
 
 			/// <summary>The items of the lookup editor specified, or null if its data source is no list.</summary>

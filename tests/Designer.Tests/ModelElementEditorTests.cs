@@ -122,10 +122,7 @@ namespace Designer.Tests
 				var project = new Project();
 				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
 				var customer = project.EntityModel.Vertices.Single();
-				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
-				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
-				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var editor = OpenEntityInEditor(controller, project, customer);
 				var nameTextBox = editor.Controls.Find("_entityNameTextBox", true).Single();
 
 				// the rename command the project explorer's Rename runs, then its undo.
@@ -150,10 +147,7 @@ namespace Designer.Tests
 				TestProjects.AddEntity(project, "Customer", "CustomerId", "int");
 				var customer = project.EntityModel.Vertices.Single();
 				customer.Fields.Single().IsPartOfIdentifyingFields = false;
-				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
-				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
-				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var editor = OpenEntityInEditor(controller, project, customer);
 				var grid = FindFieldsGrid(editor, "_fieldsEditor");
 				grid.CurrentCell = grid.Rows[0].Cells["IsPartOfIdentifyingFields"];
 				TypeIntoCell(grid, "IsPartOfIdentifyingFields", true);
@@ -173,10 +167,7 @@ namespace Designer.Tests
 				var project = new Project();
 				TestProjects.AddEntity(project, "Customer", "CompanyName", "string");
 				var customer = project.EntityModel.Vertices.Single();
-				var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-				guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
-				controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { customer, SourceLocationEditorHintType.Unknown, null });
-				var editor = (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { customer });
+				var editor = OpenEntityInEditor(controller, project, customer);
 				var grid = FindFieldsGrid(editor, "_fieldsEditor");
 				Application.DoEvents();
 				// the type cell entered (its list opens for an edit) and left for the name cell without a pick.
@@ -381,6 +372,18 @@ namespace Designer.Tests
 			{
 				Application.DoEvents();
 			}
+		}
+
+
+		/// <summary>
+		/// Makes the project specified the designer's current project and opens the entity specified in its editor, as the designer does.
+		/// </summary>
+		private static EntityEditor OpenEntityInEditor(object controller, Project project, EntityDefinition entity)
+		{
+			var guiState = controller.GetType().Assembly.GetType("SD.GalbeRa.Gui.Classes.GuiStateSingleton").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+			guiState.GetType().GetProperty("CurrentProject", NonPublicInstance).SetValue(guiState, project);
+			controller.GetType().GetMethod("OpenEntityInEditor", NonPublicInstance).Invoke(controller, new object[] { entity, SourceLocationEditorHintType.Unknown, null });
+			return (EntityEditor)guiState.GetType().GetMethod("GetTabControlForInvolvedObject", NonPublicInstance).Invoke(guiState, new object[] { entity });
 		}
 
 
