@@ -554,8 +554,16 @@ namespace DevExpress.XtraEditors.Repository
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
 			}
 
-			/// <summary>The editing list shows each item's DisplayMember read from the item itself, as the lookup edit does, with the item of the cell's value 
-			/// selected (Mono's cell selects it in an unbound list only).</summary>
+			/// <summary>None for the editing list to bind to: the cell fills it with the lookup's items itself. Mono's combo box takes no null item (a
+			/// lookup's "none"), and a bound list filled anew while edited (a lookup refreshed when a pick changed the element) loses its selection.</summary>
+			public override object DataSource
+			{
+				get { return null; }
+				set { base.DataSource = value; }
+			}
+
+			/// <summary>The editing list shows each item's DisplayMember read from the item itself, as the lookup edit does, a null item as an empty
+			/// line, with the item of the cell's value selected.</summary>
 			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
 			{
 				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
@@ -564,6 +572,7 @@ namespace DevExpress.XtraEditors.Repository
 				comboBox.FormattingEnabled = true;
 				comboBox.Format -= FormatEditingItem;
 				comboBox.Format += FormatEditingItem;
+				comboBox.Items.AddRange(GetItems(this.LookUp)?.Select(i => i ?? DBNull.Value).ToArray() ?? new object[0]);
 				comboBox.SelectedItem = GetItemOf(this.LookUp, this.GetValue(rowIndex));
 			}
 

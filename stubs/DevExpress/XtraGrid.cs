@@ -1282,12 +1282,21 @@ namespace DevExpress.XtraGrid.Views.Base
 			DataGridView grid = this.Grid;
 			if(grid != null)
 			{
+				DataGridViewCell edited = grid.IsCurrentCellInEditMode ? grid.CurrentCell : null;
+				Rectangle before = (edited == null) ? Rectangle.Empty : grid.GetCellDisplayRectangle(edited.ColumnIndex, edited.RowIndex, false);
 				foreach(DataGridViewColumn column in grid.Columns)
 				{
 					if(column.Visible && (column.Resizable != DataGridViewTriState.False))
 					{
 						grid.AutoResizeColumn(column.Index, DataGridViewAutoSizeColumnMode.AllCells);
 					}
+				}
+				// the editor of the cell being edited moves and sizes with the cell (Mono's grid leaves it where the cell was).
+				Control editor = grid.EditingControl;
+				if((edited != null) && (editor != null))
+				{
+					Rectangle after = grid.GetCellDisplayRectangle(edited.ColumnIndex, edited.RowIndex, false);
+					editor.SetBounds(editor.Left + after.X - before.X, editor.Top, editor.Width + after.Width - before.Width, editor.Height);
 				}
 			}
 		}
@@ -2076,8 +2085,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 		/// <summary>Raises the repository item's EditValueChanged when the value in a cell editor changes.</summary>
 		private void Grid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
 		{
-			GridColumn column = this.Grid.CurrentCell?.OwningColumn?.Tag as GridColumn;
-			RepositoryItem item = column?.ColumnEdit;
+			RepositoryItem item = this.CurrentCellEditor;
 			if(item == null)
 			{
 				return;
@@ -2119,12 +2127,18 @@ namespace DevExpress.XtraGrid.Views.Grid
 				return;
 			}
 			grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
-			((grid.CurrentCell.OwningColumn.Tag as GridColumn)?.ColumnEdit)?.RaiseEditValueChanged(sender);
+			this.CurrentCellEditor?.RaiseEditValueChanged(sender);
 		}
 
 		private void EditorCombo_DropDown(object sender, EventArgs e)
 		{
-			((this.Grid?.CurrentCell?.OwningColumn?.Tag as GridColumn)?.ColumnEdit as RepositoryItemGridLookUpEdit)?.RaisePopup(sender);
+			(this.CurrentCellEditor as RepositoryItemGridLookUpEdit)?.RaisePopup(sender);
+		}
+
+		/// <summary>The editor of the current cell: the one it got for its edit (its tag), else its column's.</summary>
+		private RepositoryItem CurrentCellEditor
+		{
+			get { return (this.Grid?.CurrentCell?.Tag as RepositoryItem) ?? (this.Grid?.CurrentCell?.OwningColumn?.Tag as GridColumn)?.ColumnEdit; }
 		}
 
 		/// <summary>Raises CustomDrawRowIndicator for each drawn row and keeps detail grids in place.</summary>

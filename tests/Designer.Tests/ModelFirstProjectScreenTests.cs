@@ -82,10 +82,18 @@ namespace Designer.Tests
 				Application.DoEvents();
 				var targetFields = (ComboBox)grid.EditingControl;
 				targetFields.SelectedIndex = targetFields.FindStringExact("dbo.Customer.Name");
-				Assert.True(grid.EndEdit());
+				// picked as a click in the drop-down picks, the edit still open while the refresh the mapping's change queued (throttled by 250 ms) runs.
+				typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(targetFields, new object[] { EventArgs.Empty });
+				for(var end = DateTime.Now.AddMilliseconds(500); DateTime.Now < end; Thread.Sleep(10))
+				{
+					Application.DoEvents();
+				}
 				// the target element details of the current row (CompanyName) and its order, which has no index.
 				string details = mappingsEditor.Controls.Find("_targetFieldDetailFieldNameTextBox", true).Single().Text + "/" +
 								 mappingsEditor.Controls.Find("_targetFieldDetailNETTypeTextBox", true).Single().Text + "/" + targetCell("CompanyName").OwningRow.Cells["colMappedFieldFieldIndex"].FormattedValue;
+				// the cell left for the sequence cell of another row, whose list starts with "no sequence" (a null item).
+				grid.CurrentCell = targetCell("CustomerId").OwningRow.Cells["colSequenceToUse"];
+				Application.DoEvents();
 				seen = new[] { afterRemove, mapping(), (string)targetCell("CustomerId").FormattedValue, details };
 			});
 
