@@ -554,16 +554,10 @@ namespace DevExpress.XtraEditors.Repository
 				return (item == null ? value : GetMemberValue(item, lookUp.DisplayMember))?.ToString() ?? string.Empty;
 			}
 
-			/// <summary>None for the editing list to bind to: the cell fills it with the lookup's items itself. Mono's combo box takes no null item (a
-			/// lookup's "none"), and a bound list filled anew while edited (a lookup refreshed when a pick changed the element) loses its selection.</summary>
-			public override object DataSource
-			{
-				get { return null; }
-				set { base.DataSource = value; }
-			}
-
 			/// <summary>The editing list shows each item's DisplayMember read from the item itself, as the lookup edit does, a null item as an empty
-			/// line, with the item of the cell's value selected.</summary>
+			/// line, with the item of the cell's value selected. The cell fills it with the lookup's items itself (its column has no list to bind it
+			/// to): Mono's combo box takes no null item (a lookup's "none"), and a bound list filled anew while edited (a lookup refreshed when a
+			/// pick changed the element) loses its selection.</summary>
 			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
 			{
 				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
@@ -609,13 +603,8 @@ namespace DevExpress.XtraEditors.Repository
 			if(column is DataGridViewComboBoxColumn comboColumn)
 			{
 				comboColumn.MaxDropDownItems = Math.Max(1, _dropDownRows);
-				if(!ReferenceEquals(comboColumn.DataSource, _dataSource) || (comboColumn.DisplayMember != _displayMember) || (comboColumn.ValueMember != _valueMember))
-				{
-					comboColumn.DataSource = null;
-					comboColumn.DisplayMember = _displayMember;
-					comboColumn.ValueMember = _valueMember;
-					comboColumn.DataSource = _dataSource;
-				}
+				// the cells read the list and members from the lookup itself: they show their values anew.
+				comboColumn.DataGridView?.InvalidateColumn(comboColumn.Index);
 			}
 		}
 	}
