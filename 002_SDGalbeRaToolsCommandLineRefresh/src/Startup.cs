@@ -180,6 +180,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 				if(!CoreStateSingleton.GetInstance().IsInitialized)
 				{
 					// one or more plugins couldn't be loaded or there are other errors, so quit. It's safer not to proceed
+					_exitCode = 1;
 					return;
 				}
 			}
@@ -274,6 +275,7 @@ namespace SD.GalbeRa.Tools.CommandLineRefresher
 				else
 				{
 					Console.WriteLine("Project refreshed successfully, though couldn't be saved as Save failed.");
+					return 1;
 				}
 			}
 			catch(Exception ex)
