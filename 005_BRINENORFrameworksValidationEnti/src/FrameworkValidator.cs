@@ -61,10 +61,9 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev3 {
 				// type are skipped.
 				var valueTypedFields = valueTypeDefinition.Fields.ToListSafe().Where(f => (f.FieldType != null) && (f.FieldType.KindOfType == FieldTypeKind.ValueTypeDefinition));
 				foreach(var subField in valueTypedFields) {
-					// Sub-fields are reported through the base implementation, so nested value
-					// types are checked by the EF Core 2.2 rule, not by this override, and the
-					// recursion goes only one level here.
-					toReturn &= base.ReportNullableValueTypedFields(entity, subField);
+					// Sub-fields are reported through this override, so nested value types
+					// are checked by the EF Core v3 rule at every level.
+					toReturn &= ReportNullableValueTypedFields(entity, subField);
 				}
 			}
 			return toReturn;
