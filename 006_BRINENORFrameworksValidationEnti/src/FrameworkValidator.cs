@@ -127,6 +127,10 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev5
 					// The subtype mapping is looked up with the same driver as the root mapping,
 					// so both field names belong to the same database.
 					var subTypeMapping = toValidate.GetGroupableModelElementMapping(tpeEntity, rootMapping.DriverID);
+					if(subTypeMapping == null)
+					{
+						continue;
+					}
 					foreach(var idFieldMapping in rootMapping.GetAllIdentifyingFieldMappings(false))
 					{
 						FieldMapping subtypeFieldMapping = subTypeMapping.GetFieldMappingOfField(idFieldMapping.MappedFieldInstance as IFieldElementCore);
