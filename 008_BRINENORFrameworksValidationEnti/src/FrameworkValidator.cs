@@ -92,9 +92,9 @@ namespace BRINENOR.Frameworks.Validation.EntityFrameworkCorev2
 		protected virtual bool ReportTPEInheritanceAsError(Project toValidate)
 		{
 			bool success = true;
-			// Every hierarchy whose type isn't TargetPerEntityHierarchy is reported, so any
-			// hierarchy of another type fails validation.
-			var hierarchiesWithTPE = toValidate.InheritanceHierarchies.GetVerticesSyncedAsList().Where(e => e.InheritanceType != InheritanceHierarchyType.TargetPerEntityHierarchy);
+			// Every hierarchy of type TargetPerEntity is reported, so any such hierarchy fails
+			// validation.
+			var hierarchiesWithTPE = toValidate.InheritanceHierarchies.GetVerticesSyncedAsList().Where(e => e.InheritanceType == InheritanceHierarchyType.TargetPerEntity);
 
 			foreach(var e in hierarchiesWithTPE)
 			{
