@@ -131,8 +131,8 @@ namespace ILOG.Diagrammer
         }
 
         /// <summary>
-        /// Stores the fixed-size flag; CheckFixedSize reads IList.IsFixedSize from the base
-        /// collection, not this field directly.
+        /// Stores the fixed-size flag; CheckFixedSize reads this field as well as IList.IsFixedSize
+        /// from the base collection.
         /// </summary>
         internal Boolean IsFixedSize
         {
@@ -215,7 +215,7 @@ namespace ILOG.Diagrammer
 
         void CheckFixedSize()
         {
-            if (((System.Collections.IList)this).IsFixedSize)
+            if (_fixedSize || ((System.Collections.IList)this).IsFixedSize)
             {
                 throw new InvalidOperationException("Collection is read-only");
             }
