@@ -70,13 +70,13 @@ namespace ILOG.Diagrammer.Design
         {
             if (destinationType == typeof(InstanceDescriptor))
             {
-                // The instance descriptor points to the parameterless constructor of Stroke, not
-                // to an arrow cap constructor, and null is returned through the base class if that
-                // constructor is missing.
-                ConstructorInfo ctor = typeof(Stroke).GetConstructor(new Type[0]);
-                if (ctor != null)
+                // The instance descriptor points to the arrow cap constructor taking width, height
+                // and fill, and the base class is used if the value is not an arrow cap.
+                AdjustableArrowCap cap = value as AdjustableArrowCap;
+                ConstructorInfo ctor = typeof(AdjustableArrowCap).GetConstructor(new Type[] { typeof(float), typeof(float), typeof(bool) });
+                if (cap != null && ctor != null)
                 {
-                    return new InstanceDescriptor(ctor, null, false);
+                    return new InstanceDescriptor(ctor, new Object[] { cap.Width, cap.Height, cap.Filled }, true);
                 }
             }
             else if (destinationType == typeof(String)
