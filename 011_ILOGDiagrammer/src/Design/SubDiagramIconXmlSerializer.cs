@@ -46,7 +46,7 @@ namespace ILOG.Diagrammer.Design
         {
             object obj = base.Deserialize(manager, instance, document, element);
             // Any <Image> element found here is decoded as base64. A URI written as plain text by
-            // the base serializer fails this decoding with a FormatException.
+            // the base serializer fails this decoding and keeps the value read by the base serializer.
             if (obj is Diagrammer.Graphic.SubDiagramIcon)
             {
                 // GetElementsByTagName searches all descendants, so the first match may be a
@@ -57,9 +57,15 @@ namespace ILOG.Diagrammer.Design
                     XmlElement imageElement = imageList[0] as XmlElement;
                     if (imageElement != null)
                     {
-                        byte[] bytes = Convert.FromBase64String(imageElement.InnerText);
-                        string xml = Encoding.UTF8.GetString(bytes);
-                        ((Diagrammer.Graphic.SubDiagramIcon)obj).Image = xml;
+                        try
+                        {
+                            byte[] bytes = Convert.FromBase64String(imageElement.InnerText);
+                            string xml = Encoding.UTF8.GetString(bytes);
+                            ((Diagrammer.Graphic.SubDiagramIcon)obj).Image = xml;
+                        }
+                        catch (FormatException)
+                        {
+                        }
                     }
                 }
             }
