@@ -72,9 +72,10 @@ namespace ILOG.Diagrammer.Design
 
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
         {
-            // This assumes the context instance is a ScaleBase; numeric label types use the base
+            // Numeric label types, and a context whose instance is not a ScaleBase, use the base
             // conversion.
-            if (destinationType == typeof(string) &&
+            if (destinationType == typeof(string) && context != null &&
+                context.Instance is Graphic.ScaleBase &&
                 ((Graphic.ScaleBase)context.Instance).LabelType == ScaleLabelType.DateTime)
             {
                 DateTime dtime = new DateTime((long)((float)value * 1e7));

@@ -29,9 +29,10 @@ namespace ILOG.Diagrammer.Design
             {
                 if (value != null)
                 {
-                    // context.Instance must be the SubDiagramIcon itself; the name comes from the
-                    // parsed graphic rather than from the string.
-                    GraphicObject obj = ((SubDiagramIcon)context.Instance).GraphicObject;
+                    // The name comes from the parsed graphic of the context's SubDiagramIcon rather
+                    // than from the string; without such a context the value shows as empty.
+                    SubDiagramIcon icon = context != null ? context.Instance as SubDiagramIcon : null;
+                    GraphicObject obj = icon != null ? icon.GraphicObject : null;
                     if (obj != null)
                     {
                         return "(" + obj.GetType().Name + ")";

@@ -32,10 +32,12 @@ namespace ILOG.Diagrammer.Design
                 // otherwise it appears as its type name in parentheses.
                 if (value != null)
                 {
-                    // This assumes the context instance is an Image; the value itself is only
-                    // checked for null.
+                    // The GraphicObject is taken from the context instance when it is an Image;
+                    // otherwise the value itself is used if it is a GraphicObject.
+                    ILOG.Diagrammer.Graphic.Image image =
+                        context != null ? context.Instance as ILOG.Diagrammer.Graphic.Image : null;
                     GraphicObject gObj =
-                        ((ILOG.Diagrammer.Graphic.Image)context.Instance).GraphicObject;
+                        image != null ? image.GraphicObject : value as GraphicObject;
                     if (gObj != null)
                     {
                         return "(" + gObj.GetType().Name + ")";
