@@ -444,7 +444,7 @@ namespace ILOG.Diagrammer
             if (region != null)
             {
                 _graphics.Clip = region;
-                _clip = region;
+                _clip = _graphics.Clip;
                 region.Dispose();
             }
         }
@@ -606,7 +606,7 @@ namespace ILOG.Diagrammer
                     // Stack.CopyTo writes entries in pop order, so element 0 is the most recently
                     // pushed entry.
                     _transformStack.CopyTo(transformElements, 0);
-                    Transform t = (Transform)transformElements[0];
+                    Transform t = (Transform)transformElements[transformElements.Length - 1];
                     if (t.IsIdentity)
                     {
                         _graphics.ResetTransform();
@@ -623,10 +623,13 @@ namespace ILOG.Diagrammer
                 {
                     object[] clipElements = new object[_clipStack.Count];
                     _clipStack.CopyTo(clipElements, 0);
-                    // A null entry comes from an object without a clip, and then the Graphics clip
-                    // is reset.
-                    if (clipElements[0] is Region)
-                        _graphics.Clip = (Region) clipElements[0];
+                    // A null entry comes from an object without a clip and is skipped; when every
+                    // entry is null the Graphics clip is reset.
+                    int i = clipElements.Length - 1;
+                    while (i > 0 && clipElements[i] == null)
+                        i--;
+                    if (clipElements[i] is Region)
+                        _graphics.Clip = (Region) clipElements[i];
                     else
                         _graphics.ResetClip();
                 }
