@@ -83,10 +83,10 @@ namespace ILOG.Diagrammer.Filters {
             byte* pdata1 = GetRowStartData(data1, y);
             byte* presult = GetRowStartData(dataresult, y);
             for (int x = 0; x < width; x ++) {
-              // Per channel, src0 * (255 - b1) / 255 + src1, where b1 is the first byte of the
+              // Per channel, src0 * (255 - b1) / 255 + src1, where b1 is the alpha (last) byte of the
               // second input's pixel. Example: 200 * 200 / 255 = 156, plus 55 gives 211. Integer
               // division truncates.
-              int o0 = 255 - *pdata1;
+              int o0 = 255 - pdata1[3];
               *presult = (byte) (*pdata0 * o0 / 255 + *pdata1);
               presult[1] = (byte) (pdata0[1] * o0 / 255 + pdata1[1]);
               presult[2] = (byte) (pdata0[2] * o0 / 255 + pdata1[2]);
@@ -104,10 +104,10 @@ namespace ILOG.Diagrammer.Filters {
             byte* presult = GetRowStartData(dataresult, y);
             for (int x = 0; x < width; x ++) {
               // Per channel, (c0 * (255 - b1) + c1 * (255 - b0) + c0 * c1) / 255, where b0 and b1
-              // are the first bytes of each pixel.
-              int o0 = 255 - *pdata0;
-              int o1 = 255 - *pdata1;
-              *presult = (byte) (o1 * *pdata0 / 255 + *pdata1);
+              // are the alpha (last) bytes of each pixel.
+              int o0 = 255 - pdata0[3];
+              int o1 = 255 - pdata1[3];
+              *presult = (byte) ((*pdata0 * o1 + *pdata1 * o0 + *pdata0 * *pdata1) /255);
               presult[1] = (byte) ((pdata0[1] * o1 + pdata1[1] * o0 + pdata0[1] * pdata1[1]) /255);
               presult[2] = (byte) ((pdata0[2] * o1 + pdata1[2] * o0 + pdata0[2] * pdata1[2]) /255);
               presult[3] = (byte) ((pdata0[3] * o1 + pdata1[3] * o0 + pdata0[3] * pdata1[3]) /255);
@@ -140,8 +140,8 @@ namespace ILOG.Diagrammer.Filters {
             byte* pdata1 = GetRowStartData(data1, y);
             byte* presult = GetRowStartData(dataresult, y);
             for (int x = 0; x < width; x ++) {
-              int o0 = 255 - *pdata0;
-              int o1 = 255 - *pdata1;
+              int o0 = 255 - pdata0[3];
+              int o1 = 255 - pdata1[3];
               // opa composites the second input under the first and opb the first under the
               // second. Darken keeps the smaller per channel.
               int opa0 = o0 * pdata1[1] / 255 + pdata0[1];
@@ -150,7 +150,7 @@ namespace ILOG.Diagrammer.Filters {
               int opb0 = o1 * pdata0[1] / 255 + pdata1[1];
               int opb1 = o1 * pdata0[2] / 255 + pdata1[2];
               int opb2 = o1 * pdata0[3] / 255 + pdata1[3];
-              *presult = (byte) ((255 - *pdata1) * *pdata0 / 255 + *pdata1);
+              *presult = (byte) Math.Min(o0 * *pdata1 / 255 + *pdata0, o1 * *pdata0 / 255 + *pdata1);
               presult[1] = opa0 < opb0 ? (byte) opa0 : (byte) opb0;
               presult[2] = opa1 < opb1 ? (byte) opa1 : (byte) opb1;
               presult[3] = opa2 < opb2 ? (byte) opa2 : (byte) opb2;
@@ -166,8 +166,8 @@ namespace ILOG.Diagrammer.Filters {
             byte* pdata1 = GetRowStartData(data1, y);
             byte* presult = GetRowStartData(dataresult, y);
             for (int x = 0; x < width; x ++) {
-              int o0 = 255 - *pdata0;
-              int o1 = 255 - *pdata1;
+              int o0 = 255 - pdata0[3];
+              int o1 = 255 - pdata1[3];
               // Same pair of composites as Darken, but the larger per channel is kept. Ties take
               // opa.
               int opa0 = o0 * pdata1[1] / 255 + pdata0[1];
@@ -176,7 +176,7 @@ namespace ILOG.Diagrammer.Filters {
               int opb0 = o1 * pdata0[1] / 255 + pdata1[1];
               int opb1 = o1 * pdata0[2] / 255 + pdata1[2];
               int opb2 = o1 * pdata0[3] / 255 + pdata1[3];
-              *presult = (byte) ((255 - *pdata1) * *pdata0 / 255 + *pdata1);
+              *presult = (byte) Math.Max(o0 * *pdata1 / 255 + *pdata0, o1 * *pdata0 / 255 + *pdata1);
               presult[1] = opa0 >= opb0 ? (byte) opa0 : (byte) opb0;
               presult[2] = opa1 >= opb1 ? (byte) opa1 : (byte) opb1;
               presult[3] = opa2 >= opb2 ? (byte) opa2 : (byte) opb2;
