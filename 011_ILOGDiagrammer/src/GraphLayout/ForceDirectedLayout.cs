@@ -894,11 +894,11 @@ namespace ILOG.Diagrammer.GraphLayout
         /// </summary>
         private float GetRandomValue(float range, System.Random random)
         {
-            // Uniform in [-range/2, range/2); values almost exactly zero are redrawn so the nudge
+            // Uniform in [-range/2, range/2); a value of exactly zero is redrawn so the nudge
             // always separates nodes.
             float res = (float)random.NextDouble() * range - range * 0.5f;
 
-            return (Math.Abs(res) < 1e-20f) ? GetRandomValue(range, random) : res;
+            return (res == 0) ? GetRandomValue(range, random) : res;
         }
 
         ///<summary>
