@@ -129,13 +129,13 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.RelPositioning
 	  // Ordering of neighbor chains
 	  private void CreateOrderingForNeighborChain(HRPNode node)
 	  {
-	    // If the parent is not the first in its order, than the neighbor chain
+	    // If the node is already in the order of the parent, than the neighbor chain
 	    // must not be ordered. It has been ordered when order chain was created
 	    // for the previous child in the order of the parent.
 	    HRPNode parent = node.GetParent();
-	    // A chain is ordered all at once for its first member. When the parent already has
-	    // children in order, this chain has already been appended.
-	    if (parent.GetFirstChildInOrder() != null)
+	    // A chain is ordered all at once for its first member.
+	    // When the node is already in the parent's order, this chain has already been appended.
+	    if (IsInOrder(parent, node))
 	    {
 	      return;
 	    }
@@ -166,6 +166,7 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.RelPositioning
 	      {
 	        baryCenters[i++] = ((HRPNode)neighborChain.Next()).GetBaryCenter();
 	      }
+	      System.Array.Resize(ref baryCenters, i);
 	      int inversions = NumberOfInversions(baryCenters);
 	      int nonInversions = NumberOfNonInversions(baryCenters);
 	      // Case 2a: Ordering in chain building order
@@ -188,6 +189,20 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.RelPositioning
 	        }
 	      }
 	    }
+	  }
+
+	  private static bool IsInOrder(HRPNode parent, HRPNode node)
+	  {
+	    HRPNode child = parent.GetFirstChildInOrder();
+	    while (child != null)
+	    {
+	      if (child == node)
+	      {
+	        return true;
+	      }
+	      child = child.GetSiblingInOrder();
+	    }
+	    return false;
 	  }
 
 	  private int NumberOfInversions(float[] array)
