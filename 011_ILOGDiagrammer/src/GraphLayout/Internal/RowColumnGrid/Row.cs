@@ -121,7 +121,7 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.RowColumnGrid
 	    int indexNode = startIndex;
 	    // With no comparator, node order may change, so the best-fitting node is pulled forward.
 	    // With a comparator, strict order is kept.
-	    bool byOrder = graph.GetNodeComparator() == Internal.Graph.NO_ORDERING;
+	    bool byOrder = graph.GetNodeComparator() != Internal.Graph.NO_ORDERING;
 	    object node;
 	    // At least one node per row is allowed even when the configured maximum is 0 or less.
 	    for (int maxNumberOfNodesPerRow = System.Math.Max(1, graph.GetMaxNumberOfNodesPerRowOrColumn());
