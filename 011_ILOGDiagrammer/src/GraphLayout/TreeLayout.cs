@@ -381,13 +381,19 @@ namespace ILOG.Diagrammer.GraphLayout
 		{
 			double aspectRatio = graph.GetAspectRatio();
 			// The table is rebuilt only for radial layouts and only when the ratio differs from
-			// the cached one. The cache starts at 1, so at ratio 1 no table is pushed to the
-			// graph.
-			if (graph.IsRadialLayout() && aspectRatio != _angleTransTableAspectRatio)
+			// the cached one, and the cached table is pushed to each new graph. The cache starts
+			// at 1, so until another ratio is used no table is pushed to the graph.
+			if (graph.IsRadialLayout())
 			{
-				_angleTransTable = TRadial.GetEllipsoidTransTable(aspectRatio);
-				_angleTransTableAspectRatio = aspectRatio;
-				graph.SetAngleTranslationTable(_angleTransTable);
+				if (aspectRatio != _angleTransTableAspectRatio)
+				{
+					_angleTransTable = TRadial.GetEllipsoidTransTable(aspectRatio);
+					_angleTransTableAspectRatio = aspectRatio;
+				}
+				if (_angleTransTable != null)
+				{
+					graph.SetAngleTranslationTable(_angleTransTable);
+				}
 			}
 		}
     
