@@ -430,7 +430,7 @@ namespace ILOG.Diagrammer.Graphic {
             float h = Rectangle.Height * 0.5f;
             float cx = Rectangle.X + w;
             float cy = Rectangle.Y + h; 
-            double angle = Math.Atan2(p.Y - cy, p.X - cx);
+            double angle = Math.Atan2((p.Y - cy) / h, (p.X - cx) / w);
             angle = angle * 180 / Math.PI;
             // The half-axes are swapped here because this is the inverse of the mapping in
             // GetPointFromPosition.
