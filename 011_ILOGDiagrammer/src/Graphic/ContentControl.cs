@@ -464,11 +464,11 @@ namespace ILOG.Diagrammer.Graphic
 
         public override bool CanDropChild(GraphicObject obj)
         {
-            // Null and the current content are always droppable; any other descendant of this
+            // Null and the current content are always droppable; any ancestor of this
             // control is refused, which prevents cycles.
             return obj == null
                 || obj == Content
-                || !obj.IsDescendantOf(this);
+                || !(obj is GraphicContainer && IsDescendantOf((GraphicContainer)obj));
         }
 
         /// <summary>
