@@ -170,7 +170,7 @@ namespace ILOG.Diagrammer.Graphic
 				// For AutoSize this is the computed size stored through InternalSize.
 				float realSize = ge.Size;
 				if (ge.UnitType == GridUnitType.Elastic)
-					realSize = realSize / _elasticSize * freeSpace;
+					realSize = _elasticSize != 0 ? realSize / _elasticSize * freeSpace : 0;
 				ge.SetLocation (position, realSize);
 				position += realSize;
 			}
