@@ -895,8 +895,8 @@ namespace ILOG.Diagrammer.Graphic
             {
                 throw new ArgumentOutOfRangeException("row");
             }
-            // If the cache is not built yet, null is returned and an empty array results. The
-            // cache is not built here.
+            // The cache is built first so the cell's object set is filled.
+            ValidateColumnRowCache();
             ICollection objs = InternalGetObjectsAt(column, row);
             if (objs == null)
             {
@@ -1369,21 +1369,21 @@ namespace ILOG.Diagrammer.Graphic
             if (clip)
             {
                 int column = GetColumn(obj);
-                if (column == -1)
+                if (column == -1 || column >= _columns.Count)
                 {
                     clip = false;
                 }
                 else
                 {
                     int row = GetRow(obj);
-                    if (row == -1)
+                    if (row == -1 || row >= _rows.Count)
                     {
                         clip = false;
                     }
                     else
                     {
-                        int rowSpan = GetRowSpan(obj);
-                        int columnSpan = GetColumnSpan(obj);
+                        int rowSpan = Math.Min(GetRowSpan(obj), _rows.Count - row);
+                        int columnSpan = Math.Min(GetColumnSpan(obj), _columns.Count - column);
                         // The clip uses the full spanned area, so an object spanning cells is not
                         // cut at inner cell edges.
                         Rectangle2D clipCell = GetCellBounds(column, row, columnSpan, rowSpan);
