@@ -312,6 +312,7 @@ namespace ILOG.Diagrammer.Graphic {
         protected internal override void ComputeTickPoints(double tickPosition, out Point2D p1, float spacing1, out Point2D p2, float spacing2, out Point2D p3, out Point2D p4) {
             Point2D p = this.StartPoint;
             Point2D e = this.EndPoint;
+            float tickSign = 1;
             // Horizontal case: ticks are offset straight up or down, so no trigonometry is needed
             // and the coordinates stay exact.
             if (e.Y == p.Y) {
@@ -323,12 +324,13 @@ namespace ILOG.Diagrammer.Graphic {
                 {
                                 spacing1 = -spacing1;
                     spacing2 = -spacing2;
+                    tickSign = -1;
                 }
                 p2 = new Point2D(p1.X, p1.Y + spacing1);
                 p3 = new Point2D(p1.X, p1.Y + spacing1 + spacing2);
                 // p4 is 100 units out along the tick direction and gives only the direction, not a
                 // tick length.
-                p4 = new Point2D(p1.X, p1.Y + 100);
+                p4 = new Point2D(p1.X, p1.Y + 100 * tickSign);
             } else if (e.X == p.X) {
                 p1 = new Point2D(p.X, (float)(p.Y + tickPosition * (e.Y - p.Y)));
                 if (this.TickDirection == LinearScaleTickDirection.Left &&
@@ -336,10 +338,11 @@ namespace ILOG.Diagrammer.Graphic {
                     e.Y > p.Y  ) {
                     spacing1 = -spacing1;
                     spacing2 = -spacing2;
+                    tickSign = -1;
                 }
                 p2 = new Point2D(p1.X + spacing1, p1.Y);
                 p3 = new Point2D(p1.X + spacing1 + spacing2, p1.Y);
-                p4 = new Point2D(p1.X + 100, p1.Y);
+                p4 = new Point2D(p1.X + 100 * tickSign, p1.Y);
             } else {
                 p1 = new Point2D((float)(p.X + tickPosition * (e.X - p.X)),
                               (float)(p.Y + tickPosition * (e.Y - p.Y)));
