@@ -300,8 +300,8 @@ namespace ILOG.Diagrammer.Graphic {
         /// </summary>
         protected override void OnTransformChanged(Transform newvalue, Transform oldvalue) {
             // A transform change from outside a resize makes the cached original bounds stale,
-            // unless the cache was taken under the identity transform.
-            if (!_resizing && !_boundsTransformOrig.IsIdentity) {
+            // unless the cache was taken under the identity transform (or not taken yet).
+            if (!_resizing && _boundsTransformOrig != null && !_boundsTransformOrig.IsIdentity) {
                 _boundsOrigValid = false;
             }
             // if the transformation is a scale, we're changing the scale of points inside pathdata
