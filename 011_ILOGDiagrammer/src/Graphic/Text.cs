@@ -175,7 +175,7 @@ namespace ILOG.Diagrammer.Graphic {
                 case VerticalTextAlignment.Center:
                     location.Y -= n/2;
                     break;
-                case VerticalTextAlignment.Top:
+                case VerticalTextAlignment.Bottom:
                     location.Y -= n;
                     break;
                 }
