@@ -751,7 +751,7 @@ namespace ILOG.Diagrammer.Graphic
                 _resizing = oldChangingSize;
             }
             
-            OnRectangleChanged(oldrect, Rectangle);
+            OnRectangleChanged(Rectangle, oldrect);
         }
 
         /// <summary>
