@@ -568,6 +568,8 @@ namespace ILOG.Diagrammer
             // X and Y distance in diagram space.
             double spacingX = _spacing.Width * _xSteps;
             double spacingY = _spacing.Height * _ySteps;
+            if (spacingX <= 0 || spacingY <= 0)
+                return;
 
             // compute view bounds in diagram space, inflated by grid dot size      
             Rectangle2D viewRect = (Rectangle2D)context.Graphics.VisibleClipBounds;
@@ -675,7 +677,7 @@ namespace ILOG.Diagrammer
             viewRect.Inflate(2 + _verticalLineWidth, 2 + _horizontalLineWidth);
             viewRect = viewTransform.Inverse().TransformRectangle(viewRect);
 
-            if (_horizontalGridLineStyle != GridLineStyle.None)
+            if (_horizontalGridLineStyle != GridLineStyle.None && spacingY > 0)
             {
                 Point2D horizontal = new Point2D(_origin.X, _origin.Y + _spacing.Height * _ySteps);
                 horizontal = viewTransform.TransformPoint(horizontal);
@@ -759,7 +761,7 @@ namespace ILOG.Diagrammer
                 }
             }
 
-            if (_verticalGridLineStyle != GridLineStyle.None)
+            if (_verticalGridLineStyle != GridLineStyle.None && spacingX > 0)
             {
                 Point2D vertical = new Point2D(_origin.X + _spacing.Width * _xSteps, _origin.Y);
                 vertical = viewTransform.TransformPoint(vertical);
