@@ -562,7 +562,8 @@ namespace ILOG.Diagrammer.Printing {
         public Rectangle2D GetPageBounds(int page)
         {
             // This must use the same index mapping as OnPrintPageContent, so that bounds match
-            // printed pages. It relies on pagination having already run.
+            // printed pages. Pagination is run first so that the real counts are current.
+            InitializeAreas();
             bool firstDirectionIsRows = (IsOverThenDownOrder || _printToPreview);
 
             int column = firstDirectionIsRows ? page % _realColumns : page / _realRows;
