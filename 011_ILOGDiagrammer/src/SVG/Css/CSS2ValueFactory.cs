@@ -46,6 +46,7 @@ namespace ILOG.Diagrammer.SVG.Css
 			_colors.Add("maroon", Color.FromArgb(128, 0, 0));
 			_colors.Add("red", Color.Red);
 			_colors.Add("purple", Color.FromArgb(128, 0, 128));
+			_colors.Add("fuchsia", Color.FromArgb(255, 0, 255));
 
 			_colors.Add("green", Color.FromArgb(0, 128, 0));
 			_colors.Add("lime", Color.FromArgb(0, 255, 0));
