@@ -249,7 +249,9 @@ namespace ILOG.Diagrammer.SVG.Css
 			}
 			else // Ignore all 
 			{
-				_st.WordChars(' ', (char) 124); // exclude '}' from range
+				_st.WordChars(' ', (char) 58); // exclude ';', '{' and '}' from range
+				_st.WordChars((char) 60, (char) 122);
+				_st.WordChars((char) 124, (char) 124);
 				_st.WordChars((char) 126, 255);
 			}
 		}
@@ -438,7 +440,7 @@ namespace ILOG.Diagrammer.SVG.Css
 					{
 						for (int i=0; i<=_ruleindex; i++)
 						{
-							_tmprule.AddDeclaration(_declaration);
+							((Rule)_rulelist[i]).AddDeclaration(_declaration);
 						}
 					}
 					this.ResetTokenizer();
@@ -776,7 +778,10 @@ namespace ILOG.Diagrammer.SVG.Css
 					}
 					else
 					{
-						parseError("Bad token {", _state);
+						// ignore the block up to its closing '}'
+						_st.ResetSyntax();
+						_st.WordChars(' ', (char) 124);
+						_st.WordChars((char) 126, 255);
 					}
 					break;
 				default:
