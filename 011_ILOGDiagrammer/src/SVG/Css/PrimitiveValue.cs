@@ -70,11 +70,16 @@ namespace ILOG.Diagrammer.SVG.Css {
     }
 
     /// <summary>
-    /// Stays reference-based, so two instances that Equals reports as equal can still hash
-    /// differently.
+    /// Built from the same fields that Equals compares, so equal instances hash alike.
     /// </summary>
     public override int GetHashCode() {
-      return base.GetHashCode();
+      unchecked {
+        int hash = _type;
+        hash = hash * 31 + (_str == null ? 0 : _str.GetHashCode());
+        hash = hash * 31 + (_value == 0 ? 0 : _value.GetHashCode());
+        hash = hash * 31 + _color.GetHashCode();
+        return hash;
+      }
     }
 
     #endregion Methods added for diagram creation
