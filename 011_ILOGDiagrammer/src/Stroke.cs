@@ -228,9 +228,12 @@ namespace ILOG.Diagrammer {
             _dashPattern = (float[])info.GetValue("dashPattern", typeof(float[]));
             _dashStyle = (DashStyle)info.GetValue("dashStyle", typeof(DashStyle));
             _endCap = (LineCap)info.GetValue("endCap", typeof(LineCap));
-            // The fill is read back without change handlers attached, unlike the other
-            // constructors.
+            // The fill is read back and, when mutable, hooked like in the other constructors.
             _fill = (Fill)info.GetValue("fill", typeof(Fill));
+            if (_fill != null && _fill.Mutable) {
+                _fill.Changing += new StyleChangeEventHandler(FillChanging);
+                _fill.Changed += new StyleChangeEventHandler(FillChanged);
+            }
             _lineJoin = (LineJoin)info.GetValue("lineJoin", typeof(LineJoin));
             _miterLimit = info.GetSingle("miterLimit");
             _startCap = (LineCap)info.GetValue("startCap", typeof(LineCap));
@@ -343,7 +346,7 @@ namespace ILOG.Diagrammer {
         /// <param name="t">Transform to apply.</param>
         /// <returns>The bounding box.</returns>
         public Rectangle2D GetBounds(GraphicsPath path, Transform t) {
-            using (Pen pen = GetPenForBounds()) {
+            using (Pen pen = GetPenForBounds(t)) {
                 using (Matrix m = t.ToMatrix()) {
                     return GeometryUtil.GetBounds(path, pen, m);
                 }
@@ -563,7 +566,7 @@ namespace ILOG.Diagrammer {
                     OnChanging(args);
                     _maxWidth = value;
                     // Lowering the maximum below the minimum pulls the minimum down with it.
-                    if (_minWidth >= 0.0f && _minWidth > _maxWidth) {
+                    if (_maxWidth >= 0.0f && _minWidth >= 0.0f && _minWidth > _maxWidth) {
                         _minWidth = _maxWidth;
                     }
                     OnChanged(args);
