@@ -304,7 +304,8 @@ namespace ILOG.Diagrammer {
 		}
 
         private bool ShouldSerializeForeground() {
-			return !this._foreground.Equals(_defaultForeground);
+			// A null foreground is not written: the setter refuses null when the value is read back.
+			return this._foreground != null && !this._foreground.Equals(_defaultForeground);
         }
 
         private void ResetForeground() {
@@ -512,7 +513,7 @@ namespace ILOG.Diagrammer {
             // Uses only the foreground, font and format, which are a subset of the fields Equals
             // compares, so equal appearances hash alike. The foreground is never null through the
             // setter.
-            return _foreground.GetHashCode()
+            return (_foreground != null ? _foreground.GetHashCode() : 0)
                 ^          _font.GetHashCode()
                 ^          _format.GetHashCode();
         }
@@ -532,7 +533,8 @@ namespace ILOG.Diagrammer {
         
             // Do the comparison.
             if (o._font.Equals(_font) &&
-                o._foreground.Equals(_foreground)
+                (o._foreground==_foreground ||
+                (o._foreground!=null && o._foreground.Equals(_foreground)))
                 && (o._background==_background || 
                 (o._background!=null && o._background.Equals(_background)))
                 && o._format.Equals(_format)
