@@ -26,9 +26,11 @@ namespace ILOG.Diagrammer.Windows.Forms {
         private Panel panel2;
         private Panel panel3;
         private IContainer components;
+        private GenericColor currentColor;
 
         public CustomColorChooser() {
             InitializeComponent();
+            currentColor = colorModel.Color;
         }
 
         public event EventHandler ColorChanged;
@@ -60,11 +62,12 @@ namespace ILOG.Diagrammer.Windows.Forms {
 
         public GenericColor CurrentColor {
             get {
-                return colorModel.Color;
+                return currentColor;
             }
             set {
                 // Sets the preview's reference swatch first, then the model, so the new and
                 // current colors start out equal.
+                currentColor = value;
                 previewControl.CurrentColor = (Color)value;
                 NewColor = value;
             }
