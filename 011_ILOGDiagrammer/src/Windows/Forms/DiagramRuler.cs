@@ -572,6 +572,7 @@ namespace ILOG.Diagrammer.Windows.Forms
         /// </summary>
         private void diagramView1_MouseMove(Object sender, MouseEventArgs e)
         {
+            if (_view == null) return;
             Transform it = _view.Transform.Inverse();
             System.Drawing.Point p = e.Location;
             if (((object)(sender)) == ((object)(_view)))
@@ -591,6 +592,7 @@ namespace ILOG.Diagrammer.Windows.Forms
         /// </summary>
         private void UpdateSelection()
         {
+            if (_view == null) return;
             if (SelectionStart == SelectionEnd)
             {
                 Selection.Visibility = Visibility.Hidden;
