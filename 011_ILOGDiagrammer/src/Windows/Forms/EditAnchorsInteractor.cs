@@ -1146,6 +1146,8 @@ namespace ILOG.Diagrammer.Windows.Forms
 					{
 						if (a.IsDefault)
 							a.SetOwner(null);
+						add = false;
+						break;
 					}
 					else if (!a.IsReferencePointNeeded)
 					{
