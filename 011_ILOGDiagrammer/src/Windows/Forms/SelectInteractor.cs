@@ -1865,10 +1865,10 @@ namespace ILOG.Diagrammer.Windows.Forms
                         GraphicObject ghost = _ghostObjs[i];
                         GraphicObject obj
                             = (GraphicObject)ghost.Properties[SelectedObjectProperty];
-                        // clones is indexed in step with _ghostObjs, but it was built from
-                        // viables, which skips objects that cannot be copied. The indices line up
-                        // only while every ghost's object passed CanCopyObject.
-                        GraphicObject clone = clones[i];
+                        // clones was built from viables, which skips objects that cannot be
+                        // copied, so each clone is looked up through its original's index there.
+                        Int32 viableIndex = viables.IndexOf(obj);
+                        GraphicObject clone = viableIndex >= 0 ? clones[viableIndex] : null;
                         if (clone != null)
                         {
                             GraphicContainer parent;
