@@ -117,6 +117,7 @@ namespace ILOG.Diagrammer.Windows.Forms.StyleWindow
 
 		private void OnListSelectionChanged (object sender, EventArgs e)
 		{
+			if (_internal) return;
 			PatternItem patternItem = (PatternItem)patternList.SelectedItem;
 			if (patternItem != null && _fill != null)
 			{
@@ -159,6 +160,28 @@ namespace ILOG.Diagrammer.Windows.Forms.StyleWindow
 			updateColors ();
 			updateOpacity ();
 			updatePatternItems ();
+			selectPattern ();
+			patternList.Invalidate ();
+		}
+
+		private void selectPattern ()
+		{
+			for (int i = 0; i < patternList.Items.Count; i++)
+			{
+				if (((PatternItem)patternList.Items [i]).HatchStyle == _fill.HatchStyle)
+				{
+					_internal = true;
+					try
+					{
+						patternList.SelectedIndex = i;
+					}
+					finally
+					{
+						_internal = false;
+					}
+					return;
+				}
+			}
 		}
 
 		/// <summary>
