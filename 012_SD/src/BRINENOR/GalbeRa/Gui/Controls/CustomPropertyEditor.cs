@@ -236,8 +236,8 @@ namespace SD.GalbeRa.Gui.Controls
             _mainView.Columns.AddRange(new DevExpress.XtraGrid.Columns.GridColumn[] { _nameColumn, _valueColumn });
             _mainView.GridControl = _mainGrid;
             _mainView.Name = "_mainView";
-            _mainView.OptionsBehavior.Editable = false;
-            _mainView.OptionsBehavior.ReadOnly = true;
+            _mainView.OptionsBehavior.Editable = true;
+            _mainView.OptionsBehavior.ReadOnly = false;
             _mainView.OptionsCustomization.AllowGroup = false;
             _mainView.OptionsSelection.MultiSelect = true;
             _mainView.OptionsView.ShowGroupPanel = false;
@@ -248,6 +248,7 @@ namespace SD.GalbeRa.Gui.Controls
             _nameColumn.Caption = "Name";
             _nameColumn.FieldName = "Key";
             _nameColumn.Name = "_nameColumn";
+            _nameColumn.OptionsColumn.AllowEdit = false;
             _nameColumn.Visible = true;
             _nameColumn.VisibleIndex = 0;
             // 
