@@ -391,12 +391,16 @@ namespace SD.GalbeRa.Gui.Controls
 			{
 				// compile it
 				var results = searchHandler.CompileQuery(queryToRun, GuiStateSingleton.GetIntellisenseSupport().AssembliesToReference);
-				if(results.Errors.Count > 0)
+				if(results.Errors.HasErrors)
 				{
 					GeneralGuiUtils.ShowMessage(this, "The query you formulated has one or more errors. Please consult the error pane for details", 
 						"Errors detected in query", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					foreach(System.CodeDom.Compiler.CompilerError error in results.Errors)
 					{
+						if(error.IsWarning)
+						{
+							continue;
+						}
 						// correctable
 						// if an error occurs, it's either in the ctor or Initialize method, so we use those places to anchor the
 						// source location for. Line and Column are the location in the source.
