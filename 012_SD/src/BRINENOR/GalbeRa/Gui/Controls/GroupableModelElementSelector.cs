@@ -117,8 +117,8 @@ namespace SD.GalbeRa.Gui.Controls
 					this.Properties.Items.Add(new ImageComboBoxItem(lde, iconIndex));
 				}
 				// The prior selection is restored only if it is still in the rebuilt list;
-				// otherwise the selection becomes null. This assignment is cancelled by
-				// OnEditValueChanging while _suppressEvents is set.
+				// otherwise the selection becomes null. OnEditValueChanging lets the change to
+				// null through while _suppressEvents is set.
 				this.EditValue = _boundElements.Contains(selectedElement) ? selectedElement : null;
 			}
 			finally
@@ -130,11 +130,10 @@ namespace SD.GalbeRa.Gui.Controls
 
 		protected override void OnEditValueChanging(ChangingEventArgs e)
 		{
-			if(_suppressEvents)
+			if(_suppressEvents && e.NewValue != null)
 			{
-				// While FillItems rebuilds the list, every edit value change is cancelled,
-				// including the restore of the prior selection, so rebuilding never raises a
-				// change to listeners.
+				// While FillItems rebuilds the list, every edit value change to a non-null value
+				// is cancelled; clearing a selection that is no longer in the list is allowed.
 				e.Cancel = true;
 			}
 			base.OnEditValueChanging(e);
