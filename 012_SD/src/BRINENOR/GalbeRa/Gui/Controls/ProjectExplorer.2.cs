@@ -154,8 +154,8 @@ public partial class ProjectExplorer : XtraUserControl
         _actionPerBarItem[_newTypedListBasedOnSelectedEntitiesMenuItem] = () => HandleNewTypedListBasedOnSelectedEntities();
         // The parent element's represented object is treated as the group name string, the same as
         // in the entity creation command above.
-        _actionPerBarItem[_newTypedListDefinitionMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewTypedListAction((string) GetParentElementParentOfSelectedItems().RepresentedObject);
-        _actionPerBarItem[_newValueTypeDefinitionMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewValueTypeAction((string) GetParentElementParentOfSelectedItems().RepresentedObject);
+        _actionPerBarItem[_newTypedListDefinitionMenuItem] = () => { var parentElement = GetParentElementParentOfSelectedItems(); GuiStateSingleton.GetInstance().GuiController.PerformCreateNewTypedListAction(parentElement == null ? string.Empty : (string) parentElement.RepresentedObject); };
+        _actionPerBarItem[_newValueTypeDefinitionMenuItem] = () => { var parentElement = GetParentElementParentOfSelectedItems(); GuiStateSingleton.GetInstance().GuiController.PerformCreateNewValueTypeAction(parentElement == null ? string.Empty : (string) parentElement.RepresentedObject); };
         // The first flag picks full paste over normal paste. The second asks for a specific target
         // group.
         _actionPerBarItem[_pasteNormalMenuItem] = () => HandlePasteNodesCommand(false, false);
