@@ -386,8 +386,8 @@ namespace SD.GalbeRa.Gui.Controls
         {
             switch(typeOfChange)
             {
-                // Only removal triggers a rebind and a recompute. Removing an entity can change
-                // both the grid rows and which entities are addable.
+                // Adding or removing an entity alias triggers a rebind and a recompute. Either can
+                // change both the grid rows and which entities are addable.
                 case TypedListChangeType.EntityAliasesSet:
                     BindEntityAliases();
                     EnableDisableProjectEntities();
@@ -419,6 +419,7 @@ namespace SD.GalbeRa.Gui.Controls
         private void HandleEntityAddedToProject(EntityDefinition addedEntity)
         {
             AddEntityToProjectListView(addedEntity);
+            EnableDisableProjectEntities();
         }
 
 
