@@ -781,7 +781,7 @@ namespace DevExpress.XtraEditors
 	}
 
 	/// <summary>A list of items with check boxes. The WinForms CheckedListBox selects one item at a time, so a multiple
-	/// SelectionMode is kept as a value only, and SelectAll picks all items by checking them.</summary>
+	/// SelectionMode is kept as a value only, and SelectAll selects nothing more.</summary>
 	public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
 	{
 		private SelectionMode _selectionMode = SelectionMode.One;
@@ -799,8 +799,11 @@ namespace DevExpress.XtraEditors
 			}
 		}
 
+		/// <summary>Keeps the selection: the WinForms list selects one item at a time.</summary>
+		public void SelectAll() { }
+
 		/// <summary>Checks all items.</summary>
-		public void SelectAll()
+		public void CheckAll()
 		{
 			for(int i = 0; i < this.Items.Count; i++)
 			{

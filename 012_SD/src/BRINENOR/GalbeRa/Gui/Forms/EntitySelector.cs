@@ -159,6 +159,7 @@ namespace SD.GalbeRa.Gui.Forms
 			if(e.Control && e.KeyCode == Keys.A && !e.Shift && !e.Alt)
 			{
 				_entitiesListBox.SelectAll();
+				_entitiesListBox.CheckAll();
 				e.Handled = true;
 			}
 		}
