@@ -103,11 +103,10 @@ namespace SD.GalbeRa.Gui.Forms
 			var newSelections = new List<int>();
 			
 			// store the ordering of the indices in descending order if we're moving downwards. 
-			IEnumerable<int> sortedIndices = indices.Cast<int>();
+			IEnumerable<int> sortedIndices = indices.Cast<int>().OrderBy(i => i);
 			// Processing order keeps adjacent selections together. Moving rows 2 and 3 of a, b, c,
 			// d, e down: descending swaps 3 with 4, then 2 with 3, giving a, b, e, c, d. Ascending
-			// would give a, b, d, e, c. Reverse gives descending only if SelectedIndices comes in
-			// ascending order.
+			// would give a, b, d, e, c.
 			if(!up)
 			{
 				// order descending 
