@@ -35,7 +35,7 @@ namespace BRINENOR.GalbeRa.Gui.Forms.ModelEditors
 		/// Constructor, for general editor
 		/// </summary>
 		/// <param name="title">Title to use for this editor</param>
-		internal TvfCallEditor(string title) : this(null)
+		internal TvfCallEditor(string title) : this((TvfCallDefinition)null)
 		{
 			Text = title;
 			Icon = Properties.Resources.SpecificTvfCallEditorIcon;
