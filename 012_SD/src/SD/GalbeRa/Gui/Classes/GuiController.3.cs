@@ -75,9 +75,12 @@ namespace SD.GalbeRa.Gui.Classes
 						{
 							if(saveResult==DialogResult.Yes)
 							{
-								// The result of Save As is ignored: the project is closed even if
-								// Save As fails or its dialog is cancelled, which returns true.
-								this.PerformSaveProjectAsAction(false);
+								// If Save As fails, or its dialog is cancelled (which returns true but
+								// leaves the project changed), the project isn't closed.
+								if(!this.PerformSaveProjectAsAction(false) || GuiStateSingleton.GetInstance().CurrentProject.IsChanged)
+								{
+									return false;
+								}
 							}
 						}
 						else
