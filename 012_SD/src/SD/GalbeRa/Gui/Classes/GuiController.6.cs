@@ -49,6 +49,7 @@ namespace SD.GalbeRa.Gui.Classes
 		private bool PerformDataImportIntoProject(ImportableData dataToImport)
 		{
 			bool toReturn = false;
+			bool controllerPaused = false;
  			try
  			{
 				if(GuiStateSingleton.GetInstance().Preferences.CreateBackupBeforeImport)
@@ -70,8 +71,9 @@ namespace SD.GalbeRa.Gui.Classes
 				// while it does.
 				_mainWindow.PerformPreMetaDataRefreshProjectMigrationActions();
 				// Every Pause here is matched by the Resume in the finally block. This holds on
-				// success, on a failed backup and on a rethrown exception.
+				// success and on a rethrown exception; a failed backup never pauses.
 				CoreStateSingleton.GetInstance().RealTimeController.Pause();
+				controllerPaused = true;
 
 				// start the reverse engineering process 
 				MessageManagerSingleton.GetInstance().DispatchMessage(new NormalMessage(MessageSourceConstants.Import, "Importing data into the active loaded project started on {0} {1}",
@@ -115,7 +117,10 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				// Resume comes before SignalMetaDataChange so the controller is running again when
 				// it receives the change signal.
-				CoreStateSingleton.GetInstance().RealTimeController.Resume();
+				if(controllerPaused)
+				{
+					CoreStateSingleton.GetInstance().RealTimeController.Resume();
+				}
 				CoreStateSingleton.GetInstance().RealTimeController.SignalMetaDataChange();
 			}
 			return toReturn;
