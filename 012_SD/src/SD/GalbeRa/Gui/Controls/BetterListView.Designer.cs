@@ -43,6 +43,9 @@ namespace SD.GalbeRa.Gui.Controls
             InitializeComponent();
             DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged +=new EventHandler(Default_StyleChanged);
             _mainListView.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this._mainListView_ColumnClick);
+            _mainListView.DrawColumnHeader += (s, e) => e.DrawDefault = true;
+            _mainListView.DrawItem += (s, e) => e.DrawDefault = true;
+            _mainListView.DrawSubItem += (s, e) => e.DrawDefault = true;
         }
         #endregion
 
@@ -374,6 +377,10 @@ namespace SD.GalbeRa.Gui.Controls
         /// <param name="disposing"><c>true</c> if managed resources should be disposed; otherwise, <c>false</c>.</param>
         protected override void Dispose(bool disposing)
         {
+            if(disposing)
+            {
+                DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged -= new EventHandler(Default_StyleChanged);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
