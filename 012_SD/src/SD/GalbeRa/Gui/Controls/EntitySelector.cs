@@ -65,6 +65,7 @@ namespace SD.GalbeRa.Gui.Controls {
                     return;
                 }
             }
+			EntityDefinition previousSelection = this.SelectedValue;
 			try
 			{
 				// Set while rebinding so that replacing the data source and the edit value neither
@@ -81,15 +82,19 @@ namespace SD.GalbeRa.Gui.Controls {
                 // also declare ascending sort on group name and name.
                 List<EntityDefinition> sortedEntities = entities.OrderBy(e => e.FullName, ApplicationUtils.GetNameOrderingComparer()).ToList();
 				_supertypesBindingSource.DataSource = sortedEntities;
-				// A refill always resets the selection to the first entity, or to null when the
-				// list is empty, which shows "<None>"; any previous selection is lost.
-				_lookupEdit.EditValue = sortedEntities.FirstOrDefault();
+				// A refill keeps the previous selection when it is still listed, otherwise it selects
+				// the first entity, or null when the list is empty, which shows "<None>".
+				_lookupEdit.EditValue = sortedEntities.Contains(previousSelection) ? previousSelection : sortedEntities.FirstOrDefault();
 			}
 			finally
 			{
 				// Reset in finally so a failure while rebinding cannot leave the control
 				// permanently silent.
 				_suppressEvents = false;
+			}
+			if((previousSelection != null) && (this.SelectedValue != previousSelection))
+			{
+				this.SelectedIndexChanged.RaiseEvent(this);
 			}
 		}
 
@@ -172,8 +177,7 @@ namespace SD.GalbeRa.Gui.Controls {
                     // another refill.
                     if(SelectedValue == e.InvolvedElement)
                     {
-                        // This refill also moves the selection to the first entity rather than
-                        // keeping the renamed one.
+                        // This refill keeps the renamed entity selected.
                         FillItems();
                     }
                     break;
