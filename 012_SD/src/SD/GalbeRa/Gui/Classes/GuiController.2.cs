@@ -238,12 +238,15 @@ namespace SD.GalbeRa.Gui.Classes
 		internal void CloseTabForElement(object element)
 		{
 			// Both the window tab and the state registration are removed. Removing only one would
-			// leave a stale entry.
+			// leave a stale entry. A tab whose close is cancelled stays registered.
 			Control formTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(element);
 			if(formTab!=null)
 			{
 				_mainWindow.RemoveMdiTab(formTab);
-				GuiStateSingleton.GetInstance().RemoveTab(formTab);
+				if(!_mainWindow.GetAllActiveMdiTabContents().Contains(formTab))
+				{
+					GuiStateSingleton.GetInstance().RemoveTab(formTab);
+				}
 			}
 		}
 
@@ -257,7 +260,10 @@ namespace SD.GalbeRa.Gui.Classes
 			if(formTab!=null)
 			{
 				_mainWindow.RemoveMdiTab(formTab);
-				GuiStateSingleton.GetInstance().RemoveTab(formTab);
+				if(!_mainWindow.GetAllActiveMdiTabContents().Contains(formTab))
+				{
+					GuiStateSingleton.GetInstance().RemoveTab(formTab);
+				}
 			}
 		}
 
@@ -323,11 +329,14 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 
 			// Each tab is removed from both the main window and the GUI state, keeping the two
-			// lists in sync.
+			// lists in sync. A tab whose close is cancelled stays in both.
 			foreach(Control control in GuiStateSingleton.GetInstance().GetAllAliveMdiChildren().Where(f=>!formsToKeepHashSet.Contains(f)))
 			{
 				_mainWindow.RemoveMdiTab(control);
-				GuiStateSingleton.GetInstance().RemoveTab(control);				
+				if(!_mainWindow.GetAllActiveMdiTabContents().Contains(control))
+				{
+					GuiStateSingleton.GetInstance().RemoveTab(control);				
+				}
 			}
 		}
 		#endregion

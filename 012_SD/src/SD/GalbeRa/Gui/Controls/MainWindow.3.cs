@@ -793,12 +793,15 @@ namespace SD.GalbeRa.Gui.Controls
 			if(mdiChild!=null)
 			{
 				// The child's closing handler gets the same event args, so it can cancel the
-				// close. RemoveTab is still called afterwards, whether or not the close was
+				// close. RemoveTab is only called afterwards when the close was not
 				// cancelled.
 				mdiChild.PerformOnClosing(e);
 			}
 			
-			GuiStateSingleton.GetInstance().RemoveTab(e.Document.Control);
+			if(!e.Cancel)
+			{
+				GuiStateSingleton.GetInstance().RemoveTab(e.Document.Control);
+			}
 		}
 
 
