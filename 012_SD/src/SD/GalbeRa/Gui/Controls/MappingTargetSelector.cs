@@ -236,10 +236,8 @@ namespace SD.GalbeRa.Gui.Controls
 		/// <param name="e">The <see cref="SD.GalbeRa.Core.EventArguments.ContainedElementActionEventArgs"/> instance containing the event data.</param>
 		private void controller_MetaDataElementChanged(object sender, ContainedElementActionEventArgs e)
 		{
-			// Changes for other drivers, or while the mapping has no target, are ignored. Because
-			// of this, a newly created table does not show up in the list until a target is set or
-			// the list is refilled some other way.
-			if(_mappingToEdit == null || _mappingToEdit.MappedTarget == null || (_mappingToEdit.DriverID != e.DriverID))
+			// Changes for other drivers are ignored.
+			if(_mappingToEdit == null || (_mappingToEdit.DriverID != e.DriverID))
 			{
 				// not relevant.
 				return;
