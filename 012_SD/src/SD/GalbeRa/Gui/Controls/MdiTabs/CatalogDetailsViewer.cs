@@ -1185,6 +1185,11 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 				return;
 			}
 
+			if(this._lastUsedSelectedElements == null)
+			{
+				this._lastUsedSelectedElements = new List<TagEntry<CatalogExplorerNodeType>>();
+			}
+
 			bool typeAddedIsDisplayedType = true;
 			// When nothing was selected before, any added element counts as the displayed type and
 			// becomes the first selected entry.
