@@ -65,9 +65,19 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			_qmlLanguage = GuiStateSingleton.GetIntellisenseSupport().LoadOutputLanguageDefinition("QML");
 			_inputEditor.Document.Language = _qmlLanguage;
 
+			// apply text font settings from user preferences
+			UserConfiguration configuration = GuiStateSingleton.GetInstance().Preferences;
+			if(configuration != null)
+			{
+				_inputEditor.Font = configuration.TextEditorFont;
+				_inputEditor.WordWrap = (configuration.WordWrap ? WordWrapType.Word : WordWrapType.None);
+				_inputEditor.WordWrapGlyphVisible = configuration.WordWrap;
+			}
+			_inputEditor.Focus();
+
 			var currentProject = GuiStateSingleton.GetInstance().CurrentProject;
 			// Without a project no parser or model view is created, so the methods that use
-			// _parser must not be reached in that state.
+			// _parser check for it first.
 			if(currentProject == null)
 			{
 				return;
@@ -89,15 +99,6 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			// ActiveScopeUpdated.
 			DisplayScope();
 			
-			// apply text font settings from user preferences
-			UserConfiguration configuration = GuiStateSingleton.GetInstance().Preferences;
-			if(configuration != null)
-			{
-				_inputEditor.Font = configuration.TextEditorFont;
-				_inputEditor.WordWrap = (configuration.WordWrap ? WordWrapType.Word : WordWrapType.None);
-				_inputEditor.WordWrapGlyphVisible = configuration.WordWrap;
-			}
-			_inputEditor.Focus();
 		}
 		
 		/// <summary>
@@ -105,6 +106,10 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 		/// </summary>
 		private void ExecuteInput()
 		{
+			if(_parser == null)
+			{
+				return;
+			}
 			// The text is stored in the history before execution, and the index points at this
 			// newest entry so the next Ctrl+Up shows it first.
 			_commandHistory.Add(_inputEditor.Document.Text);
@@ -341,6 +346,10 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 		private void DisplayNamesInScopeIntelliprompt()
 		{
 			List<IntelliPromptMemberListItem> itemsToAdd = null;
+			if(_parser == null)
+			{
+				return;
+			}
 			switch(_parser.ActiveScope.GetTypeOfName())
 			{
 				case QuickModelElementNameType.GroupName:
