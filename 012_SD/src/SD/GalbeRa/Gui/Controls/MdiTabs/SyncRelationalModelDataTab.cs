@@ -226,7 +226,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 
 			// if Sync with DB sync has run, ask the user to run export ddl SQL if there were changes, 
 			// if it is enabled in the prefs.
-			if(tasks.Any(t => t.WrappedTask is SyncWithModelTask) && project.CheckIfDDLSQLExportActionIsRequired() && GuiStateSingleton.GetInstance().Preferences.AskForDdlSqlExportAfterModelSync)
+			if(tasks.Any(t => t.WrappedTask is SyncWithModelTask) && project.CheckIfDDLSQLExportActionIsRequired() && GuiStateSingleton.GetInstance().Preferences != null && GuiStateSingleton.GetInstance().Preferences.AskForDdlSqlExportAfterModelSync)
 			{
 				if(MessageBox.Show(this, "The sync has resulted in changes in the relational model data in the project. To apply these to your database you have to export them as an Update DDL SQL script. Do you want to do that now? You can export these changes at any time later.",
 								   "Do you want to export the relational model data changes?", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
