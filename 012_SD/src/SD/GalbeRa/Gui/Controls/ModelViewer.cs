@@ -1086,6 +1086,7 @@ namespace SD.GalbeRa.Gui.Controls
 			if(disposing)
 			{
 				// remove event handlers
+				DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged -= Default_StyleChanged;
 				if(this._view != null)
 				{
 					// Detaching from the view stops it from calling back into this disposed
