@@ -188,6 +188,10 @@ namespace SD.GalbeRa.Gui.Controls
 		#region Class Overriden Methods
 		protected override void Dispose( bool disposing )
 		{
+			if (disposing)
+			{
+				this.UnbindEvents();
+			}
 			if (disposing && components != null) 
 			{
 				components.Dispose();
