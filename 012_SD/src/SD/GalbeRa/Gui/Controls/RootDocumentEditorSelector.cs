@@ -665,6 +665,10 @@ namespace SD.GalbeRa.Gui.Controls
 					// parent is the entity. Find an entity node containing this value type path.
 					startIndex = 0;
 					eventualParent = FindEntityNode(fieldSource.SourceElement.ReferencedEntity);
+					if(eventualParent==null)
+					{
+						eventualParent = parent;
+					}
 				}
 				// find the entityfields in the style of the referenced value type, going through paths and valuetype nodes when necessary
 				SourceValueTypePath path = fieldSource.SourceElement.ReferencedValueType.Path;
