@@ -172,7 +172,7 @@ namespace SD.GalbeRa.Gui.Controls
 		/// </summary>
 		private void SetFocusOnNodeRelatedToDocumentElement(DevExpress.XtraTreeList.Nodes.TreeListNode parent, SD.GalbeRa.ApplicationCore.IDocumentFieldSource documentFieldSource)
 		{
-			if(SetFocusOnNodeRelatedToDocumentElementIfApplicable(parent, documentFieldSource))
+			if(parent==null || SetFocusOnNodeRelatedToDocumentElementIfApplicable(parent, documentFieldSource))
 			{
 				return;
 			}
@@ -271,9 +271,11 @@ namespace SD.GalbeRa.Gui.Controls
 				var rootNode = AddDocumentNode(null, _editedDocument, (int)IconIndex.RootDocument);
 				if(rootNode==null)
 				{
-					// An early return here skips EndUnboundLoad and leaves
-					// _visualizationInProgress set, so the tree stays in unbound-load mode and
-					// later expand/collapse no longer re-fits the columns.
+					// The unbound load is ended and the flag restored before returning, so the
+					// tree does not stay in unbound-load mode.
+					_mainTreeView.EndUnboundLoad();
+					_visualizationInProgress = visualizationInProgressIsAlreadySet;
+					_tagOfNodeToFocus = null;
 					return;
 				}
 				rootNode.ExpandAll();
