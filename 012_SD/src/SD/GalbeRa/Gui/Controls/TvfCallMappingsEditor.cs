@@ -233,10 +233,9 @@ namespace SD.GalbeRa.Gui.Controls
             }
             else if(_elementToMap.ReturnElement == e.InvolvedElement.MappedElement)
             {
-                // A return-element mapping event only rebinds that tab: an addition shows the new
-                // mapping, a removal clears the editor. The rest of the panel is left as it is,
-                // because the call mapping itself did not change.
-                _returnElementMappingsEditor.BindData(e.Addition ? e.InvolvedElement : null);
+                // A return-element mapping event may concern any database type, so the panel is
+                // refreshed for the selected database type, which rebinds the return tab as well.
+                SelectGroupableModelElementMapping();
             }
         }
 
