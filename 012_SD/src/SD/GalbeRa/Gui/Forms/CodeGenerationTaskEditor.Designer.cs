@@ -170,7 +170,7 @@ namespace SD.GalbeRa.Gui.Forms
 			// 
 			this._isValidCheckEdit.AutoHeight = false;
 			this._isValidCheckEdit.CheckStyle = DevExpress.XtraEditors.Controls.CheckStyles.UserDefined;
-			this._isValidCheckEdit.GlyphVAlignment = DevExpress.Utils.VertAlignment.Top;
+			this._isValidCheckEdit.GlyphVerticalAlignment = DevExpress.Utils.VertAlignment.Top;
 			this._isValidCheckEdit.ImageOptions.ImageIndexChecked = 1;
 			this._isValidCheckEdit.ImageOptions.ImageIndexUnchecked = 0;
 			this._isValidCheckEdit.ImageOptions.Images = this._taskGridIcons;
