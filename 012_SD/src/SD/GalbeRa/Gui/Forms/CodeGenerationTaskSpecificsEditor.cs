@@ -377,9 +377,7 @@ namespace SD.GalbeRa.Gui.Forms
 		/// <summary> Perform OK button action, which is called from both the onclosing and the click event on this.okButton </summary>
 		private void HandleOkClick()
 		{
-			// fill _cyclePreferences
-			FillCodeGenerationCyclePreferences();
-			// done.
+			// done. _cyclePreferences is filled in FormClosing once validation has passed.
 			this.DialogResult = DialogResult.OK;
 			this.Close();
 		}
@@ -589,8 +587,8 @@ namespace SD.GalbeRa.Gui.Forms
 
 
 		/// <summary>
-		/// Closing with OK is vetoed when the root namespace is invalid. Note that HandleOkClick
-		/// has already written the preferences by the time this runs.
+		/// Closing with OK is vetoed when the root namespace is invalid. The preferences are only
+		/// written once validation has passed.
 		/// </summary>
 		private void CodeGenerationTaskSpecificsEditor_FormClosing(object sender, FormClosingEventArgs e)
 		{
@@ -604,6 +602,11 @@ namespace SD.GalbeRa.Gui.Forms
 			if(!validationResult)
 			{
 				this._rootNamespaceTextBox.Focus();
+			}
+			else
+			{
+				// fill _cyclePreferences
+				FillCodeGenerationCyclePreferences();
 			}
 			e.Cancel = !validationResult;
 		}
