@@ -66,6 +66,7 @@ namespace SD.GalbeRa.Gui.Forms
             _discriminatorFieldLookup.Enabled = _subHierarchy.HierarchyRoot == _editedEntity;
             // The value is set before the handler is attached, so showing the current field does
             // not call SetDiscriminatorField.
+            _discriminatorFieldLookup.EditValueChanged -= new EventHandler(_discriminatorFieldLookup_EditValueChanged);
             _discriminatorFieldLookup.EditValue = _subHierarchy.HierarchyRoot.DiscriminatorField;
             _discriminatorFieldLookup.EditValueChanged += new EventHandler(_discriminatorFieldLookup_EditValueChanged);
             // A value can only be typed once a discriminator field exists, since the field's type
