@@ -142,6 +142,8 @@ namespace SD.GalbeRa.Gui.Forms
 			// start entity can't survive an empty or changed selection.
 			_firstRelationshipsBindingSource.DataSource = null;
 			_secondRelationshipsBindingSource.DataSource = null;
+			_relationshipOneComboBox.EditValue = null;
+			_relationshipTwoComboBox.EditValue = null;
 			EntityDefinition selectedEntity = _startEntityComboBox.EditValue as EntityDefinition;
 			if(selectedEntity == null)
 			{
