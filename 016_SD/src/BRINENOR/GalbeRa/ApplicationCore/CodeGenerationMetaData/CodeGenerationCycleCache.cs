@@ -372,7 +372,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData
 							   FrameworkName = this.FrameworkName,
 							   TemplateGroup = this.TemplateGroup,
 							   OutputType = this.OutputType,
-							   AdHocTemplateSetFilenames = this.AdHocTemplateSetFilenames,
+							   AdHocTemplateSetFilenames = this.AdHocTemplateSetFilenames?.ToList(),
 							   Id = this.Id,
 							   ForAdditionalCycleTask = this.ForAdditionalCycleTask
 						   };
