@@ -135,6 +135,14 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			{
 				XmlUtils.XmlAddAttribute(presetNode, "isDefault", XmlConvert.ToString(IsDefault));
 			}
+			if(ForProjectCycleTasks)
+			{
+				XmlUtils.XmlAddAttribute(presetNode, "forProjectCycleTasks", XmlConvert.ToString(ForProjectCycleTasks));
+			}
+			if(ForAdditionalCycleTasks)
+			{
+				XmlUtils.XmlAddAttribute(presetNode, "forAdditionalCycleTasks", XmlConvert.ToString(ForAdditionalCycleTasks));
+			}
 			// supported platforms
 			XmlNode supportedPlatformNode = XmlUtils.XmlAddNode(presetNode, "supportedPlatforms");
 			foreach(string platformName in this._supportedPlatforms)
@@ -358,6 +366,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			newPreset.AdditionalRootNamespace = taskGroup.AdditionalRootNamespace;
 			newPreset.AdditionalDestinationFolder = taskGroup.AdditionalDestinationFolder;
 			newPreset.ForSpecificDatabase = taskGroup.ForSpecificDatabase;
+			newPreset.DependsOnCycleTask = taskGroup.DependsOnCycleTask;
 			newPreset.PerformRuleToUse.CopyValues(taskGroup.PerformRuleToUse);
 			// recursively handle the add of the elements in the taskgroup
 			foreach(TaskGroupElement element in taskGroup)
@@ -390,6 +399,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			newPreset.RequiresClearCache = task.RequiresCleanCache;
 			newPreset.IsEnabled = task.IsEnabled;
 			newPreset.ForSpecificDatabase = task.ForSpecificDatabase;
+			newPreset.DependsOnCycleTask = task.DependsOnCycleTask;
 			newPreset.PerformRuleToUse.CopyValues(task.PerformRuleToUse);
 			newPreset.ElementSelectionRuleToUse.CopyValues(task.ElementSelectionRuleToUse);
 			foreach(TaskParameter parameter in task.Parameters.Values)
