@@ -83,9 +83,9 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 					while(subTreeReader.ReadNext())
 					{
 						DocumentFieldDefinition d = new DocumentFieldDefinition();
-						// The field reads from the outer reader, which the subtree reader is
-						// positioned on, so each call consumes one Field element.
-						d.DeserializeFromReader(reader, containingProject, parentReferencedElement);
+						// The field reads from the subtree reader, which drives the loop, so each
+						// call consumes one Field element.
+						d.DeserializeFromReader(subTreeReader, containingProject, parentReferencedElement);
 						this.Add(d);
 					}
 				}
