@@ -551,12 +551,12 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Entities
 								EntityDefinition superTypeEntity = relation.RelationEndPoint;
 								if(superTypeEntity.IsInHierarchy)
 								{
-									// A supertype that already belongs to a target-per-entity
-									// hierarchy is skipped for this relation. The loop then tries
+									// A supertype that already belongs to a hierarchy of another
+									// type is skipped for this relation. The loop then tries
 									// the entity's next relation.
-									if(superTypeEntity.GetRootOfHierarchy().HierarchyType == InheritanceHierarchyType.TargetPerEntityHierarchy)
+									if(superTypeEntity.GetRootOfHierarchy().HierarchyType != InheritanceHierarchyType.TargetPerEntityHierarchy)
 									{
-										// supertype already in a target per entity hierarchy, skip
+										// supertype already in a hierarchy of another type, skip
 										continue;
 									}
 								}
