@@ -125,9 +125,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Entities
 			bool toReturn = false;
 			if(_relationType == EntityRelationType.ManyToMany)
 			{
-				// Only the first relation to walk is searched, so a field that appears only in the
-				// second relation to walk reports false.
-				toReturn = _relationsToWalk[0].ContainsField(field);
+				// Both relations to walk are searched.
+				toReturn = _relationsToWalk[0].ContainsField(field) || _relationsToWalk[1].ContainsField(field);
 			}
 			else
 			{
@@ -693,15 +692,14 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Entities
 		}
 
 
-		/// <summary>Gets the DBRelation object, the relation is based on. Setting it clears the reference.</summary>
+		/// <summary>Gets/sets the DBRelation object, the relation is based on.</summary>
 		[Browsable(false)]
 		public IDBRelation BasedOnDBRelation
 		{
 			get {return _basedOnDBRelation;}
 			set 
 			{
-				// Whatever value is assigned, the reference is only ever cleared.
-				_basedOnDBRelation = null;
+				_basedOnDBRelation = value;
 			}
 		}
 
