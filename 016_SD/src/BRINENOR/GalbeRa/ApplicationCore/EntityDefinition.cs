@@ -1305,10 +1305,13 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 				// The loop ends only when the name validates and is not taken yet. Each pass
 				// appends one underscore to the last compliant form, so "Orders" becomes
 				// "Orders_", then "Orders__", and so on. TakenNames is an ordinary Hashtable, so
-				// its keys match case-sensitively.
+				// its keys match case-sensitively. When underscores are removed from names, a
+				// number is appended to the first compliant form instead.
+				string baseName = clsCompliantVersion;
+				int counter = 1;
 				while((!ok) || ((ok)&&(takenNames.ContainsKey(clsCompliantVersion))))
 				{
-					baseForRelation = clsCompliantVersion+"_";
+					baseForRelation = properties.RemoveUnderscoresFromElementName ? baseName + (counter++).ToString(CultureInfo.InvariantCulture) : clsCompliantVersion+"_";
 					ok = ValidateFieldName(baseForRelation, ref error, ref clsCompliantVersion);
 				}
 
@@ -1384,6 +1387,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 				if(_relationToSuperTypeEntity != null)
 				{
 					this.RemoveRelationFromHierarchy(_relationToSuperTypeEntity);
+					_relationToSuperTypeEntity = null;
 				}
 				_superTypeEntity = null;
 
@@ -1959,7 +1963,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 				}
 
 				// conflict logic here: find the fields to unmap by walking the list of supertype's fields
-				ArrayList targetFieldsToUnmap = this.MappedHierarchyTargetFields;
+				ArrayList targetFieldsToUnmap = _superTypeEntity.MappedHierarchyTargetFields;
 
 				// A copy is iterated because UnmapField removes items from _fields.
 				ArrayList fieldsToUnmap = new ArrayList(_fields);
@@ -2160,11 +2164,22 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 				string uselessIP=string.Empty, potentiallyCompliantString=string.Empty;
 				// Field names are made unique here the same way as utilizing property names, by
 				// appending underscores until ValidateFieldName accepts the name. For example, a
-				// second "Id" becomes "Id_".
+				// second "Id" becomes "Id_". When underscores are removed from names, a number is
+				// appended instead.
+				string baseFieldName = fieldName;
+				int counter = 1;
 				while(!ValidateFieldName(fieldName, ref uselessIP, ref potentiallyCompliantString, properties))
 				{
-					// append an underscore and try again
-					fieldName+="_";
+					if(properties.RemoveUnderscoresFromElementName)
+					{
+						fieldName = baseFieldName + counter.ToString(CultureInfo.InvariantCulture);
+						counter++;
+					}
+					else
+					{
+						// append an underscore and try again
+						fieldName+="_";
+					}
 				}
 				return new EntityFieldDefinition(targetField, index, fieldName, properties.RetrieveDBCustomProperties);
 			}
