@@ -629,7 +629,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 		{
 			// A null setting value becomes an empty string before macros are resolved. Unlike
 			// GetAttributes, this reads ContainingElement without a null check, so it must be set.
-			return ApplicationUtils.ConvertNameMacrosToRealValuesForString(_outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder) ?? string.Empty, ContainingElement.GroupName, ContainingElement.Name, ContainingElement.FullName, string.Empty);
+			return ApplicationUtils.ConvertNameMacrosToRealValuesForString(_outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder) ?? string.Empty, ContainingElement.GroupName, Name, Name, ContainingElement.Name);
 		}
 
 		#endregion

@@ -1360,9 +1360,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 	    /// <returns></returns>
 	    public string GetRealStringSettingValueWithMacrosResolved(string settingName, ITargetFrameworkHolder frameworkHolder)
 	    {
-	        // A missing setting becomes an empty string before the macros are resolved. Unlike
-	        // GetAttributes, the containing element name macro gets an empty string here.
-	        return (_outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder) ?? string.Empty).ConvertNameMacrosToRealValuesForString(ContainingElement.GroupName, Name, FullName, string.Empty);
+	        // A missing setting becomes an empty string before the macros are resolved.
+	        return (_outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder) ?? string.Empty).ConvertNameMacrosToRealValuesForString(ContainingElement.GroupName, Name, FullName, ContainingElement.Name);
 	    }
 
 
