@@ -66,9 +66,9 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 						// empty alias, entity name should be checked.
 						toCompareWith = _containingAlias.EntityName.ToLowerInvariant();
 					}
-					// Every vertex in the typed list is checked, including the one for this alias.
+					// Every vertex in the typed list is checked, except the one for this alias.
 					// The check also runs for names that are valid but unchanged.
-					if(_containingTypedList.Vertices.Any(el => el.TextualRepresentation.ToLowerInvariant() == toCompareWith))
+					if(_containingTypedList.Vertices.Any(el => !ReferenceEquals(el, _containingAlias) && el.TextualRepresentation.ToLowerInvariant() == toCompareWith))
 					{
 						// found already an edge / vertex which aliased this one under the same name.
 						valid = false;
