@@ -764,7 +764,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 			// A setting with no value resolves as an empty string before the macros are applied.
 			string toReturn = _outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder) ?? string.Empty;
 			// Requires ContainingTypedList to be set; this line reads its members directly.
-			return toReturn.ConvertNameMacrosToRealValuesForString(_containingTypedList.GroupName, _containingTypedList.Name, _containingTypedList.FullName, string.Empty);
+			return toReturn.ConvertNameMacrosToRealValuesForString(_containingTypedList.GroupName, this.FieldAlias, this.FieldAlias, _containingTypedList.Name);
 		}
 		#endregion
 	}
