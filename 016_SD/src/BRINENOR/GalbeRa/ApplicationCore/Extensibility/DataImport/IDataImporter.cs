@@ -813,7 +813,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 		/// <returns></returns>
 		public bool IsEmpty()
 		{
-			return !this.EntityMappings.Any() && !this.TypedViewMappings.Any() && !this.SPCallMappings.Any();
+			return !this.EntityMappings.Any() && !this.TypedViewMappings.Any() && !this.SPCallMappings.Any() && !this.TvfCallMappings.Any();
 		}
 
 
@@ -1180,6 +1180,7 @@ namespace SD.GalbeRa.ApplicationCore.Extensibility.DataImport
 			// reference.
 			BRINENOR.Tools.Algorithmia.UtilityClasses.ArgumentVerifier.CantBeNull(toImport, "toImport");
 			
+			this.ID = toImport.ID;
 			this.Shortcut = toImport.Shortcut;
 			this.RepresentedType = toImport.RepresentedType;
 			this.DefaultLength = toImport.DefaultLength;
