@@ -12,7 +12,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 		/// <returns>encoding string for Xml files</returns>
 		public static string EncodingTypeToXmlEncoding(EncodingType typeOfEncoding)
 		{
-			// Only Unicode maps to "UTF-16". Every other value, including values not listed, gives
+			// Only Unicode and BigEndianUnicode map to "UTF-16". Every other value, including values not listed, gives
 			// "UTF-8".
 			string toReturn = "UTF-8";
 			switch(typeOfEncoding)
@@ -23,6 +23,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 					toReturn = "UTF-8";
 					break;
 				case EncodingType.Unicode:
+				case EncodingType.BigEndianUnicode:
 					toReturn = "UTF-16";
 					break;
 			}

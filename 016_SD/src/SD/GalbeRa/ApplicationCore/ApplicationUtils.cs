@@ -1944,6 +1944,7 @@ namespace SD.GalbeRa.ApplicationCore
                     encodingName = "UTF-8";
                     break;
                 case EncodingType.Utf16:
+                case EncodingType.BigEndianUnicode:
                     encodingName = "UTF-16";
                     break;
             }
