@@ -2016,7 +2016,17 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 			if(_isChanged) 
 			{
 				_isChanged = false;
-				result = this.Save();
+				try
+				{
+					result = this.Save();
+				}
+				finally
+				{
+					if(!result)
+					{
+						_isChanged = true;
+					}
+				}
 				if(!result)
 				{	
 					backupFilename="";
