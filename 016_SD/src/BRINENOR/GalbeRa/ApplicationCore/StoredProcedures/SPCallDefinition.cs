@@ -447,12 +447,23 @@ namespace BRINENOR.GalbeRa.ApplicationCore.StoredProcedures
 					properties.RemoveUnderscoresFromElementName);
 				// The loop always ends because each '_' yields a name that differs from all
 				// existing parameter names; e.g. if "Id" is taken, "Id_" is tried next, then
-				// "Id__". Validation compares the CLS-compliant form of the candidate, so trailing
-				// underscores must survive MakeCLSCompliantName for the loop to end.
+				// "Id__". Validation compares the CLS-compliant form of the candidate, so when
+				// underscores are removed from names a numeric suffix is appended instead.
+				string baseNameToUse = nameToUse;
+				int suffix = 1;
 				while(!ValidateParameterName(nameToUse, ref errorMessage, ref clsCompliantVersion, properties))
 				{
-					// Keep on appending '_' until the name is valid
-					nameToUse += "_";
+					if(properties.RemoveUnderscoresFromElementName)
+					{
+						// Keep on appending a number until the name is valid
+						nameToUse = baseNameToUse + suffix.ToString(CultureInfo.InvariantCulture);
+						suffix++;
+					}
+					else
+					{
+						// Keep on appending '_' until the name is valid
+						nameToUse += "_";
+					}
 				}
 				// name ok, use that name.
 				SPCallParameterDefinition newParam = new SPCallParameterDefinition(param, i, nameToUse);
