@@ -212,7 +212,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.StoredProcedures
             set 
             {
                 // validate
-                if(_parameterName.Trim().Length <= 0)
+                if((value == null) || (value.Trim().Length <= 0))
                 {
                     throw new ArgumentException("ParameterName can't be of zero length or just contain whitespace.","ParameterName");
                 }
