@@ -324,6 +324,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 				// not appear in the runnable tree.
 				toReturn = (TaskGroup)tasks.KnownElements[presetElement.Name].Clone();
 				ApplyPresetOnTaskGroup(presetElement, toReturn, tasks, platformName, templateGroupName);
+				toReturn.IsEnabled = presetElement.IsEnabled;
 				// Building the clone raises change flags. Clearing IsChanged lets a freshly loaded
 				// queue show as unmodified.
 				toReturn.IsChanged = false;
@@ -376,6 +377,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 					{
 						case TaskGroupElementType.TaskGroup:
 							// taskgroup. Proceed recursively
+							target.IsEnabled = subElement.IsEnabled;
 							ApplyPresetOnTaskGroup((TaskGroupPreset)subElement, (TaskGroup)target, tasks, platformName, templateGroupName);
 							break;
 						case TaskGroupElementType.Task:
