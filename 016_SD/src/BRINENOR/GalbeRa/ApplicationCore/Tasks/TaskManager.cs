@@ -265,8 +265,8 @@ namespace BRINENOR.GalbeRa.ApplicationCore.Tasks
 		/// <param name="nodeToParse">The node to search in for dependency elements.</param>
 		private void ParseDependencies(TaskGroupElement element, XmlNode nodeToParse)
 		{
-			// Only dependency nodes one element level below this node are matched.
-			XmlNodeList dependencyNodes = nodeToParse.SelectNodes(@"./*/sd:dependencies/sd:dependency", _nsManager);
+			// Only dependency nodes in this node's own dependencies section are matched.
+			XmlNodeList dependencyNodes = nodeToParse.SelectNodes(@"sd:dependencies/sd:dependency", _nsManager);
 			string name;
 			foreach(XmlNode node in dependencyNodes)
 			{
