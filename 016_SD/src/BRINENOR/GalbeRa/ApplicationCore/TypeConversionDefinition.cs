@@ -49,7 +49,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 		{
 			// When no converter is set this returns an empty string, while ConverterCoreType
 			// returns null.
-			get { return (_converterToUse == null) ? String.Empty : _converterToUse.ConverterInstance.GetType().ToString(); }
+			get { return ((_converterToUse == null) || (_converterToUse.ConverterInstance == null)) ? String.Empty : _converterToUse.ConverterInstance.GetType().ToString(); }
 		}
 		
 		/// <summary>Gets / sets the type converter to use</summary>
