@@ -77,9 +77,9 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 		public override string ToString()
 		{
 			// CoreType is filled only through ConverterInstance or its setter, and it is not
-			// serialized. Calling this on a freshly deserialized or default instance throws a
-			// NullReferenceException.
-			return String.Format("{0} (using {1})", _coreType.FullName, _typeFullName);
+			// serialized. On a freshly deserialized or default instance it is null and an empty
+			// name is used.
+			return String.Format("{0} (using {1})", (_coreType == null) ? string.Empty : _coreType.FullName, _typeFullName);
 		}
 
 		
