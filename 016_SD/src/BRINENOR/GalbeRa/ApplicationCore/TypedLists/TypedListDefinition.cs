@@ -439,7 +439,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TypedLists
 			// With no relations every alias is isolated and can always be removed. This check must
 			// come before the counter lookup, because an alias that is in no relation has no
 			// counter key and the unboxing cast would fail.
-			if(_entityAliases.ContainsKey(alias) && _relationsInTypedList.Count <= 0)
+			if(_entityAliases.ContainsKey(alias) && (_relationsInTypedList.Count <= 0 || !_entityAliasToStartEndPointCounters.ContainsKey(alias)))
 			{
 				return true;
 			}
@@ -1030,6 +1030,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TypedLists
 					{
 						// search down the list to find a matching item (ON SWAPWISE) which has overlap with the one in the list. If found, swap the two so
 						// the now resorted item is added to the map.
+						bool swapped = false;
 						for(int searchDownTheList = indexToStartSearch + 1; searchDownTheList < _relationsInTypedList.Count; searchDownTheList++)
 						{
 							TypedListRelation wannabeRelation = (TypedListRelation)_relationsInTypedList[searchDownTheList];
@@ -1051,12 +1052,15 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TypedLists
 								}
 								// we're done with the currentrelation so we can continue on the other one.
 								indexToStartSearch++;
-								// If nothing further down links to the set, indexToStartSearch is
-								// not advanced, and the while loop repeats with the same index.
-								// The search only makes progress while every remaining relation
-								// can be reached from the set.
+								// If nothing further down links to the set, the remaining
+								// relations cannot be joined to it and the search stops.
+								swapped = true;
 								break;
 							}
+						}
+						if(!swapped)
+						{
+							break;
 						}
 					}
 				}
