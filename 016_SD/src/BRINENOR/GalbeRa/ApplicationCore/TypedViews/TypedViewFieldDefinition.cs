@@ -330,7 +330,7 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TypedViews
 			}
 			set
 			{
-				if(_fieldName.Trim().Length<=0)
+				if(value.Trim().Length<=0)
 				{
 					throw new ArgumentException("FieldName can't be of zero length or just contain whitespace.", "FieldName");
 				}
