@@ -128,6 +128,30 @@ namespace BRINENOR.GalbeRa.ApplicationCore.TypedViews
 		{
 			return List.IndexOf(field);
 		}
+
+
+		/// <summary>
+		/// Keeps the index in sync when the list is cleared.
+		/// </summary>
+		protected override void OnClearComplete()
+		{
+			_dbFieldToTypedViewField.Clear();
+		}
+
+
+		/// <summary>
+		/// Keeps the index in sync when a field is removed from the list.
+		/// </summary>
+		/// <param name="index">index the field was at</param>
+		/// <param name="value">the field removed</param>
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			TypedViewFieldDefinition field = (TypedViewFieldDefinition)value;
+			if(_dbFieldToTypedViewField[field.MappedField] == value)
+			{
+				_dbFieldToTypedViewField.Remove(field.MappedField);
+			}
+		}
 		
 		#region Class Properties
 
