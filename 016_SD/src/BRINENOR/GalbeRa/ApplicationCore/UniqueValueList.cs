@@ -105,8 +105,16 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 				castedCollection = new UniqueValueList(c);
 			}
 
-			// Duplicates within c are removed before the block is inserted at index.
-			base.InsertRange(index, castedCollection);
+			// Duplicates within c, and values already in this list, are removed before the block is inserted at index.
+			ArrayList toInsert = new ArrayList();
+			foreach(object value in castedCollection)
+			{
+				if(!this.Contains(value))
+				{
+					toInsert.Add(value);
+				}
+			}
+			base.InsertRange(index, toInsert);
 		}
 
 		/// <summary>
