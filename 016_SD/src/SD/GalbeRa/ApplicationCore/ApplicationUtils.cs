@@ -1370,10 +1370,10 @@ namespace SD.GalbeRa.ApplicationCore
                         }
                     }
                 }
-                // The counter that ended the loop is appended to the cased name. The lower-cased
-                // copy used in the full name below gets no counter, so the two can differ when
-                // counter > 0.
+                // The counter that ended the loop is appended to the cased name and to the
+                // lower-cased copy used in the full name below.
                 toReturn = toReturn + SD.GalbeRa.Core.ExtensionMethods.PaddingCounterToString(counter);
+                toReturnLowerCased = toReturnLowerCased + SD.GalbeRa.Core.ExtensionMethods.PaddingCounterToString(counter);
             }
 
             // create full name, which is made of 'GroupName'+'.'+'Elementname'
