@@ -136,6 +136,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			base.CloneMembers(clone);
 			toClone.AssemblyFilename = AssemblyFilename;
 			toClone.TaskPerformerClass = TaskPerformerClass;
+			toClone.ElementSelectionRuleToUse.CopyValues(ElementSelectionRuleToUse);
 			// The performer instance is shared between the clone and the original, not copied.
 			toClone.Performer = Performer;
 			foreach(var tp in _parameters.Values)
