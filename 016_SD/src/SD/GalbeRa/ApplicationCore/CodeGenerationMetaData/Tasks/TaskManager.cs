@@ -308,9 +308,9 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 
 		private void ParseDependencies(TaskGroupElement element, XmlNode nodeToParse)
 		{
-			// Reads dependency nodes under any direct child element, so nested tasks and groups
+			// Reads dependency nodes directly under this element's own dependencies node, so nested tasks and groups
 			// are matched only via their own call.
-			var dependendenciesList = nodeToParse.SelectNodes("./*/sd:dependencies/sd:dependency", _nsManager);
+			var dependendenciesList = nodeToParse.SelectNodes("sd:dependencies/sd:dependency", _nsManager);
 			if(dependendenciesList == null)
 			{
 				return;
