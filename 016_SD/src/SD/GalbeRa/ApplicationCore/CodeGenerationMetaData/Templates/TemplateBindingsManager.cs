@@ -89,10 +89,12 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Templates
 			var allFrameworks = knownFrameworks as Framework[] ?? knownFrameworks.ToArray();
 			foreach(var f in allFrameworks)
 			{
-				// Directory.GetFiles throws if a framework has no "Templates" subfolder in its
-				// data folder. This happens outside the per-file try, so the exception is not
-				// wrapped with a file name.
-				filesToProcess.AddRange(Directory.GetFiles(Path.Combine(f.DataFolder, "Templates"), "*.templatebindings"));
+				// A framework without a "Templates" subfolder in its data folder is skipped.
+				var frameworkTemplatesFolder = Path.Combine(f.DataFolder, "Templates");
+				if(Directory.Exists(frameworkTemplatesFolder))
+				{
+					filesToProcess.AddRange(Directory.GetFiles(frameworkTemplatesFolder, "*.templatebindings"));
+				}
 			}
 			var allFrameworkNames = allFrameworks.Select(f => f.Name).ToList();
 
