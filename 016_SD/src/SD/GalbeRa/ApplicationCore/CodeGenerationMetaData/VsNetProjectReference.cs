@@ -73,11 +73,10 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData
 					toReturn = this.ForActiveSourceElementsContainerNameRaw.GetHashCode();
 				}
 			}
-			// A zero or negative result falls back to the identity hash, so equal instances that
-			// land here can hash differently.
+			// A zero or negative result is mapped to zero, so equal instances always hash the same.
 			if(toReturn <= 0)
 			{
-				toReturn = base.GetHashCode();
+				toReturn = 0;
 			}
 			return toReturn;
 		}
