@@ -193,11 +193,13 @@ namespace SD.GalbeRa.ApplicationCore.Configuration
 			_codeGenerationMetaDataStore.Reset();
 
 			// Loading metadata must not create undoable commands or raise command queue events;
-			// the previous RaiseEvents value is restored afterwards rather than forced to true. An
-			// exception while loading skips this restore and leaves the non-undoable period open.
+			// the previous RaiseEvents value is restored afterwards rather than forced to true. The
+			// restore and the end of the non-undoable period also run when loading throws.
 			CommandQueueManagerSingleton.GetInstance().BeginNonUndoablePeriod();
 			var eventStateSaved = CommandQueueManagerSingleton.GetInstance().RaiseEvents;
 			CommandQueueManagerSingleton.GetInstance().RaiseEvents = false;
+			try
+			{
 
 			// Frameworks are loaded before platforms, languages, settings, template groups,
 			// bindings, ad-hoc templates, presets and tasks, each from the shared folder plus the
@@ -223,9 +225,12 @@ namespace SD.GalbeRa.ApplicationCore.Configuration
 																 additionalTemplatesFolderProject);
 			_codeGenerationMetaDataStore.LoadPresets(additionalTasksFolderPreferences, additionalTasksFolderProject);
 			_codeGenerationMetaDataStore.LoadTasks(additionalTasksFolderPreferences, additionalTasksFolderProject);
-
-			CommandQueueManagerSingleton.GetInstance().RaiseEvents = eventStateSaved;
-			CommandQueueManagerSingleton.GetInstance().EndNonUndoablePeriod();
+			}
+			finally
+			{
+				CommandQueueManagerSingleton.GetInstance().RaiseEvents = eventStateSaved;
+				CommandQueueManagerSingleton.GetInstance().EndNonUndoablePeriod();
+			}
 
 			// Signals the end of loading only after the command queue state has been restored.
 			_codeGenerationMetaDataStore.RefreshCompleted();
