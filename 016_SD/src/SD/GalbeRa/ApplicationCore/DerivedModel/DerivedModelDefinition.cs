@@ -382,7 +382,7 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 		internal CodeGenerationCyclePreferences UpdateCodeGenerationCyclePreferencesWithObjects(CodeGenerationCyclePreferences toUpdate)
 		{
 			string containingNameSpace = this.ContainingList.ContainingProject.Properties.RootNameSpace;
-			CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.UpdateCodeGenerationCyclePreferencesForOutput(_codeGenCyclePreferences, containingNameSpace, this.Name, this.TargetFrameworkName);
+			CoreStateSingleton.GetInstance().LoadedCodeGenerationMetaDataStore.UpdateCodeGenerationCyclePreferencesForOutput(toUpdate, containingNameSpace, this.Name, this.TargetFrameworkName);
 			return toUpdate;
 		}
 
