@@ -130,7 +130,7 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
                         // The name starts empty and is filled in by the model's own
                         // deserialization.
                         DerivedModelDefinition newModel = new DerivedModelDefinition(string.Empty);
-                        newModel.DeserializeFromReader(reader, containingProject, null);
+                        newModel.DeserializeFromReader(subTreeReader, containingProject, null);
                         // Validators are created after reading, so they see the loaded state, and
                         // before Add, so the model is complete when it joins the list.
                         newModel.CreateValidators(containingProject);
