@@ -228,11 +228,14 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 				return;
 			}
 			_name.ValueChanged += this._name_ValueChanged;
-			_source.HasBeenChanged += this._source_HasBeenChanged;
-			_source.HasBeenRemoved += this._source_HasBeenRemoved;
-			_source.ContainedStringPropertyChanged += this._source_ContainedStringPropertyChanged;
-			// The source binds its own inner events as well. UnbindEvents mirrors this call.
-			_source.BindEvents();
+			if(_source != null)
+			{
+				_source.HasBeenChanged += this._source_HasBeenChanged;
+				_source.HasBeenRemoved += this._source_HasBeenRemoved;
+				_source.ContainedStringPropertyChanged += this._source_ContainedStringPropertyChanged;
+				// The source binds its own inner events as well. UnbindEvents mirrors this call.
+				_source.BindEvents();
+			}
 			
 			_eventsBound = true;
 		}
@@ -249,10 +252,13 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 			}
 
 			_name.ValueChanged -= this._name_ValueChanged;			
-			_source.HasBeenChanged -= this._source_HasBeenChanged;
-			_source.HasBeenRemoved -= this._source_HasBeenRemoved;
-			_source.ContainedStringPropertyChanged -= this._source_ContainedStringPropertyChanged;
-			_source.UnbindEvents();
+			if(_source != null)
+			{
+				_source.HasBeenChanged -= this._source_HasBeenChanged;
+				_source.HasBeenRemoved -= this._source_HasBeenRemoved;
+				_source.ContainedStringPropertyChanged -= this._source_ContainedStringPropertyChanged;
+				_source.UnbindEvents();
+			}
 			
 			_eventsBound = false;
 		}
