@@ -51,6 +51,7 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
                 return;
             }
             // visit each field in the root document, until we found the parent of the source. 
+            _destinationDoc = null;
             Visit(rootDocument);
             // If no marked field is met while walking the root document, nothing is moved.
             if(_destinationDoc == null)
