@@ -352,9 +352,9 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 			{
 				return false;
 			}
-			bool toReturn = this.ReferencedEntity.Equals(toCompareTo.ReferencedEntity);
-			// The value type is compared only when this instance points to one. Otherwise the
-			// result rests on the entity references alone.
+			bool toReturn = this.ReferencedEntity.Equals(toCompareTo.ReferencedEntity) && (this.NoValueType == toCompareTo.NoValueType);
+			// Both elements must point to a value type, or neither. The value type is compared
+			// only when they do.
 			if(!this.NoValueType)
 			{
 				toReturn &= this.ReferencedValueType.Equals(toCompareTo.ReferencedValueType);
