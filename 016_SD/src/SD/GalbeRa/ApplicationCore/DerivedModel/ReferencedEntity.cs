@@ -276,6 +276,7 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 				// The path borrows from the parent only when the entity was inherited too, keeping
 				// entity and path from the same source.
 				_path.DeserializeFromReader(reader, containingProject, parentReferencedEntity, string.IsNullOrEmpty(fullEntityName));
+				_lastNavigatorCached = this.LastNavigator;
 			}
 			catch(XmlReadException)
 			{
