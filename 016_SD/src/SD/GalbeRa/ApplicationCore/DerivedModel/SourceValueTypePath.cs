@@ -331,9 +331,19 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 							for(int i = pathElementsUsed + 1; i < pathElements.Length; i++)
 							{
 								string fieldName = pathElements[i];
-								// FindFieldByName may return a null element here, which then ends
-								// up in the path list.
-								_pathElements.Add(valueType.FindFieldByName(fieldName, false));
+								// Each name is looked up in the valuetype of the previous element;
+								// resolving stops at the first name that isn't found.
+								var field = valueType.FindFieldByName(fieldName, false);
+								if(field == null)
+								{
+									break;
+								}
+								_pathElements.Add(field);
+								valueType = field.FieldType as ValueTypeDefinition;
+								if(valueType == null)
+								{
+									break;
+								}
 							}
 						}
 					}
