@@ -84,9 +84,9 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel.Validation
 			{
 				return false;
 			}
-			// The document being validated is itself among these fields, so renaming it to its own
-			// current name counts as in use.
-			return parentDoc.Fields.Select(f=>f.Source).OfType<EmbeddedDocumentDefinition>().Any(sourceAsDoc => sourceAsDoc.Name.ToLowerInvariant() == nameToCheck);
+			// The document being validated is itself among these fields, so it is skipped
+			// and keeping its own current name doesn't count as in use.
+			return parentDoc.Fields.Select(f=>f.Source).OfType<EmbeddedDocumentDefinition>().Any(sourceAsDoc => (sourceAsDoc != _toValidate) && (sourceAsDoc.Name.ToLowerInvariant() == nameToCheck));
 		}
 	}
 }
