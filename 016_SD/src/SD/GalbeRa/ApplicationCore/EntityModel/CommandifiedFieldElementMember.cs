@@ -39,9 +39,9 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 		protected override void OnBeforeMemberValueSet(FieldElement value)
 		{
 			base.OnBeforeMemberValueSet(value);
-			// No unhook is done when the same instance is set again; otherwise the after-set step
-			// would subscribe it a second time.
-			if(object.ReferenceEquals(this.MemberValue, value) || this.MemberValue == null)
+			// The unhook is also done when the same instance is set again, as the after-set step
+			// subscribes it again.
+			if(this.MemberValue == null)
 			{
 				return;
 			}
