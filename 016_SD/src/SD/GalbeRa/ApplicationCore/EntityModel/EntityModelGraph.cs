@@ -372,7 +372,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			if((entity != null) && this._inheritanceHierarchies.IsInInheritanceHierarchy(entity))
 			{
 				// entity is in a hierarchy. See what fields reside on the path to the entity root.
-				foreach(EntityDefinition entityOnPath in this._inheritanceHierarchies.GetAllEntitiesOnPathToHierarchyRoot(entity))
+				foreach(EntityDefinition entityOnPath in this._inheritanceHierarchies.GetAllEntitiesOnPathToHierarchyRoot(entity).AsEnumerable().Reverse())
 				{
 					foreach(FieldElement inheritedField in entityOnPath.Fields)
 					{
@@ -434,8 +434,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 				() =>
 				{
 					// undo
-					this.Add(replacement);
-					this.Remove(toReplace);
+					this.Remove(replacement);
+					this.Add(toReplace);
 				}, "Replace relationship with new one"));
 		}
 
