@@ -1218,7 +1218,10 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			_suppressEvents = new CommandifiedMember<bool, GeneralPurposeChangeType>("SuppressEvents", 0, false);
             _isAutoCreatedFkField = false;
             // When bindEvents is false, member changes aren't reported until BindEvents is called.
-            BindEvents();
+            if(bindEvents)
+            {
+                BindEvents();
+            }
         }
         
         /// <summary>
