@@ -53,16 +53,16 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
 			// against this element's location.
 			reader.PrepareReaderForFirstRead();
 			var sourceInfo = reader.GetXmlSourceInfoForCurrentElement();
-			// Attributes and fields are read through the outer reader, not localReader, so the
-			// subtree reader here only scopes disposal of this element.
+			// Attributes and fields are read through localReader, so reading stays within this
+			// element's subtree.
 			using(var localReader = reader.GetSubtreeReader())
 			{
 				try
 				{
 					// read attributes
-					this.DeserializeAdditionalAttributes(reader);
+					this.DeserializeAdditionalAttributes(localReader);
 					// deserialize the fields, using the field list to resolve field names into fields.
-					this.DeserializeFields(reader, fieldList);
+					this.DeserializeFields(localReader, fieldList);
 				}
 				catch(XmlReadException)
 				{
