@@ -238,9 +238,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.ModelViews
 		/// <param name="item">The item.</param>
 		protected override void OnRemovingItemComplete(ModelView item)
 		{
-			// This override calls OnRemovingItem on the base, not OnRemovingItemComplete, and then
-			// unhooks the item.
-			base.OnRemovingItem(item);
+			// This override calls OnRemovingItemComplete on the base and then unhooks the item.
+			base.OnRemovingItemComplete(item);
 			item.ModelViewChanged -= modelView_ModelViewChanged;
 			item.UnbindEventHandlers();
 		}
