@@ -566,7 +566,8 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
         {
             // A missing setting, or one that is not a string, gives an empty string, so callers
             // never receive null.
-            return this._outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder)??string.Empty;
+            return ApplicationUtils.ConvertNameMacrosToRealValuesForString(this._outputSettingValues.GetRealStringSettingValue(settingName, frameworkHolder)??string.Empty,
+                                                    string.Empty, this.NavigatorName, string.Empty, string.Empty);
         }
         #endregion
     }
