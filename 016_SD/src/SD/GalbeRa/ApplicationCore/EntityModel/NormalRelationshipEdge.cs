@@ -518,12 +518,14 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
         /// </summary>
         public EntityDefinition GetEntityOnOneSide()
         {
-            // A start vertex is the default, so 1:1, 1:n and any other type all return the start
-            // vertex; only m:1 returns the end vertex.
+            // A start vertex is the default, so 1:n and any other type return the start vertex;
+            // 1:1 returns the pk side and m:1 returns the end vertex.
             EntityDefinition toReturn = this.StartVertex;
             switch(this.RelationshipType)
             {
                 case EntityRelationshipType.OneToOne:
+                    toReturn = this.EntityPkSide;
+                    break;
                 case EntityRelationshipType.OneToMany:
                     toReturn = this.StartVertex;
                     break;
