@@ -267,7 +267,7 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel.TypedLists
 			if(this.Vertices.Any(v => v.TextualRepresentation.ToLowerInvariant() == toAdd.TextualRepresentation.ToLowerInvariant()))
 			{
 				// same textual representation, create new alias.
-				string baseString = string.Empty;
+				string baseString = toAdd.Alias;
 				if(toAdd.Alias.Length <= 0)
 				{
 					// make name of entity
