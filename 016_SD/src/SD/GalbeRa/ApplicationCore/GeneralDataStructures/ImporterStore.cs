@@ -61,12 +61,12 @@ namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
                     foreach(Type typeInAssembly in assemblyInMemory.GetTypes())
                     {
                         // create an instance for each of these if it's an implementation of ImporterBase
-                        if(typeof(IImporter).IsAssignableFrom(typeInAssembly))
+                        if(typeof(IImporter).IsAssignableFrom(typeInAssembly) && !typeInAssembly.IsAbstract && !typeInAssembly.IsInterface)
                         {
                             // create an instance
                             IImporter potentialImporter = (IImporter)assemblyInMemory.CreateInstance(typeInAssembly.FullName);
                             // CreateInstance calls the public parameterless constructor; abstract
-                            // types and interfaces that pass IsAssignableFrom throw here, and the
+                            // types and interfaces are skipped above. If a constructor throws here, the
                             // catch then drops every importer left in this assembly, including
                             // ones not yet reached.
                             if(potentialImporter != null)
