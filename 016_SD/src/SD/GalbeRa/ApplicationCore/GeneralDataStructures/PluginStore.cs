@@ -73,12 +73,12 @@ namespace SD.GalbeRa.ApplicationCore.GeneralDataStructures
                     foreach(Type typeInAssembly in assemblyInMemory.GetTypes())
                     {
                         // create an instance for each of these
-                        if(typeInAssembly.IsSubclassOf(typeof(PluginBase)))
+                        if(typeInAssembly.IsSubclassOf(typeof(PluginBase)) && !typeInAssembly.IsAbstract)
                         {
                             // create an instance
                             PluginBase potentialPlugin = (PluginBase)assemblyInMemory.CreateInstance(typeInAssembly.FullName);
-                            // IsSubclassOf lets abstract subclasses through; CreateInstance throws
-                            // on them and the catch then drops the rest of this assembly.
+                            // Abstract subclasses are skipped by the check above, so only
+                            // concrete types reach CreateInstance.
                             if(potentialPlugin != null)
                             {
                                 // The description is the dictionary key, so two plug-ins with

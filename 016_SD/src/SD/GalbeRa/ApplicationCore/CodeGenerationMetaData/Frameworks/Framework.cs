@@ -420,10 +420,10 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Frameworks
 					// found the assembly, now look for a type which is assignable from the FrameworkValidatorBase
 					foreach(Type t in toInspect.GetTypes())
 					{
-						// Only types that derive from FrameworkValidatorBase are considered; the
+						// Only non-abstract types that derive from FrameworkValidatorBase are considered; the
 						// base type itself is skipped. The first one that can be created wins, so
 						// type order in the assembly decides which validator is used.
-						if(!t.IsSubclassOf(typeof(FrameworkValidatorBase)))
+						if(!t.IsSubclassOf(typeof(FrameworkValidatorBase)) || t.IsAbstract)
 						{
 							continue;
 						}
