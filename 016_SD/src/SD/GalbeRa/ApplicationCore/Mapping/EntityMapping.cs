@@ -132,9 +132,10 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 		/// <param name="serializer">the serializer, for extra info</param>
 		protected override void SerializeAdditionalAttributes(ISerializer serializer)
 		{
-			// The action combination is stored as its integer value; the trailing 0 appears to be
-			// the value that is left out of the XML.
-			serializer.Writer.WriteOptionalAttributeString("ActionCombination", (int)this.ActionCombination, ((int)this.ActionCombination).ToString(), 0);
+			// The action combination is stored as its integer value; 0 (CreateRetrieveUpdateDelete) is left out
+			// of the XML, except for a UDV target, for which a missing attribute is read back as Retrieve.
+			bool isUdvTarget = (this.MappedTarget != null) && (this.MappedTarget.ElementType == ProjectElementMapTargetElementType.Udv);
+			serializer.Writer.WriteOptionalAttributeString("ActionCombination", (int)this.ActionCombination, ((int)this.ActionCombination).ToString(), isUdvTarget ? -1 : 0);
 			base.SerializeAdditionalAttributes(serializer);
 		}
 
