@@ -996,6 +996,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 						// A target change resets the type converter first and then the sequence.
 						// Both resets go through the commandified members, so clearing a value can
 						// raise a nested change notification of its own inside this one.
+						ResetTypeConverterToUseIfNecessary();
 						ResetSequenceToUseIfNecessary();
 						OnPropertyChanged("MappedFieldName");
 						OnPropertyChanged("MappedFieldTypeAsString");
