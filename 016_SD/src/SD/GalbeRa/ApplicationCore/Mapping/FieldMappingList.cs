@@ -157,6 +157,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 				foreach(FieldMapping currentMapping in this)
 				{
 					currentMapping.BindEvents();
+					currentMapping.FieldMappingChanged -= item_FieldMappingChanged;
 					currentMapping.FieldMappingChanged += item_FieldMappingChanged;
 				}
 				_eventsBound = true;
