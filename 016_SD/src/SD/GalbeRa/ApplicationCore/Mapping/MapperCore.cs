@@ -42,11 +42,10 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 				return false;
 			}
 			var driverToUse = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(containingMapping.DriverID);
-			// This check can never be true here, because containingMapping was already found
-			// non-null above.
-			if(mapping.ContainingMapping == null)
+			// Without a cached driver no target field can be created.
+			if(driverToUse == null)
 			{
-				// no mapping so just exit.
+				// no driver so just exit.
 				return false;
 			}
 			LogNode logNode;
@@ -545,10 +544,10 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 			if(typeShortcut != null)
 			{
 				var defaults = typeShortcut.GetDefaultsForDriverID(driverToUse.DBDriverID);
-				// A preferred DB type from the type shortcut overrides one set by a type
-				// conversion, unless the shortcut's preference is negative. If neither has set a
+				// A preferred DB type from the type shortcut is only used when no type
+				// conversion has set one. If neither has set a
 				// value, dbType keeps the shortcut's value, which may still be negative.
-				if((dbType < 0) || (defaults.PreferredDbType >= 0))
+				if(dbType < 0)
 				{
 					dbType = defaults.PreferredDbType;
 				}
@@ -682,7 +681,7 @@ namespace SD.GalbeRa.ApplicationCore.Mapping
 							continue;
 						}
 						// select PK field
-						targetElementOfField = targetElementsWithMatchingType.FirstOrDefault(f => f.IsPrimaryKey);
+						targetElementOfField = targetElementsWithMatchingType.FirstOrDefault(f => f.IsPrimaryKey && !targetsMapped.Contains(f));
 					}
 					else
 					{
