@@ -181,6 +181,8 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 			// Don't do any undo work, disable events as well
 			CommandQueueManagerSingleton.GetInstance().BeginNonUndoablePeriod();
 			CommandQueueManagerSingleton.GetInstance().RaiseEvents = false;
+			try
+			{
 
 			// Only an existing file with exactly the lowercase ".galberaj" extension is loaded;
 			// otherwise null is returned and still passed to the after-load event.
@@ -211,9 +213,13 @@ namespace SD.GalbeRa.ApplicationCore.ProjectClasses
 				// The sync source overrides are enabled only when their file loaded fully.
 				toReturn.Properties.EnableLocalSyncSourceOverrides = loadStatus;
 			}
-			// for any new operations, which should be undoable, re-enable undo.
-			CommandQueueManagerSingleton.GetInstance().RaiseEvents = true;
-			CommandQueueManagerSingleton.GetInstance().EndNonUndoablePeriod();
+			}
+			finally
+			{
+				// for any new operations, which should be undoable, re-enable undo.
+				CommandQueueManagerSingleton.GetInstance().RaiseEvents = true;
+				CommandQueueManagerSingleton.GetInstance().EndNonUndoablePeriod();
+			}
 
 			// all done, return it to caller
 			DesignerEventController.OnProjectAfterLoad(toReturn);
