@@ -74,12 +74,15 @@ namespace SD.GalbeRa.ApplicationCore.Search
 		{
 			// Handlers are notified before the query text is cleared below, so during a Language
 			// or SearchElementType notification QueryText still holds the old text.
-			this.PropertyChanged.RaiseEvent(this, typeOfChange.ToString());
+			string propertyName = (typeOfChange == SearchQueryChangeType.Language) ? "LanguageType" :
+				((typeOfChange == SearchQueryChangeType.SearchElementType) ? "ElementType" : typeOfChange.ToString());
+			this.PropertyChanged.RaiseEvent(this, propertyName);
 			switch (typeOfChange)
 			{
 				case SearchQueryChangeType.Language:
 					// clear querytext
 					_queryText = string.Empty;
+					this.PropertyChanged.RaiseEvent(this, "QueryText");
 					break;
 				case SearchQueryChangeType.Name:
 					// Description is built from Name and ElementType, so it is reported whenever
@@ -92,6 +95,7 @@ namespace SD.GalbeRa.ApplicationCore.Search
 				case SearchQueryChangeType.SearchElementType:
 					// clear querytext
 					_queryText = string.Empty;
+					this.PropertyChanged.RaiseEvent(this, "QueryText");
 					this.PropertyChanged.RaiseEvent(this, "Description");
 					break;
 			}
