@@ -252,6 +252,8 @@ namespace SD.GalbeRa.ApplicationCore.WorkBroker
 						// an FK field, are left alone.
 						if(fieldPair.FkField != null && !processedFkFields.Contains(fieldPair.FkField))
 						{
+							processedFkFields.Add(fieldPair.FkField);
+							existingNames.Remove(fieldPair.FkField.Name.ToLowerInvariant());
 							// process
 							string newName = this.ForeignKeyPatternChanged ? 
 								ApplicationUtils.CreateForeignKeyFieldName(fieldPair.PkField, normalR.NavigatorFkSide, currentProject.Properties) : fieldPair.FkField.Name;
