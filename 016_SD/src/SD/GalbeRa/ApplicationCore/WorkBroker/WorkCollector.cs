@@ -100,11 +100,15 @@ namespace SD.GalbeRa.ApplicationCore.WorkBroker
 			// do the work.
 			TaskProgressInitHandler(_collectedWork.Count);
 			// Items are dequeued as they run, so the collector is empty afterwards and can be
-			// reused. The singleton map is not cleared here, so later singletons of an already
-			// seen type still merge into the finished instance.
+			// reused. A singleton's map entry is removed as it is dequeued, so later singletons
+			// of that type are queued anew.
 			while(_collectedWork.Count > 0)
 			{
 				var workItem = _collectedWork.Dequeue();
+				if(workItem.IsSingleton)
+				{
+					_workItemSingletonPerType.Remove(workItem.GetType());
+				}
 				// The sub task handlers are handed over just before each item runs, so they
 				// reflect the handlers set at run time, not at AddWork time.
 				workItem.SubTaskProgressInitHandler = this.SubTaskProgressInitHandler;
