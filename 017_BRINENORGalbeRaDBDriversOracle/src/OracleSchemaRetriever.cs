@@ -1475,10 +1475,10 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 			// the names of the sps present in the db.
 			for(int i=0;i<viewDescribingTable.Rows.Count; i++)
 			{
-				// Remembers the previous row's PROC_NAME so a change of name marks the start of a
+				// Remembers the previous row's procedure key so a change of key marks the start of a
 				// new procedure. This works only because the query orders by PACKAGE_NAME,
 				// OBJECT_NAME, POSITION, which keeps all arguments of one procedure on adjacent
-				// rows. Only PROC_NAME is compared, not the package name.
+				// rows. The compared key includes the package name.
 				string temp = prevSPName;
 				prevSPName = (string)viewDescribingTable.Rows[i]["PROC_NAME"];
 
@@ -1492,6 +1492,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle
 				{
 					procedureName = packageName + "." + (string)viewDescribingTable.Rows[i]["PROC_NAME"];
 				}
+				prevSPName = procedureName;
 
 				// Rows for procedures that are not in StoredProcedures are ignored. That covers
 				// procedures filtered out earlier, removed because they failed, or skipped as
