@@ -140,17 +140,20 @@ namespace BRINENOR.EldeRia.Pro.DBDrivers.OracleMS
 				if((fetchFlags & SchemaFetchFlags.RelationData) == SchemaFetchFlags.RelationData)
 				{
 					DetermineForeignKeyConstraints(connection, catalogToRetrieve);
+				}
 
-					// add synonym tables to their schemas
-					foreach(DictionaryEntry entry in _synonymTablesInCatalog)
+				// add synonym tables to their schemas
+				foreach(DictionaryEntry entry in _synonymTablesInCatalog)
+				{
+					IDBSchema schema = (IDBSchema)catalogToRetrieve.DBSchemas[(string)entry.Key];
+					for(int i = 0; i < ((SortedList)entry.Value).Count; i++)
 					{
-						IDBSchema schema = (IDBSchema)catalogToRetrieve.DBSchemas[(string)entry.Key];
-						for(int i = 0; i < ((SortedList)entry.Value).Count; i++)
-						{
-							SynonymDBTable sTable = (SynonymDBTable)((SortedList)entry.Value).GetByIndex(i);
-							schema.Tables.Add(sTable.TableObject.TableName, sTable.TableObject);
-						}
+						SynonymDBTable sTable = (SynonymDBTable)((SortedList)entry.Value).GetByIndex(i);
+						schema.Tables.Add(sTable.TableObject.TableName, sTable.TableObject);
 					}
+				}
+				if((fetchFlags & SchemaFetchFlags.RelationData) == SchemaFetchFlags.RelationData)
+				{
 					RetrieveRelations(catalogToRetrieve);
 				}
 				this.TaskProgressTaskCompletedHandler();
@@ -519,12 +522,20 @@ namespace BRINENOR.EldeRia.Pro.DBDrivers.OracleMS
 							if(!catalogToRetrieve.DBSchemas.ContainsKey(pkSchemaOwner))
 							{
 								foundError = true;
+								if(fkTableToUse.ForeignKeyConstraints.Contains(constraintName))
+								{
+									fkTableToUse.ForeignKeyConstraints.Remove(constraintName);
+								}
 								continue;
 							}
 							pkSchemaToUse = (IDBSchema)catalogToRetrieve.DBSchemas[pkSchemaOwner];
 							if(!pkSchemaToUse.Tables.ContainsKey(pkTableName))
 							{
 								foundError = true;
+								if(fkTableToUse.ForeignKeyConstraints.Contains(constraintName))
+								{
+									fkTableToUse.ForeignKeyConstraints.Remove(constraintName);
+								}
 								continue;
 							}
 							// use pk table name
@@ -681,6 +692,10 @@ namespace BRINENOR.EldeRia.Pro.DBDrivers.OracleMS
 								if(!synonymNamesTable.ContainsKey(fullPKName))
 								{
 									foundError = true;
+									if(currentSynonym.TableObject.ForeignKeyConstraints.Contains(constraintName))
+									{
+										currentSynonym.TableObject.ForeignKeyConstraints.Remove(constraintName);
+									}
 									continue;
 								}
 								pkSynonymTable = (SynonymDBTable)synonymNamesTable[fullPKName];
