@@ -139,10 +139,10 @@ namespace BRINENOR.GalbeRa.DBDrivers.OracleMS
 				 == SchemaFetchFlags.StoredProcedureDefinitions)
 			{
 				// Procedures are read when package procedures are wanted, or when standalone
-				// procedures are not explicitly requested. Both option values must be present in
+				// procedures are wanted. Both option values must be present in
 				// Properties as bools, or the unboxing cast throws.
 				if((bool)Properties[CatalogElementRetrievalOption.StoredProceduresFromLibrariesOrPackages] ||
-					!(bool)Properties[CatalogElementRetrievalOption.StandaloneStoredProcedures])
+					(bool)Properties[CatalogElementRetrievalOption.StandaloneStoredProcedures])
 				{
 					RetrieveAllStoredProcedures(oracleConnection);
 				}
