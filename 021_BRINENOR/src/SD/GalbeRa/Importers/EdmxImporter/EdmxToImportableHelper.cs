@@ -548,7 +548,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
                 IsDiscriminator = fieldToCopy.IsDiscriminator,
                 IsOptional = fieldToCopy.IsOptional,
                 IsPartOfIdentifyingFields = fieldToCopy.IsPartOfIdentifyingFields,
-                IsReadOnly = fieldToCopy.IsPartOfIdentifyingFields,
+                IsReadOnly = fieldToCopy.IsReadOnly,
                 MaxLength = fieldToCopy.MaxLength,
                 Name = fieldToCopy.Name,
                 Precision = fieldToCopy.Precision,
@@ -1253,10 +1253,10 @@ namespace SD.GalbeRa.Importers.EdmxImporter
             }
             else if (association.RelationshipEndMembers.Where(m => m.RelationshipMultiplicity == RelationshipMultiplicity.Many).Count() == 0)
             {
-                // Without a constraint and without a Many end, the ZeroOrOne end is taken as the
-                // PK side and the One end as the FK side.
-                results.Value1 = association.RelationshipEndMembers.FirstOrDefault(m => m.RelationshipMultiplicity == RelationshipMultiplicity.ZeroOrOne);
-                results.Value2 = association.RelationshipEndMembers.FirstOrDefault(m => m.RelationshipMultiplicity == RelationshipMultiplicity.One);
+                // Without a constraint and without a Many end, the One end is taken as the
+                // PK side and the ZeroOrOne end as the FK side.
+                results.Value1 = association.RelationshipEndMembers.FirstOrDefault(m => m.RelationshipMultiplicity == RelationshipMultiplicity.One);
+                results.Value2 = association.RelationshipEndMembers.FirstOrDefault(m => m.RelationshipMultiplicity == RelationshipMultiplicity.ZeroOrOne);
             }
             else
             {
@@ -2186,7 +2186,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
         {
             // Only identity columns get a sequence. When the driver has no system sequence, they
             // get null.
-            if (!targetField.IsIdentity)
+            if (targetField == null || !targetField.IsIdentity)
             {
                 return null;
             }
@@ -2451,7 +2451,7 @@ namespace SD.GalbeRa.Importers.EdmxImporter
         {
             var fieldMappingsToCheck = secondLevelInfo.MappingData.SelectMany(md => md.EntityMappings, (md, em) => new { md, em })
                                     .SelectMany(e => e.em.FieldMappings, (e, fm) => new { e, fm })
-                                    .Where(a => a.fm.MappedField.ReferredField.MaxLength != a.fm.MappedTarget.Length).Select(a => a.fm);
+                                    .Where(a => a.fm.MappedTarget != null && a.fm.MappedField.ReferredField.MaxLength != a.fm.MappedTarget.Length).Select(a => a.fm);
 
             foreach (ImportableFieldMapping fieldMapping in fieldMappingsToCheck)
             {
