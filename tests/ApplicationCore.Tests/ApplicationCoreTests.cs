@@ -5,7 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using SD.GalbeRa.ApplicationCore;
+using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks;
 using SD.GalbeRa.ApplicationCore.Configuration;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
@@ -14,6 +16,8 @@ using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.ApplicationCore.Xml;
 using SD.GalbeRa.Core;
 using SD.GalbeRa.Core.GeneralDataStructures;
+using SD.GalbeRa.DBDriverCore;
+using BRINENOR.Tools.Algorithmia.Commands;
 using BRINENOR.Tools.Algorithmia.GeneralDataStructures.EventArguments;
 using Tests.Shared;
 using Xunit;
@@ -217,6 +221,88 @@ namespace ApplicationCore.Tests
 					Assert.Equal(encoding, read.EncodingToUse);
 				}
 			}
+		}
+
+
+		[Fact]
+		public void AfterLoadingACorruptProjectFileCommandsRaiseEventsAndCanBeUndone()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			string filename = Path.Combine(CreateTempFolder(), "Corrupt.galberaj");
+			File.WriteAllText(filename, "<Project><broken");
+			Assert.ThrowsAny<Exception>(() => Project.Load(filename));
+			var project = new Project();
+			int eventsRaised = 0;
+			EventHandler<CommandQueueActionPerformedEventArgs> handler = (s, e) => eventsRaised++;
+
+			CommandQueueManagerSingleton.GetInstance().CommandQueueActionPerformed += handler;
+			try
+			{
+				project.AddNewEntity(string.Empty, "Customer");
+			}
+			finally
+			{
+				CommandQueueManagerSingleton.GetInstance().CommandQueueActionPerformed -= handler;
+			}
+			CommandQueueManagerSingleton.GetInstance().UndoLastCommand();
+
+			Assert.True(eventsRaised > 0);
+			Assert.Empty(project.EntityModel.Vertices);
+		}
+
+
+		[Fact]
+		public void UndoOfARelationshipReplacementRestoresTheOriginalRelationship()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = CreateCustomerOrderProject();
+			var customer = project.EntityModel.Vertices.Single(e => e.Name == "Customer");
+			var order = project.EntityModel.Vertices.Single(e => e.Name == "Order");
+			var product = project.AddNewEntity(string.Empty, "Product");
+			TestFields.AddField(project, product, "ProductId", "int", true, 0);
+			var productOrders = new NormalRelationshipEdge(product, order, EntityRelationshipType.OneToMany, "Orders", "Product", false);
+			project.AddRelationship(productOrders);
+			// an m:n relationship: it has no fk fields of its own, so removing it in the undo runs no further commands.
+			var customerOrders = project.GetAllNormalRelationships().Single(r => r.StartVertex == customer);
+			var original = new IndirectRelationshipEdge(customer, product, new NormalRelationshipPair(customerOrders, productOrders), "Products", "Customers");
+			project.AddRelationship(original);
+			var replacement = new IndirectRelationshipEdge(customer, product, new NormalRelationshipPair(customerOrders, productOrders), "OrderedProducts", "Buyers");
+
+			project.ReplaceRelationship(original, replacement);
+			Assert.Same(replacement, project.EntityModel.Edges.OfType<IndirectRelationshipEdge>().Single());
+			CommandQueueManagerSingleton.GetInstance().UndoLastCommand();
+
+			Assert.Same(original, project.EntityModel.Edges.OfType<IndirectRelationshipEdge>().Single());
+		}
+
+
+		[Fact]
+		public void PresetKeepsItsCycleTaskFlagsThroughSaveAndLoad()
+		{
+			var preset = new Preset { Name = "CyclePreset", ForProjectCycleTasks = true, ForAdditionalCycleTasks = true };
+			string filename = Path.Combine(CreateTempFolder(), "Cycle.preset");
+
+			preset.Save(filename, string.Empty, EncodingType.Utf8);
+			var document = new XmlDocument();
+			document.Load(filename);
+			var loaded = Preset.ParsePresetNode(document.SelectSingleNode("/sd:preset", SD.GalbeRa.Core.Xml.XmlUtils.GetNamespaceManager(document)));
+
+			Assert.True(loaded.ForProjectCycleTasks);
+			Assert.True(loaded.ForAdditionalCycleTasks);
+		}
+
+
+		[Fact]
+		public void TargetsInOneBatchWithTheSameElementNameGetDistinctNames()
+		{
+			SetLicenceStateAsAfterPassedCheck();
+			var project = new Project();
+			var targets = new List<IProjectElementMapTargetElement> { new DBTable("Customer"), new DBTable("Customer"), new DBTable("Customer") };
+
+			var definitions = ApplicationUtils.CreateRawElementDefinitionsFromTargets(targets, string.Empty, ProjectElementType.Entity, new HashSet<string>(),
+																					 new HashSet<IProjectElementMapTargetElement>(), project);
+
+			Assert.Equal(new[] { "Customer", "Customer1", "Customer2" }, definitions.Select(d => d.ElementName).ToArray());
 		}
 
 
