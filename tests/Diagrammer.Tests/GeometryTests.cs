@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
+using System.Threading;
 using ILOG.Diagrammer;
 using ILOG.Diagrammer.Graphic;
 using ILOG.Diagrammer.Windows.Forms;
@@ -56,6 +58,59 @@ namespace Diagrammer.Tests
 			Assert.Equal(370, bounds.X, 3);
 			Assert.Equal(47.9591, bounds.Width, 3);
 			Assert.Equal(47.9591, bounds.Height, 3);
+		}
+
+		[Fact]
+		public void ClearingTheMaximumWidthOfAStrokeKeepsItsMinimumWidth()
+		{
+			Stroke stroke = new Stroke(Color.Black, 1);
+			stroke.MinimumWidth = 2;
+			stroke.MaximumWidth = 8;
+			stroke.MaximumWidth = -1;
+			// Drawn at half size, the 1 wide stroke is held at 2 on screen: 4 in its own units.
+			using (Pen pen = stroke.GetPenForBounds(new Transform(0.5f, 0, 0, 0.5f, 0, 0)))
+				Assert.Equal(4, pen.Width, 3);
+		}
+
+		[Fact]
+		public void AGridWithNegativeStepsPaintsWithoutHanging()
+		{
+			Grid grid = new Grid();
+			grid.Visible = true;
+			grid.GridStyle = GridStyle.Lines;
+			grid.XSteps = -1;
+			grid.YSteps = -1;
+			using (Bitmap bitmap = new Bitmap(200, 200))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				// Painted on its own thread, so a painting that never ends fails the test instead of stalling the run.
+				Thread painter = new Thread(delegate () { grid.Paint(new DrawingContext(g, null), new FixedView(200, 200)); });
+				painter.IsBackground = true;
+				painter.Start();
+				bool done = painter.Join(TimeSpan.FromSeconds(5));
+				if (!done)
+				{
+					painter.Abort();
+					painter.Join(TimeSpan.FromSeconds(10));
+				}
+				Assert.True(done, "painting the grid did not end");
+			}
+		}
+
+		/// <summary>An unscaled view of a fixed size, for painting without a (licensed) DiagramView.</summary>
+		private sealed class FixedView : IDiagramView
+		{
+			private readonly Size2D _size;
+			public FixedView(float width, float height) { _size = new Size2D(width, height); }
+			public GraphicContainer Content { get { return null; } }
+			public Transform Transform { get { return Transform.Identity; } set { } }
+			public Size2D ViewSize { get { return _size; } }
+			public bool AdjustingTransform { get { return false; } set { } }
+			public void Invalidate(Rectangle2D rect) { }
+			public event EventHandler ContentBoundsChanged { add { } remove { } }
+			public event ContentChangeEventHandler ContentChanged { add { } remove { } }
+			public event TransformChangeEventHandler TransformChanged { add { } remove { } }
+			public event EventHandler ViewSizeChanged { add { } remove { } }
 		}
 
 		[Fact]
