@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.Extensibility;
 using SD.GalbeRa.ApplicationCore.Licensing;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
 using SD.GalbeRa.Core;
@@ -77,6 +78,30 @@ namespace Refresher.Tests
 
 			Assert.Equal(1, exitCode);
 			Assert.Contains("The DatabaseType 'SqlServer' isn't present in the project.", output);
+		}
+
+
+		[Fact]
+		public void RefreshWhoseSaveIsDeniedByAPluginEndsWithExitCode1()
+		{
+			string projectFile = CreateProjectWithCustomerTable();
+			// a plugin bound to ProjectBeforeSave which denies the save, run as the refresher runs plugins.
+			var saveDenier = new SaveDenyingPlugin();
+			DesignerEventController.SubscribePluginToEvent(saveDenier, DesignerEvent.ProjectBeforeSave);
+			DesignerEventController.RunPluginFunc = (plugin, arguments) => plugin.Execute();
+			try
+			{
+				string output;
+				int exitCode = ConsoleOutput.RunCapturingOutput(() => RefreshProject(projectFile, string.Empty, string.Empty, false, DatabaseType.Undefined, false, _startupPath), out output);
+
+				Assert.Contains("Project refreshed successfully, though couldn't be saved as Save failed.", output);
+				Assert.Equal(1, exitCode);
+			}
+			finally
+			{
+				DesignerEventController.DesignerEventPluginBindings.RemoveAll(b => b.BoundPlugin == saveDenier);
+				DesignerEventController.RunPluginFunc = null;
+			}
 		}
 
 
@@ -181,6 +206,18 @@ namespace Refresher.Tests
 		{
 			var refreshProject = typeof(DatabaseType).Assembly.GetType("SD.GalbeRa.Tools.CommandLineRefresher.Startup").GetMethod("RefreshProject", BindingFlags.Static | BindingFlags.NonPublic);
 			return (int)refreshProject.Invoke(null, new object[] { projectFile, userId, password, overwriteCredentials, dbType, showErrorLog, startupPath });
+		}
+
+
+		/// <summary>
+		/// Plugin which denies the action of the 'Before' event it's bound to.
+		/// </summary>
+		private class SaveDenyingPlugin : PluginBase
+		{
+			public override void Execute()
+			{
+				this.ExecutionResult = false;
+			}
 		}
 
 

@@ -11,6 +11,7 @@ using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.Licensing;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
 using SD.GalbeRa.ApplicationCore.ProjectClasses;
+using SD.GalbeRa.DBDriverCore;
 using Tests.Shared;
 using Xunit;
 
@@ -23,6 +24,7 @@ namespace Validators.Tests
 	/// </summary>
 	public class FrameworkValidatorTests
 	{
+		private const string SqlServerDriverID = "2D18D138-1DD2-467E-86CC-4838250611AE";
 		private static readonly object _semaphore = new object();
 		private static bool _metaDataLoaded;
 
@@ -101,6 +103,29 @@ namespace Validators.Tests
 			var warning = Assert.IsType<WarningMessage>(Assert.Single(messages));
 			Assert.Equal("EF0007", warning.ID);
 			Assert.Contains("it's based on a m:1 relationship that's a relationship with itself", warning.MessageText);
+		}
+
+
+		[Fact]
+		public void EntityFrameworkCorev5_PassesTargetPerEntitySubTypeNotYetMappedForTheDatabaseItsRootIsMappedFor()
+		{
+			var project = new Project();
+			project.SetTargetFramework(GetFramework("Entity Framework Core v5"));
+			var customer = AddEntity(project, "Customer", true);
+			var manager = AddEntity(project, "Manager", false);
+			project.SetSuperTypeForEntity(manager, customer, InheritanceHierarchyType.TargetPerEntity);
+			// Customer is mapped onto Shop.dbo.Customer of a SQL Server database, Manager isn't mapped yet.
+			var schema = new DBSchema("dbo");
+			new DBCatalog(SqlServerDriverID, "Shop").Schemas.Add(schema);
+			var table = new DBTable("Customer");
+			schema.Tables.Add(table);
+			table.Fields.Add(new DBTableField("CustomerId", new DBTypeDefinition()));
+			var customerMapping = project.GetOrCreateGroupableModelElementMapping(customer, SqlServerDriverID, false);
+			customerMapping.MappedTarget = table;
+			customerMapping.GetFieldMappingOfField(customer.Fields[0]).MappedTarget = table.Fields[0];
+
+			Assert.True(project.ValidateEntityModelFramework());
+			Assert.Empty(MessageManagerSingleton.GetInstance().CorrectableMessages.OfType<ErrorMessage>());
 		}
 
 
