@@ -17,8 +17,9 @@ using Xunit;
 namespace Designer.Tests
 {
 	/// <summary>
-	/// Tests of a new project and of code generation in the designer, started behind the licence check with the shipped code generation data, 
-	/// the .lpt task performer and the test driver in its application folder. The dialogs are handled as a user would, while they're shown.
+	/// Tests of a new project, of code generation and of closing a project in the designer, started behind the licence check with the shipped
+	/// code generation data, the .lpt task performer and the test driver in its application folder. The dialogs are handled as a user would,
+	/// while they're shown.
 	/// </summary>
 	[Collection(DesignerCollection.Name)]
 	public class DesignerCodeGenerationTests : IDisposable
@@ -104,6 +105,90 @@ namespace Designer.Tests
 				GenerateCode(controller, viewerTasks => { });
 				Assert.False(Directory.Exists(configuredFolder));
 			});
+		}
+
+
+		[Fact]
+		public void ClosingAChangedProjectWhoseSaveFailsKeepsItOpenWhenSaveAsIsCancelled()
+		{
+			string projectFile = Path.Combine(_workFolder, "ReadOnly.galberaj");
+			File.WriteAllText(projectFile, string.Empty);
+			File.SetAttributes(projectFile, FileAttributes.ReadOnly);
+			RunInDesigner(controller =>
+			{
+				var project = new Project();
+				project.Properties.ProjectName = "ReadOnly";
+				project.Properties.ProjectLocationPathFilename = projectFile;
+				var currentProject = GuiState().GetType().GetProperty("CurrentProject", Flags);
+				currentProject.SetValue(GuiState(), project);
+				// an unsaved change.
+				project.IsChanged = true;
+				var displayMessagesAsMessageBox = _galbeRa.GetType("SD.GalbeRa.Gui.Classes.GeneralGuiUtils").GetField("DisplayMessagesAsMessageBox", BindingFlags.Static | BindingFlags.NonPublic);
+				displayMessagesAsMessageBox.SetValue(null, true);
+				try
+				{
+					// Close project: save the changes? Yes. The file is read-only: OK. Save with Save As? Yes. The Save As dialog: Cancel.
+					Assert.False((bool)AnswerDialogs(() => Invoke(controller, "PerformCloseProjectAction"), "Yes", "OK", "Yes", "Cancel"));
+					Assert.Same(project, currentProject.GetValue(GuiState()));
+					Assert.True(project.IsChanged);
+				}
+				finally
+				{
+					displayMessagesAsMessageBox.SetValue(null, false);
+					currentProject.SetValue(GuiState(), null);
+				}
+			});
+		}
+
+
+		/// <summary>
+		/// Runs the action which shows message boxes and file dialogs one after the other, and clicks in each, while it's shown, the button with
+		/// the next text specified. A dialog without that button is closed.
+		/// </summary>
+		/// <returns>the result of the action</returns>
+		private static object AnswerDialogs(Func<object> showAction, params string[] buttonTexts)
+		{
+			var toClick = new Queue<string>(buttonTexts);
+			Form answered = null;
+			Exception failure = null;
+			Func<Control, IEnumerable<Button>> buttons = null;
+			buttons = c => c.Controls.OfType<Button>().Concat(c.Controls.Cast<Control>().SelectMany(child => buttons(child)));
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (sender, e) =>
+			{
+				var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+				if((dialog == null) || (dialog == answered) || (toClick.Count == 0))
+				{
+					return;
+				}
+				answered = dialog;
+				try
+				{
+					buttons(dialog).First(b => b.Visible && (b.Text.Replace("&", string.Empty) == toClick.Peek())).PerformClick();
+					toClick.Dequeue();
+				}
+				catch(Exception ex)
+				{
+					failure = failure ?? new Exception("No button '" + toClick.Peek() + "' in the dialog '" + dialog.Text + "'", ex);
+					dialog.Close();
+				}
+			};
+			timer.Start();
+			object toReturn;
+			try
+			{
+				toReturn = showAction();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+			if(failure != null)
+			{
+				throw failure;
+			}
+			Assert.Empty(toClick);
+			return toReturn;
 		}
 
 
