@@ -269,7 +269,7 @@ namespace SD.GalbeRa.Gui.Classes
 
 
 		/// <summary>
-		/// Closes all mdi tabs but the tab with metadata view and, if specified, the sync wizard tab. By default all tabs
+		/// Closes all mdi tabs but the home tab and, if specified, the sync wizard tab. By default all tabs
 		/// related to the template editor/system are closed as well. Plugin windows which are to stay open after a project close are kept.
 		/// </summary>
 		/// <param name="keepTemplateEditorRelatedTabs">if true, all tabs related to the template editor/system are not closed, otherwise they're closed</param>
@@ -278,11 +278,11 @@ namespace SD.GalbeRa.Gui.Classes
 		{
 			// Tabs are looked up by fixed key strings registered as their involved object. A null
 			// result means that tab isn't open.
-			Control metaDataViewForm = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("1D50D977-57DD-45AE-BEFE-20B6CF9073C1");
+			Control homeTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("1D50D977-57DD-45AE-BEFE-20B6CF9073C1");
 			List<Control> tabsToKeep = new List<Control>();
-			if(metaDataViewForm != null)
+			if(homeTab != null)
 			{
-				tabsToKeep.Add(metaDataViewForm);
+				tabsToKeep.Add(homeTab);
 			}
 			Control syncForm = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("300959D0-8FA9-4112-ABB8-4E24437FA90D");
 			if(syncForm != null & keepSyncTab)
@@ -292,15 +292,15 @@ namespace SD.GalbeRa.Gui.Classes
 			if(keepTemplateEditorRelatedTabs)
 			{
 				List<Control> toBeClosedTabs = GuiStateSingleton.GetInstance().GetAllOpenTextEditors().Cast<Control>().ToList();
-				Control homeForm = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("6D4110CC-09E5-41e7-8C00-86A2CE45C83B");
-				if(homeForm != null)
+				Control templateBindingsViewerTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("6D4110CC-09E5-41e7-8C00-86A2CE45C83B");
+				if(templateBindingsViewerTab != null)
 				{
-					toBeClosedTabs.Add(homeForm);
+					toBeClosedTabs.Add(templateBindingsViewerTab);
 				}
-				Control molinoHostForm = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("3ACC179E-CBA3-47FD-B1A2-269CD0246D52");
-				if(molinoHostForm != null)
+				Control presetsViewerTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("3ACC179E-CBA3-47FD-B1A2-269CD0246D52");
+				if(presetsViewerTab != null)
 				{
-					toBeClosedTabs.Add(molinoHostForm);
+					toBeClosedTabs.Add(presetsViewerTab);
 				}
 				if(toBeClosedTabs.Count > 0)
 				{
