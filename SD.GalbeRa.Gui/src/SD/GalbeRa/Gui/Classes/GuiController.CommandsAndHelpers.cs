@@ -1110,7 +1110,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralEntityEditor()
 		{
-			this.ShowGeneralEditor("978A0677-77EE-41A9-8E40-CC213CE11BF4", () => new EntityEditor("General Entity Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralEntityEditorInstanceID, () => new EntityEditor("General Entity Editor"));
 		}
 
 
@@ -1119,7 +1119,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralValueTypeEditor()
 		{
-			this.ShowGeneralEditor("113cc24b-5580-48dc-a405-527c3548525a", () => new ValueTypeEditor("General Value Type Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralValueTypeEditorInstanceID, () => new ValueTypeEditor("General Value Type Editor"));
 		}
 
 
@@ -1128,7 +1128,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralTypedListEditor()
 		{
-			this.ShowGeneralEditor("43734928-c865-43d2-8e03-ae6ff39bfa31", () => new TypedListEditor("General Typed List Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralTypedListEditorInstanceID, () => new TypedListEditor("General Typed List Editor"));
 		}
 
 
@@ -1137,7 +1137,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralTypedViewEditor()
 		{
-			this.ShowGeneralEditor("E235B03F-1084-4492-B2A3-5A65E492DCF6", () => new TypedViewEditor("General Typed View Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralTypedViewEditorInstanceID, () => new TypedViewEditor("General Typed View Editor"));
 		}
 
 
@@ -1147,7 +1147,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralSPCallEditor()
 		{
-			this.ShowGeneralEditor("3007e692-fcbc-4dc9-9944-b20705b04424", () => new SPCallEditor("General Stored Procedure Call Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralSPCallEditorInstanceID, () => new SPCallEditor("General Stored Procedure Call Editor"));
 		}
 
 
@@ -1157,7 +1157,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralTvfCallEditor()
 		{
-			this.ShowGeneralEditor("485914df-fe9b-4ded-b2d8-5f2da973ef4c", () => new TvfCallEditor("General Table Valued Function Call Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralTvfCallEditorInstanceID, () => new TvfCallEditor("General Table Valued Function Call Editor"));
 		}
 
 
@@ -1167,7 +1167,7 @@ namespace SD.GalbeRa.Gui.Classes
 		/// </summary>
 		internal void ShowGeneralDerivedElementEditor()
 		{
-			this.ShowGeneralEditor("DDF51986-1712-46FC-A8A9-E3B0F144B653", () => new RootDocumentEditor("General Derived Element Editor"));
+			this.ShowGeneralEditor(GuiConstants.GeneralDerivedElementEditorInstanceID, () => new RootDocumentEditor("General Derived Element Editor"));
 		}
 
 

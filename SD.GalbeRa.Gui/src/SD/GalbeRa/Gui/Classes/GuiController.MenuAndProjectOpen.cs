@@ -278,13 +278,13 @@ namespace SD.GalbeRa.Gui.Classes
 		{
 			// Tabs are looked up by fixed key strings registered as their involved object. A null
 			// result means that tab isn't open.
-			Control homeTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("1D50D977-57DD-45AE-BEFE-20B6CF9073C1");
+			Control homeTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.HomeTabInstanceID);
 			List<Control> tabsToKeep = new List<Control>();
 			if(homeTab != null)
 			{
 				tabsToKeep.Add(homeTab);
 			}
-			Control syncForm = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("300959D0-8FA9-4112-ABB8-4E24437FA90D");
+			Control syncForm = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.SyncTabInstanceID);
 			if(syncForm != null & keepSyncTab)
 			{
 				tabsToKeep.Add(syncForm);
@@ -292,12 +292,12 @@ namespace SD.GalbeRa.Gui.Classes
 			if(keepTemplateEditorRelatedTabs)
 			{
 				List<Control> toBeClosedTabs = GuiStateSingleton.GetInstance().GetAllOpenTextEditors().Cast<Control>().ToList();
-				Control templateBindingsViewerTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("6D4110CC-09E5-41e7-8C00-86A2CE45C83B");
+				Control templateBindingsViewerTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.TemplateBindingsViewerInstanceID);
 				if(templateBindingsViewerTab != null)
 				{
 					toBeClosedTabs.Add(templateBindingsViewerTab);
 				}
-				Control presetsViewerTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("3ACC179E-CBA3-47FD-B1A2-269CD0246D52");
+				Control presetsViewerTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.PresetsViewerInstanceID);
 				if(presetsViewerTab != null)
 				{
 					toBeClosedTabs.Add(presetsViewerTab);
@@ -559,7 +559,7 @@ namespace SD.GalbeRa.Gui.Classes
 
 			// Whether the template tab was open is captured before CloseAllTabs(false, false)
 			// removes it. After a successful load it is reopened as the template bindings viewer.
-			var projectOnTemplateTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("6D4110CC-09E5-41e7-8C00-86A2CE45C83B")!=null;
+			var projectOnTemplateTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.TemplateBindingsViewerInstanceID)!=null;
 			CloseAllTabs(false, false);
 			bool finished = false;
 			string alternateTypeConverterFolder = string.Empty;

@@ -142,7 +142,7 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			// A fixed GUID key means only one element searcher tab exists. Calling this again
 			// focuses the existing tab.
-			this.OpenFormInMdiHost("FE81ECA8-1268-4bf5-8587-930DF7847041", () => new ElementSearcher());
+			this.OpenFormInMdiHost(GuiConstants.ElementSearcherInstanceID, () => new ElementSearcher());
 		}
 
 
@@ -152,7 +152,7 @@ namespace SD.GalbeRa.Gui.Classes
 		internal void OpenHomeTab()
 		{
 			// A fixed key keeps the home tab single-instance.
-			this.OpenFormInMdiHost("1D50D977-57DD-45AE-BEFE-20B6CF9073C1", () => new HomeTab());
+			this.OpenFormInMdiHost(GuiConstants.HomeTabInstanceID, () => new HomeTab());
 		}
 
 
@@ -193,7 +193,7 @@ namespace SD.GalbeRa.Gui.Classes
 			{
 				// The sync tab is only opened once at least one database with metadata exists in
 				// the project.
-				this.OpenFormInMdiHost("300959D0-8FA9-4112-ABB8-4E24437FA90D", () => new SyncRelationalModelDataTab());
+				this.OpenFormInMdiHost(GuiConstants.SyncTabInstanceID, () => new SyncRelationalModelDataTab());
 			}
 		}
 
@@ -460,7 +460,7 @@ namespace SD.GalbeRa.Gui.Classes
 			// This fixed GUID string is the key under which the generic entity editor tab
 			// registers itself. Per-element editor tabs are keyed by the element instance and are
 			// never found here.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("978A0677-77EE-41A9-8E40-CC213CE11BF4") as EntityEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralEntityEditorInstanceID) as EntityEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -482,7 +482,7 @@ namespace SD.GalbeRa.Gui.Classes
 			}
 			// Fixed key of the generic root document editor tab. Element-keyed editor tabs are not
 			// found through it.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("DDF51986-1712-46FC-A8A9-E3B0F144B653") as RootDocumentEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralDerivedElementEditorInstanceID) as RootDocumentEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -503,7 +503,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			// Fixed key of the generic typed view editor tab.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("E235B03F-1084-4492-B2A3-5A65E492DCF6") as TypedViewEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralTypedViewEditorInstanceID) as TypedViewEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -524,7 +524,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			// Fixed key of the generic typed list editor tab.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("43734928-c865-43d2-8e03-ae6ff39bfa31") as TypedListEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralTypedListEditorInstanceID) as TypedListEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -545,7 +545,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			// Fixed key of the generic value type editor tab.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("113cc24b-5580-48dc-a405-527c3548525a") as ValueTypeEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralValueTypeEditorInstanceID) as ValueTypeEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -566,7 +566,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			// Fixed key of the generic SP call editor tab.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("3007e692-fcbc-4dc9-9944-b20705b04424") as SPCallEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralSPCallEditorInstanceID) as SPCallEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -587,7 +587,7 @@ namespace SD.GalbeRa.Gui.Classes
 				return;
 			}
 			// Fixed key of the generic TVF call editor tab.
-			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("485914df-fe9b-4ded-b2d8-5f2da973ef4c") as TvfCallEditor;
+			var editorTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.GeneralTvfCallEditorInstanceID) as TvfCallEditor;
 			if (editorTab == null)
 			{
 				return;
@@ -616,7 +616,7 @@ namespace SD.GalbeRa.Gui.Classes
 			// The single & is deliberate: both operands are always evaluated, so the tab lookup
 			// runs even when onlyIfDetailsViewerOpen is false. It returns early only when the
 			// viewer is not open and the caller asked for the open-only mode.
-			if (GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject("D6568843-A488-4050-AFDD-2A6C25F05C8F")==null & onlyIfDetailsViewerOpen)
+			if (GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(GuiConstants.CatalogDetailsViewerInstanceID)==null & onlyIfDetailsViewerOpen)
 			{
 				// not open, do nothing
 				return;
@@ -624,7 +624,7 @@ namespace SD.GalbeRa.Gui.Classes
 			// This key must match the key in the check above. Otherwise the open-only test and the
 			// opened tab refer to different registrations. The cast throws if something other than
 			// a CatalogDetailsViewer was registered under this key.
-			var viewer = (CatalogDetailsViewer)this.OpenFormInMdiHost("D6568843-A488-4050-AFDD-2A6C25F05C8F", 
+			var viewer = (CatalogDetailsViewer)this.OpenFormInMdiHost(GuiConstants.CatalogDetailsViewerInstanceID, 
 										() =>  new CatalogDetailsViewer(), SourceLocationEditorHintType.Unknown, null, null);
 			viewer.VisualizeDetails(elementNodesFromCatalogExplorer);
 		}

@@ -127,7 +127,7 @@ namespace SD.GalbeRa.Gui.Controls.MdiTabs
 			else
 			{
 				// close the home tab.
-				GuiStateSingleton.GetInstance().GuiController.CloseTabForElement("1D50D977-57DD-45AE-BEFE-20B6CF9073C1");
+				GuiStateSingleton.GetInstance().GuiController.CloseTabForElement(GuiConstants.HomeTabInstanceID);
 			}
 		}
 		
