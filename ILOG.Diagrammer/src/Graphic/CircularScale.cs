@@ -28,8 +28,10 @@ namespace ILOG.Diagrammer.Graphic {
 
         static readonly object EventTickDirectionChanged = new object();
         /// <summary>
-        /// These defaults match the field initialisers and the DefaultValue attributes below; they
-        /// must be changed together.
+        /// The start and sweep angle fields and the DefaultValue attributes of StartAngle and
+        /// SweepAngle take their defaults from these. The tick direction default is written out
+        /// again in TickDirection's DefaultValue attribute and is the field's zero value, so those
+        /// must be changed together with it.
         /// </summary>
         private const float _defaultStartAngle = 180;
         private const float _defaultSweepAngle = 180;
@@ -44,8 +46,8 @@ namespace ILOG.Diagrammer.Graphic {
         /// half the width and half the height.
         /// </summary>
         private Rectangle2D _rectangle = new Rectangle2D(0,0,100,100);
-        private float _startAngle = 180;
-        private float _sweepAngle = 180;
+        private float _startAngle = _defaultStartAngle;
+        private float _sweepAngle = _defaultSweepAngle;
         #endregion // Fields
 
         #region Constructors
@@ -119,7 +121,7 @@ namespace ILOG.Diagrammer.Graphic {
         /// </remarks>
         [LocalizedDescription("CircularScale_StartAngleDescription")]
         [LocalizedCategory("Geometry")]
-        [DefaultValue(180.0f)]
+        [DefaultValue(_defaultStartAngle)]
         [Localizable(true)]
         public float StartAngle {
             get { 
@@ -166,7 +168,7 @@ namespace ILOG.Diagrammer.Graphic {
         [LocalizedDescription("CircularScale_SweepAngleDescription")]
         [Localizable(true)]
         [LocalizedCategory("Geometry")]
-        [DefaultValue(180.0f)]
+        [DefaultValue(_defaultSweepAngle)]
         public float SweepAngle {
             get { return _sweepAngle; }
             set {
