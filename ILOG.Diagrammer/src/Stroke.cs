@@ -757,11 +757,10 @@ namespace ILOG.Diagrammer {
                 }
                 if (!FloatArrayEquals(_dashPattern, value)) {
                     if (value != null) {
-                        foreach (float t in value) {
-                            float f = (float)t;
+                        foreach (float dash in value) {
                             // Zero or negative dash lengths are refused before any change event is
                             // raised, so a bad value leaves the stroke as it was.
-                            if (f <= 0.0f) {
+                            if (dash <= 0.0f) {
                                 throw new ArgumentException("Dash pattern elements must be greater than zero.");
                             }
                         }
@@ -958,17 +957,16 @@ namespace ILOG.Diagrammer {
                         if (value.Length % 2 != 0) {
                             throw new ArgumentException("Compound array length must be even.");
                         }
-                        float f = -1.0f;
-                        foreach (float t in value) {
-                            float f2 = (float)t;
+                        float previous = -1.0f;
+                        foreach (float entry in value) {
                             // Starting from -1 lets 0 pass as the first value while every later
                             // value must be strictly greater than the one before it and fall
                             // between 0 and 1. Example: {0, 0.3, 0.7, 1} passes; {0, 0.5, 0.5, 1}
                             // fails.
-                            if (f2 <= f || f2 < 0.0f || f2 > 1.0f) {
+                            if (entry <= previous || entry < 0.0f || entry > 1.0f) {
                                 throw new ArgumentException("The elements in the compound array must be in increasing order, not less than 0, and not greater than 1.");
                             }
-                            f = f2;
+                            previous = entry;
                         }
                     }
                     StyleChangeEventArgs args = new StyleChangeEventArgs(StyleChangeType.Bounds);
