@@ -114,7 +114,7 @@ public class HierarchicalLayout : GraphLayout {
     static readonly String NODE_CONSTRAINT1_PROPERTY = "_NodeConstraint1_";
     static readonly String NODE_CONSTRAINT2_PROPERTY = "_NodeConstraint2_";
     
-    static readonly Object MARK_FLAG = (bool)true;
+    static readonly Object MARK_FLAG = true;
     
     internal static readonly InternalPoint _defaultPosition = null;
     public static readonly Point2D UnspecifiedPosition = Point2D.Invalid;
