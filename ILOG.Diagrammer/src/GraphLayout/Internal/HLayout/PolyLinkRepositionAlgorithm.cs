@@ -278,7 +278,7 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout {
             // Each node gives a left and a right border entry, and each indexed segment gives one
             // entry. East-west port aux nodes are counted here but give no borders, so the table
             // can have unused slots at its end.
-            int size = (int)2*GetUpperLevel().GetNodesCount(); // every line has a left and right border
+            int size = 2 * GetUpperLevel().GetNodesCount(); // every line has a left and right border
             HSegmentIterator segmentIterator = GetUpperLevel().GetSegmentsFrom();
             while (segmentIterator.HasNext()) {
                 HSegment segment =  segmentIterator.Next();
@@ -348,7 +348,7 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout {
         /// Then the data is filled into the table depending on what layout direction is current.
         /// </summary>
         private void GenerateLowerLevelObstacleTable() {
-            int size = (int)2 * GetLowerLevel().GetNodesCount(); // every line has a left and right border
+            int size = 2 * GetLowerLevel().GetNodesCount(); // every line has a left and right border
             HSegmentIterator segmentIterator = GetLowerLevel().GetSegmentsTo();
             while (segmentIterator.HasNext()) {
                 HSegment segment =  segmentIterator.Next();
