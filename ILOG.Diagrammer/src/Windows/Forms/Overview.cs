@@ -153,7 +153,7 @@ namespace ILOG.Diagrammer.Windows.Forms
 				tr = new Transform(1,0,0,1,points[0].X - points[1].X, points[0].Y - points[1].Y);
 				// The translation is applied before the existing transform, so it acts in content
 				// coordinates and the controlled view's zoom is kept.
-				ControlView.Transform = (Transform) tr * ControlView.Transform;
+				ControlView.Transform = tr * ControlView.Transform;
 			}
 			// Repaints right away so the box follows the drag instead of waiting for queued paint
 			// messages.
