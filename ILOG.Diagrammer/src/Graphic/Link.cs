@@ -3272,9 +3272,9 @@ namespace ILOG.Diagrammer.Graphic {
             {
                 if (Visibility != ILOG.Diagrammer.Visibility.Collapsed)
                 {
-                    OnGraphicChanging((GraphicChange)(GraphicChange.GeometryBounds | GraphicChange.Size | GraphicChange.CollapseMask | GraphicChange.VisibilityMask));
+                    OnGraphicChanging(GraphicChange.GeometryBounds | GraphicChange.Size | GraphicChange.CollapseMask | GraphicChange.VisibilityMask);
                     SetFlag(COLLAPSED, collapsed);
-                    OnGraphicChanged((GraphicChange)(GraphicChange.GeometryBounds | GraphicChange.Size | GraphicChange.CollapseMask | GraphicChange.VisibilityMask));
+                    OnGraphicChanged(GraphicChange.GeometryBounds | GraphicChange.Size | GraphicChange.CollapseMask | GraphicChange.VisibilityMask);
                     return true; // Don't notify that the link has changed (double notification).
                 }
                 else
