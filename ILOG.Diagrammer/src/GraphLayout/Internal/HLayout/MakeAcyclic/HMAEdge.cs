@@ -55,13 +55,13 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.HLayout.MakeAcyclic
 			// priorities to determine a classification --	max=1,default=2,ignore=3.
 			// Therefore we must keep the priority values within certain limits.
 			
-			if (priority <= (float)0)
+			if (priority <= 0f)
 			{
 				// Priority is clamped to the range 0.1 to 10000, e.g. -3 becomes 0.1 and 20000
 				// becomes 10000.
-				priority = (float)0.1;
+				priority = 0.1f;
 			}
-			if (priority > (float) 10000)
+			if (priority > 10000f)
 			{
 				priority = 10000;
 			}
