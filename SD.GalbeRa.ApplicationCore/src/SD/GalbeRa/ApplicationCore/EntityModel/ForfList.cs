@@ -149,9 +149,9 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
         /// </summary>
         internal void BindEventHandlers()
         {
-            foreach(var foreenField in this)
+            foreach(var field in this)
             {
-                foreenField.BindEvents();
+                field.BindEvents();
             }
         }
 
@@ -161,9 +161,9 @@ namespace SD.GalbeRa.ApplicationCore.EntityModel
         /// </summary>
         internal void UnbindEventHandlers()
         {
-            foreach(var foreenField in this)
+            foreach(var field in this)
             {
-                foreenField.UnbindEvents();
+                field.UnbindEvents();
             }
         }
 
