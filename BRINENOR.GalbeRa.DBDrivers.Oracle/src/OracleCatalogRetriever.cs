@@ -454,7 +454,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 				{
 					// fill tables with fkName and column. If the fk exists already, store it
                     string fkName = contypes.Rows[i]["FK_NAME"].ToString();
-                    string fxTableSchema = contypes.Rows[i]["FK_TABLE_SCHEMA"].ToString();
+                    string fkTableSchema = contypes.Rows[i]["FK_TABLE_SCHEMA"].ToString();
 					string fkTableName = contypes.Rows[i]["FK_TABLE_NAME"].ToString();
 					string fkField = contypes.Rows[i]["FK_COLUMN"].ToString();
 					string pkTableSchema = contypes.Rows[i]["PK_TABLE_SCHEMA"].ToString();
@@ -471,7 +471,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
                         lastRelationToLookFor = relationToLookFor;
                         // The owner is part of the key, so same-named constraints of different
                         // owners are never merged.
-                        relationToLookFor = string.Format(@"{0}.{1}.{2}", fxTableSchema, fkTableName, fkName);
+                        relationToLookFor = string.Format(@"{0}.{1}.{2}", fkTableSchema, fkTableName, fkName);
 
                         // if relationToLookFor == lastRelationToLookFor, no new FK has to be created, just add fields to the relation. 
                         // If the FK is set bad, don't handle the extra fields either.
@@ -493,13 +493,13 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
                         if (isForeignKeyField)
                         {
                             // get FK table first.
-                            if (catalogToRetrieve.FindSchemaByName(fxTableSchema) == null)
+                            if (catalogToRetrieve.FindSchemaByName(fkTableSchema) == null)
                             {
                                 // The FK owner is not in the catalog.
                                 thisFKIsOk = false;
                                 continue;
                             }
-                            fkSchema = catalogToRetrieve.FindSchemaByName(fxTableSchema);
+                            fkSchema = catalogToRetrieve.FindSchemaByName(fkTableSchema);
                             // Only tables already in Tables count.
                             if (fkSchema.FindTableByName(fkTableName) == null)
                             {
