@@ -105,7 +105,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 			// Retrieve Unique constraints in the current schema of the user. No relations to other users table will be found (just the user doesn't 
 			// have to have access to those tables)
 
-            string tempString = "SELECT ALL_CONSTRAINTS.*, ALL_CONS_COLUMNS.COLUMN_NAME FROM" +
+            string oracleQueryForUniqueConstraints = "SELECT ALL_CONSTRAINTS.*, ALL_CONS_COLUMNS.COLUMN_NAME FROM" +
                             "\tALL_CONSTRAINTS, ALL_CONS_COLUMNS" +
                             " WHERE ALL_CONSTRAINTS.CONSTRAINT_NAME = ALL_CONS_COLUMNS.CONSTRAINT_NAME" +
                             " AND ALL_CONSTRAINTS.OWNER = ALL_CONS_COLUMNS.OWNER" +
@@ -114,7 +114,7 @@ namespace BRINENOR.GalbeRa.DBDrivers.Oracle10g
 
             // This command, its parameter and the adapter are built once and reused for every
             // schema, with only the parameter value changing.
-            Oracle.DataAccess.Client.OracleCommand commandOracle = new Oracle.DataAccess.Client.OracleCommand(tempString);
+            Oracle.DataAccess.Client.OracleCommand commandOracle = new Oracle.DataAccess.Client.OracleCommand(oracleQueryForUniqueConstraints);
             // Uses the driver-wide timeout for every dictionary query.
             commandOracle.CommandTimeout = DBDriverBase.CommandTimeOut;
 
