@@ -152,11 +152,11 @@ namespace ILOG.Diagrammer.Graphic {
             // 16px gives about 14.26.
             float ascentSize = (emSize*ascent)/lineSpace;
             float descentSize = (emSize*descent)/lineSpace;
-            float n = ascentSize + descentSize;
+            float lineHeight = ascentSize + descentSize;
 
             Point2D location = _textLocation;
 
-            GraphicsPath list = new GraphicsPath();
+            GraphicsPath path = new GraphicsPath();
             using (StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic)) {
                 switch (HorizontalAlignment) {
                 case HorizontalTextAlignment.Center:
@@ -173,19 +173,19 @@ namespace ILOG.Diagrammer.Graphic {
                     location.Y -= ascentSize;
                     break;
                 case VerticalTextAlignment.Center:
-                    location.Y -= n/2;
+                    location.Y -= lineHeight/2;
                     break;
                 case VerticalTextAlignment.Bottom:
-                    location.Y -= n;
+                    location.Y -= lineHeight;
                     break;
                 }
 
                 // The string is added with GenericTypographic so no extra padding sits around the
                 // glyphs and bounds fit the outline.
-                list.AddString(text, family, (int)font.Style, emSize, (PointF)location, stringFormat);
+                path.AddString(text, family, (int)font.Style, emSize, (PointF)location, stringFormat);
             }
 
-            _shape = list;
+            _shape = path;
             _geometryBounds = GeometryUtil.GetBounds(_shape);
         }
 
