@@ -151,9 +151,9 @@ namespace ILOG.Diagrammer.Printing
 
 		private RectangleF ComputeClientPrintingArea(Rectangle marginBounds)
 		{
-			float text = FrameTextHeight;
-			return new RectangleF(marginBounds.X, marginBounds.Y + text,
-				marginBounds.Width, Math.Max(1f, marginBounds.Height - 2 * text));
+			float frameTextHeight = FrameTextHeight;
+			return new RectangleF(marginBounds.X, marginBounds.Y + frameTextHeight,
+				marginBounds.Width, Math.Max(1f, marginBounds.Height - 2 * frameTextHeight));
 		}
 
 		protected override void OnBeginPrint(PrintEventArgs e)
@@ -221,11 +221,11 @@ namespace ILOG.Diagrammer.Printing
 			{
 				right.Alignment = StringAlignment.Far;
 				g.DrawRectangle(pen, bounds);
-				float text = FrameTextHeight;
-				g.DrawLine(pen, bounds.Left, bounds.Top + text, bounds.Right, bounds.Top + text);
-				g.DrawLine(pen, bounds.Left, bounds.Bottom - text, bounds.Right, bounds.Bottom - text);
-				RectangleF header = new RectangleF(bounds.Left + 5, bounds.Top + 5, bounds.Width - 10, text - 5);
-				RectangleF footer = new RectangleF(bounds.Left + 5, bounds.Bottom - text + 5, bounds.Width - 10, text - 5);
+				float frameTextHeight = FrameTextHeight;
+				g.DrawLine(pen, bounds.Left, bounds.Top + frameTextHeight, bounds.Right, bounds.Top + frameTextHeight);
+				g.DrawLine(pen, bounds.Left, bounds.Bottom - frameTextHeight, bounds.Right, bounds.Bottom - frameTextHeight);
+				RectangleF header = new RectangleF(bounds.Left + 5, bounds.Top + 5, bounds.Width - 10, frameTextHeight - 5);
+				RectangleF footer = new RectangleF(bounds.Left + 5, bounds.Bottom - frameTextHeight + 5, bounds.Width - 10, frameTextHeight - 5);
 				g.DrawString(DocumentName ?? "", font, Brushes.Black, header, left);
 				if (!string.IsNullOrEmpty(_file))
 					g.DrawString(_file, font, Brushes.Black, header, right);
