@@ -1654,7 +1654,7 @@ namespace ILOG.Diagrammer.Graphic
             if (toolboxAtt != null)
             {
                 //"Dull" logic to determine if there is a custom bitmap:
-                //1) we derive the customized symbol from UserSymbol with attribute [ToobolBitmap(typeof(MyClass))]
+                //1) we derive the customized symbol from UserSymbol with attribute [ToolboxBitmap(typeof(MyClass))]
                 //2) that attribute is inherited by the derived class. The question is whether the customized symbol
                 //has specified the attribute.
                 // Compare to check whether the ToolboxItemAttribute attribute can be derived from UserSymbol:
