@@ -102,7 +102,7 @@ namespace SD.GalbeRa.Gui.Controls
 
 
 		/// <summary>
-		/// Performs the real OnLoad actions after the BeginIndoke is called.
+		/// Performs the real OnLoad actions after the BeginInvoke is called.
 		/// </summary>
 		private void PerformOnLoadMethods()
 		{
