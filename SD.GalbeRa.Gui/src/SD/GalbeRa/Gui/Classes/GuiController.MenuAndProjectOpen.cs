@@ -242,11 +242,7 @@ namespace SD.GalbeRa.Gui.Classes
 			Control formTab = GuiStateSingleton.GetInstance().GetTabControlForInvolvedObject(element);
 			if(formTab!=null)
 			{
-				_mainWindow.RemoveMdiTab(formTab);
-				if(!_mainWindow.GetAllActiveMdiTabContents().Contains(formTab))
-				{
-					GuiStateSingleton.GetInstance().RemoveTab(formTab);
-				}
+				CloseMdiTab(formTab);
 			}
 		}
 
@@ -259,11 +255,7 @@ namespace SD.GalbeRa.Gui.Classes
 			Control formTab = _mainWindow.GetActiveMdiTabContents();
 			if(formTab!=null)
 			{
-				_mainWindow.RemoveMdiTab(formTab);
-				if(!_mainWindow.GetAllActiveMdiTabContents().Contains(formTab))
-				{
-					GuiStateSingleton.GetInstance().RemoveTab(formTab);
-				}
+				CloseMdiTab(formTab);
 			}
 		}
 
@@ -332,11 +324,22 @@ namespace SD.GalbeRa.Gui.Classes
 			// lists in sync. A tab whose close is cancelled stays in both.
 			foreach(Control control in GuiStateSingleton.GetInstance().GetAllAliveMdiChildren().Where(f=>!formsToKeepHashSet.Contains(f)))
 			{
-				_mainWindow.RemoveMdiTab(control);
-				if(!_mainWindow.GetAllActiveMdiTabContents().Contains(control))
-				{
-					GuiStateSingleton.GetInstance().RemoveTab(control);				
-				}
+				CloseMdiTab(control);
+			}
+		}
+
+
+		/// <summary>
+		/// Closes the mdi tab with the contents specified and removes its registration from the GUI state, unless its close was cancelled
+		/// and it's still open.
+		/// </summary>
+		/// <param name="tabContents">The contents of the tab to close.</param>
+		private void CloseMdiTab(Control tabContents)
+		{
+			_mainWindow.RemoveMdiTab(tabContents);
+			if(!_mainWindow.GetAllActiveMdiTabContents().Contains(tabContents))
+			{
+				GuiStateSingleton.GetInstance().RemoveTab(tabContents);
 			}
 		}
 		#endregion
