@@ -138,24 +138,17 @@ public partial class ProjectExplorer : XtraUserControl
                                     .PerformMoveElementsToGroupAction(GetSelectedElements().Select(t => t.RepresentedObject).Cast<IGroupableElement>());
         _actionPerBarItem[_moveUpMenuItem] = () => HandleMoveProjectElementUpDownInItsContainerCommand(true);
         _actionPerBarItem[_newDerivedModelMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewDerivedModelAction();
-        _actionPerBarItem[_newEntityDefinitionMenuItem] = () =>
-                                                          {
-                                                              // Entities are created in the group of the selected
-                                                              // items' parent element. With no such parent, the
-                                                              // empty group name is passed.
-                                                              var parentElement = GetParentElementParentOfSelectedItems();
-                                                              GuiStateSingleton.GetInstance().GuiController.PerformCreateNewEntityAction(parentElement == null ? string.Empty : (string) parentElement.RepresentedObject, null, true);
-                                                          };
+        // Entities, typed lists and value types are created in the group of the selected items' parent element. With no such
+        // parent, the empty group name is passed.
+        _actionPerBarItem[_newEntityDefinitionMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewEntityAction(GetGroupNameOfParentElementOfSelectedItems(), null, true);
         _actionPerBarItem[_newEntityThroughQMMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.ShowQuickModelEditor();
         _actionPerBarItem[_newModelViewMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewModelViewAction();
         _actionPerBarItem[_newNormalRelationshipMenuItem] = () => HandleNewRelationshipCommand(true);
         _actionPerBarItem[_newManyToManyRelationshipMenuItem] = () => HandleNewRelationshipCommand(false);
         _actionPerBarItem[_newRootDocumentMenuItem] = () => HandleNewRootDocumentCommand();
         _actionPerBarItem[_newTypedListBasedOnSelectedEntitiesMenuItem] = () => HandleNewTypedListBasedOnSelectedEntities();
-        // The parent element's represented object is treated as the group name string, the same as
-        // in the entity creation command above.
-        _actionPerBarItem[_newTypedListDefinitionMenuItem] = () => { var parentElement = GetParentElementParentOfSelectedItems(); GuiStateSingleton.GetInstance().GuiController.PerformCreateNewTypedListAction(parentElement == null ? string.Empty : (string) parentElement.RepresentedObject); };
-        _actionPerBarItem[_newValueTypeDefinitionMenuItem] = () => { var parentElement = GetParentElementParentOfSelectedItems(); GuiStateSingleton.GetInstance().GuiController.PerformCreateNewValueTypeAction(parentElement == null ? string.Empty : (string) parentElement.RepresentedObject); };
+        _actionPerBarItem[_newTypedListDefinitionMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewTypedListAction(GetGroupNameOfParentElementOfSelectedItems());
+        _actionPerBarItem[_newValueTypeDefinitionMenuItem] = () => GuiStateSingleton.GetInstance().GuiController.PerformCreateNewValueTypeAction(GetGroupNameOfParentElementOfSelectedItems());
         // The first flag picks full paste over normal paste. The second asks for a specific target
         // group.
         _actionPerBarItem[_pasteNormalMenuItem] = () => HandlePasteNodesCommand(false, false);

@@ -673,6 +673,16 @@ namespace SD.GalbeRa.Gui.Controls
 
 
 		/// <summary>
+		/// Gets the group name the parent element of the selected items represents, or the empty string if there's no such parent.
+		/// </summary>
+		private string GetGroupNameOfParentElementOfSelectedItems()
+		{
+			var parentElement = GetParentElementParentOfSelectedItems();
+			return parentElement == null ? string.Empty : (string) parentElement.RepresentedObject;
+		}
+
+
+		/// <summary>
 		/// Gets the relationship nodes below the node of the entity specified, per relationship. Null if the entity has no node.
 		/// </summary>
 		private Dictionary<RelationshipEdge, TreeListNode> GetRelationshipPerNodePairsForEntity(EntityDefinition entity)
