@@ -40,6 +40,13 @@ namespace Diagrammer.Tests
 		}
 
 		[Fact]
+		public void AnArcBuiltWithoutArgumentsDrawsPartOfItsOval()
+		{
+			RectangleF outline = new Arc().Path.GetBounds();
+			Assert.True(outline.Width > 0 && outline.Height > 0, "the arc draws nothing: " + outline);
+		}
+
+		[Fact]
 		public void TheBoundsOfATurnedRectangleHoldItsCorners()
 		{
 			Rectangle2D r = new Rectangle2D(0, 0, 40, 10);

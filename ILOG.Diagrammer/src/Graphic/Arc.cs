@@ -16,7 +16,7 @@ namespace ILOG.Diagrammer.Graphic {
 		/// <summary>
 		/// Constructs an Arc object.
 		/// </summary>
-		public Arc() : this(_defaultBoundedShapeBounds, 0, 0) {
+		public Arc() : this(_defaultBoundedShapeBounds, 0, 180) {
 		}
 
 		/// <summary>
@@ -43,7 +43,7 @@ namespace ILOG.Diagrammer.Graphic {
 		/// <remarks>Implements <see cref="BoundedShape.UpdateGraphicsPath(GraphicsPath)"/></remarks>
 		protected override void UpdateGraphicsPath(GraphicsPath path) {
 			// The path is rebuilt from the current rectangle and both angles. The default
-			// constructor leaves both angles at 0.
+			// constructor gives start 0 and sweep 180, the lower half of the oval.
 			Shape.AddArcShape(path, Rectangle, StartAngle, SweepAngle);
 		}
 	}

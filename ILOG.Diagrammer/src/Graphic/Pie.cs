@@ -24,7 +24,7 @@ namespace ILOG.Diagrammer.Graphic {
 		/// <summary>
 		/// Constructs an Pie object.
 		/// </summary>
-		public Pie() : this(_defaultBoundedShapeBounds, 0, 0) {
+		public Pie() : this(_defaultBoundedShapeBounds, 0, 180) {
 		}
 
 		/// <summary>

@@ -70,18 +70,16 @@ namespace ILOG.Diagrammer.GraphLayout.Internal {
 			bool memorySavings) {
 			// Update topology if needed
 			if (!_layout.StructureUpToDate || _topologicalData == null) {
-				// Topology is rebuilt when the structure changed or was never computed, and the
-				// optional link and neighbour tables are recomputed only in that case, so
-				// requesting them later without a structure change gives nothing new.
+				// Topology is rebuilt when the structure changed or was never computed.
 				UpdateTopologicalData(oneConnectedComp);
-				// Update needed outputs if they are required
-				// this means that once computed they are not deleted.
-				if (needsLinksBetweenNodes) {
-					_topologicalData.ComputeWhatLinkBetweenTwoNodes(memorySavings);
-				}
-				if (needsNeighbours) {
-					_topologicalData.InitializeNeighbours();
-				}
+			}
+			// Update needed outputs if they are required, also when the topology is unchanged;
+			// once computed they are not deleted.
+			if (needsLinksBetweenNodes) {
+				_topologicalData.ComputeWhatLinkBetweenTwoNodes(memorySavings);
+			}
+			if (needsNeighbours) {
+				_topologicalData.InitializeNeighbours();
 			}
 			// Update positions if needed
 			if (!_layout.StructureUpToDate || !_layout.GeometryUpToDate || _positionData == null) {

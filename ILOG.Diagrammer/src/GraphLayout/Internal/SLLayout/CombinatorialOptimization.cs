@@ -57,8 +57,8 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.SLLayout
 		/// <summary>
 		/// Specifies an evaluation methods to tell wether the test variant (variant2) is to be preferred
 		/// to the reference variant (variant1).
-		/// By default this returns true if the cost of the reference variant is lesser
-		/// than the cost of the test variant.
+		/// By default this returns true if the cost of the test variant is lesser
+		/// than the cost of the reference variant.
 		/// Sub-classes can override this method to fine tune the way variants are being selected.
 		/// </summary>
 		/// <param name="variable">The variable being under processing.</param>
@@ -68,9 +68,8 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.SLLayout
 		/// <param name="cost2">The cost associated with the test variant.</param>
 		/// <returns>True if the test variant is to be preferred to the reference variant.</returns>
 		protected internal virtual bool IsBetterVariant(Object variable, int variant1, float cost1, int variant2, float cost2) {
-			// Returns true when the reference cost is lower, so callers must read the result with
-			// that orientation in mind.
-			return cost1 < cost2;
+			// Returns true when the test cost is lower, since lower costs are better.
+			return cost2 < cost1;
 		}
 		
 		/// <summary>
