@@ -467,9 +467,8 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.GenericQuadtree
 		}
 		private bool NodeRemove(object obj, InternalRect rect)
 		{
-			// The subtree count is lowered before the descent. A child whose count reaches zero is
-			// dropped, and the node becomes undivided once all four are gone.
-			this._nbelements--;
+			// The subtree count is lowered only when the object was found. A child whose count
+			// reaches zero is dropped, and the node becomes undivided once all four are gone.
 			bool result;
 			if (this._divided)
 			{
@@ -547,6 +546,10 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.GenericQuadtree
 			else
 			{
 				result = (this._elements != null && this.RemoveElement(obj));
+			}
+			if (result)
+			{
+				this._nbelements--;
 			}
 			return result;
 		}
@@ -968,14 +971,10 @@ namespace ILOG.Diagrammer.GraphLayout.Internal.GenericQuadtree
 			return this._x <= (double)(rect.X + rect.Width) && this._x + this._width >= (double)rect.X && this._y <= (double)(rect.Y + rect.Height) && this._y + this._height >= (double)rect.Y;
 		}
 		/// <summary>
-		/// A box with zero width or height leaves the bounds unchanged.
+		/// Widens the bounds to take in the box, even one with zero width or height.
 		/// </summary>
 		private void Add(InternalRect rect)
 		{
-			if ((double)rect.Width == 0.0 || (double)rect.Height == 0.0)
-			{
-				return;
-			}
 			double num = System.Math.Min(this._x, (double)rect.X);
 			double num2 = System.Math.Max(this._x + this._width, (double)(rect.X + rect.Width));
 			double num3 = System.Math.Min(this._y, (double)rect.Y);
