@@ -132,9 +132,14 @@ namespace SD.GalbeRa.Gui.Controls
 		/// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
 		private void _fieldsButtonEdit_Enter(object sender, EventArgs e)
 		{
-			// Entering the read-only fields editor opens the selector just as the ellipsis button
-			// does, so tabbing into the cell also shows the dialog.
-			HandleFieldSelect();
+			// Tabbing into the read-only fields editor opens the selector just as the ellipsis button
+			// does. A click enters the editor too, and the click's ButtonClick opens the selector then.
+			// It's opened after the focus change has ended, so the focus coming back when it closes
+			// doesn't enter the editor again.
+			if(Control.MouseButtons == MouseButtons.None)
+			{
+				this.BeginInvoke(new MethodInvoker(HandleFieldSelect));
+			}
 		}
 
 
