@@ -293,6 +293,22 @@ namespace ApplicationCore.Tests
 
 
 		[Fact]
+		public void PresetFilterForAdditionalCycleTasksReturnsOnlyAdditionalCyclePresets()
+		{
+			string folder = CreateTempFolder();
+			new Preset { Name = "Normal" }.Save(Path.Combine(folder, "Normal.preset"), string.Empty, EncodingType.Utf8);
+			new Preset { Name = "Additional", ForAdditionalCycleTasks = true }.Save(Path.Combine(folder, "Additional.preset"), string.Empty, EncodingType.Utf8);
+			var manager = new PresetManager();
+			manager.LoadPresetFile(Path.Combine(folder, "Normal.preset"));
+			manager.LoadPresetFile(Path.Combine(folder, "Additional.preset"));
+
+			var presets = manager.GetPresetsWithFilter(null, null, null, false, true);
+
+			Assert.Equal("Additional", presets.Single().Name);
+		}
+
+
+		[Fact]
 		public void TargetsInOneBatchWithTheSameElementNameGetDistinctNames()
 		{
 			SetLicenceStateAsAfterPassedCheck();

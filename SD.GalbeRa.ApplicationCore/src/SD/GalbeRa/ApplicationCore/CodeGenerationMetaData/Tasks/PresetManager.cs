@@ -53,7 +53,7 @@ namespace SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks
 			// The filtering is done by each preset's MatchesFilter over all known presets, not
 			// through the per-platform, per-template-group or per-framework dictionaries.
 			return _knownPresets.Values
-					.Where(p => p.MatchesFilter(platformName, templateGroup, frameworkName, forProjectCycleTasks))
+					.Where(p => p.MatchesFilter(platformName, templateGroup, frameworkName, forProjectCycleTasks, forAdditionalCycleTasks))
 					.OrderBy(p => p.Name, ApplicationUtils.GetNameOrderingComparer())
 					.ToList();
 		}
