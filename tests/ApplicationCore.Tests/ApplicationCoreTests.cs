@@ -9,6 +9,7 @@ using System.Xml;
 using SD.GalbeRa.ApplicationCore;
 using SD.GalbeRa.ApplicationCore.CodeGenerationMetaData.Tasks;
 using SD.GalbeRa.ApplicationCore.Configuration;
+using SD.GalbeRa.ApplicationCore.DerivedModel;
 using SD.GalbeRa.ApplicationCore.EntityModel;
 using SD.GalbeRa.ApplicationCore.Extensibility.DataImport;
 using SD.GalbeRa.ApplicationCore.MessageReporting;
@@ -305,6 +306,14 @@ namespace ApplicationCore.Tests
 			var presets = manager.GetPresetsWithFilter(null, null, null, false, true);
 
 			Assert.Equal("Additional", presets.Single().Name);
+		}
+
+
+		[Fact]
+		public void EmptySourcePathsAreOneKeyInAHashSet()
+		{
+			Assert.Single(new HashSet<SourceNavigatorPath> { new SourceNavigatorPath(), new SourceNavigatorPath() });
+			Assert.Single(new HashSet<SourceValueTypePath> { new SourceValueTypePath(), new SourceValueTypePath() });
 		}
 
 

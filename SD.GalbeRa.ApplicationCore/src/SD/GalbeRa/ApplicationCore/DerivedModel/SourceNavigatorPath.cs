@@ -231,11 +231,10 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// An empty path falls back to the object's own hash, so two equal empty paths can
-			// return different hash codes.
+			// All empty paths are equal, so they share one hash code.
 			if(this.IsEmpty)
 			{
-				return base.GetHashCode();
+				return 0;
 			}
 			else
 			{

@@ -168,16 +168,15 @@ namespace SD.GalbeRa.ApplicationCore.DerivedModel
 
 
 		/// <summary>
-		/// Returns the hash code. It's the same as base.GetHashCode() if the valuetype is empty, otherwise it's the base.GetHashCode of all path elements
+		/// Returns the hash code. It's 0 if the path is empty, otherwise it's the GetHashCode of all path elements
 		/// xor'ed. 
 		/// </summary>
 		public override int GetHashCode()
 		{
 			if(this.IsEmpty)
 			{
-				// An empty path falls back to the object's identity hash, while Equals treats any
-				// two empty paths as equal; this case is left as it stands.
-				return base.GetHashCode();
+				// All empty paths are equal, so they share one hash code.
+				return 0;
 			}
 
 			// XOR ignores order, so A.B and B.A hash alike; Equals still tells them apart.
