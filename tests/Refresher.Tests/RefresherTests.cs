@@ -69,6 +69,40 @@ namespace Refresher.Tests
 
 
 		[Fact]
+		public void RefreshWithTheFunctionsOfTvfCallsGoneRemovesTheCallsAndTheReturnedTypedViewsMappedForThisDatabase()
+		{
+			string projectFile = CreateProjectWithCustomerTable();
+			// refreshed as the designer does it, with its preferences: the command line refresher stops at the validation errors of the project.
+			var preferences = new UserConfiguration();
+			CoreStateSingleton.GetInstance().PreferencesRetrievalFunc = () => preferences;
+			var project = Project.Load(projectFile);
+			project.Properties.RemoveUnmappedElementsAfterRelationalModelDataSync = true;
+			var dbo = project.MetaData.GetMetaDataForDriverID(RefresherTestDriver.TestDriverID).FindCatalogByName("Shop").FindSchemaByName("dbo");
+			// two functions the test driver doesn't return; the typed view returned by the first has no mapping for this database, the one
+			// returned by the second has a mapping without a target.
+			foreach(var name in new[] { "GetCustomers", "GetOrders" })
+			{
+				var function = new DBTableValuedFunction(name) { Resultset = new DBStoredProcedureResultset("Resultset1") };
+				dbo.TableValuedFunctions.Add(function);
+				var returnedTypedView = project.CreateNewTypedViewDefinition(string.Empty, name + "Row");
+				project.TypedViews.Add(returnedTypedView);
+				var call = project.CreateNewTvfCallDefinition(string.Empty, name, returnedTypedView.Name);
+				project.TvfCalls.Add(call);
+				project.GetOrCreateGroupableModelElementMapping(call, function, false);
+			}
+			project.GetOrCreateGroupableModelElementMapping(project.TypedViews.Single(tv => tv.Name == "GetOrdersRow"), RefresherTestDriver.TestDriverID, true);
+			var driver = CoreStateSingleton.GetInstance().GetDriverInstanceFromCache(RefresherTestDriver.TestDriverID, false);
+			var callBacks = Enum.GetValues(typeof(ProgressCallBack)).Cast<ProgressCallBack>().ToDictionary(c => c, c => (object)null);
+
+			project.RefreshMetaData(RefresherTestDriver.TestDriverID, driver.PopulateCatalogs(callBacks, project.GetAllElementNamesFromMetaData(RefresherTestDriver.TestDriverID)), 
+									preferences, callBacks);
+
+			Assert.Empty(project.TvfCalls);
+			Assert.Equal(new[] { "GetCustomersRow" }, project.TypedViews.Select(tv => tv.Name));
+		}
+
+
+		[Fact]
 		public void DatabaseTypeWithoutRelationalModelDataInTheProjectEndsWithExitCode1()
 		{
 			string projectFile = CreateProjectWithCustomerTable();

@@ -1284,8 +1284,6 @@ namespace BRINENOR.GalbeRa.ApplicationCore
 									ed.Name,
 									typedList.Name),
 								LogNodeType.ChangeDescription));
-							// The scan stops after the first missing entity is handled.
-							break;
 						}
 						else
 						{

@@ -806,8 +806,8 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 						if(typedViewMapping!=null)
 						{
 							allTypedViewsWithMappings.Add((TypedViewDefinition)element.ReturnElement, typedViewMapping);
+							typedViewsToMigrate.Add((TypedViewDefinition)element.ReturnElement);
 						}
-						typedViewsToMigrate.Add((TypedViewDefinition)element.ReturnElement);
 					}
 				}
 				AddElementLogNodesToParent(typedViewsToMigrate, toReturn, "Table Valued Function call return element");
@@ -1592,11 +1592,17 @@ namespace SD.GalbeRa.ApplicationCore.MetaData
 			{
 				GroupableModelElementMapping mappingForElement = allElementsWithMappings.GetValue(elementWithoutTarget);
 				LogNode elementLogNode = (LogNode)parentLogNode.Nodes[elementWithoutTarget.FullName];
-				// With removal switched on, the log reads MappedTarget without a null check, so
-				// this path expects orphans to still have a target.
+				// A tvf call's return element can have a mapping without a target; both branches log it without one.
 				if(_currentProject.Properties.RemoveUnmappedElementsAfterRelationalModelDataSync)
 				{
-					elementLogNode.Nodes.Add(Guid.NewGuid(), new LogNode("{0} '{1}' has been removed because its target {2} '{3}' was not found in the catalog.".AsFormatted(elementTypeName, elementWithoutTarget.FullName, mappingForElement.MappedTarget.ElementType.ToString().ToLowerInvariant(), mappingForElement.MappedTarget.FullName), LogNodeType.DataDependentUpdate));
+					if(mappingForElement.MappedTarget==null)
+					{
+						elementLogNode.Nodes.Add(Guid.NewGuid(), new LogNode("{0} '{1}' has been removed because its target element was not found in the catalog.".AsFormatted(elementTypeName, elementWithoutTarget.FullName), LogNodeType.DataDependentUpdate));
+					}
+					else
+					{
+						elementLogNode.Nodes.Add(Guid.NewGuid(), new LogNode("{0} '{1}' has been removed because its target {2} '{3}' was not found in the catalog.".AsFormatted(elementTypeName, elementWithoutTarget.FullName, mappingForElement.MappedTarget.ElementType.ToString().ToLowerInvariant(), mappingForElement.MappedTarget.FullName), LogNodeType.DataDependentUpdate));
+					}
 					removalFunc.Invoke(elementWithoutTarget);
 				}
 				else
